@@ -1,0 +1,10 @@
+using Newtonsoft.Json;
+
+namespace VALBETRA.Core.Units.Associations.DTO.Utilities
+{
+    public class PerformPaymentResponse
+    {
+        [JsonProperty(PropertyName = "link")]
+        public string Link { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+namespace VALBETRA.Core.Common.Enums
+{
+    public enum EmptyViewState
+    {
+        None,
+        Loading,
+        NoInternetConnection,
+        EmptyList,
+        EmptySearch,
+        ServiceUnavailable,
+        NotAuthorized
+    }
+}

@@ -1,0 +1,9 @@
+namespace VALBETRA.Core.Common.Enums
+{
+    public enum FontType
+    {
+        NORMAL,
+        BOLD,
+        ITALIC
+    }
+}

@@ -1,0 +1,42 @@
+namespace VALBETRA.Core.Common.Enums
+{
+    public enum InternetEmptyViewType
+    {
+        Autocomplete,
+        Documents,
+        GoverningBody,
+        AssociationInformation,
+        ServiceInfo,
+        DetailedFinancialReport,
+        Publications = 8,
+        Messenger,
+        VotedMembers,
+        GroupsList,
+        CreateGroup,
+        GeneralNotFound,
+        InfoDesk,
+        Debtors,
+        Notifications,
+        GroupMembers,
+        Neighbors,
+        Counters,
+        CounterIndicationsHistory,
+        MessageDetails,
+        Comments,
+        Tariff,
+        Utilities,
+        Finances,
+        Tenants,
+        BillOperations,
+        CommentedUsers,
+        CustomerService,
+        CustomerServiceCategories,
+        CustomerServiceSubscribedUsers,
+        CountryInfo,
+        GoogleAutocomplete,
+        SelectApartment,
+        PublicationLikedUsers,
+        PublicationViewedUsers,
+        Meetings
+    }
+}

@@ -1,0 +1,10 @@
+namespace VALBETRA.Core.Common.Enums
+{
+    public enum ItemActionType
+    {
+        None,
+        Edit,
+        Delete,
+        More
+    }
+}

@@ -1,0 +1,10 @@
+namespace VALBETRA.Core.Common.Enums
+{
+    public enum LoadingState
+    {
+        Loaded,
+        Loading,
+        Error,
+        WaitingForNetwork
+    }
+}

@@ -1,0 +1,8 @@
+namespace VALBETRA.Core.Common.Enums
+{
+    public enum MediaType
+    {
+        Image,
+        File
+    }
+}

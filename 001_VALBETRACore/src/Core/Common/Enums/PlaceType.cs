@@ -1,0 +1,10 @@
+namespace VALBETRA.Core.Common.Enums
+{
+    public enum PlaceType
+    {
+        ASSOCIATION,
+        BUILDING,
+        APARTMENT,
+        INTERNAL
+    }
+}

@@ -1,0 +1,9 @@
+namespace VALBETRA.Core.Common.Enums
+{
+    public enum SelectType
+    {
+        Unselected,
+        Selected,
+        PartiallySelected
+    }
+}

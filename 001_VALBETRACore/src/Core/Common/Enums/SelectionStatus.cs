@@ -1,0 +1,9 @@
+namespace VALBETRA.Core.Common.Enums
+{
+    public enum SelectionStatus
+    {
+        Error,
+        Canceled,
+        Successed
+    }
+}

@@ -1,0 +1,9 @@
+namespace VALBETRA.Core.Common.Enums.UserInteraction
+{
+    public enum ConfirmThreeButtonsResponse
+    {
+        Positive,
+        Negative,
+        Neutral
+    }
+}

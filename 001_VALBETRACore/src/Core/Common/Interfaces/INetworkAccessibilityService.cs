@@ -1,0 +1,7 @@
+namespace VALBETRA.Core.Common.Interfaces
+{
+    public interface INetworkAccessibilityService
+    {
+        bool HasAccess { get; }
+    }
+}

@@ -1,0 +1,13 @@
+using Newtonsoft.Json;
+using VALBETRA.Core.Units.Network.JsonConverters;
+
+namespace VALBETRA.Core.Units.ProfileInformation.Enums
+{
+    [JsonConverter(typeof(DefaultUnknownEnumConvert))]
+    public enum PrivacyType
+    {
+        CONTACTS,
+        ADDRESS,
+        CAR
+    }
+}

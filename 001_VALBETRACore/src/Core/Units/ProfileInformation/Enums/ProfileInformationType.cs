@@ -1,0 +1,9 @@
+namespace VALBETRA.Core.Units.ProfileInformation.Enums
+{
+    public enum ProfileInformationType
+    {
+        Contacts,
+        Associations,
+        Transport
+    }
+}

@@ -1,0 +1,10 @@
+using System.Threading.Tasks;
+using VALBETRA.Core.Common.Models;
+
+namespace VALBETRA.Core.Units.ProfileInformation.Interfaces
+{
+    public interface IDeleteAccountService
+    {
+        Task<TryResult<string>> DeleteAccount();
+    }
+}

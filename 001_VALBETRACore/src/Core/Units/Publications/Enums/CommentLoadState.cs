@@ -1,0 +1,11 @@
+namespace VALBETRA.Core.Units.Publications.Enums
+{
+    public enum CommentLoadState
+    {
+        Loading,
+        CanLoadMore,
+        Loaded,
+        ErrorLoading,
+        EmptyList
+    }
+}

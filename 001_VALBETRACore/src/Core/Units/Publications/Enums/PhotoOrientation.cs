@@ -1,0 +1,10 @@
+namespace VALBETRA.Core.Units.Publications.Enums
+{
+
+    public enum PhotoOrientation
+    {
+        Square,
+        Vertical,
+        Horizontal
+    }
+}

@@ -1,0 +1,9 @@
+namespace VALBETRA.Core.Units.Publications.Enums
+{
+    public enum PublicationCreateDisabledReason
+    {
+        None,
+        Group,
+        Settings
+    }
+}

@@ -1,0 +1,8 @@
+namespace VALBETRA.Core.Units.Publications.Enums
+{
+    public enum PublicationFileOwnerType
+    {
+        Publication,
+        Variant
+    }
+}

@@ -1,0 +1,9 @@
+namespace VALBETRA.Core.Units.Publications.Enums
+{
+    public enum PublicationImageVisibilityType
+    {
+        EmptyPhotos,
+        OnePhoto,
+        ManyPhotos
+    }
+}

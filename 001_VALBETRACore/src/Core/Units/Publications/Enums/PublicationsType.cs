@@ -1,0 +1,14 @@
+using Newtonsoft.Json;
+using VALBETRA.Core.Units.Network.JsonConverters;
+
+namespace VALBETRA.Core.Units.Publications.Enums
+{
+    [JsonConverter(typeof(DefaultUnknownEnumConvert))]
+    public enum PublicationsType
+    {
+        ANNOUNCEMENT,
+        DISCUSSION,
+        POLL,
+        VOTING
+    }
+}

@@ -1,0 +1,13 @@
+using Newtonsoft.Json;
+using VALBETRA.Core.Units.Network.JsonConverters;
+
+namespace VALBETRA.Core.Units.Publications.Enums
+{
+    [JsonConverter(typeof(DefaultUnknownEnumConvert))]
+    public enum RateType
+    {
+        UNDEFINED,
+        LIKE,
+        DISLIKE
+    }
+}

@@ -1,0 +1,8 @@
+namespace VALBETRA.Core.Units.Users.Enums
+{
+    public enum ProfileUserInformationType
+    {
+        Neighbour,
+        Position
+    }
+}

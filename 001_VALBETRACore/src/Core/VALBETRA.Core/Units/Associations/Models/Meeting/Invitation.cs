@@ -1,0 +1,30 @@
+using Newtonsoft.Json;
+using VALBETRA.Core.Units.Associations.Enums.Meeting;
+using VALBETRA.Core.Units.Associations.Models.Documents;
+
+namespace VALBETRA.Core.Units.Associations.Models.Meeting
+{
+    public class Invitation
+    {
+        [JsonProperty("fileId")]
+        public string FileId { get; set; }
+        [JsonProperty("signed")]
+        public bool Signed { get; set; }
+        [JsonProperty("signedOffline")]
+        public bool SignedOffline { get; set; }
+        [JsonProperty("signAvailable")]
+        public bool SignAvailable { get; set; }
+        [JsonProperty("organizationFile")]
+        public Document SavedDocument { get; set; }
+        [JsonProperty("notified")]
+        public bool Notified { get; set; }
+        [JsonProperty("id")]
+        public string ParticipantFileId { get; set; }
+        [JsonProperty("signStatus")]
+        public SignStatus SignStatus { get; set; }
+        [JsonProperty("checked")]
+        public bool Checked { get; set; }
+        [JsonProperty("uploadedByTenant")]
+        public bool UploadedByTenant { get; set; }
+    }
+}

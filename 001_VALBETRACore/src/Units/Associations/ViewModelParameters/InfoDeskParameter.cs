@@ -1,0 +1,14 @@
+using System;
+using VALBETRA.Core.Common.Models.Bridge;
+using VALBETRA.Core.Common.ViewModelParameters;
+using VALBETRA.Core.Units.Associations.Models.InfoDesk;
+using MvvmCross.ViewModels;
+
+namespace VALBETRA.Core.Units.Associations.ViewModelParameters
+{
+   public class InfoDeskParameter
+    {
+        public String AssociationId { get; set; }
+        public InfoDeskItem InfoDeskItem { get; set; }
+    }
+}

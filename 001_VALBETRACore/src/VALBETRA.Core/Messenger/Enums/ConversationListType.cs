@@ -1,0 +1,8 @@
+namespace VALBETRA.Core.Units.Messenger.Enums
+{
+    public enum ConversationListType
+    {
+        All,
+        Groups
+    }
+}

@@ -1,0 +1,12 @@
+using VALBETRA.Core.Units.Network.JsonConverters;
+using Newtonsoft.Json;
+
+namespace VALBETRA.Core.Units.Messenger.Enums
+{
+    [JsonConverter(typeof(DefaultUnknownEnumConvert))]
+    public enum ConversationOwnerType
+    {
+        ASSOCIATION,
+        BUILDING
+    }
+}

@@ -1,0 +1,9 @@
+namespace VALBETRA.Core.Units.Messenger.Enums
+{
+    public enum EditReplyState
+    {
+        None,
+        Edit,
+        Reply
+    }
+}

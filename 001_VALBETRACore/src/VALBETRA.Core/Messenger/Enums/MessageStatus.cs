@@ -1,0 +1,16 @@
+using VALBETRA.Core.Units.Network.JsonConverters;
+using Newtonsoft.Json;
+
+namespace VALBETRA.Core.Units.Messenger.Enums
+{
+    [JsonConverter(typeof(DefaultUnknownEnumConvert))]
+    public enum MessageStatus
+    {
+        FORMED,
+        SENT,
+        DELIVERED,
+        VIEWED,
+        REMOVED,
+        FAILED = -1
+    }
+}

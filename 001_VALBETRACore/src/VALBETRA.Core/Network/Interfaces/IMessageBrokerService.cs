@@ -1,0 +1,7 @@
+namespace VALBETRA.Core.Units.Network.Interfaces
+{
+    public interface IMessageBrokerService
+    {
+        void ProcessMessage(string message);
+    }
+}

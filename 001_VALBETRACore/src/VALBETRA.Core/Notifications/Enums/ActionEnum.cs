@@ -1,0 +1,8 @@
+namespace VALBETRA.Core.Units.Notifications.Enums
+{
+    public enum ActionEnum
+    {
+        InviteToApartment,
+        AddToApartment
+    }
+}

@@ -1,0 +1,8 @@
+namespace VALBETRA.Core.Units.Associations.Enums.Counters
+{
+    public enum ConsumptionViewType
+    {
+        List,
+        Chart
+    }
+}

@@ -1,0 +1,7 @@
+namespace VALBETRA.Core.Units.Associations.Enums.Counters
+{
+    public enum CounterOwnerType
+    {
+        USER, ORGANIZATION
+    }
+}

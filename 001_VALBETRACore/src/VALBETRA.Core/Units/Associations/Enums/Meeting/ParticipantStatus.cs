@@ -1,0 +1,9 @@
+namespace VALBETRA.Core.Units.Associations.Enums.Meeting
+{
+    public enum ParticipantStatus
+    {
+        ACTIVE,
+        REGISTRATION,
+        UNREGISTERED
+    }
+}

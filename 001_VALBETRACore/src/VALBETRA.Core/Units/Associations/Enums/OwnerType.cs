@@ -1,0 +1,12 @@
+using VALBETRA.Core.Units.Network.JsonConverters;
+using Newtonsoft.Json;
+
+namespace VALBETRA.Core.Units.Associations.Enums
+{
+    [JsonConverter(typeof(DefaultUnknownEnumConvert))]
+    public enum OwnerType
+    {
+        ASSOCIATION,
+        BUILDING
+    }
+}

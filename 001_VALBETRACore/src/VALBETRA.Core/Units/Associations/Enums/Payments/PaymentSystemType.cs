@@ -1,0 +1,11 @@
+using VALBETRA.Core.Units.Network.JsonConverters;
+using Newtonsoft.Json;
+
+namespace VALBETRA.Core.Units.Associations.Enums.Payments
+{
+    [JsonConverter(typeof(DefaultUnknownEnumConvert))]
+    public enum PaymentSystemType
+    {
+        LIQPAY
+    }
+}

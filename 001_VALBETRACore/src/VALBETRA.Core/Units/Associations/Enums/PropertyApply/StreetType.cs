@@ -1,0 +1,20 @@
+using VALBETRA.Core.Units.Network.JsonConverters;
+using Newtonsoft.Json;
+
+namespace VALBETRA.Core.Units.Associations.Enums.PropertyApply
+{
+    [JsonConverter(typeof(DefaultUnknownEnumConvert))]
+    public enum StreetType
+    {
+        STREET,
+        LANE,
+        SQUARE,
+        BOULEVARD,
+        DRIVEWAY,
+        DESCENT,
+        AVENUE,
+        HIGHWAY,
+        DISTRICT,
+        QUAY
+    }
+}

@@ -1,0 +1,15 @@
+using VALBETRA.Core.Units.Network.JsonConverters;
+using Newtonsoft.Json;
+
+namespace VALBETRA.Core.Units.Associations.Enums
+{
+    [JsonConverter(typeof(DefaultUnknownEnumConvert))]
+    public enum RentOperationType
+    {
+        PAYMENT,
+        ACCRUAL,
+        ADJUSTMENT,
+        INITIAL,
+        REFUND
+    }
+}

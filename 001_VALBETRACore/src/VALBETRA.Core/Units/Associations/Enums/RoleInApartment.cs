@@ -1,0 +1,13 @@
+using VALBETRA.Core.Units.Network.JsonConverters;
+using Newtonsoft.Json;
+
+namespace VALBETRA.Core.Units.Associations.Enums
+{
+    [JsonConverter(typeof(DefaultUnknownEnumConvert))]
+    public enum RoleInApartment
+    {
+        OWNER,
+        HABITANT,
+        TENANT
+    }
+}

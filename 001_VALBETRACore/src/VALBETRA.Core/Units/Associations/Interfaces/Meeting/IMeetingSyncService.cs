@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace VALBETRA.Core.Units.Associations.Interfaces.Meeting
+{
+    public interface IMeetingSyncService
+    {
+        Task<bool> SyncMeetings();
+    }
+}

@@ -1,0 +1,13 @@
+using VALBETRA.Core.Units.Network.JsonConverters;
+
+using Newtonsoft.Json;
+
+namespace VALBETRA.Core.Units.Authorization.Enums
+{
+    [JsonConverter(typeof(DefaultUnknownEnumConvert))]
+    public enum ClientType
+    {
+        iOS,
+        Android
+    }
+}

@@ -1,0 +1,11 @@
+using System.Threading.Tasks;
+using VALBETRA.Core.Units.Database.Context;
+
+namespace VALBETRA.Core.Units.Database.Interfaces
+{
+    public interface IDataContextService
+    {
+        DatabaseContext CreateContext();
+        Task DestroyDbAsync();
+    }
+}

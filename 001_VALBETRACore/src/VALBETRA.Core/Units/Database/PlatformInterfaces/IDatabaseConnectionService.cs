@@ -1,0 +1,7 @@
+namespace VALBETRA.Core.Units.Database.PlatformInterfaces
+{
+    public interface IDatabaseConnectionService
+    {
+        string GetConnection(string databaseName);
+    }
+}

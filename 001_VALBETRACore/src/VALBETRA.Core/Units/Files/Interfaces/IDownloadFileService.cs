@@ -1,0 +1,18 @@
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using VALBETRA.Core.Common.Models;
+using VALBETRA.Core.Units.Network.Models;
+
+namespace VALBETRA.Core.Units.Files.Interfaces
+{
+    public interface IDownloadFileService
+    {
+        Task<TryResult<string>> TryCheckFile(string filePath, string fileName);
+
+        Task<TryResult<string>> TryCheckFileAndDownload(string filePath, string fileName,
+            CancellationToken cancellationToken = default, IProgress<ProgressDownloadBytes> progress = default,
+            bool withToken = false,
+            bool forceDownload = false);
+    }
+}

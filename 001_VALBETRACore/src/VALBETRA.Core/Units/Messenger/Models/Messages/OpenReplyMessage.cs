@@ -1,0 +1,14 @@
+using VALBETRA.Core.Units.Messenger.Models.POCO;
+using MvvmCross.Plugin.Messenger;
+
+namespace VALBETRA.Core.Units.Messenger.Models.Messages
+{
+    public class OpenReplyMessage : MvxMessage
+    {
+        public MessagePOCO Message { get; }
+        public OpenReplyMessage(object sender, MessagePOCO message) : base(sender)
+        {
+            Message = message;
+        }
+    }
+}

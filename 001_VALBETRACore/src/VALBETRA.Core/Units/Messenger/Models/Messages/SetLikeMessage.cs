@@ -1,0 +1,15 @@
+using VALBETRA.Core.Units.Messenger.Models.POCO;
+using MvvmCross.Plugin.Messenger;
+
+namespace VALBETRA.Core.Units.Messenger.Models.Messages
+{
+    public class SetLikeMessage : MvxMessage
+    {
+        public MessagePOCO Message { get; }
+
+        public SetLikeMessage(object sender, MessagePOCO message) : base(sender)
+        {
+            Message = message;
+        }
+    }
+}

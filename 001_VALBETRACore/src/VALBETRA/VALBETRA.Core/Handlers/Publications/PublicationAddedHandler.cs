@@ -1,0 +1,23 @@
+using VALBETRA.Core.Units.Network.Models;
+using VALBETRA.Core.Units.Publications.Models;
+using VALBETRA.Core.Units.Publications.Services.Abstractions;
+using MvvmCross;
+using Newtonsoft.Json.Linq;
+using System.Threading.Tasks;
+
+namespace VALBETRA.Core.Handlers.Publications
+{
+    public class PublicationAddedHandler : BaseSocketHandler
+    {
+        public override async Task HandleMessageAsync(SocketResponseData messageData)
+        {
+            var publication = ((JToken)messageData.Data).ToObject<Publication>();
+            if (publication == null)
+            {
+                return;
+            }
+
+            Mvx.IoCProvider.Resolve<IPublicationCreationService>().LocalAddPublication(publication);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using Newtonsoft.Json;
+
+namespace VALBETRA.Core.Units.Messenger.DTO
+{
+	public class ServiceMessageUserDTO
+	{
+		[JsonProperty(PropertyName = "userId")]
+		public string UserId { get; set; }
+	}
+}

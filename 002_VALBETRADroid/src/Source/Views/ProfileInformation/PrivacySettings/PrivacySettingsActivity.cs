@@ -1,0 +1,26 @@
+using Android.App;
+using Android.Content.PM;
+using Android.OS;
+using VALBETRA.Core.ViewModels.ProfileInformation.PrivacySettings;
+using VALBETRA.Droid.Views.Abstract;
+using MvvmCross.Platforms.Android.Presenters.Attributes;
+
+namespace VALBETRA.Droid.Views.ProfileInformation.PrivacySettings
+{
+    [MvxActivityPresentation]
+    [Activity(
+        Label = "PrivacySettingsActivity",
+        Theme = "@style/Valbetra.MainTheme",
+        ScreenOrientation = ScreenOrientation.Portrait)]
+    public class PrivacySettingsActivity : BaseInnerActivity<PrivacySettingsViewModel>
+    {
+        protected override int LayoutId => Resource.Layout.privacy_settings_home_activity_layout;
+
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+            
+            SupportActionBar.Elevation = 0f;
+        }
+    }
+}

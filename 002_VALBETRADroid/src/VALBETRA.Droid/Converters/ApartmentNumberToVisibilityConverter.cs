@@ -1,0 +1,30 @@
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+using VALBETRA.Core.Units.Associations.Enums;
+using MvvmCross.Converters;
+using System;
+using System.Globalization;
+
+namespace VALBETRA.Droid.Converters
+{
+    /// <summary>
+    /// represents a converter that scales construction type and outputs corresponding visibility
+    /// </summary>
+    [MvvmCross.Preserve(AllMembers = true)]
+    public class ApartmentNumberToVisibilityConverter : MvxValueConverter<AssociationsType, ViewStates>
+    {
+        protected override ViewStates Convert(AssociationsType value, Type targetType, object parameter, CultureInfo culture)
+        {
+            switch (value)
+            {
+                case AssociationsType.Construction:
+                case AssociationsType.Association:
+                case AssociationsType.HousingOffice:
+                    return ViewStates.Visible;
+                default:
+                    return ViewStates.Gone;
+            }
+        }
+    }
+}

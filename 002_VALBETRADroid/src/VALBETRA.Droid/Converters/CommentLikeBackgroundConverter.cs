@@ -1,0 +1,29 @@
+using Android.Graphics.Drawables;
+using Android.OS;
+using Android.Runtime;
+using AndroidX.Core.Content;
+using VALBETRA.Core.Resources;
+using MvvmCross.Converters;
+using System;
+using System.Globalization;
+
+namespace VALBETRA.Droid.Converters
+{
+    /// <summary>
+    /// converts boolean value into image resource
+    /// </summary>
+    public class CommentLikeBackgroundConverter : MvxValueConverter<bool, Drawable>
+    {
+        protected override Drawable Convert(bool value, Type targetType, object parameter, CultureInfo culture)
+        {
+            if (value != true)
+            {
+                return ContextCompat.GetDrawable(Android.App.Application.Context, Resource.Drawable.transparent_button_background);
+            }
+            else
+            {
+                return ContextCompat.GetDrawable(Android.App.Application.Context, Resource.Drawable.liked_transparent_button_background);
+            }
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using Android.Views;
+using VALBETRA.Core.Units.Associations.Enums.Counters;
+using MvvmCross.Converters;
+using System;
+using System.Globalization;
+
+namespace VALBETRA.Droid.Converters.Counters
+{
+    public class AdminRequestCollapseButtonVisibilityConverter : MvxValueConverter<AdminRequestState, ViewStates>
+    {
+        protected override ViewStates Convert(AdminRequestState value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return value switch
+            {
+                AdminRequestState.Expanded => ViewStates.Gone,
+                AdminRequestState.Collapsed => ViewStates.Visible,
+                _ => ViewStates.Gone
+            };
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using VALBETRA.Core.Resources;
+using VALBETRA.Core.Units.Associations.Enums.Counters;
+using MvvmCross.Converters;
+using System;
+using System.Globalization;
+
+namespace VALBETRA.Droid.Converters.Counters
+{
+    public class AdminRequestConfirmButtonTextConverter : MvxValueConverter<AdminRequestState, string>
+    {
+        protected override string Convert(AdminRequestState value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return value switch
+            {
+                AdminRequestState.Expanded => Translator.GetText("Counter.AdminRequest.UnderstandButton"),
+                AdminRequestState.Collapsed => Translator.GetText("Counter.AdminRequest.ConfirmButton"),
+                _ => string.Empty,
+            };
+        }
+    }
+}

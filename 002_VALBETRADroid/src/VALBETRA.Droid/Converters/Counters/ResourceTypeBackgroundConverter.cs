@@ -1,0 +1,20 @@
+using Android.Graphics.Drawables;
+using AndroidX.Core.Content;
+using MvvmCross.Converters;
+using System;
+using System.Globalization;
+using Application = Android.App.Application;
+
+namespace VALBETRA.Droid.Converters.Counters
+{
+    public class ResourceTypeBackgroundConverter : MvxValueConverter<bool, Drawable>
+    {
+        protected override Drawable Convert(bool value, Type targetType, object parameter, CultureInfo culture)
+        {
+            if (value)
+                return ContextCompat.GetDrawable(Application.Context, Resource.Drawable.pic_cardview_counter_resource_border);
+
+            return ContextCompat.GetDrawable(Application.Context, Resource.Drawable.pic_cardview_counter_resource_red_border);
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+using VALBETRA.Core.Units.Associations.Enums;
+using MvvmCross.Converters;
+using System;
+using System.Globalization;
+
+namespace VALBETRA.Droid.Converters
+{
+    /// <summary>
+    /// represents a converter that scales association type and outputs corresponding visibility for GSK
+    /// </summary>
+    [MvvmCross.Preserve(AllMembers = true)]
+    public class GSKToVisibilityConverter : MvxValueConverter<AssociationsType, ViewStates>
+    {
+        protected override ViewStates Convert(AssociationsType value, Type targetType, object parameter, CultureInfo culture)
+        {
+            if (value == AssociationsType.GarageCooperative)
+                return ViewStates.Visible;
+            return ViewStates.Gone;
+        }
+    }
+}

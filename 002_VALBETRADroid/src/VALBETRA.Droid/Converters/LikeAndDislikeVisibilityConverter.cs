@@ -1,0 +1,20 @@
+using Android.Views;
+using VALBETRA.Core.Common.Utils;
+using VALBETRA.Core.Unions.Global.Attributes;
+using VALBETRA.Core.Units.Publications.Enums;
+using MvvmCross;
+using MvvmCross.Converters;
+using MvvmCross.Converters;
+using System;
+using System.Globalization;
+
+namespace VALBETRA.Droid.Converters;
+
+[Preserve(AllMembers = true)]
+public class LikeAndDislikeVisibilityConverter : MvxValueConverter<PublicationsType, Android.Views.ViewStates>
+{
+    protected override ViewStates Convert(PublicationsType value, Type targetType, object parameter, CultureInfo culture)
+    {
+        return (value == PublicationsType.Classified || value == PublicationsType.Event) ? ViewStates.Visible : ViewStates.Gone;
+    }
+}

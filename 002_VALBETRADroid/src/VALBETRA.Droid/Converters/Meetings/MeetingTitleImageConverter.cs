@@ -1,0 +1,25 @@
+using VALBETRA.Core.Units.Associations.Enums.Meeting;
+using MvvmCross.Converters;
+using System;
+using System.Globalization;
+
+namespace VALBETRA.Droid.Converters.Meetings
+{
+    public class MeetingTitleImageConverter : MvxValueConverter<MeetingType, string>
+    {
+        protected override string Convert(MeetingType value, Type targetType, object parameter, CultureInfo culture)
+        {
+            switch (value)
+            {
+                case MeetingType.ActualMeeting:
+                    return "res:meeting_cell_title_initial_image";
+
+                case MeetingType.AbsenteeSurvey:
+                    return "res:meeting_title_image";
+
+                default:
+                    return "res:meeting_title_image";
+            }
+        }
+    }
+}

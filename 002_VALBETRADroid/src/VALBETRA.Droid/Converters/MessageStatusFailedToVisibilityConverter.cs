@@ -1,0 +1,23 @@
+using Android.Views;
+using VALBETRA.Core.Unions.Global.Attributes;
+using VALBETRA.Core.Units.Messenger.Enums;
+using MvvmCross;
+using MvvmCross.Converters;
+using MvvmCross.Converters;
+using System;
+using System.Globalization;
+using Math = System.Math;
+
+namespace VALBETRA.Droid.Converters;
+
+[Preserve(AllMembers = true)]
+public class MessageStatusFailedToVisibilityConverter : MvxValueConverter<MessageStatus, ViewStates>
+{
+    protected override ViewStates Convert(MessageStatus value, Type targetType, object parameter, CultureInfo culture)
+    {
+        if (value == MessageStatus.Sending || value == MessageStatus.Sent || value == MessageStatus.Delivered || value == MessageStatus.Viewed)
+            return ViewStates.Gone;
+
+        return ViewStates.Visible;
+    }
+}

@@ -1,0 +1,26 @@
+using VALBETRA.Core.Common.Utils;
+using VALBETRA.Core.Unions.Global.Attributes;
+using VALBETRA.Core.Units.Messenger.Enums;
+using MvvmCross;
+using MvvmCross.Converters;
+using System;
+using System.Globalization;
+using Math = System.Math;
+using View = Android.Views.View;
+
+namespace VALBETRA.Droid.Converters;
+
+[Preserve(AllMembers = true)]
+public class MessageStatusImageToVisibilityConverter : MvxValueConverter<VALBETRA.Core.Units.Messenger.Enums.MessageStatus, string>
+{
+    protected override string Convert(VALBETRA.Core.Units.Messenger.Enums.MessageStatus value, Type targetType, object parameter, CultureInfo culture)
+    {
+        return value switch
+        {
+            MessageStatus.Sent => "res:messenger_status_sent_icon",
+            MessageStatus.Delivered => "res:messenger_status_delivered_icon",
+            MessageStatus.Viewed => "res:messenger_status_viewed_icon",
+            _ => string.Empty
+        };
+    }
+}

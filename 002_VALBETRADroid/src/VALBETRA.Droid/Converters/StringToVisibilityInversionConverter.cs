@@ -1,0 +1,25 @@
+using Android.Views;
+using VALBETRA.Core.Common.Utils;
+using VALBETRA.Core.Unions.Global.Attributes;
+using MvvmCross;
+using MvvmCross.Converters;
+using MvvmCross.Converters;
+using System;
+using System.Globalization;
+using System.Runtime.CompilerServices;
+using Math = System.Math;
+using View = Android.Views.View;
+
+namespace VALBETRA.Droid.Converters;
+
+[Preserve(AllMembers = true)]
+public class StringToVisibilityInversionConverter : MvxValueConverter<string, Android.Views.ViewStates>
+{
+    protected override Android.Views.ViewStates Convert(string value, Type targetType, object parameter, CultureInfo culture)
+    {
+        if (string.IsNullOrWhiteSpace(value))
+            return Android.Views.ViewStates.Visible;
+        else
+            return Android.Views.ViewStates.Invisible;
+    }
+}

@@ -1,0 +1,30 @@
+using VALBETRA.Core.Units.Associations.Enums.Payments;
+using MvvmCross.Converters;
+using System;
+using System.Globalization;
+
+namespace VALBETRA.Droid.Converters;
+
+public class TransactionTypeIconConverter : MvxValueConverter<TransactionType, string>
+{
+    protected override string Convert(TransactionType value, Type targetType, object parameter, CultureInfo culture)
+    {
+        var direction = (PaymentDirection)parameter;
+        
+        switch (value)
+        {
+            case TransactionType.CompaniesCredit:
+            case TransactionType.CompaniesDebit:
+                return direction == PaymentDirection.Credit ? "res:transaction_icon_company" : "res:transaction_icon_company_debit";
+            case TransactionType.FamilyMembersCredit:
+                return direction == PaymentDirection.Credit ? "res:transaction_icon_apartment" : "res:transaction_icon_apartment_debit";
+            case TransactionType.EmployeesCredit:
+            case TransactionType.EmployeesDebit:
+                return direction == PaymentDirection.Credit ? "res:transaction_icon_employee" : "res:transaction_icon_employee_debit";
+            case TransactionType.OutsidersCredit:
+                return direction == PaymentDirection.Credit ? "res:transaction_icon_other" : "res:transaction_icon_other_debit";
+            default:
+                return "";
+        }
+    }
+}

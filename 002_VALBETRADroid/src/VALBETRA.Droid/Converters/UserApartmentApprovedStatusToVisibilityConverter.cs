@@ -1,0 +1,18 @@
+using Android.Runtime;
+using Android.Views;
+using VALBETRA.Core.Common.Utils;
+using VALBETRA.Core.Units.Associations.Enums;
+using MvvmCross.Converters;
+using System;
+using System.Globalization;
+
+namespace VALBETRA.Droid.Converters;
+
+[Preserve(AllMembers = true)]
+public class UserApartmentApprovedStatusToVisibilityConverter : MvxValueConverter<ApartmentStatus, ViewStates>
+{
+    protected override ViewStates Convert(ApartmentStatus value, Type targetType, object parameter, CultureInfo culture)
+    {
+        return value == ApartmentStatus.Approved ? ViewStates.Visible : ViewStates.Gone; 
+    }
+}

@@ -1,0 +1,39 @@
+using Android.Widget;
+using VALBETRA.Core.Units.Associations.Enums.CustomerService;
+using VALBETRA.Droid.Extensions;
+
+namespace VALBETRA.Droid.TargetBindings
+{
+    public class CustomerServiceStarTintColor : BaseTargetBinding<ImageView, CustomerTaskStatus>
+    {
+        public CustomerServiceStarTintColor(object target) : base(target)
+        {
+        }
+
+        public static string PropertyName => "StatusTint";
+
+        public override void SetValue(object value)
+        {
+            var view = (ImageView) Target;
+            var status = (CustomerTaskStatus) value;
+            int color = 0;
+            switch (status)
+            {
+                case CustomerTaskStatus.Unknown:
+                    color = Resource.Color.refactor_hintColor;
+                    break;
+                case CustomerTaskStatus.NotStarted:
+                    color = Resource.Color.yellowColor;
+                    break;
+                case CustomerTaskStatus.RequestsCorrections:
+                    color = Resource.Color.redColor;
+                    break;
+                case CustomerTaskStatus.Completed:
+                    color = Resource.Color.GreenColor;
+                    break;
+            }
+
+            ColorFilterExtensions.SetColorFilter(view, color);
+        }
+    }
+}
