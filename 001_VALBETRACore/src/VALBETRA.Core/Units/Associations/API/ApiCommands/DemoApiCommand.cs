@@ -1,0 +1,11 @@
+namespace VALBETRA.Core.Units.Associations.API.ApiCommands
+{
+    public enum DemoApiCommand
+    {
+        HideDemo,
+
+        JoinDemo,
+
+        LeaveDemo
+    }
+}

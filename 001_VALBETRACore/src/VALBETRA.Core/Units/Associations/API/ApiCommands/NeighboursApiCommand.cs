@@ -1,0 +1,9 @@
+namespace VALBETRA.Core.Units.Associations.API.ApiCommands
+{
+    public enum NeighboursApiCommand
+    {
+        GetBuildingSectionInfo,
+
+        SearchNeighbours
+    }
+}

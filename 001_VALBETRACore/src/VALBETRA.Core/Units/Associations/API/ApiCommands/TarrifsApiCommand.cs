@@ -1,0 +1,7 @@
+namespace VALBETRA.Core.Units.Associations.API.ApiCommands
+{
+    public enum TarrifsApiCommand
+    {
+        GetApartmentTariff
+    }
+}

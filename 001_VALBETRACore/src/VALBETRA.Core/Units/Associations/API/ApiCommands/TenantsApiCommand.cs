@@ -1,0 +1,13 @@
+namespace VALBETRA.Core.Units.Associations.API.ApiCommands
+{
+    public enum TenantsApiCommand
+    {
+        ApproveUser,
+
+        CheckUser,
+
+        GetTenants,
+
+        InviteUser
+    }
+}

@@ -1,0 +1,19 @@
+namespace VALBETRA.Core.Units.Network.Enums
+{
+    public enum ConversationApiCommand
+    {
+        ClearConversation,
+
+        CreateConversation,
+
+        DeleteConversation,
+
+        GetConversation,
+
+        GetConversationsDifference,
+
+        SyncConversations,
+
+        SyncConversationsWithMessages
+    }
+}

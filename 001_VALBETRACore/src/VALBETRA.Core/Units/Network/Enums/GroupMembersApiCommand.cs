@@ -1,0 +1,13 @@
+namespace VALBETRA.Core.Units.Network.Enums
+{
+    public enum GroupMembersApiCommand
+    {
+        AddConversationMembers,
+
+        DeleteConversationMembers,
+
+        GetUserLto,
+
+        SearchGroupMembers
+    }
+}

@@ -1,0 +1,9 @@
+namespace VALBETRA.Core.Units.Network.Enums
+{
+    public enum GroupSettingsApiCommand
+    {
+        ChangeConversationNotificationSettings,
+
+        UpdateConversationSettings
+    }
+}

@@ -1,0 +1,7 @@
+namespace VALBETRA.Core.Units.Network.Enums
+{
+    public enum TokenApiCommand
+    {
+        RefreshToken
+    }
+}

@@ -1,0 +1,7 @@
+namespace VALBETRA.Core.Units.ProfileInformation.API.ApiCommands
+{
+    public enum FeedbackApiCommand
+    {
+        AddFeedback
+    }
+}

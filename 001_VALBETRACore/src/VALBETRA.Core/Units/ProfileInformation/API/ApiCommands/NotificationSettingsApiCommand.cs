@@ -1,0 +1,13 @@
+namespace VALBETRA.Core.Units.ProfileInformation.API.ApiCommands
+{
+    public enum NotificationSettingsApiCommand
+    {
+        GetNotificationSettings,
+
+        SetDnDSettings,
+
+        SetGlobalNotificationSettings,
+
+        SetNotificationSettings
+    }
+}

@@ -1,0 +1,11 @@
+namespace VALBETRA.Core.Units.ProfileInformation.API.ApiCommands
+{
+    public enum PasswordApiCommand
+    {
+        ChangePassword,
+
+        ForgotPassword,
+
+        ForgotPasswordRequest
+    }
+}

@@ -1,0 +1,9 @@
+namespace VALBETRA.Core.Units.Users.API
+{
+    public enum UsersApiCommand
+    {
+        GetUsers,
+
+        Profile
+    }
+}
