@@ -130,7 +130,7 @@ namespace VALBETRA.Core.ViewModels.Associations.CustomerService
 
             if (profile != null && profile.Id == member.Id)
             {
-                await NavigationService.Navigate<UserViewModel>(new ViewModelParameter(profile.ToUserParameter()));
+                await NavigationService.Navigate<UserViewModel, ViewModelParameter>(new ViewModelParameter(profile.ToUserParameter()));
                 return;
             }
 
@@ -142,7 +142,7 @@ namespace VALBETRA.Core.ViewModels.Associations.CustomerService
                 return;
             }
 
-            await NavigationService.Navigate<UserViewModel>(new ViewModelParameter(
+            await NavigationService.Navigate<UserViewModel, ViewModelParameter>(new ViewModelParameter(
                 new UserProfileViewModelParameter(result.Result.FirstOrDefault())));
         }
     }

@@ -7,7 +7,6 @@ using VALBETRA.Core.Common.Comparers;
 using VALBETRA.Core.Common.Enums;
 using VALBETRA.Core.Common.Models;
 using VALBETRA.Core.Common.Models.UserInteraction;
-using VALBETRA.Core.Services.Interfaces;
 using VALBETRA.Core.Units.Associations.API.Interfaces;
 using VALBETRA.Core.Units.Associations.Enums;
 using VALBETRA.Core.Units.Associations.Factories;

@@ -5,7 +5,6 @@ using VALBETRA.Core.PlatformAbstractions;
 using VALBETRA.Core.Units.Associations.API.Interfaces;
 using VALBETRA.Core.Units.Associations.ViewModelParameters.Meeting;
 using VALBETRA.Core.ViewModels.Abstract;
-using VALBETRA.Core.ViewModels.Services;
 
 namespace VALBETRA.Core.ViewModels.Associations.Meeting
 {

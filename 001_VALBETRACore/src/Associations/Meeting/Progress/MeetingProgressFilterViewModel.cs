@@ -2,8 +2,6 @@ using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using VALBETRA.Core.Common.Models;
-using VALBETRA.Core.ServerCommandWrapper.Base;
-using VALBETRA.Core.Services.RequestDispatcher;
 using VALBETRA.Core.ViewModels.Abstract;
 using VALBETRA.Core.Units.Associations.API.Interfaces;
 using VALBETRA.Core.Units.Associations.DTO.Meeting;

@@ -3,7 +3,6 @@ using VALBETRA.Core.Common.Extensions;
 using VALBETRA.Core.Units.Associations.API.Interfaces;
 using VALBETRA.Core.Units.Associations.DTO.Tenants;
 using VALBETRA.Core.Units.Associations.Interfaces;
-using VALBETRA.Core.Enums;
 using VALBETRA.Core.Resources;
 using VALBETRA.Core.Settings;
 using VALBETRA.Core.Units.Notifications.Enums;

@@ -1,5 +1,4 @@
 using VALBETRA.Core.Common.Extensions;
-using VALBETRA.Core.Enums;
 using VALBETRA.Core.PlatformAbstractions;
 using VALBETRA.Core.Resources;
 using VALBETRA.Core.ViewModels.Abstract;

@@ -6,7 +6,6 @@ using VALBETRA.Core.Common.DTO;
 using VALBETRA.Core.Common.Enums;
 using VALBETRA.Core.Common.Extensions;
 using VALBETRA.Core.Common.Models;
-using VALBETRA.Core.Models.Loggers.AppLog;
 using VALBETRA.Core.Settings;
 using VALBETRA.Core.Units.Notifications.API.Interfaces;
 using VALBETRA.Core.Units.Notifications.Models;

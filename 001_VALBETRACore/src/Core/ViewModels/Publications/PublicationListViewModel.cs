@@ -21,13 +21,11 @@ using VALBETRA.Core.Units.Publications.Models.POCO;
 using VALBETRA.Core.Units.Publications.Models.ViewModelParameters;
 using VALBETRA.Core.Units.Publications.Services.Abstractions;
 using VALBETRA.Core.Units.Users.Services.Abstractions;
-using VALBETRA.Core.Units.Users.ViewModels;
 using VALBETRA.Core.ViewModels.Abstract;
 using VALBETRA.Core.ViewModels.Associations.Meeting;
 using VALBETRA.Core.ViewModels.Publications.CreatePublication;
 using VALBETRA.Core.ViewModels.Publications.OpenPublication;
 using MvvmCross;
-using MvvmCross.Command;
 using MvvmCross.Navigation;
 
 namespace VALBETRA.Core.ViewModels.Publications
@@ -531,7 +529,7 @@ namespace VALBETRA.Core.ViewModels.Publications
             }
 
             var (publicationType, disabledReason) = await _publicationActionsService.GetPublicationTypesAllowedToCreate();
-            if (disabledReason != PublicationCreateDisabledReason.OK)
+            if (disabledReason != PublicationCreateDisabledReason.None)
             {
                 if (disabledReason == PublicationCreateDisabledReason.Group)
                     await AsyncAlertFromResources("Publications.Create.Common.GroupsError", "");
@@ -561,7 +559,7 @@ namespace VALBETRA.Core.ViewModels.Publications
             ShowCreateView = false;
 
             var canCreateResult = await _publicationActionsService.CanCreatePublicationByType(PublicationsType.ANNOUNCEMENT);
-            if (canCreateResult.disabledReason != PublicationCreateDisabledReason.OK)
+            if (canCreateResult.disabledReason != PublicationCreateDisabledReason.None)
             {
                 if(canCreateResult.disabledReason == PublicationCreateDisabledReason.Group)
                     await AsyncAlertFromResources("Publications.Create.Announcement.GroupsError", "");
@@ -584,7 +582,7 @@ namespace VALBETRA.Core.ViewModels.Publications
             ShowCreateView = false;
 
             var canCreateResult = await _publicationActionsService.CanCreatePublicationByType(PublicationsType.DISCUSSION);
-            if (canCreateResult.disabledReason != PublicationCreateDisabledReason.OK)
+            if (canCreateResult.disabledReason != PublicationCreateDisabledReason.None)
             {
                 if(canCreateResult.disabledReason == PublicationCreateDisabledReason.Group)
                     await AsyncAlertFromResources("Publications.Create.Discussion.GroupsError", "");
@@ -607,7 +605,7 @@ namespace VALBETRA.Core.ViewModels.Publications
             ShowCreateView = false;
 
             var canCreateResult = await _publicationActionsService.CanCreatePublicationByType(PublicationsType.VOTING);
-            if (canCreateResult.disabledReason != PublicationCreateDisabledReason.OK)
+            if (canCreateResult.disabledReason != PublicationCreateDisabledReason.None)
             {
                 if(canCreateResult.disabledReason == PublicationCreateDisabledReason.Group)
                     await AsyncAlertFromResources("Publications.Create.Voting.GroupsError", "");
@@ -630,7 +628,7 @@ namespace VALBETRA.Core.ViewModels.Publications
             ShowCreateView = false;
 
             var canCreateResult = await _publicationActionsService.CanCreatePublicationByType(PublicationsType.POLL);
-            if (canCreateResult.disabledReason != PublicationCreateDisabledReason.OK)
+            if (canCreateResult.disabledReason != PublicationCreateDisabledReason.None)
             {
                 if(canCreateResult.disabledReason == PublicationCreateDisabledReason.Group)
                     await AsyncAlertFromResources("Publications.Create.Poll.GroupsError", "");

@@ -43,7 +43,7 @@ namespace VALBETRA.Core.Units.Publications.Services.Implementations
             return (true, PublicationCreateDisabledReason.None);
         }
 
-        public async Task<(IEnumerable<PublicationsType> types, PublicationCreateDisabledReason PublicationCreateDisabledReason)> GetPublicationTypesAllowedToCreate()
+        public async Task<(IEnumerable<PublicationsType> PublicationsTypes, PublicationCreateDisabledReason isPublicationsTypeRestricted)> GetPublicationTypesAllowedToCreate()
         {
             var groupsForEvents = await _conversationCacheService.GetGroupsForEvents();
 

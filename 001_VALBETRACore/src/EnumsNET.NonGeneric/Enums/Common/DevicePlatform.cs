@@ -3,6 +3,7 @@ namespace VALBETRA.Core.Common.Enums
     public enum DevicePlatform
     {
         Ios,
-        Android
+        Android,
+        Unknown
     }
 }

@@ -1,16 +1,9 @@
-using VALBETRA.Core.Common.Models.Bridge;
-using VALBETRA.Core.Common.ViewModelParameters;
 using VALBETRA.Core.Handlers.Models;
-using VALBETRA.Core.ServiceProviders;
 using VALBETRA.Core.Settings;
-using VALBETRA.Core.Units.Associations.ChatBus.Models.Loaders;
-using VALBETRA.Core.Units.Associations.DTO.ExchangeRateAnnouncements;
 using VALBETRA.Core.Units.Associations.Enums;
 using VALBETRA.Core.Units.Associations.Helpers;
 using VALBETRA.Core.Units.Associations.Models.Apartments;
 using VALBETRA.Core.Units.Associations.Models.Meeting;
-using VALBETRA.Core.Units.Associations.Models.News;
-using VALBETRA.Core.Units.Associations.Utils;
 using VALBETRA.Core.Units.Authorization.Enums;
 using MvvmCross.ViewModels;
 

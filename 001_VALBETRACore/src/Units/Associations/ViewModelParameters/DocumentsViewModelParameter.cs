@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using VALBETRA.Core.Common.Models.Bridge;
-using VALBETRA.Core.Common.ViewModelParameters;
 using VALBETRA.Core.Units.Associations.Enums;
 using VALBETRA.Core.Units.Associations.Models.Documents;
 using MvvmCross.ViewModels;

@@ -1,6 +1,4 @@
 using System;
-using VALBETRA.Core.Common.Models.Bridge;
-using VALBETRA.Core.Common.ViewModelParameters;
 using VALBETRA.Core.Units.Associations.Models.InfoDesk;
 using MvvmCross.ViewModels;
 

@@ -1,17 +1,11 @@
 using VALBETRA.Core.Common.Autocomplete.Models;
-using VALBETRA.Core.Common.Autocomplete.ViewModels;
-using VALBETRA.Core.Common.Models.Bridge;
-using VALBETRA.Core.Common.ViewModelParameters;
 using VALBETRA.Core.Handlers.Models;
-using VALBETRA.Core.ServiceProviders;
 using VALBETRA.Core.Settings;
 using VALBETRA.Core.Units.Associations.Enums;
-using VALBETRA.Core.Units.Associations.Managers;
 using VALBETRA.Core.Units.Associations.Models.Counters;
 using VALBETRA.Core.Units.Associations.Models.UserAddresses;
 using VALBETRA.Core.Units.Associations.Models.Utilities;
 using MvvmCross.ViewModels;
-using MvvmCross.WeakSubscription;
 
 namespace VALBETRA.Core.Units.Associations.ViewModelParameters
 {

@@ -13,7 +13,6 @@ using VALBETRA.Core.Units.Messenger.Enums;
 using VALBETRA.Core.Units.Messenger.Extensions;
 using VALBETRA.Core.Units.Messenger.Models;
 using VALBETRA.Core.Units.Messenger.Models.POCO;
-using VALBETRA.Core.Units.Messenger.ViewModels;
 using Microsoft.Extensions.Logging;
 using MvvmCross;
 using MvvmCross.ViewModels;
@@ -64,7 +63,7 @@ namespace VALBETRA.Core.Units.Messenger.Collections
 			await _blocker.WaitAsync();
 			try
 			{
-				if (Mvx.IoCProvider.Resolve<PlatformAbstractions.IPlatformService>().Platform == PlatformAbstractions.PlatformType.iOS)
+				if (Mvx.IoCProvider.Resolve<PlatformAbstractions.IPlatformService>().Platform == Common.Enums.DevicePlatform.Ios)
 				{
 					await InvokeOnMainThreadAsync(() => ProcessMessages(list));
 				}
@@ -106,7 +105,7 @@ namespace VALBETRA.Core.Units.Messenger.Collections
 				{
 					var item = new MessagePOCO(message,
 						Members.FirstOrDefault(x => x.Id == message.SenderId),
-						Conversation.Type != ConversationType.SINGLE,
+						Conversation.Type != ConversationType.PERSONAL,
 						_getMessageActionsFunc);
 					if (_collection.Count == 0 || item.CreateTimeUnix > _collection.ElementAt(0).CreateTimeUnix)
 					{
@@ -224,7 +223,7 @@ namespace VALBETRA.Core.Units.Messenger.Collections
 				var col = list.Distinct(MessageEqualityComparer.Instance)
 					.Select(x => new MessagePOCO(x,
 						Members?.FirstOrDefault(y => y?.Id == x?.SenderId),
-						Conversation.Type != ConversationType.SINGLE,
+						Conversation.Type != ConversationType.PERSONAL,
 						_getMessageActionsFunc))
 					.ToList();
 				col.Sort(_comparare);
@@ -296,7 +295,7 @@ namespace VALBETRA.Core.Units.Messenger.Collections
 			{
 				var item = new MessagePOCO(message,
 					Members.FirstOrDefault(x => x.Id == message.SenderId),
-					Conversation.Type != ConversationType.SINGLE,
+					Conversation.Type != ConversationType.PERSONAL,
 					_getMessageActionsFunc);
 				_collection.RemoveAt(index);
 				foundItem.Update(message);

@@ -32,6 +32,8 @@ namespace VALBETRA.Core.Units.Publications.DTO
         public PublicationStatus Status { get; set; }
         [JsonProperty(PropertyName = "votingType")]
         public VotingType? VotingType { get; set; }
+        [JsonProperty(PropertyName = "endDate")]
+        public long? EndDate { get; set; }
 
         public EditPublicationData ToEditPublicationData(string publicationId)
         {

@@ -40,4 +40,15 @@ namespace VALBETRA.Core.Common.Models
             ErrorMessage = message;
         }
     }
+
+    public class TryDetailResultUI<TResult> : TryResultUI<TResult>
+    {
+        public string ErrorMessage;
+
+        public TryDetailResultUI(bool operationSucceeded, TResult result, string message = null)
+            : base(operationSucceeded, result)
+        {
+            ErrorMessage = message;
+        }
+    }
 }

@@ -13,4 +13,23 @@ namespace VALBETRA.Core.Common.Models
             OperationSucceeded = operationSucceeded;
         }
     }
+
+    public static class TryResult
+    {
+        public static TryResult<TResult> Create<TResult>(bool operationSucceeded, TResult result) =>
+            new TryResult<TResult>(operationSucceeded, result);
+
+        public static TryResult<TResult> Unsucceed<TResult>() =>
+            new TryResult<TResult>(false, default);
+    }
+
+    public class TryResult<TResult> : Try
+    {
+        public TryResult(bool operationSucceeded, TResult result = default) : base(operationSucceeded)
+        {
+            Result = result;
+        }
+
+        public TResult Result { get; private set; }
+    }
 }

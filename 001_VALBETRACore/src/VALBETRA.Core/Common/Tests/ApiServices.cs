@@ -3,7 +3,6 @@ using VALBETRA.Core.Units.Associations.API.Implementation;
 using VALBETRA.Core.Units.Associations.API.Interfaces;
 using VALBETRA.Core.Units.Authorization.API.Implementation;
 using VALBETRA.Core.Units.Authorization.API.Interfaces;
-using VALBETRA.Core.Units.Network.Emulation;
 using VALBETRA.Core.Units.Network.Rest.Services;
 using VALBETRA.Core.Units.Publications.API.Implementation;
 using VALBETRA.Core.Units.Publications.API.Interfaces;

@@ -36,7 +36,7 @@ namespace VALBETRA.Core.Handlers.Messaging
                         .InsertOrUpdate(serverMessage.DtoToEntity())
                         .ConfigureAwait(false);
                     var conversation = await Mvx.IoCProvider.Resolve<IConversationCacheService>().GetConversation(messageEntity.ConversationId).ConfigureAwait(false);
-                    Mvx.IoCProvider?.Resolve<IInternalNotificationHubService>()?.OnConversations(conversation);
+                    Mvx.IoCProvider?.Resolve<IInternalNotificationHubService>()?.OnConversations(new[] { conversation });
 
                     if (conversation != null)
                     {

@@ -26,7 +26,7 @@ namespace VALBETRA.Core.Handlers.Messaging
             Mvx.IoCProvider.Resolve<IInternalNotificationHubService>().UpdateConversationSettings(serverMessage);
 
             var conversation = await Mvx.IoCProvider.Resolve<IConversationCacheService>().GetConversation(serverMessage.ConversationId);
-            Mvx.IoCProvider.Resolve<IInternalNotificationHubService>().OnConversations(conversation);
+            Mvx.IoCProvider.Resolve<IInternalNotificationHubService>().OnConversations(new[] { conversation });
         }
     }
 }

@@ -13,7 +13,6 @@ using VALBETRA.Core.Units.Authorization.Enums;
 using VALBETRA.Core.Units.Authorization.Interfaces;
 using VALBETRA.Core.Units.Authorization.ViewModelParameters;
 using VALBETRA.Core.Units.Base;
-using VALBETRA.Core.Units.Common.Services;
 using VALBETRA.Core.Units.Network.Interfaces;
 using VALBETRA.Core.Units.SearchAddress.Interfaces;
 using VALBETRA.Core.Units.SearchAddress.ViewModelParameters;

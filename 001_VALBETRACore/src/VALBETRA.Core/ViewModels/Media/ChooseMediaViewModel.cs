@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using VALBETRA.Core.Common.Commands;
 using VALBETRA.Core.Common.Enums;
 using VALBETRA.Core.Common.Extensions;
 using VALBETRA.Core.Common.Models;
@@ -11,12 +10,12 @@ using VALBETRA.Core.Common.Models.Messages;
 using VALBETRA.Core.Common.Models.ViewModelParameters;
 using VALBETRA.Core.PlatformAbstractions;
 using VALBETRA.Core.Settings;
-using VALBETRA.Core.Settings.Abstract;
 using VALBETRA.Core.Units.Files.Interfaces;
 using VALBETRA.Core.ViewModels.Abstract;
 using MvvmCross.Commands;
 using MvvmCross;
 using Xamarin.Essentials;
+using DevicePlatform = VALBETRA.Core.Common.Enums.DevicePlatform;
 
 namespace VALBETRA.Core.ViewModels.Media
 {

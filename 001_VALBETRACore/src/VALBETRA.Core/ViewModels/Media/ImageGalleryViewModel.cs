@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using VALBETRA.Core.Common.Commands;
 using VALBETRA.Core.Common.Enums;
 using VALBETRA.Core.Common.Extensions;
 using VALBETRA.Core.Common.Models;

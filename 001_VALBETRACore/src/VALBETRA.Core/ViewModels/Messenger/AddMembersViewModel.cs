@@ -112,7 +112,7 @@ namespace VALBETRA.Core.ViewModels.Messenger
 
 		private void SetTitles()
 		{
-			Title = _operationType == OperationType.Add
+			Title = _operationType == OperationType.Create
 				? GetText("CreateChatTitle")
 				: GetText("AddMembersTitle");
 		}

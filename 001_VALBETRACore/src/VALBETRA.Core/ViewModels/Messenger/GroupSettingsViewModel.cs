@@ -5,7 +5,6 @@ using VALBETRA.Core.Common.Extensions;
 using VALBETRA.Core.Common.Interfaces;
 using VALBETRA.Core.Common.Models;
 using VALBETRA.Core.Common.Models.UserInteraction;
-using VALBETRA.Core.Ioc;
 using VALBETRA.Core.Resources;
 using VALBETRA.Core.Units.Files.Interfaces;
 using VALBETRA.Core.Units.Messenger.DbViews;

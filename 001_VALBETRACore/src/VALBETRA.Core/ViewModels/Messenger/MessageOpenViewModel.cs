@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using VALBETRA.Core.Ioc;
 using VALBETRA.Core.Units.Files.Enums;
 using VALBETRA.Core.Units.Messenger.Enums;
 using VALBETRA.Core.Units.Messenger.Helpers;

@@ -15,14 +15,12 @@ using VALBETRA.Core.Units.Files.Models;
 using VALBETRA.Core.Units.Messenger.Collections;
 using VALBETRA.Core.Units.Messenger.Comparers;
 using VALBETRA.Core.Units.Messenger.Models;
-using VALBETRA.Core.Units.Messenger.Models.DTO;
 using VALBETRA.Core.Units.Messenger.Models.FilePayloads;
 using VALBETRA.Core.Units.Messenger.Models.POCO;
 using VALBETRA.Core.Units.Messenger.Services.Abstractions;
 using VALBETRA.Core.Units.ProfileInformation.Interfaces;
 using VALBETRA.Core.Settings;
 using VALBETRA.Core.ViewModels.Abstract;
-using VALBETRA.Core.ViewModels.Associations.ListViewModels;
 using Xamarin.Essentials;
 
 namespace VALBETRA.Core.ViewModels.Messenger
@@ -185,7 +183,7 @@ namespace VALBETRA.Core.ViewModels.Messenger
 							return;
 						}
 
-						if (typeResult.Result == DocumentType.GIF || typeResult.Result == DocumentType.Png)
+						if (typeResult.Result == DocumentType.GIF || typeResult.Result == DocumentType.IMG)
 						{
 							await SendPhoto(conversation.Id, FileUrl);
 						}

@@ -389,7 +389,7 @@ namespace VALBETRA.Core.ViewModels.Notifications
         private async Task<bool> ReadAllConfirm()
         {
             return await UserInteractionService.ConfirmAsync(GetText("Notifications.ReadAll.Confirm"),
-                yesConfirmButtonText: GetText("YesString"), noConfirmButtonText: GetText("CancelString"));
+                okButton: GetText("YesString"), cancelButton: GetText("CancelString"));
         }
 
         private async Task ReadAllError()

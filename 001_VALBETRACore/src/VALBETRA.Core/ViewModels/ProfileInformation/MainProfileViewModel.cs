@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using VALBETRA.Core.Common.Collections;
+using VALBETRA.Core.Common.Constants;
 using VALBETRA.Core.Common.Enums;
 using VALBETRA.Core.Common.Extensions;
 using VALBETRA.Core.Common.Models;
 using VALBETRA.Core.Common.Models.UserInteraction;
-using VALBETRA.Core.ConverterValues;
 using VALBETRA.Core.Units.ProfileInformation.API.Interfaces;
 using VALBETRA.Core.Units.ProfileInformation.Comparers;
 using VALBETRA.Core.Units.ProfileInformation.Enums;
@@ -190,7 +190,7 @@ namespace VALBETRA.Core.ViewModels.ProfileInformation
 
 		private async Task ShowPrivacyPolicyError()
 		{
-			await AsyncAlertFromResources(CoreResource.CouldntGetPrivacySettings);
+			await AsyncAlertFromResources(LocalizableStrings.CouldntGetPrivacySettings);
 		}
 		
 		private async Task<bool> ShowNotifications()
@@ -208,7 +208,7 @@ namespace VALBETRA.Core.ViewModels.ProfileInformation
 
 		private async Task ShowNotificationsError()
 		{
-			await AsyncAlertFromResources(CoreResource.CouldnotGetNotificationSettingsString);
+			await AsyncAlertFromResources(LocalizableStrings.CouldnotGetNotificationSettingsString);
 		}
 		
 		private async Task ChangePassword()
@@ -307,7 +307,7 @@ namespace VALBETRA.Core.ViewModels.ProfileInformation
 			{
 				new SelectorItem()
 				{
-					Text = GetText(CoreResource.DeleteString),
+					Text = GetText(LocalizableStrings.DeleteString),
 					Id = (int) SelectorMenuProfileInformationItem.Delete,
 					Command = DeleteTransportCommand
 				}

@@ -127,7 +127,7 @@ namespace VALBETRA.Core.ViewModels.ProfileInformation
             await ServerCommandWrapperService.ServerCommandWrapperParallel(async () =>
             {
                 _generalNotificationsEnabled = value;
-                TryResult<string> changeResult = await _notificationsApiService.ChangeGlobalNotificationSettings(value);
+                var changeResult = await _notificationsApiService.ChangeGlobalNotificationSettings(value);
                 if (!changeResult.OperationSucceeded)
                 {
                     await AsyncAlertFromResources("CouldnotChangeNotificationSettingsString");
@@ -142,7 +142,7 @@ namespace VALBETRA.Core.ViewModels.ProfileInformation
             await ServerCommandWrapperService.ServerCommandWrapperParallel(async () =>
             {
                 _messengerNotificationsEnabled = value;
-                TryResult<string> changeResult = await _notificationsApiService.ChangeNotificationSettings(NotificationSettingsType.MESSENGER, value);
+                var changeResult = await _notificationsApiService.ChangeNotificationSettings(NotificationSettingsType.MESSENGER, value);
                 if (!changeResult.OperationSucceeded)
                 {
                     await AsyncAlertFromResources("CouldnotChangeNotificationSettingsString");
@@ -157,7 +157,7 @@ namespace VALBETRA.Core.ViewModels.ProfileInformation
             await ServerCommandWrapperService.ServerCommandWrapperParallel(async () =>
             {
                 _publicationsNotificationsEnabled = value;
-                TryResult<string> changeResult = await _notificationsApiService.ChangeNotificationSettings(NotificationSettingsType.PUBLICATIONS, value);
+                var changeResult = await _notificationsApiService.ChangeNotificationSettings(NotificationSettingsType.PUBLICATIONS, value);
                 if (!changeResult.OperationSucceeded)
                 {
                     await AsyncAlertFromResources("CouldnotChangeNotificationSettingsString");
@@ -172,7 +172,7 @@ namespace VALBETRA.Core.ViewModels.ProfileInformation
             await ServerCommandWrapperService.ServerCommandWrapperParallel(async () =>
             {
                 _communalNotificationsEnabled = value;
-                TryResult<string> changeResult = await _notificationsApiService.ChangeNotificationSettings(NotificationSettingsType.UTILITY_BILLS, value);
+                var changeResult = await _notificationsApiService.ChangeNotificationSettings(NotificationSettingsType.UTILITY_BILLS, value);
                 if (!changeResult.OperationSucceeded)
                 {
                     await AsyncAlertFromResources("CouldnotChangeNotificationSettingsString");
@@ -198,7 +198,7 @@ namespace VALBETRA.Core.ViewModels.ProfileInformation
         {
             await ServerCommandWrapperService.ServerCommandWrapperParallel(async () =>
             {
-                TryResult<string> changeResult = await _notificationsApiService.ChangeDnDSettings(DoNotDisturbEnabled,
+                var changeResult = await _notificationsApiService.ChangeDnDSettings(DoNotDisturbEnabled,
                                                                                                    DnDFromTime.TimeOfDay,
                                                                                                    DnDToTime.TimeOfDay,
                                                                                                    TimeZoneInfo.Local.Id);

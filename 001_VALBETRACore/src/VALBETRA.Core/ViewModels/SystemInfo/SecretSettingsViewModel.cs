@@ -101,7 +101,7 @@ namespace VALBETRA.Core.ViewModels.SystemInfo
         {
             if (CurrentEnvironment == serverEnvironment)
                 await AsyncAlertFromResources("System.SelectEnvironment.CurrentEnvironmentError");
-            else if (await UserInteractionService.ConfirmAsync(GetText("System.SelectEnvironment.Confirm"), yesString: GetText("YesString"), noString: GetText("NoString")))
+            else if (await UserInteractionService.ConfirmAsync(GetText("System.SelectEnvironment.Confirm"), okButton: GetText("YesString"), cancelButton: GetText("NoString")))
             {
                 _secretSettingsService.ChangeEnvironment(serverEnvironment);
                 await _logOutService.Logout();

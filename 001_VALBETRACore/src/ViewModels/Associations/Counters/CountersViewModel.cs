@@ -17,7 +17,6 @@ using VALBETRA.Core.Units.Associations.ViewModelParameters.Counters;
 using MvvmCross.Commands;
 using VALBETRA.Core.Units.Associations.ViewModelParameters;
 using VALBETRA.Core.Units.Associations.Models.POCO.Counters;
-using VALBETRA.Core.Common.Models.MessageBodies;
 using VALBETRA.Core.Units.Associations.Models.Messages.Counters;
 using VALBETRA.Core.Units.Network.Enums;
 using System.Collections.Generic;
@@ -167,7 +166,7 @@ namespace VALBETRA.Core.ViewModels.Associations.Counters
 
                 _settings = countersResponse.Result.Settings;
 
-                EmptyData.State = (countersResponse.Result?.Counters?.Count ?? 0) > 0 ? EmptyViewState.FilledList : EmptyViewState.EmptyList;
+                EmptyData.State = (countersResponse.Result?.Counters?.Count ?? 0) > 0 ? EmptyViewState.None : EmptyViewState.EmptyList;
                 var counters = countersResponse.Result?.Counters;
                 if (counters != null)
                     ItemsSource = new MvxObservableCollection<CounterPOCO>(counters.Select(x => new CounterPOCO(x, 
@@ -206,7 +205,7 @@ namespace VALBETRA.Core.ViewModels.Associations.Counters
                 return;
             
             ManagedItemsSource?.Remove(counterForDelete);
-            EmptyData.State = ItemsSource?.Count == 0 ? EmptyViewState.EmptyList : EmptyViewState.FilledList;
+            EmptyData.State = ItemsSource?.Count == 0 ? EmptyViewState.EmptyList : EmptyViewState.None;
         }
         
         private async Task EditCounter(CounterPOCO counter)
@@ -315,7 +314,7 @@ namespace VALBETRA.Core.ViewModels.Associations.Counters
             }
 
             ItemsSource.Remove(counter);
-            EmptyData.State = ItemsSource.Count == 0 ? EmptyViewState.EmptyList : EmptyViewState.FilledList;
+            EmptyData.State = ItemsSource.Count == 0 ? EmptyViewState.EmptyList : EmptyViewState.None;
         }
 
         private async Task<bool> DeleteCounterConfirm() => await UserInteractionService.ConfirmAsync(GetText("Counter.DeleteString"), "", GetText("YesString"), GetText("CancelString"), true);

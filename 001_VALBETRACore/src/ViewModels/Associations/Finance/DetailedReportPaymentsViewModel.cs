@@ -95,7 +95,7 @@ namespace VALBETRA.Core.ViewModels.Associations.Finance
             await ServerCommandWrapperService.ServerCommandWrapperParallel(async () =>
             {
                 CurrentPage = 0;
-                var result = _paymentDirection == PaymentDirection.Out
+                var result = _paymentDirection == PaymentDirection.DEBIT
                     ? await _financesApiService.GetExpenseReportByFlowsItems(_associationId, 
                         _flowItemId, 
                         _buildingId, 
@@ -161,7 +161,7 @@ namespace VALBETRA.Core.ViewModels.Associations.Finance
                 if (!CanLoadMore)
                     return;
 
-                var result = _paymentDirection == PaymentDirection.Out
+                var result = _paymentDirection == PaymentDirection.DEBIT
                     ? await _financesApiService.GetExpenseReportByFlowsItems(_associationId, 
                         _flowItemId, 
                         _buildingId,

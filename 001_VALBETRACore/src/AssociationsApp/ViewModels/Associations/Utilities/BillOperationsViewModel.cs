@@ -19,6 +19,7 @@ using VALBETRA.Core.Units.Associations.DTO.Counters;
 using VALBETRA.Core.Units.Associations;
 using VALBETRA.Core.Units.Associations.Interfaces;
 using VALBETRA.Core.Units.Associations.Enums;
+using VALBETRA.Core.Units.Associations.Enums.Counters;
 using VALBETRA.Core.Units.Associations.ViewModelParameters.Utilities;
 using VALBETRA.Core.ViewModels.Abstract;
 using VALBETRA.Core.Units.Associations.ViewModelParameters.Counters;
@@ -191,7 +192,7 @@ namespace VALBETRA.Core.ViewModels.Associations.Utilities
         {
             base.OnResume();
 
-            if (_platformService.Platform == Platform.iOS)
+            if (_platformService.Platform == DevicePlatform.Ios)
             {
                 return;
             }
@@ -246,8 +247,8 @@ namespace VALBETRA.Core.ViewModels.Associations.Utilities
                 ManagedItemsSource?.Clear();
 
                 EmptyData.State = billOperationResult.Result.Content.Count == 0
-                    ? EmptyViewState.NotFound
-                    : EmptyViewState.Default;
+                    ? EmptyViewState.EmptyList
+                    : EmptyViewState.None;
 
                 CurrentPage ++;
 

@@ -1,7 +1,6 @@
 using VALBETRA.Core.Common.Enums;
 using VALBETRA.Core.Units.Associations.API.Interfaces;
 using System.Collections.Generic;
-using VALBETRA.Core.Units.Associations.Models.MvxHelpers;
 using VALBETRA.Core.Units.Associations.Models.POCO.Utilities;
 using VALBETRA.Core.Units.Associations.Extensions;
 using VALBETRA.Core.Units.Associations.Models.Utilities;

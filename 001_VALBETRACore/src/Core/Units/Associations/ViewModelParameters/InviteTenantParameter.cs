@@ -1,5 +1,3 @@
-using VALBETRA.Core.Common.Models.Bridge;
-using VALBETRA.Core.Common.ViewModelParameters;
 using VALBETRA.Core.Units.Associations.Enums;
 using MvvmCross.ViewModels;
 

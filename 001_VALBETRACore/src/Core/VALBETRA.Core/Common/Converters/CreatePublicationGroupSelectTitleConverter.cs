@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using VALBETRA.Core.Common.Constants;
 using VALBETRA.Core.Resources;
 using MvvmCross.Converters;
 

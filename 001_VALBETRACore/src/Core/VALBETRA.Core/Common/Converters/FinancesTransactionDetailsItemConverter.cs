@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using VALBETRA.Core.Helpers;
+using VALBETRA.Core.Common.Constants;
 using VALBETRA.Core.Resources;
 using VALBETRA.Core.Units.Associations.Models.Finances;
 using MvvmCross.Converters;

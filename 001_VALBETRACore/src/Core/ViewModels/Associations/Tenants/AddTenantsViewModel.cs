@@ -202,7 +202,7 @@ namespace VALBETRA.Core.ViewModels.Associations.Tenants
                 ChooseTenantRoleCommand, ChooseOwnerRoleCommand);
 
             UserInteractionService.Selector(apartmentActions, selector => MakeChoose(selector),
-                GetText(_ => _.YourStatusString), GetText(_ => _.CancelString));
+                GetText("YourStatusString"), GetText("CancelString"));
         }
 
         private void ChooseHabitant()
@@ -230,14 +230,14 @@ namespace VALBETRA.Core.ViewModels.Associations.Tenants
         {
             if (!PhoneNumber.IsValidAuthorizationPhoneNumber(CountryInfo))
             {
-                PhoneNumberErrorString = GetText(_ => _.InvalidPhoneNumberString);
+                PhoneNumberErrorString = GetText("InvalidPhoneNumberString");
                 IsPhoneNumberError = true;
                 return;
             }
 
             if (!Role.HasValue)
             {
-                RoleErrorString = GetText(_ => _.Association.Tenants.AddTenant.RoleIsEmpty);
+                RoleErrorString = GetText("Association.Tenants.AddTenant.RoleIsEmpty");
                 IsRoleError = true;
                 return;
             }
@@ -285,14 +285,14 @@ namespace VALBETRA.Core.ViewModels.Associations.Tenants
         {
             if (string.IsNullOrEmpty(Name))
             {
-                NameErrorString = GetText(_ => _.NameIsEmptyString);
+                NameErrorString = GetText("NameIsEmptyString");
                 IsNameError = true;
                 return;
             }
 
             if (string.IsNullOrEmpty(LastName))
             {
-                LastNameErrorString = GetText(_ => _.LastNameIsEmptyString);
+                LastNameErrorString = GetText("LastNameIsEmptyString");
                 IsLastNameError = true;
                 return;
             }

@@ -92,6 +92,7 @@ namespace VALBETRA.Core.ViewModels.Associations.Tenants
                 ApartmentName = apartment.FullName;
                 ApartmentPan =  apartment.GetApartmentPan();
                 ApartmentSquare = apartment.GetApartmentSquare(_userAddressService.GetApartmentAssociationType(_apartmentId));
+                CanEditTenants = apartment.RoleInApartment == RoleInApartment.OWNER;
             }
 
             EmptyData = new EmptyData(

@@ -24,20 +24,20 @@ namespace VALBETRA.Core.Units.Publications.API.Implementation
         {
             return _privateRestApiService.TryPostAsync<AddCommentData, AddCommentResponse>(
                 new AddCommentData(publicationId, payload, messageType),
-                ServerUrlFactory.CreatePrivateRestUrl(ApiType.Publications, CommentsApiCommand.AddСomment));
+                ServerUrlFactory.CreatePrivateRestUrl(ApiType.Publications, CommentsApiCommand.Add));
         }
 
         public Task<TryApiResult<DeleteCommentResponse>> DeleteComment(string commentId)
         {
             return _privateRestApiService.TryDeleteAsync<object, DeleteCommentResponse>(new object(),
-                ServerUrlFactory.CreatePrivateRestUrl(ApiType.Publications, CommentsApiCommand.DeleteСomment, commentId));
+                ServerUrlFactory.CreatePrivateRestUrl(ApiType.Publications, CommentsApiCommand.Delete, commentId));
         }
 
         public Task<TryApiResult<PageableResponse<Comment>>> SyncComments(string publicationId, int page, int size)
         {
             return _privateRestApiService.TryPostAsync<SyncCommentsData, PageableResponse<Comment>>(
                 new SyncCommentsData(publicationId),
-                ServerUrlFactory.CreatePrivateRestUrl(ApiType.Publications, CommentsApiCommand.SyncСomments, page, size));
+                ServerUrlFactory.CreatePrivateRestUrl(ApiType.Publications, CommentsApiCommand.Sync, page, size));
         }
 
         public Task<TryApiResult<Likes>> SetLike(string commentId)

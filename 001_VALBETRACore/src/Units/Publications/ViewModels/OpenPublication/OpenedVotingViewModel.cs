@@ -90,7 +90,7 @@ namespace VALBETRA.Core.ViewModels.Publications.OpenPublication
         
         private void ShowPublicationVariant(VoteValue value)
         {
-            if (value == VotingVariants.VoteValue || value == VoteValue.NONE || Publication.Verdict != Verdict.UNDEFINED)
+            if (value == VotingVariants.VoteValue || value == VoteValue.UNDEFINED || Publication.Verdict != Verdict.UNDEFINED)
             {
                 VotedMembersCommand?.Execute(value);
                 return;

@@ -9,8 +9,6 @@ using VALBETRA.Core.Common.Enums;
 using VALBETRA.Core.Common.Extensions;
 using VALBETRA.Core.Common.Models;
 using VALBETRA.Core.Common.Models.UserInteraction;
-using VALBETRA.Core.Managers;
-using VALBETRA.Core.Services.ApplicationServices;
 using VALBETRA.Core.Units.Messenger.Collections;
 using VALBETRA.Core.Units.Messenger.Comparers;
 using VALBETRA.Core.Units.Messenger.Enums;
@@ -20,7 +18,6 @@ using VALBETRA.Core.Units.Messenger.Models.POCO;
 using VALBETRA.Core.Units.Messenger.Models.ViewModelParameters;
 using VALBETRA.Core.Units.Messenger.Services;
 using VALBETRA.Core.Units.Messenger.Services.Abstractions;
-using VALBETRA.Core.Units.Messenger.Services.Base;
 using VALBETRA.Core.Units.ProfileInformation.Interfaces;
 using VALBETRA.Core.Units.Users.Models;
 using VALBETRA.Core.ViewModels.Abstract;
@@ -125,7 +122,7 @@ namespace VALBETRA.Core.ViewModels.Messenger
 
         private void LoadingStateChanged(object sender, LoadingStateData loadingStateData)
         {
-            if (loadingStateData.ViewType != InternetEmptyViewType.Chats)
+            if (loadingStateData.ViewType != LoadingViewType.Messenger)
                 return;
 
             LoadingState = loadingStateData.State;
@@ -292,7 +289,7 @@ namespace VALBETRA.Core.ViewModels.Messenger
 
         private async Task DeleteConversation(ConversationPOCO conversation)
         {
-            if (conversation.Type != ConversationType.Dialog && conversation.Type != ConversationType.CUSTOM)
+            if (conversation.Type != ConversationType.PERSONAL && conversation.Type != ConversationType.CUSTOM)
             {
                 if (!await _conversationSettingsService.CanDeleteGroup(conversation.Id))
                 {

@@ -4,7 +4,6 @@ using System.Windows.Input;
 using VALBETRA.Core.Common.Collections;
 using VALBETRA.Core.Common.Enums;
 using VALBETRA.Core.Common.Models;
-using VALBETRA.Core.Services.ApplicationServices;
 using VALBETRA.Core.Units.Messenger.Entities;
 using VALBETRA.Core.Units.Messenger.Models.POCO;
 using VALBETRA.Core.Units.Messenger.Models.ViewModelParameters;

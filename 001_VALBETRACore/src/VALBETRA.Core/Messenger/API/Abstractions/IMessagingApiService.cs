@@ -13,7 +13,7 @@ namespace VALBETRA.Core.Units.Messenger.API.Abstractions
 {
     public interface IMessagingApiService
     {
-        Task<TryApiResult<List<MessageDTO>>> GetMessages(string conversationId, long startMessageIndex, int count, string messagesHash);
+        Task<TryApiResult<List<MessageDTO>>> GetMessages(string conversationId, long startMessageIndex, int count, string messagesHash = null);
 
         Task<TryApiResult<SendMessageResponse>> SendMessage(MessageEntity message, CancellationToken cancellationToken);
 

@@ -62,7 +62,7 @@ namespace VALBETRA.Core.Units.Messenger.Helpers
         private static bool IsCorrectStatus(this MessageStatus status)
         {
             return status == MessageStatus.FORMED ||
-                   status == MessageStatus.SENDING ||
+                   status == MessageStatus.SENT ||
                    status == MessageStatus.DELIVERED;
         }
     }

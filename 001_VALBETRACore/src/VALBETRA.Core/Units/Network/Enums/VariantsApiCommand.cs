@@ -2,6 +2,10 @@ namespace VALBETRA.Core.Units.Network.Enums
 {
     public enum VariantsApiCommand
     {
-        DeletePublicationVariant
+        AddPublicationVariant,
+
+        DeletePublicationVariant,
+
+        EditPublicationVariant
     }
 }

@@ -177,7 +177,7 @@ namespace VALBETRA.Core.Units.Network.Services
                     SocketStatus = SocketStatus.Connecting;
                     _webSocket.SetCookie(new Cookie(SettingUriService.DeviceIdXHeader, _platformService.UniqueDeviceId));
                     _webSocket.SetCookie(new Cookie(SettingUriService.AuthorizationXHeader, ServerHeaderExtensions.GetAuthorizationXHeader(_platformService.UniqueDeviceId)));
-                    var isConnected = await _webSocket.ConnectAsync();
+                    var isConnected = await _webSocket.ConnectTaskAsync();
                     if (isConnected == false)
                     {
                         _logger.LogInformation($"{nameof(OpenAsync)} Connect failed");
@@ -213,7 +213,7 @@ namespace VALBETRA.Core.Units.Network.Services
                 if (IsOpened)
                 {
                     SocketStatus = SocketStatus.Disconnecting;
-                    await _webSocket.CloseAsync().ConfigureAwait(false);
+                    await _webSocket.CloseTaskAsync().ConfigureAwait(false);
                     SocketStatus = SocketStatus.Disconnected;
                 }
             }

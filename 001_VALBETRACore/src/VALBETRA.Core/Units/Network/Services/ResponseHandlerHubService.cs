@@ -1,8 +1,6 @@
 using System;
 using VALBETRA.Core.Common.Interfaces;
 using VALBETRA.Core.Handlers;
-using VALBETRA.Core.PlatformAbstractions.Extensions;
-using VALBETRA.Core.Resources.Strings;
 using VALBETRA.Core.Units.Network.Extensions;
 using VALBETRA.Core.Units.Network.Interfaces;
 using VALBETRA.Core.Units.Network.Models;

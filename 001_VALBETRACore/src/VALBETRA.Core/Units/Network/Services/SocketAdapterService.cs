@@ -202,7 +202,7 @@ namespace VALBETRA.Core.Units.Network.Services
 
                     _webSocket.SetCookie(new Cookie(SettingUriService.SecureHeader, _tokenService.JWToken?.Token));
 
-                    if (!await _webSocket.ConnectAsync())
+                    if (!await _webSocket.ConnectTaskAsync())
                     {
                         await _tokenService.RefreshAccessToken();
                         SocketStatus = SocketStatus.Disconnected;
@@ -241,7 +241,7 @@ namespace VALBETRA.Core.Units.Network.Services
                 if (IsOpened)
                 {
                     SocketStatus = SocketStatus.Disconnecting;
-                    await _webSocket.CloseAsync().ConfigureAwait(false);
+                    await _webSocket.CloseTaskAsync().ConfigureAwait(false);
                     SocketStatus = SocketStatus.Disconnected;
                 }
             }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using VALBETRA.Core.Units.Cars.Models;
 using VALBETRA.Core.Units.ProfileInformation.Models.POCO;
 
 namespace VALBETRA.Core.Units.ProfileInformation.Comparers

@@ -4,7 +4,6 @@ using VALBETRA.Core.Common.Interfaces;
 using VALBETRA.Core.Common.Models;
 using VALBETRA.Core.Common.Models.ViewModelParameters;
 using VALBETRA.Core.Resources;
-using VALBETRA.Core.Units.Chats.Enums;
 using VALBETRA.Core.Units.Messenger.Models;
 using VALBETRA.Core.Units.ProfileInformation.Enums;
 using VALBETRA.Core.Units.Users.DTO;

@@ -13,9 +13,9 @@ namespace VALBETRA.Core.Units.Publications.Models
                                string fileName,
                                bool main,
                                DocumentType documentType,
-                               long size,
-                               double height,
-                               double width)
+                               long size = 0L,
+                               double? height = null,
+                               double? width = null)
         {
             Link = link;
             Name = fileName;

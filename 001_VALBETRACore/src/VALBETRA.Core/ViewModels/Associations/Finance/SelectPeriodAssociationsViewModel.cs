@@ -1,14 +1,11 @@
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
-using VALBETRA.Core.Services;
 using VALBETRA.Core.ViewModels.Abstract;
-using OwnerType = VALBETRA.Core.Enums.OwnerType;
 using System.Windows.Input;
 using System;
 using VALBETRA.Core.Helpers;
 using System.Threading.Tasks;
 using VALBETRA.Core.Common.Extensions;
-using VALBETRA.Core.Units.Finances.Models;
 using VALBETRA.Core.Units.Associations.ViewModelParameters.Finances;
 
 namespace VALBETRA.Core.ViewModels.Associations.Finance

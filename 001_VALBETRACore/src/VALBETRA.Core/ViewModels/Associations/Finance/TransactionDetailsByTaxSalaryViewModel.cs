@@ -1,10 +1,8 @@
 using MvvmCross.Navigation;
 using VALBETRA.Core.Common.Interfaces;
-using VALBETRA.Core.Services;
 using VALBETRA.Core.ViewModels.Abstract;
 using VALBETRA.Core.Units.Associations.Enums.Payments;
 using VALBETRA.Core.Units.Associations.Enums;
-using VALBETRA.Core.Units.Finances.POCO;
 using VALBETRA.Core.Helpers;
 using MvvmCross.ViewModels;
 using VALBETRA.Core.Units.Associations.ViewModelParameters.Finances;

@@ -7,7 +7,7 @@ using VALBETRA.Core.PlatformAbstractions;
 using VALBETRA.Core.Units.Associations.API;
 using VALBETRA.Core.Units.Associations.API.ApiCommands;
 using VALBETRA.Core.Units.Associations.Interfaces;
-using VALBETRA.Core.Units.Associations.Models.API.Utilities;
+using VALBETRA.Core.Units.Network.Enums;
 using VALBETRA.Core.Units.Associations.Models.Utilities;
 using VALBETRA.Core.Units.Associations.ViewModelParameters.Utilities;
 using VALBETRA.Core.Units.Files.Interfaces;

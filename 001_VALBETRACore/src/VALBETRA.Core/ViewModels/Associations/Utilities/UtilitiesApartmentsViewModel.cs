@@ -1,5 +1,4 @@
 using System.Windows.Input;
-using VALBETRA.Core.Helpers.Extensions;
 using System.Threading.Tasks;
 using System.Linq;
 using VALBETRA.Core.Common.Models.Messages;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using VALBETRA.Core.Helpers.Extensions;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using VALBETRA.Core.Common.Enums;

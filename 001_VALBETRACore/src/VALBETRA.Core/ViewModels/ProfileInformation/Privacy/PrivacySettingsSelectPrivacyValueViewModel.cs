@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using VALBETRA.Core.ServicesWrappers;
 using VALBETRA.Core.Units.Messenger.Services.Abstractions;
 using VALBETRA.Core.Units.ProfileInformation.API.Interfaces;
 using VALBETRA.Core.Units.ProfileInformation.Enums;

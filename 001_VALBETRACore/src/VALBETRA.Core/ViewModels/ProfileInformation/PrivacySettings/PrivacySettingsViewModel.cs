@@ -9,7 +9,6 @@ using VALBETRA.Core.Units.Messenger.Models.POCO;
 using VALBETRA.Core.Units.Messenger.Services.Abstractions;
 using VALBETRA.Core.Units.ProfileInformation.API.Interfaces;
 using VALBETRA.Core.Units.ProfileInformation.Interfaces;
-using VALBETRA.Core.Units.ProfileInformation.Models.Events;
 using VALBETRA.Core.Units.ProfileInformation.Models.POCO;
 using VALBETRA.Core.Units.ProfileInformation.Models.ViewModelParameters;
 using VALBETRA.Core.Units.Publications.Comparers;

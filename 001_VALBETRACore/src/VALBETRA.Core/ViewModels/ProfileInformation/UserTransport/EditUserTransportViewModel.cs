@@ -88,7 +88,7 @@ namespace VALBETRA.Core.ViewModels.ProfileInformation.UserTransport
 
         public override Task Initialize()
         {
-            if (_operationType == OperationType.Add) { return Task.FromResult(false); }
+            if (_operationType == OperationType.Create) { return Task.FromResult(false); }
 
             TransportType = _userTransport.TransportBrand.TransportType;
             Brand = new AutocompletePOCO(AutocompleteMapperFactory.ToAutocompleteItem(_userTransport.TransportBrand, AutocompleteType.TransportBrand));
@@ -171,7 +171,7 @@ namespace VALBETRA.Core.ViewModels.ProfileInformation.UserTransport
                 }
             };
 
-            if (_operationType == OperationType.Add)
+            if (_operationType == OperationType.Create)
             {
                 var addResult = await _userTransportService.AddTransport(transport);
                 if (!addResult.OperationSucceeded)

@@ -3,14 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using VALBETRA.Core.Api.Interfaces;
 using VALBETRA.Core.Common.Enums;
 using VALBETRA.Core.Common.Extensions;
 using VALBETRA.Core.Common.Interfaces;
 using VALBETRA.Core.Common.Models;
-using VALBETRA.Core.Common.Models.Exceptions;
-using VALBETRA.Core.Interfaces.Navigation.Arguments;
-using VALBETRA.Core.Interfaces.Navigation.Models;
 using VALBETRA.Core.PlatformAbstractions;
 using VALBETRA.Core.Settings;
 using VALBETRA.Core.Units.Associations.Enums;
@@ -152,7 +148,7 @@ namespace VALBETRA.Core.ViewModels.Publications.CreatePublication
         {
             await ServerCommandWrapperService.ServerCommandWrapperParallel(async () =>
             {
-                if (_operationType == VariantOperationType.CreateExists || _operationType == VariantOperationType.Create)
+                if (_operationType == VariantOperationType.CreateExists || _operationType == VariantOperationType.CreateNew)
                     return;
 
                 if (_operationType == VariantOperationType.EditNew || _operationType == VariantOperationType.EditExists)
@@ -291,7 +287,7 @@ namespace VALBETRA.Core.ViewModels.Publications.CreatePublication
             if(FilesItemsSource != null)
                 attachments.AddRange(FilesItemsSource.Select(x => x.ToPublicationFile()));
 
-            if (_operationType == VariantOperationType.Create || _operationType == VariantOperationType.EditNew)
+            if (_operationType == VariantOperationType.CreateNew || _operationType == VariantOperationType.EditNew)
             {
                 await NavigationService.Close(this, new ViewModelResult(new Variant
                 {

@@ -11,7 +11,6 @@ using VALBETRA.Core.Units.ProfileInformation.Interfaces;
 using VALBETRA.Core.Units.Publications.Comparers;
 using VALBETRA.Core.Units.Publications.Models.ViewModelParameters;
 using VALBETRA.Core.ViewModels.Abstract;
-using VALBETRA.Core.ViewModels.Validators;
 
 namespace VALBETRA.Core.ViewModels.Publications.CreatePublication
 {
@@ -20,7 +19,7 @@ namespace VALBETRA.Core.ViewModels.Publications.CreatePublication
 		private string _selectedGroupId;
 		private List<ShortGroupView> _groups;
 		private string _searchQuery;
-		public override string Title => GetText(CoreResource.SelectGroupViewString);
+		public override string Title => GetText(LocalizableStrings.SelectGroupViewString);
 
 		public SelectGroupViewModel(ICommonEmptyInfoService commonEmptyInfoService)
 		{

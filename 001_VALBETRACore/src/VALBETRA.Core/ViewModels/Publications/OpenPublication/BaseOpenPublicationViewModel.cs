@@ -3,8 +3,6 @@ using VALBETRA.Core.Common.Interfaces;
 using VALBETRA.Core.Common.Models;
 using VALBETRA.Core.Common.Models.UserInteraction;
 using VALBETRA.Core.Common.Models.ViewModelParameters;
-using VALBETRA.Core.Common.Service.Interface;
-using VALBETRA.Core.Events;
 using VALBETRA.Core.Helpers;
 using VALBETRA.Core.PlatformAbstractions;
 using VALBETRA.Core.ViewModels.Abstract;

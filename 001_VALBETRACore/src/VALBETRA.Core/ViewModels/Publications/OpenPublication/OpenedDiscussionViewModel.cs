@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using VALBETRA.Core.Common.Interfaces;
-using VALBETRA.Core.Semantics.Extensions;
 using VALBETRA.Core.Units.Files.Interfaces;
 using VALBETRA.Core.Units.ProfileInformation.Interfaces;
 using VALBETRA.Core.Units.Publications.DTO;

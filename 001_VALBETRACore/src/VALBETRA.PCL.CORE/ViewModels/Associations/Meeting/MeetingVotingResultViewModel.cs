@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using VALBETRA.Core.Common.Models;
-using VALBETRA.Core.Common.Units.Abstract.Services;
 using VALBETRA.Core.Settings;
 using VALBETRA.Core.Units.Associations.API.Interfaces;
 using VALBETRA.Core.Units.Associations.DTO.Meeting;

@@ -22,7 +22,7 @@ namespace VALBETRA.Core.Handlers.Messaging
                 return;
             }
 
-            if (conversation.Type == Common.Enums.ConversationType.PERSONAL)
+            if (conversation.Type == Units.Messenger.Enums.ConversationType.PERSONAL)
             {
                 var loadProfileResult = await Mvx.IoCProvider.Resolve<IUserFetchService>().FetchProfilesAsync(new List<string> { conversation.InterlocutorId });
                 if (!loadProfileResult.OperationSucceeded) 

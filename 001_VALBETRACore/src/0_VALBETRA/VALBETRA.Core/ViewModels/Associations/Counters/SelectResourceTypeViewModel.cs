@@ -1,4 +1,3 @@
-using VALBETRA.Core.Units.Associations.Constants;
 using VALBETRA.Core.Units.Associations.Models.Counters;
 using VALBETRA.Core.ViewModels.Abstract;
 using System.Linq;

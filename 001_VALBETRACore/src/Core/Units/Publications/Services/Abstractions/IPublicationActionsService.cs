@@ -18,7 +18,7 @@ namespace VALBETRA.Core.Units.Publications.Services.Abstractions
         /// </summary>
         /// <param name="publicationsType">Publication type, to create</param>
         /// <returns>Whether is allowed</returns>
-        Task<(bool IsAllowed, PublicationCreateDisabledReason DisabledReason)> CanCreatePublicationByType(
+        Task<(bool IsAllowed, PublicationCreateDisabledReason disabledReason)> CanCreatePublicationByType(
             PublicationsType publicationsType);
 
 

@@ -5,7 +5,6 @@ namespace VALBETRA.Core.Units.Publications.Services.Abstractions
 {
     using VALBETRA.Core.Common.Models;
     using VALBETRA.Core.Common.Models.ViewModelParameters;
-    using VALBETRA.Core.Units.Alerts.Services;
     using VALBETRA.Core.Units.Publications.DTO;
     using VALBETRA.Core.Units.Publications.Enums;
     using VALBETRA.Core.Units.Publications.Models;

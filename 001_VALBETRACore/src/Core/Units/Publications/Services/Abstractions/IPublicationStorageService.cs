@@ -3,7 +3,6 @@ using VALBETRA.Core.Units.Publications.Models;
 
 namespace VALBETRA.Core.Units.Publications.Services.Abstractions
 {
-    using VALBETRA.Core.Common.Models.Usings;
     using VALBETRA.Core.Units.Publications.DTO;
 
     public interface IPublicationStorageService

@@ -110,7 +110,7 @@ namespace VALBETRA.Core.ViewModels.Associations.Counters
             set => SetProperty(ref _canSaveIndications, value);
         }
 
-        ConsumptionViewType _selectedConsumptionViewType = ConsumptionViewType.Table;
+        ConsumptionViewType _selectedConsumptionViewType = ConsumptionViewType.List;
 
         public ConsumptionViewType SelectedConsumptionViewType
         {

@@ -2,7 +2,7 @@ namespace VALBETRA.Core.Units.Associations.Enums.Counters
 {
     public enum CounterSelectedPage
     {
-        Indication,
+        Indications,
         Consumption
     }
 }

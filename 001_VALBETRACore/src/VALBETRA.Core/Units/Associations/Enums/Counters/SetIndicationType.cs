@@ -5,5 +5,6 @@ namespace VALBETRA.Core.Units.Associations.Enums.Counters
         DISABLED,
         ADMIN_PRIORITY,
         SAME_PRIORITY,
+        ADMIN
     }
 }

@@ -22,12 +22,12 @@ namespace VALBETRA.Core.Units.Associations.Models.POCO
 
             if (string.IsNullOrEmpty(service.CompanyName))
             {
-                LogoFileUrl = associationLogo.GetImagesUri();
+                LogoFileUrl = associationLogo.GetImagesUri(PhotoSize.Middle);
                 CompanyName = associationName;
             }
             else
             {
-                LogoFileUrl = service.CompanyLogoLink.GetImagesUri();
+                LogoFileUrl = service.CompanyLogoLink.GetImagesUri(PhotoSize.Middle);
                 CompanyName = service.CompanyName;
             }
 

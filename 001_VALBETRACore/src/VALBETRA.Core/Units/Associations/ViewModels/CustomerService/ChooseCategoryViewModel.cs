@@ -9,7 +9,6 @@ namespace VALBETRA.Core.ViewModels.Associations.CustomerService
     using VALBETRA.Core.Units.Associations.Models.UserAddresses;
     using VALBETRA.Core.Units.Associations.ViewModelParameters;
     using VALBETRA.Core.ViewModels.Abstract;
-    using VALBETRA.Core.ViewModels.Abstract.ViewsControlls;
     using MvvmCross.Commands;
     using System;
     using System.Collections.Generic;

@@ -13,7 +13,6 @@ namespace VALBETRA.Core.ViewModels.Associations.CustomerService
     using VALBETRA.Core.Units.Associations.ViewModelParameters;
     using VALBETRA.Core.Units.Associations.ViewModelParameters.CustomerService;
     using VALBETRA.Core.ViewModels.Abstract;
-    using VALBETRA.Core.ViewModels.Abstract.ViewsControlls;
     using VALBETRA.Core.ViewModels.Associations.CustomerService.AddEditTask;
     using Extend;
     using MvvmCross.Commands;

@@ -4,8 +4,6 @@ using VALBETRA.Core.Common.Models.UserInteraction;
 using VALBETRA.Core.Common.Models.ViewModelParameters;
 using VALBETRA.Core.Helpers;
 using VALBETRA.Core.Resources;
-using VALBETRA.Core.Services;
-using VALBETRA.Core.Services.API.Interfaces;
 using VALBETRA.Core.Units.Associations.API.Interfaces;
 using VALBETRA.Core.Units.Associations.Enums.CustomerService;
 using VALBETRA.Core.Units.Associations.Helpers;
@@ -23,7 +21,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using VALBETRA.Core.Units.Associations.Models.CommunityOfficial;
 
 namespace VALBETRA.Core.ViewModels.Associations.CustomerService
 {

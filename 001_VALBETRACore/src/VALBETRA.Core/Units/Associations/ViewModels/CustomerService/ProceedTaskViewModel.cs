@@ -1,4 +1,3 @@
-using VALBETRA.Core.Services;
 using VALBETRA.Core.Units.Associations.Enums.CustomerService;
 using VALBETRA.Core.Units.Associations.Interfaces.CustomerService;
 using VALBETRA.Core.Units.Associations.Models.CustomerService;

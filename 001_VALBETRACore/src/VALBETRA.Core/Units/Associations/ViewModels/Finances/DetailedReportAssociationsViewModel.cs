@@ -2,7 +2,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using VALBETRA.Core.Common.Enums;
 using VALBETRA.Core.Common.Models;
-using VALBETRA.Core.Resources.Strings;
 using VALBETRA.Core.Settings;
 using VALBETRA.Core.Units.Associations.API.Interfaces;
 using VALBETRA.Core.Units.Associations.Enums;

@@ -171,7 +171,7 @@ namespace VALBETRA.Core.Units.Messenger.Models.Payloads
                     return;
                 }
 
-                Mvx.IoCProvider.Resolve<IMvxMessenger>().Publish(new FileLoadedMessage(this, File.Link, result.Result), false);
+                Mvx.IoCProvider.Resolve<IMvxMessenger>().Publish(new FileLoadedMessage(this, File.Link, result.Result));
 
                 FilePath = result.Result;
                 FileLoadingStatus = FileLoadingStatus.Loaded;

@@ -2,8 +2,6 @@ using VALBETRA.Core.Resources;
 using VALBETRA.Core.Units.Messenger.Enums;
 using VALBETRA.Core.Units.Messenger.Extensions;
 using VALBETRA.Core.Units.Users.Models.POCO;
-using VALBETRA.Core.Units.Users.Models.Settings;
-using VALBETRA.Core.Units.Users.Services.Interfaces;
 using MvvmCross;
 using MvvmCross.ViewModels;
 using Newtonsoft.Json;

@@ -1,11 +1,9 @@
 using System.Threading.Tasks;
 using VALBETRA.Core.Common.Models;
-using VALBETRA.Core.Connector.Enums;
 using VALBETRA.Core.Resources;
 using VALBETRA.Core.Units.Authorization.DTO;
 using VALBETRA.Core.Units.Network.Enums;
 using VALBETRA.Core.Units.Network.Factories;
-using VALBETRA.Core.Units.Network.Rest.API;
 using VALBETRA.Core.Units.Network.Rest.Interfaces;
 using VALBETRA.Core.Units.ProfileInformation.API.ApiCommands;
 using VALBETRA.Core.Units.ProfileInformation.API.Interfaces;

@@ -1,5 +1,4 @@
 using VALBETRA.Core.Common.Models;
-using VALBETRA.Core.Units.Cars.Models;
 using VALBETRA.Core.Units.ProfileInformation.Models.UserTransport;
 
 namespace VALBETRA.Core.Units.ProfileInformation.Models.POCO

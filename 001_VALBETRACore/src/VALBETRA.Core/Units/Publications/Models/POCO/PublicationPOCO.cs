@@ -8,7 +8,6 @@ using VALBETRA.Core.Units.Publications.DTO;
 using VALBETRA.Core.Units.Publications.Enums;
 using VALBETRA.Core.Units.Publications.Models.Interfaces;
 using VALBETRA.Core.Units.Publications.Models.Messages;
-using VALBETRA.Core.Units.Publications.Responses;
 using VALBETRA.Core.Units.Publications.Services.Abstractions;
 using MvvmCross;
 using MvvmCross.Commands;

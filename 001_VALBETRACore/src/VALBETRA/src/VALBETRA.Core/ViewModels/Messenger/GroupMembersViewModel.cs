@@ -1,5 +1,8 @@
 namespace VALBETRA.Core.ViewModels.Messenger;
 
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
 using System.Windows.Input;
 using Common.Enums;
 using Common.Interfaces;

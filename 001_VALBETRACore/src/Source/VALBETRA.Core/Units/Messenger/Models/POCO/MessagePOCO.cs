@@ -20,9 +20,6 @@ using VALBETRA.Core.Units.Messenger.Services;
 using VALBETRA.Core.Units.ProfileInformation.Interfaces;
 using VALBETRA.Core.Units.Users.Models.POCO;
 using Newtonsoft.Json;
-using VALBETRA.Core.Managers.Chats;
-using VALBETRA.Core.Managers.Server.DTO;
-using VALBETRA.Core.Units.Messenger.Managers;
 using VALBETRA.Core.Units.Messenger.Models.Messages;
 using VALBETRA.Core.Units.Messenger.Factories;
 using VALBETRA.Core.Units.Messenger.Entities;
@@ -358,7 +355,7 @@ namespace VALBETRA.Core.Units.Messenger.Models.POCO
             MessageIndex = message.MessageIndex;
             EditTimeUnix = message.EditTime;
             IsEdited = (message.EditTime ?? 0) > 0;
-            CanSetLike = IsGroup && message.Status > MessageStatus.SENDING &&
+            CanSetLike = IsGroup && message.Status > MessageStatus.FORMED &&
                          message.Status < MessageStatus.VIEWED;
             IsLiked = message.Liked ?? default;
             LikesCount = message.LikesCount ?? default;
@@ -418,7 +415,7 @@ namespace VALBETRA.Core.Units.Messenger.Models.POCO
 
         public ICommand CancelSendingCommand => _cancelSendingCommand ??= new MvxCommand(() =>
         {
-            if (Status != MessageStatus.SENDING)
+            if (Status != MessageStatus.FORMED)
                 return;
 
             Mvx.IoCProvider.Resolve<IMvxMessenger>().Publish(new CancelSendingMessage(this, Message));
@@ -471,7 +468,7 @@ namespace VALBETRA.Core.Units.Messenger.Models.POCO
                 return;
             }
 
-            if (Status == MessageStatus.SENDING)
+            if (Status == MessageStatus.FORMED)
             {
                 Mvx.IoCProvider.Resolve<IMvxMessenger>().Publish(new CancelSendingMessage(this, Message));
                 return;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Common;
 using VALBETRA.Core.Units.Users.Entities;
 
 namespace VALBETRA.Core.Units.Users.Services.Abstractions

@@ -33,7 +33,7 @@ namespace VALBETRA.Core.Units.Files.Services
 
         public async Task< TryResult< string > > TryCheckFile( string filePath, string fileName )
         {
-            if ( File.Exists(filePath) )
+            if ( System.IO.File.Exists(filePath) )
                 return TryResult.Create( true, fileName );
 
             var fileNameWithoutExtension = MimeTypeExtensions.GetFileNameWithoutExtension( fileName, filePath );

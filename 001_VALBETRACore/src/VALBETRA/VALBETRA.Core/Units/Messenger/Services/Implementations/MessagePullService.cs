@@ -123,7 +123,7 @@ namespace VALBETRA.Core.Units.Messenger.Services.Implementations
                 .GroupBy(x => x.SenderId)
                 .Select(x => x.FirstOrDefault());
 
-            await _syncDataContextService.UsersEntitySyncService.InsertOrUpdate(updatedUsers.DtosToUserEntities(), updateAvatar: false);
+            await _syncDataContextService.UsersEntitySyncService.InsertOrUpdate(updatedUsers.DtosToUserEntities(), false);
 
             if (Mvx.IoCProvider.TryResolve<IPreloadImageService>(out var preloadImageService))
             {

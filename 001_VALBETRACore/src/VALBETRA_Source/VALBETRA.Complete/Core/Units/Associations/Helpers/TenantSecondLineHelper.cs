@@ -8,7 +8,7 @@ namespace VALBETRA.Core.Units.Associations.Helpers
     {
         public static string GetTenantSecondLine(RegistrationStatus registrationStatus, RoleInApartment roleInApartment, ApartmentStatus apartmentStatus)
         {
-            if (registrationStatus == RegistrationStatus.UNREGISTERED)
+            if (registrationStatus == RegistrationStatus.REGISTRATION)
             {
                 return GetTenantSecondLineForUnregisteredUser(roleInApartment);
             }

@@ -5,7 +5,6 @@ using VALBETRA.Core.Resources;
 using VALBETRA.Core.PlatformAbstractions;
 using VALBETRA.Core.Units.Authorization.Interfaces;
 using VALBETRA.Core.Units.Authorization.Enums;
-using VALBETRA.Core.Units.AppLogs.Enums;
 using VALBETRA.Core.Units.Network.Interfaces;
 using VALBETRA.Core.Units.Authorization.API.Interfaces;
 using VALBETRA.Core.Units.Network.Models;

@@ -1,6 +1,5 @@
 using VALBETRA.Core.PlatformAbstractions;
 using VALBETRA.Core.Units.Authorization.Interfaces;
-using VALBETRA.Core.Units.AppLogs.Enums;
 
 namespace VALBETRA.Core.Units.Authorization.Implementation
 {

@@ -13,7 +13,7 @@ namespace VALBETRA.Core.Units.Users.API.Implementations
             GetUsers(System.Collections.Generic.List<string> userIds)
         {
             DTO.GetUsersData? usersData = new(userIds);
-            System.Uri? url = Network.Factories.ServerUrlFactory.CreatePrivateRestUrl(Network.Enums.ApiType.Users,
+            string url = Network.Factories.ServerUrlFactory.CreatePrivateRestUrl(Network.Enums.ApiType.Users,
                 UsersApiCommand.GetUsers);
             return _privateRestApiService.TryPostAsync<DTO.GetUsersData, Common.Models.PageableResponse<Models.User>>(
                 usersData, url);
@@ -21,7 +21,7 @@ namespace VALBETRA.Core.Units.Users.API.Implementations
 
         public System.Threading.Tasks.Task<Common.Models.TryApiResult<DTO.OpenUserProfile>> GetUserProfile(string userId)
         {
-            System.Uri? url =
+            string url =
                 Network.Factories.ServerUrlFactory.CreatePrivateRestUrl(Network.Enums.ApiType.Users,
                     UsersApiCommand.Profile, userId);
             return _privateRestApiService.TryGetAsync<DTO.OpenUserProfile>(url);

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using VALBETRA.Core.Common.Models;
 using VALBETRA.Core.Units.Network.Enums;
 using VALBETRA.Core.Units.Network.Factories;
-using VALBETRA.Core.Units.Network.Rest.Implementation;
 using VALBETRA.Core.Units.Network.Rest.Interfaces;
 using VALBETRA.Core.Units.Publications.API.Interfaces;
 using VALBETRA.Core.Units.Publications.DTO;

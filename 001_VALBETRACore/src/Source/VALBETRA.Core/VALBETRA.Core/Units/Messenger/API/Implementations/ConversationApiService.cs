@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using VALBETRA.Core.Common.Models;
-using VALBETRA.Core.Ecosystem.Helpers;
 using VALBETRA.Core.Units.Messenger.API.Abstractions;
 using VALBETRA.Core.Units.Messenger.DTO;
 using VALBETRA.Core.Units.Network.Enums;

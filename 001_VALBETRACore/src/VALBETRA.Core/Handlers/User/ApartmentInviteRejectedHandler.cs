@@ -1,0 +1,6 @@
+namespace VALBETRA.Core.Handlers.User
+{
+    public class ApartmentInviteRejectedHandler : ApartmentsChangedHandler
+    {
+    }
+}

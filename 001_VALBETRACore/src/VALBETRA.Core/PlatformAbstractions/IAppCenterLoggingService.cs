@@ -1,0 +1,7 @@
+namespace VALBETRA.Core.PlatformAbstractions
+{
+    public interface IAppCenterLoggingService
+    {
+        void SetUserId(string userId);
+    }
+}

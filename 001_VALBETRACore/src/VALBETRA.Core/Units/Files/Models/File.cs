@@ -1,0 +1,10 @@
+namespace VALBETRA.Core.Units.Files.Models
+{
+    /// <summary>
+    /// A file stored on the server, as the upload answers it.
+    /// </summary>
+    public class File
+    {
+        public string Link { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace VALBETRA.Core.Units.SearchAddress.API.ApiCommands
+{
+    public enum AssociationSearchApiCommand
+    {
+        StrictSearch,
+
+        UnstrictSearch,
+
+        AssociationInfo
+    }
+}

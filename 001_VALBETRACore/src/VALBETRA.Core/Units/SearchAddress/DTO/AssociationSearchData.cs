@@ -1,0 +1,10 @@
+using Newtonsoft.Json;
+
+namespace VALBETRA.Core.Units.SearchAddress.DTO
+{
+    public class AssociationSearchData
+    {
+        [JsonProperty("query")]
+        public string Query { get; set; }
+    }
+}

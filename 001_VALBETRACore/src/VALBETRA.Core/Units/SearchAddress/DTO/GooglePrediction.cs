@@ -1,0 +1,16 @@
+using Newtonsoft.Json;
+
+namespace VALBETRA.Core.Units.SearchAddress.DTO
+{
+    /// <summary>
+    /// An address that the place search offers for the typed text.
+    /// </summary>
+    public class GooglePrediction
+    {
+        [JsonProperty("description")]
+        public string Description { get; set; }
+
+        [JsonProperty("place_id")]
+        public string PlaceId { get; set; }
+    }
+}

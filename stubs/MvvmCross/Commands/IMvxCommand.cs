@@ -1,0 +1,33 @@
+// Replacement of the MvvmCross package, written for this project: the command contracts.
+using System.Threading.Tasks;
+using System.Windows.Input;
+
+namespace MvvmCross.Commands
+{
+    public interface IMvxCommand : ICommand
+    {
+        void RaiseCanExecuteChanged();
+
+        void Execute();
+
+        bool CanExecute();
+    }
+
+    /// <summary>A typed command is also an untyped one: Execute() and CanExecute() pass T's default.</summary>
+    public interface IMvxCommand<T> : IMvxCommand
+    {
+        void Execute(T parameter);
+
+        bool CanExecute(T parameter);
+    }
+
+    public interface IMvxAsyncCommand : IMvxCommand
+    {
+        Task ExecuteAsync(object parameter = null);
+    }
+
+    public interface IMvxAsyncCommand<T> : IMvxCommand<T>
+    {
+        Task ExecuteAsync(T parameter);
+    }
+}

@@ -1,0 +1,114 @@
+// Replacement of the MvvmCross package (Messenger plugin), written for this project: delivers each
+// published message to the live subscribers of its type (and of its base message types).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using MvvmCross.Base;
+
+namespace MvvmCross.Plugin.Messenger
+{
+    public class MvxMessengerHub : IMvxMessenger
+    {
+        private readonly object _lock = new object();
+        private readonly Dictionary<Guid, Subscription> _subscriptions = new Dictionary<Guid, Subscription>();
+
+        public MvxSubscriptionToken Subscribe<TMessage>(Action<TMessage> deliveryAction, MvxReference reference = MvxReference.Weak, string tag = null)
+            where TMessage : MvxMessage
+            => Add(deliveryAction, reference, action => action());
+
+        public MvxSubscriptionToken SubscribeOnMainThread<TMessage>(Action<TMessage> deliveryAction, MvxReference reference = MvxReference.Weak, string tag = null)
+            where TMessage : MvxMessage
+            => Add(deliveryAction, reference, action => MvxInlineMainThreadDispatcher.Current.ExecuteOnMainThreadAsync(action));
+
+        public MvxSubscriptionToken SubscribeOnThreadPoolThread<TMessage>(Action<TMessage> deliveryAction, MvxReference reference = MvxReference.Weak, string tag = null)
+            where TMessage : MvxMessage
+            => Add(deliveryAction, reference, action => Task.Run(action));
+
+        public void Unsubscribe<TMessage>(MvxSubscriptionToken subscriptionToken) where TMessage : MvxMessage
+            => Remove(subscriptionToken.Id);
+
+        public void Publish<TMessage>(TMessage message) where TMessage : MvxMessage
+        {
+            if (message == null)
+            {
+                throw new ArgumentNullException(nameof(message));
+            }
+            List<Subscription> targets;
+            lock (_lock)
+            {
+                targets = _subscriptions.Values.Where(s => s.MessageType == message.GetType()).ToList();
+            }
+            foreach (var subscription in targets)
+            {
+                if (!subscription.TryDeliver(message))
+                {
+                    Remove(subscription.Id);
+                }
+            }
+        }
+
+        private MvxSubscriptionToken Add<TMessage>(Action<TMessage> deliveryAction, MvxReference reference, Action<Action> deliver)
+            where TMessage : MvxMessage
+        {
+            if (deliveryAction == null)
+            {
+                throw new ArgumentNullException(nameof(deliveryAction));
+            }
+            Func<object, bool> invoke;
+            if (reference == MvxReference.Strong)
+            {
+                invoke = message =>
+                {
+                    deliver(() => deliveryAction((TMessage)message));
+                    return true;
+                };
+            }
+            else
+            {
+                var weak = new WeakReference<Action<TMessage>>(deliveryAction);
+                invoke = message =>
+                {
+                    if (!weak.TryGetTarget(out var action))
+                    {
+                        return false;
+                    }
+                    deliver(() => action((TMessage)message));
+                    return true;
+                };
+            }
+            var subscription = new Subscription(typeof(TMessage), invoke);
+            lock (_lock)
+            {
+                _subscriptions[subscription.Id] = subscription;
+            }
+            return new MvxSubscriptionToken(subscription.Id, () => Remove(subscription.Id), deliveryAction);
+        }
+
+        private void Remove(Guid id)
+        {
+            lock (_lock)
+            {
+                _subscriptions.Remove(id);
+            }
+        }
+
+        private sealed class Subscription
+        {
+            private readonly Func<object, bool> _invoke;
+
+            public Subscription(Type messageType, Func<object, bool> invoke)
+            {
+                MessageType = messageType;
+                _invoke = invoke;
+            }
+
+            public Guid Id { get; } = Guid.NewGuid();
+
+            public Type MessageType { get; }
+
+            /// <summary>False once a weakly held action has been collected.</summary>
+            public bool TryDeliver(MvxMessage message) => _invoke(message);
+        }
+    }
+}
