@@ -153,12 +153,12 @@ namespace VALBETRA.Core.ViewModels.Associations.Meeting.Progress
             Meeting = data.Meeting;
             Participant = data.Participant;
 
-            CanChangeOffline = Meeting.Status >= MeetingStatus.REGISTRATION;
+            CanChangeOffline = Meeting.Status >= MeetingStatus.IN_PROGRESS;
         }
         
         private void SetVotingListInfo()
         {
-            CanChangeVotingListSigning = Meeting.Status >= MeetingStatus.REGISTRATION;
+            CanChangeVotingListSigning = Meeting.Status >= MeetingStatus.IN_PROGRESS;
             VotingListTitle = Meeting.Type.GetVotingListTitle(_offline);
             VotingListFileName = Meeting.Type.GetVotingListFileTitleForProgress(_offline);
         }

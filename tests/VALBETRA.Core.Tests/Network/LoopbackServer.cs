@@ -35,6 +35,8 @@ namespace VALBETRA.Core.Tests.Network
 
         public List<Request> Requests { get; } = new List<Request>();
 
+        public string ContentType { get; set; } = "application/json";
+
         private async Task Serve()
         {
             while (_listener.IsListening)
@@ -60,7 +62,7 @@ namespace VALBETRA.Core.Tests.Network
                 var (status, body) = _answer(request);
                 var bytes = Encoding.UTF8.GetBytes(body ?? string.Empty);
                 context.Response.StatusCode = status;
-                context.Response.ContentType = "application/json";
+                context.Response.ContentType = ContentType;
                 await context.Response.OutputStream.WriteAsync(bytes);
                 context.Response.Close();
             }

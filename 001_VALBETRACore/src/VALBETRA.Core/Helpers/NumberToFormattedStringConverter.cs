@@ -23,7 +23,7 @@ namespace VALBETRA.Core.Helpers
         /// <summary>
         /// Two decimals, comma separated: 1234.5 is "1 234,50".
         /// </summary>
-        public static string DoubleToDecimalStringComma(double value)
+        public static string DoubleToDecimalStringComma(this double value)
         {
             return value.ToString("#,0.00", CommaFormat);
         }

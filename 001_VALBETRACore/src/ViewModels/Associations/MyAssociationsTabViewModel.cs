@@ -534,7 +534,7 @@ namespace VALBETRA.Core.ViewModels.Associations
             {
                 if (selector.Command != null)
                 {
-                    selector.Command.Execute();
+                    selector.Command.Execute(null);
                 }
                 else
                 {

@@ -93,6 +93,32 @@ namespace VALBETRA.Core.Common.Collections
             }
         }
 
+        /// <summary>
+        /// Removes the items whose ids are in <paramref name="ids"/>.
+        /// </summary>
+        public Task Remove(IEnumerable<string> ids)
+        {
+            var idList = ids.ToList();
+            return Remove(x => idList.Contains(x.Id));
+        }
+
+        /// <summary>
+        /// Removes the items that match <paramref name="predicate"/>.
+        /// </summary>
+        public Task Remove(System.Func<TPoco, bool> predicate)
+        {
+            return MvxInlineMainThreadDispatcher.Current.ExecuteOnMainThreadAsync(() =>
+            {
+                lock (_locker)
+                {
+                    foreach (var item in this.Where(predicate).ToList())
+                    {
+                        base.Remove(item);
+                    }
+                }
+            });
+        }
+
         private static TPoco CreateItem(T model)
         {
             var item = new TPoco();

@@ -11,6 +11,7 @@ using VALBETRA.Core.Units.Associations.Models.Messages;
 using VALBETRA.Core.Units.Associations.Models.InfoDesk;
 using VALBETRA.Core.Units.Associations.Models.POCO;
 using VALBETRA.Core.Units.Associations.Models.UserAddresses;
+using VALBETRA.Core.Units.Associations.ViewModelParameters;
 using VALBETRA.Core.ViewModels.Abstract;
 using VALBETRA.Core.PlatformAbstractions;
 using MvvmCross;

@@ -375,7 +375,7 @@ namespace VALBETRA.Core.ViewModels.Publications
 
                     _currentPage++;
                     CanLoadMessages = commentsResult.Result.Content.Count >= _currentSize;
-                    CommentLoadState = CanLoadMessages ? CommentLoadState.Loaded : CommentLoadState.AllLoaded;
+                    CommentLoadState = CanLoadMessages ? CommentLoadState.Loaded : CommentLoadState.AllCommentsLoaded;
                 });
 
             if (CommentLoadState == CommentLoadState.Loading)

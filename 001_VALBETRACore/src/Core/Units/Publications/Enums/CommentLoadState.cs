@@ -6,6 +6,8 @@ namespace VALBETRA.Core.Units.Publications.Enums
         CanLoadMore,
         Loaded,
         ErrorLoading,
-        EmptyList
+        EmptyList,
+        AllCommentsLoaded,
+        Initialization
     }
 }

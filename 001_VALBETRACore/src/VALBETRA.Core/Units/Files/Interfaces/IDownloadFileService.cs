@@ -10,9 +10,9 @@ namespace VALBETRA.Core.Units.Files.Interfaces
     {
         Task<TryResult<string>> TryCheckFile(string filePath, string fileName);
 
-        Task<TryResult<string>> TryCheckFileAndDownload(string filePath, string fileName,
+        Task<TryResult<string>> TryCheckFileAndDownload(string filePath, string fileName = null,
             CancellationToken cancellationToken = default, IProgress<ProgressDownloadBytes> progress = default,
-            bool withToken = false,
-            bool forceDownload = false);
+            bool isPrivateFile = false,
+            bool forceDownload = false, bool ignoreMain = false, bool ignoreCache = false);
     }
 }

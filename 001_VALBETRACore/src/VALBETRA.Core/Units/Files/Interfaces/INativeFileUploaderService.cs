@@ -12,7 +12,7 @@ namespace VALBETRA.Core.Units.Files.Interfaces
         event EventHandler<FileUploadProgress> FileUploadProgress;
 
         Task<FileUploadResponse> UploadFileAsync(
-            string url, FilePathItem fileItem,
+            string serverUrl, FilePathItem filePathItem,
             System.Collections.Generic.IDictionary<string, string> headers = null,
             System.Collections.Generic.IDictionary<string, string> parameters = null, string boundary = null,
             CancellationToken cancellationToken = default, Action<FileUploadProgress> progress = null);

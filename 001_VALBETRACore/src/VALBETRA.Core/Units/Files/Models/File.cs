@@ -1,3 +1,5 @@
+using VALBETRA.Core.Units.Associations.Enums;
+
 namespace VALBETRA.Core.Units.Files.Models
 {
     /// <summary>
@@ -6,5 +8,7 @@ namespace VALBETRA.Core.Units.Files.Models
     public class File
     {
         public string Link { get; set; }
+
+        public DocumentType DocumentType { get; set; }
     }
 }

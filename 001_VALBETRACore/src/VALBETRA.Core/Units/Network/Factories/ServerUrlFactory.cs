@@ -14,8 +14,8 @@ namespace VALBETRA.Core.Units.Network.Factories
         public static string CreatePublicRestUrl(ApiType apiType, Enum command, params object[] args) =>
             CreateUrl(SettingUriService.PublicRestUri, apiType, command, args);
 
-        public static string CreatePrivateRestUrl(ApiType apiType, Enum command, params object[] args) =>
-            CreateUrl(SettingUriService.PrivateRestUri, apiType, command, args);
+        public static string CreatePrivateRestUrl(ApiType apiType, Enum command, params object[] queryParams) =>
+            CreateUrl(SettingUriService.PrivateRestUri, apiType, command, queryParams);
 
         private static string CreateUrl(string baseUri, ApiType apiType, Enum command, object[] args)
         {

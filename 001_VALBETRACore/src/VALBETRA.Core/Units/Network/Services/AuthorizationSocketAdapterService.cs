@@ -47,7 +47,7 @@ namespace VALBETRA.Core.Units.Network.Services
             _messageBroker = messageBroker;
             _logger = logger;
             _webSocket = new WebSocket(SettingUriService.WebSocketUri);
-            _webSocket.SslConfiguration.EnabledSslProtocols = SslProtocols.Tls12;
+            if (_webSocket.IsSecure) _webSocket.SslConfiguration.EnabledSslProtocols = SslProtocols.Tls12;
             _webSocket.OnMessage += OnMessageReceived;
             _webSocket.OnError += OnError;
             _webSocket.OnClose += OnClose;

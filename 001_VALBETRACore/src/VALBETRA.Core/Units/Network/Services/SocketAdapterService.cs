@@ -49,7 +49,7 @@ namespace VALBETRA.Core.Units.Network.Services
             secretSettingsService.InitSettings();
             _webSocket = new WebSocketSharp.WebSocket(SettingUriService.WebSocketUri);
 
-            _webSocket.SslConfiguration.EnabledSslProtocols = SslProtocols.Tls12;
+            if (_webSocket.IsSecure) _webSocket.SslConfiguration.EnabledSslProtocols = SslProtocols.Tls12;
             _webSocket.OnMessage += OnMessageReceived;
             _webSocket.OnError += OnError;
             _webSocket.OnClose += OnClose;

@@ -8,15 +8,18 @@ namespace VALBETRA.Core.Units.Network.Stomp
     /// </summary>
     public static class WebSocketExtensions
     {
-        public static Task<bool> SendAsync(this WebSocket webSocket, string message)
-        {
-            if (webSocket.ReadyState != WebSocketState.Open)
-                return Task.FromResult(false);
+        /// <summary>
+        /// Sends on a worker thread: the library's own asynchronous calls start delegates in a way .NET no longer supports.
+        /// </summary>
+        public static Task<bool> SendAsync(this WebSocket webSocket, string message) =>
+            Task.Run(() =>
+            {
+                if (webSocket.ReadyState != WebSocketState.Open)
+                    return false;
 
-            TaskCompletionSource<bool> completion = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
-            webSocket.SendAsync(message, completion.SetResult);
-            return completion.Task;
-        }
+                webSocket.Send(message);
+                return webSocket.ReadyState == WebSocketState.Open;
+            });
 
         public static Task<bool> ConnectTaskAsync(this WebSocket webSocket) =>
             Task.Run(() =>

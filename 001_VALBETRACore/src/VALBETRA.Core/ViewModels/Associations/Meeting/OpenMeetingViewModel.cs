@@ -69,7 +69,7 @@ namespace VALBETRA.Core.ViewModels.Associations.Meeting
             OpenInitiatorProfileCommand = ServerCommandWrapperService
                 .GetParallelCommand<Initiator>(OpenInitiatorProfile);
             OpenDocumentCommand = ServerCommandWrapperService
-                .GetWithBusyCommand<MeetingFile>(OpenDocument, errorFunc: OpenDocumentError);
+                .GetWithBusyCommand<MeetingFile>(OpenDocument, errorAction: OpenDocumentError);
             OpenSignFileCommand = ServerCommandWrapperService
                 .GetWithBusyCommand<MeetingSigningFileType>(OpenSignFile);
             SignInvitationCommand = ServerCommandWrapperService
@@ -480,7 +480,7 @@ namespace VALBETRA.Core.ViewModels.Associations.Meeting
         {
             base.OnResume();
 
-            if (_platformService.Platform == MobilePlatform.Web)
+            if (_platformService.Platform == Common.Enums.DevicePlatform.Unknown)
                 return;
 
             if (!_initialized)
@@ -531,7 +531,7 @@ namespace VALBETRA.Core.ViewModels.Associations.Meeting
 
         private async Task OpenSignFile(MeetingSigningFileType fileType)
         {
-            if (fileType == MeetingSigningFileType.Invitation)
+            if (fileType == MeetingSigningFileType.INVITATION)
                 await DownloadAndOpenDocumentFromId(Meeting.Invitation.FileId);
             else
                 await DownloadAndOpenDocumentFromId(Meeting.VotingList.FileId);

@@ -252,7 +252,7 @@ namespace VALBETRA.Core.ViewModels.Associations.Neighborhood
 
         protected override async Task FillItemsSourceTask()
         {
-            _ = await Blocker.WaitAsync()
+            await Blocker.WaitAsync()
                 .ConfigureAwait(false);
 
             IsLoading = true;
@@ -333,7 +333,7 @@ namespace VALBETRA.Core.ViewModels.Associations.Neighborhood
 
         protected override async Task LoadMore()
         {
-            _ = await Blocker.WaitAsync()
+            await Blocker.WaitAsync()
                 .ConfigureAwait(false);
 
             IsMoreLoading = true;

@@ -195,7 +195,7 @@ namespace VALBETRA.Core.ViewModels.Publications.OpenPublication
             EditCommand = ServerCommandWrapperService.GetParallelCommand(Edit);
             DeleteCommand = ServerCommandWrapperService.GetWithBusyCommand(Delete, DeleteConfirm);
             OpenAuthorProfileCommand = ServerCommandWrapperService.GetParallelCommand(OpenAuthorProfile);
-            DocumentSelectedCommand = ServerCommandWrapperService.GetWithBusyCommand<PublicationFilePOCO>(DocumentSelected, errorHandler: DroidSelectionError);
+            DocumentSelectedCommand = ServerCommandWrapperService.GetWithBusyCommand<PublicationFilePOCO>(DocumentSelected, errorAction: DroidSelectionError);
             SelectedPhotoCommand = ServerCommandWrapperService.GetParallelCommand<PublicationPhotoPOCO>(PhotoSelected);
             OpenCommentsCommand = ServerCommandWrapperService.GetParallelCommand(OpenComments);
             OpenViewedUsersCommand = ServerCommandWrapperService.GetParallelCommand(OpenViewedUsers);

@@ -1,7 +1,7 @@
 using System;
-using VALBETRA.Core.Helpers;
 using VALBETRA.Core.Common.Interfaces;
 using VALBETRA.Core.Common.Models;
+using VALBETRA.Core.Helpers;
 using VALBETRA.Core.Units.Notifications.Enums;
 using VALBETRA.Core.Units.Notifications.Models.Messages;
 using VALBETRA.Core.Units.ProfileInformation.Enums;

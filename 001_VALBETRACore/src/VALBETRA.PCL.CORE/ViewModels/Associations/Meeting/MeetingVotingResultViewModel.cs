@@ -135,7 +135,7 @@ namespace VALBETRA.Core.ViewModels.Associations.Meeting
 
         private void SetVotesCalculationText(MeetingVotesCalculation votesCalculation)
         {
-            if (votesCalculation == MeetingVotesCalculation.ByCount)
+            if (votesCalculation == MeetingVotesCalculation.BY_COUNT)
             {
                 VotesCalculationText = GetText("Meeting.VotingResult.Calculation.ByCount");
             }

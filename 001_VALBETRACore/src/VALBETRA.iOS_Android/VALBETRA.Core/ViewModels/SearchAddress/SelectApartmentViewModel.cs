@@ -148,7 +148,7 @@ namespace VALBETRA.Core.ViewModels.SearchAddress
 				CurrentPage = 0;
 
 				var apartmentsResponse = await _propertyApplyApiService.SearchApartments(null, _searchedAssociation.AssociationId, _searchedAssociation.BuildingId,
-					page: 0, limit: 20);
+					page: 0, count: 20);
 				if (!apartmentsResponse.OperationSucceeded)
 				{
 					EmptyData.State = EmptyViewState.NoInternetConnection;
@@ -179,7 +179,7 @@ namespace VALBETRA.Core.ViewModels.SearchAddress
 				CurrentPage = 0;
 
 				var apartmentsResponse =
-					await _propertyApplyApiService.SearchApartments(query, _searchedAssociation.AssociationId, _searchedAssociation.BuildingId, page: 0, limit: 20);
+					await _propertyApplyApiService.SearchApartments(query, _searchedAssociation.AssociationId, _searchedAssociation.BuildingId, page: 0, count: 20);
 				if (!apartmentsResponse.OperationSucceeded)
 				{
 					if (ItemsSource is null || ItemsSource.Count == 0)
@@ -217,7 +217,7 @@ namespace VALBETRA.Core.ViewModels.SearchAddress
 
 				var apartmentsResponse =
 					await _propertyApplyApiService.SearchApartments(SearchQuery, _searchedAssociation.AssociationId, _searchedAssociation.BuildingId, page: CurrentPage,
-						limit: CurrentLimit);
+						count: CurrentLimit);
 				if (!apartmentsResponse.OperationSucceeded)
 				{
 					return;

@@ -572,8 +572,8 @@ namespace VALBETRA.Core.ViewModels.Associations.CustomerService
 
             return await UserInteractionService.ConfirmAsync(
                 GetText("CustomerService.Task.DeleteConfirm"),
-                okText: GetText("YesString"),
-                cancelText: GetText("NoString"));
+                okButton: GetText("YesString"),
+                cancelButton: GetText("NoString"));
         }
         #endregion
 

@@ -192,7 +192,7 @@ namespace VALBETRA.Core.ViewModels.Associations.CustomerService.AddEditTask {
                     break;
             }
 
-            if (OperationType == AddEditTaskOperationType.Add) {
+            if (OperationType == OperationType.Create) {
                 var addTransaction = 
                     await _taskOperationAdminService.AddTask(taskData);
 

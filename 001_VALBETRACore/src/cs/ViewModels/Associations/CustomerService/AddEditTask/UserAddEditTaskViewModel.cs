@@ -109,7 +109,7 @@ namespace VALBETRA.Core.ViewModels.Associations.CustomerService.AddEditTask
             {
                 CategoryId = SelectedCategory.Id,
                 Content = Content.Trim(),
-                Priority = IsHighPriority ? CustomerTaskPriority.HIGH : CustomerTaskPriority.NONE,
+                Priority = IsHighPriority ? CustomerTaskPriority.HIGH : CustomerTaskPriority.NORMAL,
                 Attachments = attachments,
                 AssociationId = Association?.Id
             };
@@ -124,7 +124,7 @@ namespace VALBETRA.Core.ViewModels.Associations.CustomerService.AddEditTask
                     break;
             }
 
-            if (OperationType == TaskOperationType.CREATE)
+            if (OperationType == OperationType.Create)
             {
                 var result = await _taskOperationService.AddTask(data);
                 if (!result.OperationSucceeded)

@@ -45,8 +45,10 @@ namespace VALBETRA.Core.Units.Files.Services
             string filePath,
             string fileName,
             CancellationToken cancellationToken, IProgress< ProgressDownloadBytes > progress,
-            bool withToken = false, bool forceDownload = false )
+            bool isPrivateFile = false, bool forceDownload = false, bool ignoreMain = false, bool ignoreCache = false )
         {
+            var withToken = isPrivateFile || ignoreMain;
+            forceDownload |= ignoreCache;
             var fileNameWithoutExtension = MimeTypeExtensions.GetFileNameWithoutExtension( fileName, filePath );
 
             if ( !forceDownload )

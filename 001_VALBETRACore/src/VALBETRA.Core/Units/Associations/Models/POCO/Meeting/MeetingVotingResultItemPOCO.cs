@@ -35,7 +35,7 @@ namespace VALBETRA.Core.Units.Associations.Models.POCO.Meeting
                 NotVotedResultPercent = votingResultItem.NotVotedResults.Percent
             };
 
-            if (meetingVotesCalculation == MeetingVotesCalculation.Memberwise)
+            if (meetingVotesCalculation == MeetingVotesCalculation.BY_COUNT)
             {
                 return;
             }

@@ -15,7 +15,7 @@ namespace VALBETRA.Core.Units.Authorization.Implementation
             _settingsBaseService = settingsBaseService;
 
             _isAutorized = _settingsBaseService.Get(false, "IsAutorized");
-            _isWelcomeViewed = _settingsBaseService.Get(true, "IsWelcomeViewed");
+            _isWelcomeViewed = _settingsBaseService.Get(false, "IsWelcomeViewed");
         }
 
         public bool IsWelcomeViewed

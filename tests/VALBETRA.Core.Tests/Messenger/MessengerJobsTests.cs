@@ -1,0 +1,250 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using MvvmCross;
+using VALBETRA.Core.Common.Enums;
+using VALBETRA.Core.Common.Models;
+using VALBETRA.Core.Tests.SignIn;
+using Newtonsoft.Json;
+using VALBETRA.Core.Units.Authorization.Interfaces;
+using VALBETRA.Core.Units.Files.Interfaces;
+using VALBETRA.Core.Units.Messenger.API.Abstractions;
+using VALBETRA.Core.Units.Messenger.Models.FilePayloads;
+using VALBETRA.Core.Units.Messenger.Services.Abstractions;
+using VALBETRA.Core.Units.Messenger.DTO;
+using VALBETRA.Core.Units.Messenger.Enums;
+using VALBETRA.Core.Units.Messenger.Models;
+using VALBETRA.Core.Units.Messenger.Models.ViewModelParameters;
+using VALBETRA.Core.Units.Network.Enums;
+using VALBETRA.Core.Units.Users.Models.POCO;
+using VALBETRA.Core.ViewModels.Abstract;
+using VALBETRA.Core.ViewModels.Messenger;
+using Xunit;
+
+namespace VALBETRA.Core.Tests.Messenger
+{
+    [Collection(SignInHost.Collection)]
+    public class MessengerJobsTests
+    {
+        private const long Time = 1_700_000_000_000;
+
+        [Fact]
+        public async Task ConversationList_ShowsTheStoredConversations_WithTheirLastMessage_AndOpensTheChat()
+        {
+            var host = MessengerHost.Start();
+            await MessengerHost.AddConversation("c1");
+            await using (var context = MessengerHost.Db())
+            {
+                context.Messages.Add(MessengerHost.Message("m1", "c1", Time, 1));
+                await context.SaveChangesAsync();
+            }
+
+            await host.Navigation.Navigate<ConversationListViewModel, ViewModelParameter>(new ViewModelParameter(null));
+            var list = host.Shown.OfType<ConversationListViewModel>().Single();
+            await Until(() => list.ManagedItemsSource?.Count == 1);
+
+            var conversation = list.ManagedItemsSource.Single();
+            Assert.Equal(("Group c1", "text m1"), (conversation.Name, conversation.LastMessage));
+
+            await list.SelectionChangedCommand.ExecuteAsync(conversation);
+            var chat = host.Shown.OfType<ChatViewModel>().Single();
+            Assert.Equal("c1", chat.ConversationId);
+        }
+
+        [Fact]
+        public async Task Chat_ShowsTheMessages_SendsAReply_EditsIt_AndMarksTheConversationRead()
+        {
+            var host = MessengerHost.Start();
+            await MessengerHost.AddConversation("c1");
+            await using (var context = MessengerHost.Db())
+            {
+                context.Messages.Add(MessengerHost.Message("m1", "c1", Time, 1));
+                await context.SaveChangesAsync();
+            }
+            var sent = new List<string>();
+            var edited = new List<string>();
+            SignInHost.Use(Double<IMessagingApiService>.With(
+                ("GetMessages", _ => Task.FromResult(TryApiResult.Create(true, new List<MessageDTO>()))),
+                ("UpdateMessageStatus", _ => Task.FromResult(TryApiResult.Unsucceed<ConversationMessageStatusData>())),
+                ("EditMessage", args =>
+                {
+                    edited.Add((string)args[0]);
+                    return Task.FromResult(TryApiResult.Create(true, default(ResponseStatus)));
+                }),
+                ("SendMessage", args =>
+                {
+                    var message = (Units.Messenger.Entities.MessageEntity)args[0];
+                    sent.Add($"{message.Payload}>{message.ReplyToMessageId}");
+                    return Task.FromResult(TryApiResult.Create(true, new SendMessageResponse { Id = "srv-2", Index = 2, ServerReceiveTime = Time + 1000 }));
+                })));
+
+            await host.Navigation.Navigate<ChatViewModel, ViewModelParameter>(new ViewModelParameter(new ChatParameter { ConversationId = "c1" }));
+            var chat = host.Shown.OfType<ChatViewModel>().Single();
+            await Until(() => chat.Messages?.Source?.Any(x => x.Id == "m1") == true);
+
+            chat.Messages.Source.Single(x => x.Id == "m1").ActionCommand.Execute(ActionTypeEnum.Reply);
+            await Until(() => chat.EditReplyState == EditReplyState.Reply);
+            chat.MessageText = "an answer";
+            chat.SendMessageCommand.Execute(null);
+            await Until(() => chat.Messages.Source.Any(x => x.Id == "srv-2" && x.Status == MessageStatus.SENT));
+            Assert.Equal(new[] { "an answer>m1" }, sent);
+
+            chat.Messages.Source.Single(x => x.Id == "srv-2").ActionCommand.Execute(ActionTypeEnum.Edit);
+            await Until(() => chat.MessageText == "an answer");
+            chat.MessageText = "a better answer";
+            chat.SendMessageCommand.Execute(null);
+            await Until(() => chat.EditReplyState == EditReplyState.None && edited.Count == 1);
+
+            await using (var context = MessengerHost.Db())
+            {
+                Assert.Equal("a better answer", context.Messages.Single(x => x.Id == "srv-2").Payload);
+                Assert.Equal(MessageStatus.VIEWED, context.Messages.Single(x => x.Id == "m1").Status);
+                Assert.Equal(0, context.Conversations.Single().UnreadCount);
+            }
+        }
+
+        [Fact]
+        public async Task GroupSettings_ClearTheHistory_SwitchNotifications_AndAddMembers()
+        {
+            MessengerHost.Start();
+            await MessengerHost.AddConversation("c1", lastIndex: 4);
+            await using (var context = MessengerHost.Db())
+            {
+                context.Messages.Add(MessengerHost.Message("m1", "c1", Time, 4));
+                await context.SaveChangesAsync();
+            }
+            var ok = Task.FromResult(TryApiResult.Create(true, default(ResponseStatus)));
+            SignInHost.Use(Double<IConversationApiService>.With(("ClearConversation", _ => ok)));
+            SignInHost.Use(Double<IGroupSettingsApiService>.With(("ChangeConversationNotificationSettings", _ => ok), ("UpdateConversationSettings", _ => ok)));
+            SignInHost.Use(Double<IGroupMembersApiService>.With(("AddConversationMembers", _ => ok)));
+
+            Assert.True(await Mvx.IoCProvider.Resolve<IConversationClearService>().ClearConversation("c1"));
+            Assert.True(await Mvx.IoCProvider.Resolve<IConversationNotificationSettingsService>().UpdateNotificationInConversation("c1", false));
+            Assert.True(await Mvx.IoCProvider.Resolve<IConversationMembersOperationService>().AddConversationMember(new List<string> { "u1", "u2" }, "c1"));
+
+            var settings = Mvx.IoCProvider.Resolve<IConversationSettingsService>();
+            Assert.False(await settings.CanEditGroup("c1"));
+            await MessengerHost.Handle("GroupAdminsChangedHandler", new GroupAdminsChangedData { GroupId = "c1", MainAdmin = new Admin { UserId = MessengerHost.Me } });
+            Assert.True(await settings.CanEditGroup("c1"));
+            Assert.True(await settings.UpdateConversationSettings("c1", "logo-1", "Renamed"));
+
+            await using (var context = MessengerHost.Db())
+            {
+                var conversation = context.Conversations.Single();
+                Assert.Empty(context.Messages);
+                Assert.Equal((4L, false, 5), (conversation.StartMessageIndex, conversation.Notification, conversation.MembersCount));
+                Assert.Equal(("Renamed", "logo-1"), (conversation.Name, conversation.Logo));
+            }
+        }
+
+        [Fact]
+        public async Task Chat_SendsAFile_UploadingItBeforeTheMessage()
+        {
+            MessengerHost.Start();
+            await MessengerHost.AddConversation("c1");
+            var path = Path.Combine(Path.GetTempPath(), $"valbetra-{Guid.NewGuid():N}.pdf");
+            await File.WriteAllTextAsync(path, "pdf");
+            var uploaded = new List<string>();
+            SignInHost.Use(Double<IFilesSendService>.With(("AttemptSendFileToServer", args =>
+            {
+                uploaded.Add((string)args[0]);
+                return Task.FromResult(TryResult.Create(true, new Units.Files.Models.File { Link = "https://files.test/doc.pdf" }));
+            })));
+            SignInHost.Use(Double<IStorageOperationService>.With(("GetFilePath", args => Path.Combine(Path.GetTempPath(), $"{args[0]}.{args[1]}"))));
+            SignInHost.Use(Double<IFileStoreService>.With(("TryCopy", _ => true)));
+            SignInHost.Use(Double<IMessagingApiService>.With(("SendMessage", _ => Task.FromResult(TryApiResult.Create(true, new SendMessageResponse { Id = "srv-f", Index = 1, ServerReceiveTime = Time })))));
+
+            await Mvx.IoCProvider.Resolve<IMessageControllerService>().SendFileAsync(path, "the contract", "c1");
+
+            Assert.Equal(new[] { path }, uploaded);
+            await using var context = MessengerHost.Db();
+            var message = context.Messages.Single();
+            var payload = JsonConvert.DeserializeObject<FilePayloadDTO>(message.Payload);
+            Assert.Equal(("srv-f", MessageStatus.SENT), (message.Id, message.Status));
+            Assert.Equal(("https://files.test/doc.pdf", Path.GetFileName(path), "the contract"), (payload.Link, payload.Name, payload.Description));
+        }
+
+        [Fact]
+        public async Task ChatWithAMember_StartsLocal_AndGetsItsServerConversationOnTheFirstMessage_ThenAGroupIsCreatedAndOpened()
+        {
+            var host = MessengerHost.Start();
+            var serverUp = false;
+            var sentTo = new List<string>();
+            SignInHost.Use(Double<IConversationApiService>.With(("CreateConversation", args => Task.FromResult(serverUp
+                ? TryApiResult.Create(true, new GetConversationResponseData { ConversationId = ((CreateConversationSettingsData)args[0]).Type == ConversationType.CUSTOM ? "g1" : "p1", InterlocutorId = "friend", Index = 1 })
+                : TryApiResult.Unsucceed<GetConversationResponseData>()))));
+            SignInHost.Use(Double<IMessagingApiService>.With(
+                ("GetMessages", _ => Task.FromResult(TryApiResult.Create(true, new List<MessageDTO>()))),
+                ("SendMessage", args =>
+                {
+                    sentTo.Add(((Units.Messenger.Entities.MessageEntity)args[0]).ConversationId);
+                    return Task.FromResult(TryApiResult.Create(true, new SendMessageResponse { Id = "srv-3", Index = 1, ServerReceiveTime = Time }));
+                })));
+
+            await host.Navigation.Navigate<ChatViewModel, ViewModelParameter>(new ViewModelParameter(new ChatParameter { MemberId = "friend" }));
+            var chat = host.Shown.OfType<ChatViewModel>().Single();
+            await Until(() => chat.Messages != null);
+            var localId = chat.ConversationId;
+            Assert.False(chat.IsGroup);
+
+            serverUp = true;
+            chat.MessageText = "hello";
+            chat.SendMessageCommand.Execute(null);
+            await Until(() => sentTo.Count == 1);
+            Assert.NotEqual("p1", localId);
+            Assert.Equal(new[] { "p1" }, sentTo);
+            await using (var context = MessengerHost.Db())
+            {
+                Assert.Equal("p1", context.Conversations.Single().ConversationId);
+            }
+
+            var create = Mvx.IoCProvider.IoCConstruct<CreateChatViewModel>();
+            create.Prepare(new ViewModelParameter(new CreateGroupViewModelParameter { SelectedUsers = new List<UserPOCO> { new UserPOCO { Id = "friend" } } }));
+            create.GroupName = "Neighbours";
+            create.CreateGroupCommand.Execute(null);
+            await Until(() => host.Shown.OfType<ChatViewModel>().Count() == 2);
+            var group = host.Shown.OfType<ChatViewModel>().Last();
+            await Until(() => group.Messages != null);
+            Assert.Equal(("g1", "Neighbours", true, 2), (group.ConversationId, group.Title, group.IsGroup, group.MembersCount));
+        }
+
+        [Fact]
+        public async Task ShareMessage_SendsTheSharedText_ToTheChosenConversation()
+        {
+            var host = MessengerHost.Start();
+            await MessengerHost.AddConversation("c1");
+            var sent = new List<string>();
+            SignInHost.Use(Double<IAuthorizationService>.With(("IsAutorized", _ => true)));
+            SignInHost.Use(Double<IMessagingApiService>.With(("SendMessage", args =>
+            {
+                var message = (Units.Messenger.Entities.MessageEntity)args[0];
+                sent.Add($"{message.ConversationId}:{message.Payload}");
+                return Task.FromResult(TryApiResult.Create(true, new SendMessageResponse { Id = "srv-4", Index = 1, ServerReceiveTime = Time }));
+            })));
+
+            var share = Mvx.IoCProvider.IoCConstruct<ShareMessageViewModel>();
+            share.MessageText = "look at this";
+            await share.Initialize();
+            await Until(() => share.ManagedItemsSource?.Count == 1);
+            await share.SelectionChangedCommand.ExecuteAsync(share.ManagedItemsSource.Single());
+
+            Assert.Equal(new[] { "c1:look at this" }, sent);
+            Assert.True(share.IsSent);
+            await using var context = MessengerHost.Db();
+            Assert.Equal(("srv-4", MessageStatus.SENT), (context.Messages.Single().Id, context.Messages.Single().Status));
+        }
+
+        private static async Task Until(Func<bool> condition)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!condition())
+            {
+                Assert.True(watch.Elapsed < TimeSpan.FromSeconds(10), "timed out");
+                await Task.Delay(20);
+            }
+        }
+    }
+}

@@ -1,0 +1,209 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Input;
+using MvvmCross;
+using Newtonsoft.Json.Linq;
+using VALBETRA.Core.Common.Enums;
+using VALBETRA.Core.Common.Interfaces;
+using VALBETRA.Core.Common.Models;
+using VALBETRA.Core.Handlers.Publications;
+using VALBETRA.Core.Settings;
+using VALBETRA.Core.Units.Network.Models;
+using VALBETRA.Core.Units.Publications.DTO;
+using VALBETRA.Core.Units.Publications.Enums;
+using VALBETRA.Core.Units.Publications.Models;
+using VALBETRA.Core.Units.Publications.Models.POCO;
+using VALBETRA.Core.Units.Publications.Models.ViewModelParameters;
+using VALBETRA.Core.Units.Publications.Services.Abstractions;
+using VALBETRA.Core.Units.Users.DTO;
+using VALBETRA.Core.ViewModels.Abstract;
+using VALBETRA.Core.ViewModels.Publications;
+using VALBETRA.Core.ViewModels.Publications.CreatePublication;
+using VALBETRA.Core.ViewModels.Publications.OpenPublication;
+using Xunit;
+
+namespace VALBETRA.Core.Tests.Publications
+{
+    /// <summary>
+    ///     One test a job of the publications unit: each view model is built by the container and runs on the
+    ///     real services down to the REST calls, which <see cref="FakeBackend" /> answers.
+    /// </summary>
+    [Collection(PublicationsHost.Collection)]
+    public class PublicationJobsTests
+    {
+        private readonly PublicationsHost _host = new PublicationsHost();
+
+        private static T Build<T>(object parameter) where T : BaseViewModel
+        {
+            var viewModel = Mvx.IoCProvider.IoCConstruct<T>();
+            viewModel.Prepare(new ViewModelParameter(parameter));
+            return viewModel;
+        }
+
+        private static Task Run(ICommand command, object parameter = null)
+        {
+            var executeAsync = command.GetType().GetMethods().FirstOrDefault(m => m.Name == "ExecuteAsync" && m.GetParameters().Length == 1);
+            if (executeAsync != null)
+                return (Task)executeAsync.Invoke(command, new[] { parameter });
+
+            command.Execute(parameter);
+            return Task.CompletedTask;
+        }
+
+        private static Task Socket(Core.Handlers.BaseSocketHandler handler, object data) =>
+            handler.HandleMessageAsync(new SocketResponseData { Data = JToken.FromObject(data) });
+
+        [Fact]
+        public async Task Feed_LoadsNewestFirst_AndFollowsAddedAndDeletedPublications()
+        {
+            var older = PublicationsHost.Poll("older", 3);
+            var newer = PublicationsHost.Poll("newer", 3);
+            newer.CreationDate = older.CreationDate + 10;
+            _host.Backend.Answer("/SearchPublications/", new PageableResponse<Publication> { Content = new List<Publication> { older, newer } });
+
+            var feed = Mvx.IoCProvider.IoCConstruct<PublicationListViewModel>();
+            await feed.ReloadCommand.ExecuteAsync();
+
+            Assert.Equal(new[] { "newer", "older" }, feed.ManagedItemsSource.Select(x => x.Id));
+
+            var newest = PublicationsHost.Poll("newest", 3);
+            newest.CreationDate = newer.CreationDate + 10;
+            await Socket(new PublicationAddedHandler(), newest);
+            await Socket(new ChangePublicationStatusHandler(), new ChangePublicationStatusNotification { PublicationId = "older", Status = PublicationStatus.DELETED });
+
+            Assert.Equal(new[] { "newest", "newer" }, feed.ManagedItemsSource.Select(x => x.Id));
+        }
+
+        [Fact]
+        public async Task Filters_SavesTheChosenTypesAndGroups()
+        {
+            var filters = Mvx.IoCProvider.IoCConstruct<OpenFiltersViewModel>();
+            await filters.Initialize();
+
+            await Run(filters.SelectPollsCommand);
+            await Run(filters.GroupSelectedCommand, filters.ItemsSource.First(x => x.Id == "g2"));
+            await Run(filters.SaveFilterSettingsCommand);
+
+            var filter = PublicationsHost.Resolve<IPublicationFilterService>();
+            Assert.DoesNotContain(PublicationsType.POLL, filter.GetFilteredPublicationTypes());
+            Assert.Equal(new[] { "g1", "g3" }, await filter.GetFilteredPublicationGroups());
+        }
+
+        [Fact]
+        public async Task Create_SendsAPollWithItsGroupVariantsAndEnd_AndShowsItInTheFeed()
+        {
+            _host.Backend.Answer("/AddPublication", PublicationsHost.Poll("created", 5, "a", "b"));
+            var created = new List<Publication>();
+            PublicationsHost.Resolve<INotificationHubService>().OnPublicationCreated += (_, p) => created.Add(p);
+
+            var create = Build<CreatePublicationViewModel>(new CreatePublicationOperationParameter { OperationType = OperationType.Create, PublicationsType = PublicationsType.POLL });
+            await create.Initialize();
+            create.VariantsItemsSource.Add(new ShortVariantPOCO(new Variant { Id = "a", Title = "A" }));
+
+            await Run(create.SaveCommand);
+            Assert.Empty(_host.Backend.Calls);
+
+            create.PublicationTitle = "Where to plant the trees?";
+            create.VariantsItemsSource.Add(new ShortVariantPOCO(new Variant { Id = "b", Title = "B" }));
+            await Run(create.SaveCommand);
+
+            var sent = (AddPublicationData)_host.Backend.Calls.Single(x => x.Url.EndsWith("/AddPublication")).Request;
+            Assert.Equal(("g1", PublicationsType.POLL, 2), (sent.GroupId, sent.Type, sent.Variants.Count));
+            Assert.True(sent.EndDate > DateConvertorNow());
+            Assert.Equal("created", created.Single().Id);
+        }
+
+        [Fact]
+        public async Task Open_CountsTheView_AndRatesTheAnnouncement()
+        {
+            var announcement = PublicationsHost.Poll("ann", 1);
+            announcement.Type = PublicationsType.ANNOUNCEMENT;
+            announcement.AnswersData = new PublicationAnswersData();
+            _host.Backend.Answer("/ViewPublication/ann", new ViewPublicationResponse { ViewsCount = 4 });
+            _host.Backend.Answer("/RatePublication/ann/LIKE", new RatePublicationResponse { LikeCount = 8 });
+
+            var opened = Build<OpenedAnnouncementViewModel>(new OpenPublicationParameter { Publication = announcement });
+            await opened.Initialize();
+            await Run(opened.LikeCommand);
+
+            Assert.Equal(4, opened.ViewsCount);
+            Assert.Equal((8, RateType.LIKE), (opened.LikeCount, opened.LikeValue));
+        }
+
+        [Fact]
+        public async Task Poll_VotesForAVariant()
+        {
+            var poll = PublicationsHost.Poll("poll", 3, "a", "b");
+            poll.AnswersData = new PublicationAnswersData { Answers = new List<AnswerData>() };
+            _host.Backend.Answer("/AnswerOnPublicationPercentage", new PublicationAnswersData
+            {
+                Answers = new List<AnswerData> { new AnswerData { VariantId = "b", AnswersCount = 1, AnswersPercent = 100 } }
+            });
+
+            var opened = Build<OpenedPollViewModel>(new OpenPublicationParameter { Publication = poll });
+            await opened.Initialize();
+            await Run(opened.VoteVariantCommand, opened.VariantsItemsSource.Single(x => x.Id == "b"));
+
+            Assert.True(opened.VariantsItemsSource.Single(x => x.Id == "b").IsVoted);
+            Assert.Equal(1, opened.VotedMembersCount);
+        }
+
+        [Fact]
+        public async Task Voting_VotesFor()
+        {
+            var voting = PublicationsHost.Poll("voting", 3);
+            voting.Type = PublicationsType.VOTING;
+            _host.Backend.Answer("/AnswerOnPublicationPercentage", new PublicationAnswersData
+            {
+                Answers = new List<AnswerData> { new AnswerData { VariantId = AppSettings.VotingForVariantId, AnswersCount = 1, AnswersPercent = 100 } }
+            });
+
+            var opened = Build<OpenedVotingViewModel>(new OpenPublicationParameter { Publication = voting });
+            await opened.Initialize();
+            await Run(opened.VoteCommand, VoteValue.FOR);
+
+            Assert.Equal(VoteValue.FOR, opened.VotingVariants.VoteValue);
+            Assert.Equal(100, opened.VotingVariants.ForVariantData.Percent);
+        }
+
+        [Fact]
+        public async Task LikedUsers_AreListed()
+        {
+            _host.Backend.Answer("/GetPublicationLikedUsers/pub", new PageableResponse<PublicationLikedUser>
+            {
+                Content = new List<PublicationLikedUser> { new PublicationLikedUser { Id = "u1", UserName = new UserName { FullName = "One" } }, new PublicationLikedUser { Id = "u2", UserName = new UserName { FullName = "Two" } } }
+            });
+
+            var liked = Build<PublicationLikedUsersViewModel>("pub");
+            await liked.ReloadCommand.ExecuteAsync();
+
+            Assert.Equal(2, liked.ItemsSource.Count);
+        }
+
+        [Fact]
+        public async Task Comments_AreAddedLikedAndDeleted()
+        {
+            _host.Backend.Answer("/Sync", new PageableResponse<Comment> { Content = new List<Comment>() });
+            _host.Backend.Answer("/Add", new AddCommentResponse { Id = "c1", CreateTime = 5, CommentsCount = 1 });
+            _host.Backend.Answer("/AddLikes/c1", new Likes { IsLiked = true, LikesCount = 1 });
+            _host.Backend.Answer("/Delete", new DeleteCommentResponse { CommentsCount = 0 });
+
+            var comments = Build<PublicationCommentViewModel>("pub");
+            await comments.Initialize();
+            comments.MessageText = "Hello";
+            await Run(comments.SendTextMessageCommand);
+
+            var comment = comments.ItemsSource.Single();
+            Assert.Equal(("c1", "Hello", 1), (comment.Id, comment.Payload.GetTextString(), comments.CommentsCount));
+
+            comment.SetLikeCommand.Execute(null);
+            Assert.Equal((true, 1), (comment.IsLiked, comment.LikesCount));
+
+            await Run(comments.DeleteMessageCommand, comment);
+            Assert.Empty(comments.ItemsSource);
+        }
+
+        private static long DateConvertorNow() => Core.Helpers.DateConvertor.DateTimeInUtcMilliseconds(System.DateTime.Now);
+    }
+}
