@@ -8,6 +8,12 @@ using VALBETRA.Core.Common.Interfaces;
 using VALBETRA.Core.Common.Models;
 using VALBETRA.Core.Common.Services;
 using VALBETRA.Core.Tests.SignIn;
+using VALBETRA.Core.Units.Associations.Interfaces.Meeting;
+using VALBETRA.Core.Units.Messenger.Services.Abstractions;
+using VALBETRA.Core.Units.Network.Enums;
+using VALBETRA.Core.Units.Notifications.Services.Interfaces;
+using VALBETRA.Core.Units.Publications.Services.Abstractions;
+using Microsoft.Extensions.Logging.Abstractions;
 using Xunit;
 
 namespace VALBETRA.Core.Tests.Common
@@ -94,6 +100,29 @@ namespace VALBETRA.Core.Tests.Common
             Assert.Equal(LoadingState.Loaded, states.GetLoadingState(LoadingViewType.Publications));
             Assert.Equal(6, reported.Count);
             Assert.Equal((LoadingViewType.Messenger, LoadingState.Error), reported[3]);
+        }
+
+        [Fact]
+        public async Task The_device_resyncs_when_the_socket_connects_again_after_it_was_lost()
+        {
+            var hub = new NotificationHubService();
+            var syncs = 0;
+            var sync = new SynchronizeService(hub, new LoadingStateService(hub),
+                Double<IConnectivityService>.With(("IsConnected", _ => true)),
+                Double<IConversationSyncService>.With(("SyncConversations", _ => { syncs++; return Task.CompletedTask; })),
+                Double<IPublicationLoadService>.With(), Double<INotificationOperationService>.With(),
+                Double<IMeetingSyncService>.With(), NullLogger<SynchronizeService>.Instance);
+
+            sync.SubscribeSocketReconnect();
+            hub.SocketChanged(SocketStatus.Connected);
+            hub.SocketChanged(SocketStatus.Disconnected);
+            hub.SocketChanged(SocketStatus.Connected);
+            sync.UnsubscribeSocketReconnect();
+            hub.SocketChanged(SocketStatus.Disconnected);
+            hub.SocketChanged(SocketStatus.Connected);
+            await Task.Delay(50);
+
+            Assert.Equal(1, syncs);
         }
     }
 }

@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using MvvmCross;
 using VALBETRA.Core.Common.Enums;
 using VALBETRA.Core.Common.Models;
+using VALBETRA.Core.PlatformAbstractions;
 using VALBETRA.Core.Tests.SignIn;
 using Newtonsoft.Json;
 using VALBETRA.Core.Units.Authorization.Interfaces;
@@ -55,7 +56,7 @@ namespace VALBETRA.Core.Tests.Messenger
         }
 
         [Fact]
-        public async Task Chat_ShowsTheMessages_SendsAReply_EditsIt_AndMarksTheConversationRead()
+        public async Task Chat_ShowsTheMessages_SendsAReply_EditsIt_MarksTheConversationRead_AndDeletesTheMessage()
         {
             var host = MessengerHost.Start();
             await MessengerHost.AddConversation("c1");
@@ -69,6 +70,7 @@ namespace VALBETRA.Core.Tests.Messenger
             SignInHost.Use(Double<IMessagingApiService>.With(
                 ("GetMessages", _ => Task.FromResult(TryApiResult.Create(true, new List<MessageDTO>()))),
                 ("UpdateMessageStatus", _ => Task.FromResult(TryApiResult.Unsucceed<ConversationMessageStatusData>())),
+                ("DeleteMessage", _ => Task.FromResult(TryApiResult.Create(true, default(ResponseStatus)))),
                 ("EditMessage", args =>
                 {
                     edited.Add((string)args[0]);
@@ -81,6 +83,7 @@ namespace VALBETRA.Core.Tests.Messenger
                     return Task.FromResult(TryApiResult.Create(true, new SendMessageResponse { Id = "srv-2", Index = 2, ServerReceiveTime = Time + 1000 }));
                 })));
 
+            SignInHost.Use(Double<IUserInteractionService>.With(("ConfirmAsync", _ => Task.FromResult(true))));
             await host.Navigation.Navigate<ChatViewModel, ViewModelParameter>(new ViewModelParameter(new ChatParameter { ConversationId = "c1" }));
             var chat = host.Shown.OfType<ChatViewModel>().Single();
             await Until(() => chat.Messages?.Source?.Any(x => x.Id == "m1") == true);
@@ -104,6 +107,9 @@ namespace VALBETRA.Core.Tests.Messenger
                 Assert.Equal(MessageStatus.VIEWED, context.Messages.Single(x => x.Id == "m1").Status);
                 Assert.Equal(0, context.Conversations.Single().UnreadCount);
             }
+
+            chat.Messages.Source.Single(x => x.Id == "srv-2").ActionCommand.Execute(ActionTypeEnum.Delete);
+            await Until(() => chat.Messages.Source.Single(x => x.Id == "srv-2").Status == MessageStatus.REMOVED);
         }
 
         [Fact]

@@ -76,6 +76,35 @@ namespace VALBETRA.Core.Tests.Publications
         }
 
         [Fact]
+        public async Task Socket_ViewsRatesEditsVariantsAndAnswersReachTheFeed()
+        {
+            var poll = PublicationsHost.Poll("p", 3, "a");
+            poll.AnswersData = new PublicationAnswersData { Answers = new List<AnswerData>() };
+            _host.Backend.Answer("/SearchPublications/", new PageableResponse<Publication> { Content = new List<Publication> { poll } });
+            var feed = Mvx.IoCProvider.IoCConstruct<PublicationListViewModel>();
+            await feed.ReloadCommand.ExecuteAsync();
+
+            var edited = PublicationsHost.Poll("p", 3, "a");
+            edited.Title = "Renamed";
+            edited.AnswersData = new PublicationAnswersData();
+            edited.LastUpdated = 1;
+            await Socket(new PublicationEditedHandler(), edited);
+            await Socket(new PublicationViewedHandler(), new PublicationViews { PublicationId = "p", ViewsCount = 7 });
+            await Socket(new PublicationRatedHandler(), new PublicationRateData { PublicationId = "p", LikeCount = 3, Value = RateType.LIKE });
+            await Socket(new PublicationVariantAddedHandler(), new PublicationVariantData { PublicationId = "p", VariantId = "b", Title = "B" });
+            await Socket(new PublicationVariantRemovedHandler(), new VariantIdDTO { VariantId = "a" });
+            await Socket(new AnswerOnPublicationPercentageHandler(), new AnswerOnPublicationNotification
+            {
+                PublicationId = "p",
+                Answers = new List<AnswerData> { new AnswerData { VariantId = "b", AnswersCount = 2, AnswersPercent = 100 } }
+            });
+
+            var item = feed.ManagedItemsSource.Single();
+            Assert.Equal((7, 3, "Renamed", 2), (item.ViewsCount, item.LikeCount, item.PublicationTitle, item.VotedMembersCount));
+            Assert.Equal("b", item.VariantsItemsSource.Single().Id);
+        }
+
+        [Fact]
         public async Task Filters_SavesTheChosenTypesAndGroups()
         {
             var filters = Mvx.IoCProvider.IoCConstruct<OpenFiltersViewModel>();
@@ -127,6 +156,8 @@ namespace VALBETRA.Core.Tests.Publications
             await opened.Initialize();
             await Run(opened.LikeCommand);
 
+            for (var wait = 0; opened.ViewsCount != 4 && wait < 200; wait++)
+                await Task.Delay(10); // the view is counted in the background
             Assert.Equal(4, opened.ViewsCount);
             Assert.Equal((8, RateType.LIKE), (opened.LikeCount, opened.LikeValue));
         }
@@ -168,17 +199,25 @@ namespace VALBETRA.Core.Tests.Publications
         }
 
         [Fact]
-        public async Task LikedUsers_AreListed()
+        public async Task UserLists_ShowWhoLikedViewedVotedAndLikedAComment()
         {
-            _host.Backend.Answer("/GetPublicationLikedUsers/pub", new PageableResponse<PublicationLikedUser>
+            var name = new UserName { FullName = "One" };
+            _host.Backend.Answer("/GetPublicationLikedUsers/pub", new PageableResponse<PublicationLikedUser> { Content = new List<PublicationLikedUser> { new PublicationLikedUser { Id = "u1", UserName = name } } });
+            _host.Backend.Answer("/GetPublicationViewedUsers/pub", new PageableResponse<PublicationViewedUser> { Content = new List<PublicationViewedUser> { new PublicationViewedUser { Id = "u1", UserName = name }, new PublicationViewedUser { Id = "u2", UserName = name } } });
+            _host.Backend.Answer("/GetPublicationReactions", new PageableResponse<VotedMember> { Content = new List<VotedMember> { new VotedMember { Id = "u3", ShortName = "Three" } } });
+            _host.Backend.Answer("/GetCommentedUsers/c1", new PageableResponse<CommentedUser> { Content = new List<CommentedUser> { new CommentedUser { Id = "u4" } } });
+
+            var lists = new BaseListViewModel[]
             {
-                Content = new List<PublicationLikedUser> { new PublicationLikedUser { Id = "u1", UserName = new UserName { FullName = "One" } }, new PublicationLikedUser { Id = "u2", UserName = new UserName { FullName = "Two" } } }
-            });
+                Build<PublicationLikedUsersViewModel>("pub"),
+                Build<PublicationViewedUsersViewModel>("pub"),
+                Build<VotedMembersViewModel>(new VotedMembersParameter { PublicationId = "pub", VariantId = "a", VoteValue = VoteValue.FOR }),
+                Build<CommentLikedUsersViewModel>("c1")
+            };
+            foreach (var list in lists)
+                await list.ReloadCommand.ExecuteAsync();
 
-            var liked = Build<PublicationLikedUsersViewModel>("pub");
-            await liked.ReloadCommand.ExecuteAsync();
-
-            Assert.Equal(2, liked.ItemsSource.Count);
+            Assert.Equal(new[] { 1, 2, 1, 1 }, lists.Select(x => x.ItemsSource?.Count ?? 0));
         }
 
         [Fact]

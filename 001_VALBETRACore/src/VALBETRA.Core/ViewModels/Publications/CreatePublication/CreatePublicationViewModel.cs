@@ -103,9 +103,15 @@ namespace VALBETRA.Core.ViewModels.Publications.CreatePublication
 
         #region Properties
 
-        public override string Title => GetText(IsEditing
-            ? "EditPublicationString"
-            : $"Publications.Create.{_publicationsType.ToString().ToLower()}");
+        public override string Title => IsEditing
+            ? GetText("EditPublicationString")
+            : _publicationsType switch
+            {
+                PublicationsType.ANNOUNCEMENT => GetText("AnnouncementString"),
+                PublicationsType.DISCUSSION => GetText("DiscussionString"),
+                PublicationsType.POLL => GetText("PollString"),
+                _ => GetText("VotingString")
+            };
 
         public override bool AllowMultipleSelection => true;
 

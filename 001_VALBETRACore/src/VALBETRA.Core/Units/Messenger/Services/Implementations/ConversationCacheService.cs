@@ -13,7 +13,6 @@ using VALBETRA.Core.Units.Messenger.Extensions;
 using VALBETRA.Core.Units.Messenger.Models;
 using VALBETRA.Core.Units.Messenger.Models.FilePayloads;
 using VALBETRA.Core.Units.Messenger.Services.Abstractions;
-using VALBETRA.Core.Units.Users.Entities;
 
 namespace VALBETRA.Core.Units.Messenger.Services.Implementations
 {
