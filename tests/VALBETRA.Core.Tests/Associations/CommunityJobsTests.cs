@@ -194,6 +194,26 @@ namespace VALBETRA.Core.Tests.Associations
         }
 
         [Fact]
+        public async Task ServiceRequests_TheAuthorDeletesOne_AndItLeavesTheList()
+        {
+            _host.Backend.Answer("/GetTasksList/", new PageableResponse<SimpleTask> { Content = new List<SimpleTask> { new() { Id = "t1" } } });
+            _host.Backend.Answer("/GetFullCustomerTask/", new FullTask { Id = "t1", AssociationId = "as1", Status = CustomerTaskStatus.NEW, CanDelete = true });
+            _host.Backend.Answer("/DeleteTask/", ResponseStatus.Success);
+            SignInHost.Use(Double<IUserInteractionService>.With(("ConfirmAsync", _ => Task.FromResult(true))));
+
+            var list = Build<CustomerServiceViewModel>(Home);
+            await list.ReloadCommand.ExecuteAsync();
+            await list.SelectionChangedCommand.ExecuteAsync(list.ManagedItemsSource[0]);
+            var open = Shown<OpenedTaskViewModel>();
+            await open.Initialize();
+            await Run(open.DeleteCommand);
+
+            Assert.Contains(_host.Backend.Calls, x => x.Url.Contains("/DeleteTask/t1"));
+            Assert.Empty(list.ManagedItemsSource);
+            Assert.Equal(EmptyViewState.EmptyList, list.EmptyData.State);
+        }
+
+        [Fact]
         public async Task ServiceRequests_TheListIsFilteredByStatusAndCategory()
         {
             _host.Backend.Answer("/GetTasksList/", new PageableResponse<SimpleTask> { Content = new List<SimpleTask> { new() { Id = "t1" } } });
@@ -420,12 +440,15 @@ namespace VALBETRA.Core.Tests.Associations
         #region Documents, governing body, neighbours
 
         [Fact]
-        public async Task Documents_CategoryShowsItsSubcategoriesBeforeItsDocuments_AndASubcategoryOpensDeeper()
+        public async Task Documents_CategoryShowsItsSubcategoriesBeforeItsDocuments_OpensADocument_AndASubcategoryOpensDeeper()
         {
             var sub = new DocumentCategory { Category = new DocumentCategoryDetails { Id = "sub", Name = "Reports" } };
             var root = new DocumentCategory { Category = new DocumentCategoryDetails { Id = "root", Name = "Statutes" }, Categories = new() { sub } };
             _host.Backend.Answer("/GetDocumentCategoriesTree/", new List<DocumentCategory> { root });
             _host.Backend.Answer("/GetDocuments/", new PageableResponse<Document> { Content = new List<Document> { new() { Id = "d1", FileId = "f1", Name = "Charter.pdf" } } });
+            string opened = null;
+            SignInHost.Use(Double<IDownloadFileService>.With(("TryCheckFileAndDownload", a => Task.FromResult(TryResult.Create(true, "/tmp/" + a[0])))));
+            SignInHost.Use(Double<IOpenFileService>.With(("OpenFile", a => opened = (string)a[0] + "|" + a[1])));
 
             var categories = Build<DocumentCategoriesAssociationsViewModel>(Home);
             await categories.ReloadCommand.ExecuteAsync();
@@ -435,6 +458,8 @@ namespace VALBETRA.Core.Tests.Associations
             await documents.ReloadCommand.ExecuteAsync();
             Assert.Equal(new[] { false, true }, documents.ManagedItemsSource.Select(x => x.IsDocument));
             Assert.Contains("/GetDocuments/as1/root/", _host.Backend.Calls.Last().Url);
+            await documents.SelectionChangedCommand.ExecuteAsync(documents.ManagedItemsSource[1]);
+            Assert.Equal("/tmp/f1|Charter.pdf", opened);
 
             await documents.SelectionChangedCommand.ExecuteAsync(documents.ManagedItemsSource[0]);
             var deeper = Shown<DocumentsAssociationViewModel>();
