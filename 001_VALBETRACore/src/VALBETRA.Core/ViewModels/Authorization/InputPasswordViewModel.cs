@@ -8,7 +8,7 @@ using VALBETRA.Core.Units.Associations.Enums;
 using VALBETRA.Core.Units.Authorization.Enums;
 using VALBETRA.Core.Units.Authorization.Interfaces;
 using VALBETRA.Core.Units.Authorization.ViewModelParameters;
-using VALBETRA.Core.Units.Base;
+using static MvvmCross.Mvx;
 using VALBETRA.Core.Units.SearchAddress.Interfaces;
 using VALBETRA.Core.Units.SearchAddress.ViewModelParameters;
 using VALBETRA.Core.ViewModels.Abstract;

@@ -12,7 +12,7 @@ using VALBETRA.Core.Units.Authorization.DTO;
 using VALBETRA.Core.Units.Authorization.Enums;
 using VALBETRA.Core.Units.Authorization.Interfaces;
 using VALBETRA.Core.Units.Authorization.ViewModelParameters;
-using VALBETRA.Core.Units.Base;
+using static MvvmCross.Mvx;
 using VALBETRA.Core.Units.Network.Interfaces;
 using VALBETRA.Core.Units.SearchAddress.Interfaces;
 using VALBETRA.Core.Units.SearchAddress.ViewModelParameters;
