@@ -5,10 +5,7 @@ namespace Plugin.Media.Abstractions
 {
     public enum PhotoSize
     {
-        Small,
-        Medium,
-        Large,
-        Full
+        Medium
     }
 
     public class StoreCameraMediaOptions

@@ -1,6 +1,5 @@
 // Stand-in for the Xamarin.Essentials package, written for this project. A desktop process shows no
-// picker: PickAsync hands the options to the host's Picker when one is set, and otherwise answers as a
-// user who cancelled (null).
+// picker: PickAsync answers as a user who cancelled (null).
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -31,10 +30,7 @@ namespace Xamarin.Essentials
     {
         public FilePickerFileType(IDictionary<DevicePlatform, IEnumerable<string>> fileTypes)
         {
-            FileTypes = fileTypes;
         }
-
-        public IDictionary<DevicePlatform, IEnumerable<string>> FileTypes { get; }
     }
 
     public class PickOptions
@@ -44,10 +40,6 @@ namespace Xamarin.Essentials
 
     public static class FilePicker
     {
-        /// <summary>The host's file picker; null means no picker, and every pick is cancelled.</summary>
-        public static Func<PickOptions, Task<FileResult>> Picker { get; set; }
-
-        public static Task<FileResult> PickAsync(PickOptions options = null)
-            => Picker?.Invoke(options) ?? Task.FromResult<FileResult>(null);
+        public static Task<FileResult> PickAsync(PickOptions options = null) => Task.FromResult<FileResult>(null);
     }
 }

@@ -8,9 +8,7 @@ namespace Xamarin.Essentials
     {
         Unknown,
         Denied,
-        Disabled,
-        Granted,
-        Restricted
+        Granted
     }
 
     public static class Permissions

@@ -7,7 +7,5 @@ namespace MvvmCross.Base
     public interface IMvxMainThreadAsyncDispatcher
     {
         Task ExecuteOnMainThreadAsync(Action action, bool maskExceptions = true);
-
-        Task ExecuteOnMainThreadAsync(Func<Task> action, bool maskExceptions = true);
     }
 }

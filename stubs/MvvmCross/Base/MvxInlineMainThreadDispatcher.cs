@@ -19,7 +19,7 @@ namespace MvvmCross.Base
                 return Task.CompletedTask;
             }, maskExceptions);
 
-        public async Task ExecuteOnMainThreadAsync(Func<Task> action, bool maskExceptions = true)
+        private async Task ExecuteOnMainThreadAsync(Func<Task> action, bool maskExceptions = true)
         {
             try
             {

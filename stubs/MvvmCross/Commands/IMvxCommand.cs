@@ -6,19 +6,13 @@ namespace MvvmCross.Commands
 {
     public interface IMvxCommand : ICommand
     {
-        void RaiseCanExecuteChanged();
-
         void Execute();
-
-        bool CanExecute();
     }
 
-    /// <summary>A typed command is also an untyped one: Execute() and CanExecute() pass T's default.</summary>
+    /// <summary>A typed command is also an untyped one: Execute() passes T's default.</summary>
     public interface IMvxCommand<T> : IMvxCommand
     {
         void Execute(T parameter);
-
-        bool CanExecute(T parameter);
     }
 
     public interface IMvxAsyncCommand : IMvxCommand

@@ -73,8 +73,6 @@ namespace MvvmCross.Commands
 
         public bool CanExecute(object parameter) => CanExecute(Cast<T>(parameter));
 
-        public bool CanExecute() => CanExecute(default(T));
-
         public void Execute(T parameter) => _ = ExecuteAsync(parameter);
 
         public void Execute(object parameter) => Execute(Cast<T>(parameter));

@@ -42,8 +42,6 @@ namespace MvvmCross.Commands
 
         public bool CanExecute(T parameter) => _canExecute?.Invoke(parameter) ?? true;
 
-        public bool CanExecute() => CanExecute(default(T));
-
         public bool CanExecute(object parameter) => CanExecute(Cast<T>(parameter));
 
         public void Execute(T parameter)

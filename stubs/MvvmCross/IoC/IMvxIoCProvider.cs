@@ -21,8 +21,6 @@ namespace MvvmCross.IoC
 
         void RegisterSingleton(Type type, Func<object> constructor);
 
-        void RegisterType<TFrom, TTo>() where TFrom : class where TTo : class, TFrom;
-
         /// <summary>Registers a type built anew on each resolve; an open generic pair (ILogger&lt;&gt;, Logger&lt;&gt;) is closed on demand.</summary>
         void RegisterType(Type interfaceType, Type implementationType);
 

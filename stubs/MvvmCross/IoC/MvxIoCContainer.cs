@@ -77,9 +77,6 @@ namespace MvvmCross.IoC
             Register(type, () => lazy.Value);
         }
 
-        public void RegisterType<TFrom, TTo>() where TFrom : class where TTo : class, TFrom
-            => Register(typeof(TFrom), () => IoCConstruct(typeof(TTo)));
-
         public void RegisterType(Type interfaceType, Type implementationType)
         {
             if (interfaceType.IsGenericTypeDefinition)

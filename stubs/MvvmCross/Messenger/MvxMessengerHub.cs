@@ -1,10 +1,8 @@
 // Replacement of the MvvmCross package (Messenger plugin), written for this project: delivers each
-// published message to the live subscribers of its type (and of its base message types).
+// published message to the live subscribers of its exact type.
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading.Tasks;
-using MvvmCross.Base;
 
 namespace MvvmCross.Plugin.Messenger
 {
@@ -13,20 +11,29 @@ namespace MvvmCross.Plugin.Messenger
         private readonly object _lock = new object();
         private readonly Dictionary<Guid, Subscription> _subscriptions = new Dictionary<Guid, Subscription>();
 
-        public MvxSubscriptionToken Subscribe<TMessage>(Action<TMessage> deliveryAction, MvxReference reference = MvxReference.Weak, string tag = null)
+        public MvxSubscriptionToken Subscribe<TMessage>(Action<TMessage> deliveryAction, MvxReference reference = MvxReference.Weak)
             where TMessage : MvxMessage
-            => Add(deliveryAction, reference, action => action());
-
-        public MvxSubscriptionToken SubscribeOnMainThread<TMessage>(Action<TMessage> deliveryAction, MvxReference reference = MvxReference.Weak, string tag = null)
-            where TMessage : MvxMessage
-            => Add(deliveryAction, reference, action => MvxInlineMainThreadDispatcher.Current.ExecuteOnMainThreadAsync(action));
-
-        public MvxSubscriptionToken SubscribeOnThreadPoolThread<TMessage>(Action<TMessage> deliveryAction, MvxReference reference = MvxReference.Weak, string tag = null)
-            where TMessage : MvxMessage
-            => Add(deliveryAction, reference, action => Task.Run(action));
-
-        public void Unsubscribe<TMessage>(MvxSubscriptionToken subscriptionToken) where TMessage : MvxMessage
-            => Remove(subscriptionToken.Id);
+        {
+            if (deliveryAction == null)
+            {
+                throw new ArgumentNullException(nameof(deliveryAction));
+            }
+            var weak = new WeakReference<Action<TMessage>>(deliveryAction);
+            var subscription = new Subscription(typeof(TMessage), message =>
+            {
+                if (!weak.TryGetTarget(out var action))
+                {
+                    return false;
+                }
+                action((TMessage)message);
+                return true;
+            });
+            lock (_lock)
+            {
+                _subscriptions[subscription.Id] = subscription;
+            }
+            return new MvxSubscriptionToken(() => Remove(subscription.Id), deliveryAction);
+        }
 
         public void Publish<TMessage>(TMessage message) where TMessage : MvxMessage
         {
@@ -46,43 +53,6 @@ namespace MvvmCross.Plugin.Messenger
                     Remove(subscription.Id);
                 }
             }
-        }
-
-        private MvxSubscriptionToken Add<TMessage>(Action<TMessage> deliveryAction, MvxReference reference, Action<Action> deliver)
-            where TMessage : MvxMessage
-        {
-            if (deliveryAction == null)
-            {
-                throw new ArgumentNullException(nameof(deliveryAction));
-            }
-            Func<object, bool> invoke;
-            if (reference == MvxReference.Strong)
-            {
-                invoke = message =>
-                {
-                    deliver(() => deliveryAction((TMessage)message));
-                    return true;
-                };
-            }
-            else
-            {
-                var weak = new WeakReference<Action<TMessage>>(deliveryAction);
-                invoke = message =>
-                {
-                    if (!weak.TryGetTarget(out var action))
-                    {
-                        return false;
-                    }
-                    deliver(() => action((TMessage)message));
-                    return true;
-                };
-            }
-            var subscription = new Subscription(typeof(TMessage), invoke);
-            lock (_lock)
-            {
-                _subscriptions[subscription.Id] = subscription;
-            }
-            return new MvxSubscriptionToken(subscription.Id, () => Remove(subscription.Id), deliveryAction);
         }
 
         private void Remove(Guid id)

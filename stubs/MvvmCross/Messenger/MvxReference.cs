@@ -4,7 +4,6 @@ namespace MvvmCross.Plugin.Messenger
     /// <summary>How the messenger holds a subscriber's action: Weak keeps it only while the token lives.</summary>
     public enum MvxReference
     {
-        Weak,
-        Strong
+        Weak
     }
 }

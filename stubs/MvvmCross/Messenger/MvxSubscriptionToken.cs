@@ -9,14 +9,11 @@ namespace MvvmCross.Plugin.Messenger
         private readonly Action _disposeMe;
         private readonly object[] _dependentObjects;
 
-        public MvxSubscriptionToken(Guid id, Action disposeMe, params object[] dependentObjects)
+        public MvxSubscriptionToken(Action disposeMe, params object[] dependentObjects)
         {
-            Id = id;
             _disposeMe = disposeMe;
             _dependentObjects = dependentObjects;
         }
-
-        public Guid Id { get; }
 
         public void Dispose()
         {

@@ -74,10 +74,9 @@ namespace MvvmCross.Navigation
 
         private static bool TryGetPresenter(out IMvxViewPresenter presenter) => Mvx.IoCProvider.TryResolve(out presenter);
 
-        /// <summary>Prepare (and Prepare(parameter)), start Initialize, show, then wait for Initialize.</summary>
+        /// <summary>Prepare(parameter), start Initialize, show, then wait for Initialize.</summary>
         private static async Task<bool> Show(IMvxViewModel viewModel, IMvxBundle presentationBundle, Action prepareWithParameter)
         {
-            viewModel.Prepare();
             prepareWithParameter?.Invoke();
             var initialize = viewModel.Initialize();
             var shown = TryGetPresenter(out var presenter) && await presenter.Show(viewModel, presentationBundle);

@@ -5,19 +5,7 @@ namespace MvvmCross.ViewModels
 {
     public interface IMvxViewModel
     {
-        void ViewCreated();
-
-        void ViewAppearing();
-
-        void ViewAppeared();
-
-        void ViewDisappearing();
-
-        void ViewDisappeared();
-
         void ViewDestroy(bool viewFinishing = true);
-
-        void Prepare();
 
         Task Initialize();
     }

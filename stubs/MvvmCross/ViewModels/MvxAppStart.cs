@@ -13,13 +13,7 @@ namespace MvvmCross.ViewModels
     {
         protected MvxAppStart(IMvxApplication application, IMvxNavigationService navigationService)
         {
-            Application = application;
-            NavigationService = navigationService;
         }
-
-        protected IMvxApplication Application { get; }
-
-        protected IMvxNavigationService NavigationService { get; }
 
         public Task StartAsync(object hint = null) => NavigateToFirstViewModel(hint);
 

@@ -7,9 +7,6 @@ namespace MvvmCross.ViewModels
 {
     public abstract class MvxMainThreadDispatchingObject
     {
-        protected void InvokeOnMainThread(Action action, bool maskExceptions = true)
-            => MvxInlineMainThreadDispatcher.Current.ExecuteOnMainThreadAsync(action, maskExceptions);
-
         protected Task InvokeOnMainThreadAsync(Action action, bool maskExceptions = true)
             => MvxInlineMainThreadDispatcher.Current.ExecuteOnMainThreadAsync(action, maskExceptions);
     }

@@ -13,7 +13,10 @@ namespace MvvmCross.ViewModels
         public event PropertyChangedEventHandler PropertyChanged;
 
         public Task RaisePropertyChanged([CallerMemberName] string whichProperty = "")
-            => RaisePropertyChanged(new PropertyChangedEventArgs(whichProperty));
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(whichProperty));
+            return Task.CompletedTask;
+        }
 
         public Task RaisePropertyChanged<T>(Expression<Func<T>> property)
         {
@@ -23,12 +26,6 @@ namespace MvvmCross.ViewModels
                 throw new ArgumentException("The expression must name a property", nameof(property));
             }
             return RaisePropertyChanged(member.Member.Name);
-        }
-
-        public virtual Task RaisePropertyChanged(PropertyChangedEventArgs changedArgs)
-        {
-            PropertyChanged?.Invoke(this, changedArgs);
-            return Task.CompletedTask;
         }
 
         protected virtual bool SetProperty<T>(ref T storage, T value, [CallerMemberName] string propertyName = null)

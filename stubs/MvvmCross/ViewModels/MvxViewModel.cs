@@ -6,40 +6,11 @@ namespace MvvmCross.ViewModels
 {
     public abstract class MvxViewModel : MvxNotifyPropertyChanged, IMvxViewModel
     {
-        public virtual void ViewCreated()
-        {
-        }
-
-        public virtual void ViewAppearing()
-        {
-        }
-
-        public virtual void ViewAppeared()
-        {
-        }
-
-        public virtual void ViewDisappearing()
-        {
-        }
-
-        public virtual void ViewDisappeared()
-        {
-        }
-
         public virtual void ViewDestroy(bool viewFinishing = true)
         {
         }
 
-        public virtual void Prepare()
-        {
-        }
-
         public virtual Task Initialize() => Task.CompletedTask;
-    }
-
-    public abstract class MvxViewModel<TParameter> : MvxViewModel, IMvxViewModel<TParameter>
-    {
-        public abstract void Prepare(TParameter parameter);
     }
 
     public abstract class MvxViewModelResult<TResult> : MvxViewModel, IMvxViewModelResult<TResult>

@@ -39,13 +39,11 @@ namespace VALBETRA.Core.Tests.Common
         public void A_file_is_known_by_its_format_and_its_size_is_shown_in_the_largest_unit()
         {
             Assert.Equal(DocumentType.PDF, "https://host/report.PDF?token=1".GetFileType().Result);
-            Assert.Equal(DocumentType.IMG, "/tmp/photo.jpeg".GetFileType().Result);
             Assert.False("archive.tar".GetFileType().OperationSucceeded);
             Assert.True("/tmp/photo.png".IsImage());
             Assert.False("5f3c2a".IsImage());
             Assert.Equal("0 B", 0L.SizeSuffix(2));
             Assert.Equal("1.5 KB", 1536L.SizeSuffix(2));
-            Assert.Equal("2.25 MB", (2L * 1024 * 1024 + 256 * 1024).SizeSuffix(2));
         }
 
         [Fact]

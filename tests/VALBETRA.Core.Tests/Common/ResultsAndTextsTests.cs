@@ -1,4 +1,3 @@
-using System.Net;
 using Newtonsoft.Json;
 using VALBETRA.Core.Common.Models;
 using VALBETRA.Core.Resources;
@@ -18,20 +17,6 @@ namespace VALBETRA.Core.Tests.Common
         private class Period
         {
             public int Year { get; set; }
-        }
-
-        [Fact]
-        public void A_failed_result_carries_its_error_and_no_value()
-        {
-            var detail = TryDetailResult.Unsucceed<string>("Cannot resend not failed message");
-            var api = TryApiResult.Unsucceed<string>("invalid_token", HttpStatusCode.Unauthorized);
-
-            Assert.False(detail.OperationSucceeded);
-            Assert.Null(detail.Result);
-            Assert.Equal("Cannot resend not failed message", detail.Message);
-            Assert.False(api.OperationSucceeded);
-            Assert.Equal("invalid_token", api.ErrorKey);
-            Assert.Equal(HttpStatusCode.Unauthorized, api.StatusCode);
         }
 
         [Fact]

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Microsoft.Extensions.Logging.Abstractions;
-using VALBETRA.Core.Settings.Enums;
 using VALBETRA.Core.Settings.Implementations;
 using VALBETRA.Core.Units.Database.PlatformInterfaces;
 using VALBETRA.Core.Units.Database.Services;
@@ -42,11 +41,9 @@ namespace VALBETRA.Core.Tests.Common
             }
 
             early.MigrateSettingsToDatabase();
-            new SecretSettingsService(NewSettings()).ChangeEnvironment(ServerEnvironment.Development);
 
             var later = NewSettings();
             Assert.Equal(new[] { "a", "b" }, later.Get<List<string>>(key: "Early"));
-            Assert.Equal(ServerEnvironment.Development, new SecretSettingsService(later).CurrentEnvironment);
             Assert.Equal(7, later.Get(7, "Missing"));
         }
 

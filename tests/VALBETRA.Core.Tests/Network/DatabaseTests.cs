@@ -13,15 +13,15 @@ using Xunit;
 
 namespace VALBETRA.Core.Tests.Network
 {
-    [Collection(NetworkHost.Collection)]
+    [Collection(SignInHost.Collection)]
     public class DatabaseTests
     {
         [Fact]
         public async Task The_database_is_created_in_the_platforms_folder_and_a_message_round_trips_until_sign_out()
         {
             var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), $"valbetra-db-{Guid.NewGuid():N}")).FullName;
-            NetworkHost.Start();
-            NetworkHost.Use(Double<IDatabaseConnectionService>.With(("GetConnection", args => Path.Combine(folder, (string)args[0]))));
+            SignInHost.Start();
+            SignInHost.Use(Double<IDatabaseConnectionService>.With(("GetConnection", args => Path.Combine(folder, (string)args[0]))));
             var database = Mvx.IoCProvider.ConstructAndRegisterSingleton<IDataContextService, DataContextService>();
             await using (var context = database.CreateContext())
             {

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace VALBETRA.Core.Tests.Network
 {
-    [Collection(NetworkHost.Collection)]
+    [Collection(SignInHost.Collection)]
     public class FilesTests
     {
         [Fact]
@@ -24,7 +24,7 @@ namespace VALBETRA.Core.Tests.Network
             {
                 ContentType = "application/pdf"
             };
-            NetworkHost.Start();
+            SignInHost.Start();
             SettingUriService.BaseUri = server.Address;
             Mvx.IoCProvider.Resolve<ISessionService>().TempToken = new JWToken(token);
             var downloads = Mvx.IoCProvider.Resolve<IDownloadFileService>();

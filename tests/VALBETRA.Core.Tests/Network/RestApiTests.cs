@@ -14,7 +14,7 @@ using Xunit;
 
 namespace VALBETRA.Core.Tests.Network
 {
-    [Collection(NetworkHost.Collection)]
+    [Collection(SignInHost.Collection)]
     public class RestApiTests
     {
         [Fact]
@@ -83,7 +83,7 @@ namespace VALBETRA.Core.Tests.Network
 
         private static IPrivateRestApiService StartSession(LoopbackServer server, string token, string refreshToken)
         {
-            NetworkHost.Start();
+            SignInHost.Start();
             SettingUriService.BaseUri = server.Address;
 
             Mvx.IoCProvider.Resolve<ITimelessTokenService>().TimelessToken = new JWToken(refreshToken);

@@ -10,6 +10,7 @@ using VALBETRA.Core.Settings;
 using VALBETRA.Core.Tests.SignIn;
 using VALBETRA.Core.Units.Network.Interfaces;
 using VALBETRA.Core.Units.Network.Models;
+using VALBETRA.Core.Units.Network.Services;
 using VALBETRA.Core.Units.Network.Stomp;
 using WebSocketSharp;
 using WebSocketSharp.Server;
@@ -17,7 +18,7 @@ using Xunit;
 
 namespace VALBETRA.Core.Tests.Network
 {
-    [Collection(NetworkHost.Collection)]
+    [Collection(SignInHost.Collection)]
     public class SocketTests
     {
         [Fact]
@@ -40,6 +41,7 @@ namespace VALBETRA.Core.Tests.Network
         public async Task A_notification_pushed_over_the_web_socket_reaches_the_handler_registered_under_its_type()
         {
             var handler = StartWithHandler("CallStatusChanged");
+            Mvx.IoCProvider.LazyConstructAndRegisterSingleton<IAuthorizationSocketAdapterService, AuthorizationSocketAdapterService>();
             var server = new WebSocketServer(IPAddress.Loopback, FreePort(), false);
             server.AddWebSocketService<StompServer>("/ws/websocket");
             server.Start();
@@ -80,8 +82,8 @@ namespace VALBETRA.Core.Tests.Network
         /// </summary>
         private static RecordingHandler StartWithHandler(string type)
         {
-            NetworkHost.Start();
-            NetworkHost.Use(Double<IConnectivityService>.With(("IsConnected", _ => true)));
+            SignInHost.Start();
+            SignInHost.Use(Double<IConnectivityService>.With(("IsConnected", _ => true)));
             var handler = new RecordingHandler();
             var locatorType = typeof(BaseSocketHandler).Assembly.GetType("VALBETRA.Core.Common.Interfaces.IHandlerLocatorService", true);
             locatorType.GetMethod("RegisterHandler").MakeGenericMethod(typeof(RecordingHandler))

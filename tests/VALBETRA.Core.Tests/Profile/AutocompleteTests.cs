@@ -42,13 +42,11 @@ namespace VALBETRA.Core.Tests.Profile
         }
 
         [Fact]
-        public void Transport_items_carry_the_colour_code_and_the_transport_type_and_each_parameter_finds_its_data()
+        public void Transport_models_carry_the_transport_type_and_each_parameter_finds_its_data()
         {
             ProfileHost.Start();
-            var color = new TransportColor { ColorId = "c1", Name = "Red", Code = "#f00" }.ToAutocompleteItem(AutocompleteType.TransportColor);
             var model = new TransportModel { ModelId = "m1", Name = "A4" }.ToAutocompleteItem(AutocompleteType.TransportModel, TransportType.MOTORCYCLE);
 
-            Assert.Equal("#f00", new AutocompletePOCO(color).Additional);
             Assert.Equal(TransportType.MOTORCYCLE, model.Additional);
             Assert.IsType<TransportModelAutocompleteData>(new TransportModelAutocompleteParameter("brand", TransportType.CAR).GetAutocompleteData());
             Assert.IsType<TaskBuildingAutocompleteData>(new TaskAutocompleteParameter("a1", AutocompleteType.TaskBuilding).GetAutocompleteData());

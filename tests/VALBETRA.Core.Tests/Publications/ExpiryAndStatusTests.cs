@@ -18,24 +18,17 @@ namespace VALBETRA.Core.Tests.Publications
         public ExpiryAndStatusTests() => new PublicationsHost();
 
         [Fact]
-        public void Poll_BeforeItsEnd_IsOpen_AndItsAuthorMayEditIt()
+        public void Poll_IsOpenAndEditableByItsAuthorUntilItsEnd_ThenEnded()
         {
-            var poll = new PublicationPOCO();
-            poll.Init(PublicationsHost.Poll("p", endsInDays: 2, "a", "b"));
+            var open = new PublicationPOCO();
+            open.Init(PublicationsHost.Poll("p", endsInDays: 2, "a", "b"));
+            var ended = new PublicationPOCO();
+            ended.Init(PublicationsHost.Poll("p", endsInDays: -1, "a", "b"));
 
-            Assert.NotEqual(Translator.GetText("Publications.OpenPublication.PollEnded"), poll.PollStatus);
-            Assert.Contains(System.DateTime.Now.AddDays(2).ToString("dd.MM.yyyy"), poll.PollStatus);
-            Assert.True(poll.CanEdit());
-        }
-
-        [Fact]
-        public void Poll_AfterItsEnd_IsEnded_AndCanNoLongerBeEdited()
-        {
-            var poll = new PublicationPOCO();
-            poll.Init(PublicationsHost.Poll("p", endsInDays: -1, "a", "b"));
-
-            Assert.Equal(Translator.GetText("Publications.OpenPublication.PollEnded"), poll.PollStatus);
-            Assert.False(poll.CanEdit());
+            Assert.Contains(System.DateTime.Now.AddDays(2).ToString("dd.MM.yyyy"), open.PollStatus);
+            Assert.True(open.CanEdit());
+            Assert.Equal(Translator.GetText("Publications.OpenPublication.PollEnded"), ended.PollStatus);
+            Assert.False(ended.CanEdit());
         }
 
         [Theory]

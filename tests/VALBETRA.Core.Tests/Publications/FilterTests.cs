@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Threading.Tasks;
 using VALBETRA.Core.Common.Tests.MockServices;
+using VALBETRA.Core.Tests.SignIn;
 using VALBETRA.Core.Units.Messenger.DbViews;
 using VALBETRA.Core.Units.Messenger.Services.Abstractions;
 using VALBETRA.Core.Units.Publications.Enums;
@@ -55,20 +55,12 @@ namespace VALBETRA.Core.Tests.Publications
     /// <summary>
     ///     The messenger's cache as the publication services see it: only the groups for events, given by the test.
     /// </summary>
-    public class GroupsForEvents : DispatchProxy
+    public static class GroupsForEvents
     {
-        private List<ShortGroupView> _groups;
-
         public static IConversationCacheService With(params string[] groupIds)
         {
-            var cache = Create<IConversationCacheService, GroupsForEvents>();
-            ((GroupsForEvents)(object)cache)._groups = groupIds.Select(x => new ShortGroupView { Id = x, Name = x }).ToList();
-            return cache;
+            var groups = groupIds.Select(x => new ShortGroupView { Id = x, Name = x }).ToList();
+            return Double<IConversationCacheService>.With((nameof(IConversationCacheService.GetGroupsForEvents), _ => Task.FromResult(groups)));
         }
-
-        protected override object Invoke(MethodInfo targetMethod, object[] args) =>
-            targetMethod.Name == nameof(IConversationCacheService.GetGroupsForEvents)
-                ? Task.FromResult(_groups)
-                : DefaultAnswers.For(targetMethod.ReturnType);
     }
 }

@@ -13,6 +13,7 @@ using MvvmCross.ViewModels;
 using Newtonsoft.Json;
 using VALBETRA.Core.Common.Models;
 using VALBETRA.Core.Helpers;
+using VALBETRA.Core.Tests.SignIn;
 using VALBETRA.Core.Units.Network.Rest.Interfaces;
 using VALBETRA.Core.Units.Publications.Enums;
 using VALBETRA.Core.Units.Publications.Models;
@@ -50,7 +51,9 @@ namespace VALBETRA.Core.Tests.Publications
             {
                 if (!ioc.CanResolve(type))
                 {
-                    ioc.RegisterSingleton(type, () => DefaultAnswers.Create(type));
+                    var neutral = typeof(Double<>).MakeGenericType(type).GetMethod(nameof(Double<object>.With))
+                        .Invoke(null, new object[] { Array.Empty<(string, Func<object[], object>)>() });
+                    ioc.RegisterSingleton(type, () => neutral);
                 }
             }
         }
@@ -116,35 +119,6 @@ namespace VALBETRA.Core.Tests.Publications
             internal FakeBackend Backend;
 
             protected override object Invoke(MethodInfo targetMethod, object[] args) => Backend.Handle(targetMethod, args);
-        }
-    }
-
-    /// <summary>
-    ///     Stands in for a platform interface that only the Android side implements: each call answers the default
-    ///     (false, null, zero, a finished task).
-    /// </summary>
-    public class DefaultAnswers : DispatchProxy
-    {
-        public static object Create(Type type) =>
-            typeof(DispatchProxy).GetMethod(nameof(DispatchProxy.Create), Type.EmptyTypes)
-                .MakeGenericMethod(type, typeof(DefaultAnswers)).Invoke(null, null);
-
-        protected override object Invoke(MethodInfo targetMethod, object[] args) => For(targetMethod.ReturnType);
-
-        public static object For(Type type)
-        {
-            if (type == typeof(void))
-                return null;
-            if (type == typeof(Task))
-                return Task.CompletedTask;
-            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Task<>))
-            {
-                var inner = type.GetGenericArguments()[0];
-                return typeof(Task).GetMethod(nameof(Task.FromResult)).MakeGenericMethod(inner)
-                    .Invoke(null, new[] { inner.IsValueType ? Activator.CreateInstance(inner) : null });
-            }
-
-            return type.IsValueType ? Activator.CreateInstance(type) : null;
         }
     }
 }

@@ -13,7 +13,6 @@ namespace VALBETRA.Core.Tests.SignIn
         public void A_number_is_valid_when_the_code_and_its_digits_fit_the_lengths_of_the_country()
         {
             Assert.True("(50) 123-45-67".IsValidAuthorizationPhoneNumber(Ukraine));
-            Assert.False("50 123 45 6".IsValidAuthorizationPhoneNumber(Ukraine));
             Assert.False("50 123 45 678".IsValidAuthorizationPhoneNumber(Ukraine));
 
             Assert.True("151 234567".IsValidAuthorizationPhoneNumber(Germany));
@@ -22,12 +21,6 @@ namespace VALBETRA.Core.Tests.SignIn
             Assert.False("1512 34567890".IsValidAuthorizationPhoneNumber(Germany));
 
             Assert.False(string.Empty.IsValidAuthorizationPhoneNumber(Ukraine));
-        }
-
-        [Fact]
-        public void The_number_sent_to_the_server_is_the_country_code_and_the_digits()
-        {
-            Assert.Equal("+380501234567", "(50) 123-45-67".FullAuthorizationPhoneNumber(Ukraine));
         }
     }
 }

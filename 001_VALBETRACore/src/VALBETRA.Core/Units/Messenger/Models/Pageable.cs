@@ -1,5 +1,3 @@
-using Newtonsoft.Json;
-
 namespace VALBETRA.Core.Units.Messenger.Models
 {
     /// <summary>
@@ -7,13 +5,5 @@ namespace VALBETRA.Core.Units.Messenger.Models
     /// </summary>
     public class Pageable
     {
-        [JsonProperty(PropertyName = "pageNumber")]
-        public int PageNumber;
-
-        [JsonProperty(PropertyName = "pageSize")]
-        public int PageSize;
-
-        [JsonProperty(PropertyName = "offset")]
-        public long Offset;
     }
 }

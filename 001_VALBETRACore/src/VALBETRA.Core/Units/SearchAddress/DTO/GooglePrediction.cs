@@ -9,8 +9,5 @@ namespace VALBETRA.Core.Units.SearchAddress.DTO
     {
         [JsonProperty("description")]
         public string Description { get; set; }
-
-        [JsonProperty("place_id")]
-        public string PlaceId { get; set; }
     }
 }

@@ -15,9 +15,6 @@ namespace VALBETRA.Core.Units.SearchAddress.Models
         [JsonProperty("formatted_address")]
         public string FormattedAddress { get; set; }
 
-        [JsonProperty("place_id")]
-        public string PlaceId { get; set; }
-
         [JsonProperty("address_components")]
         public List<AddressComponent> AddressComponents { get; set; }
 

@@ -2,7 +2,7 @@ using System.IO;
 using System.Threading.Tasks;
 using VALBETRA.Core.Common.Interfaces;
 using VALBETRA.Core.Common.Models;
-using VALBETRA.Core.Helpers;
+using VALBETRA.Core.Common.Extensions;
 using VALBETRA.Core.Settings;
 using VALBETRA.Core.Units.Associations.API.ApiCommands;
 using VALBETRA.Core.Units.Associations.Interfaces.Meeting;
@@ -68,7 +68,7 @@ namespace VALBETRA.Core.Units.Associations.Implementations.Meeting
                 return TryApiResult.Unsucceed<MeetingParticipant>();
             }
             
-            var participant = DeserializeHelper.TryDeserialize<MeetingParticipant>(result.Message);
+            var participant = result.Message.TryLocalDeserializeString<MeetingParticipant>();
             if (participant == null)
             {
                 return TryApiResult.Unsucceed<MeetingParticipant>(result.Message);

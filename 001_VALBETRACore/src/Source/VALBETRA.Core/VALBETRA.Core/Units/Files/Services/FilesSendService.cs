@@ -152,7 +152,7 @@ namespace VALBETRA.Core.Units.Files.Services
                 return TryDetailResult.Unsucceed< Files.Models.File >( uploadResult.Message);
             }
 
-            var dataFile = DeserializeHelper.TryDeserialize< Files.Models.File >( uploadResult.Message ); 
+            var dataFile = uploadResult.Message.TryLocalDeserializeString< Files.Models.File >(); 
             return dataFile == null 
                 ? TryDetailResult.Unsucceed< Files.Models.File >( uploadResult.Message)
                 : TryDetailResult.Create( true, dataFile, uploadResult.Message );
