@@ -17,6 +17,7 @@ using Plugin.Media;
 using System.IO;
 using VALBETRA.Core.Common.Models.ViewModelParameters;
 using System.Linq;
+using VALBETRA.Core.Units.Publications.Models.POCO;
 
 namespace VALBETRA.Core.ViewModels.Abstract
 {
@@ -358,6 +359,30 @@ namespace VALBETRA.Core.ViewModels.Abstract
         protected virtual Task MultipleItemsError()
         {
             return Task.FromResult(true);
+        }
+    
+
+        /// <summary>
+        /// Uploads a picked photo and points it at the server's copy, or marks it failed so that it can be sent again.
+        /// </summary>
+        protected static async Task SendPhotoToServer(IFilesSendService filesSendService, PublicationPhotoPOCO photo)
+        {
+            photo.IsError = false;
+            photo.IsUploading = true;
+
+            var result = await filesSendService.AttemptSendFileToServer(photo.ImageUrl);
+
+            photo.IsUploading = false;
+
+            if (!result.OperationSucceeded)
+            {
+                photo.IsError = true;
+                return;
+            }
+
+            photo.File = result.Result;
+            photo.ImageUrl = result.Result.Link.GetImagesUri(PhotoSize.Middle);
+            photo.OriginalImageUrl = result.Result.Link;
         }
     }
 }

@@ -383,28 +383,8 @@ namespace VALBETRA.Core.ViewModels.Publications.CreatePublication
                 PublicationPhotosHelper.CalculateCellSizes(PhotosItemsSource);
                 CheckShowPhotos();
 
-                await SendPhotoToServer(photoPoco);
+                await SendPhotoToServer(_filesSendService, photoPoco);
             });
-        }
-
-        private async Task SendPhotoToServer(PublicationPhotoPOCO photo)
-        {
-            photo.IsError = false;
-            photo.IsUploading = true;
-
-            TryResult<Units.Files.Models.File> result = await _filesSendService.AttemptSendFileToServer(photo.ImageUrl);
-
-            photo.IsUploading = false;
-
-            if (!result.OperationSucceeded)
-            {
-                photo.IsError = true;
-                return;
-            }
-
-            photo.File = result.Result;
-            photo.ImageUrl = result.Result.Link.GetImagesUri(PhotoSize.Middle);
-            photo.OriginalImageUrl = result.Result.Link;
         }
 
         private async Task ResendPhoto(PublicationPhotoPOCO photo)
@@ -412,7 +392,7 @@ namespace VALBETRA.Core.ViewModels.Publications.CreatePublication
             if (photo.IsUploading || !photo.IsError)
                 return;
 
-            await SendPhotoToServer(photo);
+            await SendPhotoToServer(_filesSendService, photo);
         }
 
         protected override async Task FileTakenAsync(FileResult fileData)

@@ -62,7 +62,7 @@ namespace VALBETRA.Core.ViewModels.Associations.CustomerService.AddEditTask
             Subscriptions.Add(Messenger.Subscribe<ResendPhotoMessage>(async msg =>
             {
                 if (!msg.Photo.IsUploading && msg.Photo.IsError)
-                    await SendPhotoToServer(msg.Photo);
+                    await SendPhotoToServer(_filesSendService, msg.Photo);
             }));
         }
 
@@ -213,28 +213,8 @@ namespace VALBETRA.Core.ViewModels.Associations.CustomerService.AddEditTask
                 PhotosItemsSource.Add(photoPoco);
                 CheckShowPhotos();
 
-                await SendPhotoToServer(photoPoco);
+                await SendPhotoToServer(_filesSendService, photoPoco);
             });
-        }
-
-        private async System.Threading.Tasks.Task SendPhotoToServer(PublicationPhotoPOCO photo)
-        {
-            photo.IsError = false;
-            photo.IsUploading = true;
-
-            var result = await _filesSendService.AttemptSendFileToServer(photo.ImageUrl);
-
-            photo.IsUploading = false;
-
-            if (!result.OperationSucceeded)
-            {
-                photo.IsError = true;
-                return;
-            }
-
-            photo.File = result.Result;
-            photo.ImageUrl = result.Result.Link.GetImagesUri(PhotoSize.Middle);
-            photo.OriginalImageUrl = result.Result.Link;
         }
 
         private void CheckShowPhotos()
