@@ -1,0 +1,27 @@
+// Stand-in of Mono.Android (the Android host), written for this project.
+using System;
+using Android.Content;
+using Android.Runtime;
+
+namespace Android.Views
+{
+    public partial class ContextThemeWrapper : ContextWrapper
+    {
+        public ContextThemeWrapper() : base((Context)null)
+        {
+        }
+
+        public ContextThemeWrapper(Context @base, int themeResId) : base(@base)
+        {
+            ThemeResId = themeResId;
+        }
+
+        protected ContextThemeWrapper(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+
+        public int ThemeResId { get; private set; }
+
+        public virtual void SetTheme(int resid) => ThemeResId = resid;
+    }
+}
