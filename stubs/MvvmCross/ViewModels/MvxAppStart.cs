@@ -6,6 +6,9 @@ namespace MvvmCross.ViewModels
 {
     public interface IMvxAppStart
     {
+        /// <summary>True once the first screen was asked for; a launcher screen that comes again then steps aside.</summary>
+        bool IsStarted { get; }
+
         Task StartAsync(object hint = null);
     }
 
@@ -15,7 +18,13 @@ namespace MvvmCross.ViewModels
         {
         }
 
-        public Task StartAsync(object hint = null) => NavigateToFirstViewModel(hint);
+        public bool IsStarted { get; private set; }
+
+        public Task StartAsync(object hint = null)
+        {
+            IsStarted = true;
+            return NavigateToFirstViewModel(hint);
+        }
 
         protected abstract Task NavigateToFirstViewModel(object hint = null);
     }
