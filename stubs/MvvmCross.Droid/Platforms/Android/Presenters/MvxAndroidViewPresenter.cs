@@ -2,9 +2,9 @@
 // builds. The view of a view model is the class of the app's view assemblies that shows its type
 // (MvxActivity<T>, MvxFragment<T>, any IMvxView<T>, through the app's own base classes). An activity is started
 // with an intent that carries the view model's request number; a fragment gets its view model and is put into
-// the container of the activity that shows its host view model (that activity is started first when it is not
-// showing); a dialog fragment without a fragment presentation is shown over the top activity. Close finishes the
-// activity or removes (dismisses) the fragment of the view model.
+// the container of the top activity when that one shows its host view model (else an activity of the host view
+// model is started first); a dialog fragment without a fragment presentation is shown over the top activity.
+// Close finishes the activity or removes (dismisses) the fragment of the view model.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -67,8 +67,7 @@ namespace MvvmCross.Platforms.Android.Presenters
                 return true;
             }
             attribute ??= new MvxFragmentPresentationAttribute();
-            var host = _activities.LastOrDefault(a => IsHost(a, attribute.ActivityHostViewModelType)) as FragmentActivity;
-            if (host != null)
+            if (TopActivity is FragmentActivity host && IsHost(host, attribute.ActivityHostViewModelType))
             {
                 AddFragment(host, fragment, attribute);
                 return true;
