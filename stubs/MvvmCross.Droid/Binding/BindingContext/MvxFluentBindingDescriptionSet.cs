@@ -13,6 +13,9 @@ namespace MvvmCross.Binding.BindingContext
         public static MvxFluentBindingDescriptionSet<TOwningTarget, TSource> CreateBindingSet<TOwningTarget, TSource>(this TOwningTarget target)
             where TOwningTarget : class, IMvxBindingContextOwner
             => new MvxFluentBindingDescriptionSet<TOwningTarget, TSource>(target);
+
+        /// <summary>Runs the action once the owner's binding context has a data context.</summary>
+        public static void DelayBind(this IMvxBindingContextOwner owner, Action action) => owner.BindingContext.DelayBind(action);
     }
 
     public class MvxFluentBindingDescriptionSet<TOwningTarget, TSource> where TOwningTarget : class, IMvxBindingContextOwner
@@ -26,11 +29,9 @@ namespace MvvmCross.Binding.BindingContext
         }
 
         public MvxFluentBindingDescription<TChildTarget, TSource> Bind<TChildTarget>(TChildTarget childTarget) where TChildTarget : class
-        {
-            var description = new MvxBindingDescription();
-            _bindings.Add((childTarget, description));
-            return new MvxFluentBindingDescription<TChildTarget, TSource>(Apply, description);
-        }
+            => new MvxFluentBindingDescription<TChildTarget, TSource>(Add, Apply, childTarget);
+
+        private void Add(object target, MvxBindingDescription description) => _bindings.Add((target, description));
 
         /// <summary>Makes the collected bindings live; each description is applied once.</summary>
         public void Apply()
@@ -43,14 +44,20 @@ namespace MvvmCross.Binding.BindingContext
 
     public class MvxFluentBindingDescription<TTarget, TSource> where TTarget : class
     {
-        private readonly MvxBindingDescription _description;
+        private readonly MvxBindingDescription _description = new MvxBindingDescription();
+        private readonly Action<object, MvxBindingDescription> _addToSet;
         private readonly Action _applySet;
 
-        internal MvxFluentBindingDescription(Action applySet, MvxBindingDescription description)
+        internal MvxFluentBindingDescription(Action<object, MvxBindingDescription> addToSet, Action applySet, TTarget target)
         {
-            _description = description;
+            _addToSet = addToSet;
             _applySet = applySet;
+            addToSet(target, _description);
         }
+
+        /// <summary>Starts the set's next binding.</summary>
+        public MvxFluentBindingDescription<TChildTarget, TSource> Bind<TChildTarget>(TChildTarget childTarget) where TChildTarget : class
+            => new MvxFluentBindingDescription<TChildTarget, TSource>(_addToSet, _applySet, childTarget);
 
         public MvxFluentBindingDescription<TTarget, TSource> For(string targetPropertyName)
         {
@@ -99,6 +106,14 @@ namespace MvvmCross.Binding.BindingContext
         public MvxFluentBindingDescription<TTarget, TSource> WithConversion<TConverter>(object converterParameter = null)
             where TConverter : IMvxValueConverter, new()
             => WithConversion(new TConverter(), converterParameter);
+
+        /// <summary>The bound command runs with this parameter.</summary>
+        public MvxFluentBindingDescription<TTarget, TSource> CommandParameter(object parameter)
+        {
+            _description.HasCommandParameter = true;
+            _description.CommandParameter = parameter;
+            return this;
+        }
 
         /// <summary>Applies the whole set this binding belongs to.</summary>
         public void Apply() => _applySet();
