@@ -11,7 +11,7 @@ namespace Xamarin.Essentials
         Granted
     }
 
-    public static class Permissions
+    public static partial class Permissions
     {
         public static Task<PermissionStatus> CheckStatusAsync<TPermission>() where TPermission : BasePermission, new()
             => new TPermission().CheckStatusAsync();

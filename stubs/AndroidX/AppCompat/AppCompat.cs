@@ -32,6 +32,8 @@ namespace AndroidX.AppCompat.App
             }
         }
 
+        internal override void OnOptionsMenuShown(IMenu menu) => (SupportActionBar?.Toolbar)?.ShowActionViews(menu);
+
         public virtual bool OnSupportNavigateUp()
         {
             OnBackPressed();
@@ -49,6 +51,8 @@ namespace AndroidX.AppCompat.App
             _toolbar = toolbar;
         }
 
+        internal AndroidX.AppCompat.Widget.Toolbar Toolbar => _toolbar;
+
         public string Title
         {
             get => _toolbar.Title;
@@ -62,6 +66,12 @@ namespace AndroidX.AppCompat.App
         }
 
         public bool IsShowing => _toolbar.Visibility == ViewStates.Visible;
+
+        public float Elevation
+        {
+            get => _toolbar.Elevation;
+            set => _toolbar.Elevation = value;
+        }
 
         public void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) => _toolbar.NavigationVisible = showHomeAsUp;
 
@@ -90,6 +100,7 @@ namespace AndroidX.AppCompat.Widget
     {
         private readonly ImageButton _navigation;
         private readonly TextView _title;
+        private readonly LinearLayout _menuView;
 
         public Toolbar(Context context) : this(context, null)
         {
@@ -100,8 +111,10 @@ namespace AndroidX.AppCompat.Widget
             _navigation = new ImageButton(context) { Id = Android.Resource.Id.Home, Visibility = ViewStates.Gone };
             _navigation.Click += (sender, e) => NavigationClick?.Invoke(this, new NavigationClickEventArgs(_navigation));
             _title = new TextView(context) { Id = Android.Resource.Id.Title };
+            _menuView = new LinearLayout(context);
             AddView(_navigation);
             AddView(_title);
+            AddView(_menuView);
             var title = attrs?.GetAttributeValue(AttributeSet.AppNamespace, "title");
             if (title != null) Title = AttributeSet.ToText(context, title);
         }
@@ -128,6 +141,21 @@ namespace AndroidX.AppCompat.Widget
 
         public event EventHandler<NavigationClickEventArgs> NavigationClick;
 
+        /// <summary>Shows the action views of the menu's visible items at the toolbar's end, in place of those shown before.</summary>
+        internal void ShowActionViews(IMenu menu)
+        {
+            _menuView.RemoveAllViews();
+            for (var i = 0; i < menu.Size(); i++)
+            {
+                var item = menu.GetItem(i);
+                if (item.IsVisible && item.ActionView != null)
+                {
+                    if (item.ActionView.Parent is ViewGroup parent) parent.RemoveView(item.ActionView);
+                    _menuView.AddView(item.ActionView);
+                }
+            }
+        }
+
         public void SetNavigationIcon(int resId)
         {
             NavigationIcon = Resources.GetDrawable(resId);
@@ -141,6 +169,10 @@ namespace AndroidX.AppCompat.Widget
         }
 
         public void SetTitleTextColor(Android.Graphics.Color color) => _title.SetTextColor(color);
+
+        public Android.Graphics.Color SubtitleTextColor { get; private set; }
+
+        public void SetSubtitleTextColor(Android.Graphics.Color color) => SubtitleTextColor = color;
 
         public void SetSubtitleTextAppearance(Context context, int resId)
         {

@@ -29,12 +29,57 @@ namespace AndroidX.RecyclerView.Widget
         {
         }
 
-        public RecyclerView(Context context, IAttributeSet attrs) : base(context, attrs)
+        public RecyclerView(Context context, IAttributeSet attrs) : this(context, attrs, 0)
         {
         }
 
         public RecyclerView(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle)
         {
+            var name = attrs?.GetAttributeValue(Android.Util.AttributeSet.AppNamespace, "layoutManager");
+            if (name != null) SetLayoutManager(CreateLayoutManager(context, attrs, name));
+        }
+
+        /// <summary>The layout manager a layout names (app:layoutManager), made as RecyclerView makes it.</summary>
+        private static LayoutManager CreateLayoutManager(Context context, IAttributeSet attrs, string name)
+        {
+            if (name.StartsWith(".", StringComparison.Ordinal)) name = "AndroidX.RecyclerView.Widget" + name;
+            else if (!name.Contains('.')) name = "AndroidX.RecyclerView.Widget." + name;
+            var type = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic)
+                .SelectMany(a => { try { return a.GetTypes(); } catch (System.Reflection.ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
+                .FirstOrDefault(t => typeof(LayoutManager).IsAssignableFrom(t) && !t.IsAbstract
+                    && (string.Equals(t.FullName, name, StringComparison.OrdinalIgnoreCase) || string.Equals(t.GetCustomAttributes(typeof(RegisterAttribute), false).Cast<RegisterAttribute>().FirstOrDefault()?.Name?.Replace('/', '.'), name, StringComparison.OrdinalIgnoreCase)))
+                ?? throw new Java.Lang.IllegalStateException("Unable to find LayoutManager " + name);
+            var withAttrs = type.GetConstructor(new[] { typeof(Context), typeof(IAttributeSet), typeof(int), typeof(int) });
+            return (LayoutManager)(withAttrs != null ? withAttrs.Invoke(new object[] { context, attrs, 0, 0 }) : Activator.CreateInstance(type, context));
+        }
+
+        protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() => _layoutManager?.GenerateDefaultLayoutParams() ?? new LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent);
+
+        public override ViewGroup.LayoutParams GenerateLayoutParams(IAttributeSet attrs) => _layoutManager?.GenerateLayoutParams(Context, attrs) ?? new LayoutParams(Context, attrs);
+
+        public override void AddView(View child, int index, ViewGroup.LayoutParams @params)
+        {
+            var rowParams = @params as LayoutParams;
+            if (rowParams == null || (_layoutManager != null && !_layoutManager.CheckLayoutParams(rowParams)))
+            {
+                rowParams = _layoutManager?.GenerateLayoutParams(@params ?? GenerateDefaultLayoutParams()) ?? new LayoutParams(@params ?? GenerateDefaultLayoutParams());
+            }
+            base.AddView(child, index, rowParams);
+        }
+
+        public new partial class LayoutParams : MarginLayoutParams
+        {
+            public LayoutParams(int width, int height) : base(width, height)
+            {
+            }
+
+            public LayoutParams(ViewGroup.LayoutParams source) : base(source)
+            {
+            }
+
+            public LayoutParams(Context context, IAttributeSet attrs) : base(context, attrs)
+            {
+            }
         }
 
         protected RecyclerView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
@@ -43,7 +88,7 @@ namespace AndroidX.RecyclerView.Widget
 
         public bool HasFixedSize { get; set; }
 
-        public bool NestedScrollingEnabled { get; set; } = true;
+        public override bool NestedScrollingEnabled { get; set; } = true;
 
         public ItemAnimator GetItemAnimator() => _itemAnimator;
 
@@ -319,6 +364,14 @@ namespace AndroidX.RecyclerView.Widget
         {
             internal RecyclerView RecyclerView { get; set; }
 
+            public virtual LayoutParams GenerateDefaultLayoutParams() => new LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent);
+
+            public virtual LayoutParams GenerateLayoutParams(Context c, IAttributeSet attrs) => new LayoutParams(c, attrs);
+
+            public virtual LayoutParams GenerateLayoutParams(ViewGroup.LayoutParams lp) => new LayoutParams(lp);
+
+            public virtual bool CheckLayoutParams(LayoutParams lp) => lp != null;
+
             public int ItemCount => RecyclerView?.GetAdapter()?.ItemCount ?? 0;
 
             public int ChildCount => RecyclerView?.ChildCount ?? 0;
@@ -393,6 +446,9 @@ namespace AndroidX.RecyclerView.Widget
         public bool ReverseLayout { get; set; }
 
         public bool StackFromEnd { get; set; }
+
+        /// <summary>How many rows a nested list prefetches; every row is made here anyway.</summary>
+        public int InitialPrefetchItemCount { get; set; } = 2;
 
         public int FindFirstVisibleItemPosition() => ItemCount == 0 ? RecyclerView.NoPosition : Math.Min(RecyclerView?.FirstVisiblePosition ?? 0, ItemCount - 1);
 

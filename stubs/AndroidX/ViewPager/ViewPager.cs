@@ -32,6 +32,9 @@ namespace AndroidX.ViewPager.Widget
 
         public event EventHandler<PageSelectedEventArgs> PageSelected;
 
+        /// <summary>Raised when the pages were made again (a new adapter, or its data changed).</summary>
+        internal event Action Populated;
+
         public PagerAdapter Adapter
         {
             get => _adapter;
@@ -76,12 +79,17 @@ namespace AndroidX.ViewPager.Widget
             }
             _pages.Clear();
             RemoveAllViews();
-            if (_adapter == null) return;
+            if (_adapter == null)
+            {
+                Populated?.Invoke();
+                return;
+            }
             _adapter.StartUpdate(this);
             for (var i = 0; i < _adapter.Count; i++) _pages.Add(_adapter.InstantiateItem(this, i));
             if (_currentItem >= _adapter.Count) _currentItem = Math.Max(0, _adapter.Count - 1);
             if (_pages.Count > 0) _adapter.SetPrimaryItem(this, _currentItem, _pages[_currentItem]);
             _adapter.FinishUpdate(this);
+            Populated?.Invoke();
         }
 
         public interface IOnPageChangeListener : IJavaObject

@@ -48,6 +48,11 @@ namespace Android.App
         /// <summary>The options menu, once the activity made it (OnCreateOptionsMenu after its first resume).</summary>
         public IMenu OptionsMenu { get; internal set; }
 
+        /// <summary>The options menu is made: an activity with an app bar shows the items' action views in it.</summary>
+        internal virtual void OnOptionsMenuShown(IMenu menu)
+        {
+        }
+
         internal Activity Caller { get; set; }
 
         internal int RequestCode { get; set; } = -1;

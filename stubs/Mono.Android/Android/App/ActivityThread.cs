@@ -19,6 +19,7 @@ namespace Android.App
         private static readonly List<Activity> Stack = new List<Activity>();
         private static readonly List<Dialog> Dialogs = new List<Dialog>();
         private static readonly List<Intent> Sent = new List<Intent>();
+        private static readonly List<string> ShownToasts = new List<string>();
 
         /// <summary>The back stack, bottom first.</summary>
         public static IReadOnlyList<Activity> Activities => Stack.ToArray();
@@ -30,6 +31,11 @@ namespace Android.App
 
         /// <summary>Intents that went to other apps (no activity of this app handles them).</summary>
         public static IReadOnlyList<Intent> SentIntents => Sent.ToArray();
+
+        /// <summary>The texts of the toasts shown, the latest last.</summary>
+        public static IReadOnlyList<string> Toasts => ShownToasts.ToArray();
+
+        internal static void ShowToast(string text) => ShownToasts.Add(text);
 
         /// <summary>What the screen shows: the topmost dialog's window, else the top activity's.</summary>
         public static View Screen => Dialogs.Count > 0 ? Dialogs[^1].Window.DecorView : TopActivity?.Window.DecorView;
@@ -140,6 +146,7 @@ namespace Android.App
             {
                 activity.OnPrepareOptionsMenu(menu);
                 activity.OptionsMenu = menu;
+                activity.OnOptionsMenuShown(menu);
             }
         }
 
@@ -211,6 +218,7 @@ namespace Android.App
             }
             Stack.Clear();
             Sent.Clear();
+            ShownToasts.Clear();
         }
 
         internal static void RequestPermissions(Activity activity, string[] permissions, int requestCode)

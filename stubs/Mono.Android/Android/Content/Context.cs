@@ -49,6 +49,25 @@ namespace Android.Content
         public string GetString(int resId, params Java.Lang.Object[] formatArgs) => Resources.GetString(resId, formatArgs);
 
         public virtual void SendBroadcast(Intent intent) => ActivityThread.SendBroadcast(this, intent);
+
+        public virtual ContentResolver ContentResolver => new ContentResolver(this);
+
+        public virtual PM.PackageManager PackageManager => new PM.PackageManager(this);
+
+        /// <summary>The app's private folder on the device, made when first asked for.</summary>
+        private Java.IO.File DataDir(string name)
+        {
+            var dir = new Java.IO.File(System.IO.Path.Combine(Android.OS.Environment.DeviceRoot, "data", PackageName, name));
+            dir.Mkdirs();
+            return dir;
+        }
+
+        public virtual Java.IO.File CacheDir => DataDir("cache");
+
+        public virtual Java.IO.File FilesDir => DataDir("files");
+
+        /// <summary>The stand-in device grants no runtime permission: every check answers Denied.</summary>
+        public virtual PM.Permission CheckSelfPermission(string permission) => PM.Permission.Denied;
     }
 
     public partial class ContextWrapper : Context

@@ -73,6 +73,7 @@ namespace Android.Content
             Flags = other.Flags;
             ComponentType = other.ComponentType;
             ClassName = other.ClassName;
+            Package = other.Package;
             _extras = new Bundle(other._extras);
         }
 
@@ -86,6 +87,15 @@ namespace Android.Content
         public Android.Net.Uri Data { get; set; }
 
         public string Type { get; set; }
+
+        /// <summary>The app that should handle the intent.</summary>
+        public string Package { get; private set; }
+
+        public Intent SetPackage(string packageName)
+        {
+            Package = packageName;
+            return this;
+        }
 
         public ActivityFlags Flags { get; set; }
 

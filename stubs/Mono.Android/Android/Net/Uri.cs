@@ -23,6 +23,10 @@ namespace Android.Net
 
         public string Host => Parsed?.Host;
 
+        public string Authority => Parsed == null ? null : Parsed.IsDefaultPort ? Parsed.Host : Parsed.Host + ":" + Parsed.Port;
+
+        public System.Collections.Generic.IList<string> PathSegments => (Path ?? string.Empty).Split('/', StringSplitOptions.RemoveEmptyEntries);
+
         public string Path => Parsed != null ? System.Uri.UnescapeDataString(Parsed.AbsolutePath) : _text;
 
         public string LastPathSegment => Path?.TrimEnd('/').Split('/')[^1];

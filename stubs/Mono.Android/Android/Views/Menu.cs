@@ -64,7 +64,7 @@ namespace Android.Views
     {
         private readonly List<MenuItem> _items = new List<MenuItem>();
 
-        public int Size() => _items.Count(i => i.IsVisible);
+        public int Size() => _items.Count;
 
         public IMenuItem GetItem(int index) => _items[index];
 
@@ -145,6 +145,8 @@ namespace Android.Views
                     AttributeSet.ToText(_context, attrs.GetAttributeValue(AttributeSet.AndroidNamespace, "title")));
                 var icon = attrs.GetAttributeResourceValue(AttributeSet.AndroidNamespace, "icon", 0);
                 if (icon != 0) item.SetIcon(icon);
+                var actionViewClass = attrs.GetAttributeValue(AttributeSet.AppNamespace, "actionViewClass");
+                if (actionViewClass != null) item.SetActionView((View)Activator.CreateInstance(LayoutInflater.FindViewType(actionViewClass), _context));
                 item.SetVisible(attrs.GetAttributeBooleanValue(AttributeSet.AndroidNamespace, "visible", true));
                 item.SetEnabled(attrs.GetAttributeBooleanValue(AttributeSet.AndroidNamespace, "enabled", true));
             }

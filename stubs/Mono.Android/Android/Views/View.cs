@@ -135,6 +135,8 @@ namespace Android.Views
 
         public float Elevation { get; set; }
 
+        public virtual bool NestedScrollingEnabled { get; set; }
+
         public float TranslationX { get; set; }
 
         public float TranslationY { get; set; }
@@ -354,6 +356,25 @@ namespace Android.Views
             return true;
         }
 
+        public int ScrollX { get; private set; }
+
+        public int ScrollY { get; private set; }
+
+        /// <summary>Scrolls the content; a change tells OnScrollChanged.</summary>
+        public virtual void ScrollTo(int x, int y)
+        {
+            if (x == ScrollX && y == ScrollY) return;
+            var oldX = ScrollX;
+            var oldY = ScrollY;
+            ScrollX = x;
+            ScrollY = y;
+            OnScrollChanged(x, y, oldX, oldY);
+        }
+
+        protected virtual void OnScrollChanged(int l, int t, int oldl, int oldt)
+        {
+        }
+
         public void Invalidate()
         {
         }
@@ -567,6 +588,9 @@ namespace Android.Views
 
     public partial class MotionEvent : Java.Lang.Object
     {
+        /// <summary>How many fingers touch: the host's touches are one finger's.</summary>
+        public int PointerCount => 1;
+
         public MotionEventActions Action { get; set; }
 
         public float RawX { get; set; }

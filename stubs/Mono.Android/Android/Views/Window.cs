@@ -35,6 +35,8 @@ namespace Android.Views
 
         public Context Context { get; }
 
+        public IWindowManager WindowManager => Android.App.ActivityThread.WindowManagerOf(Context);
+
         public View DecorView { get; }
 
         internal ViewGroup ContentParent { get; }
@@ -46,6 +48,12 @@ namespace Android.Views
         public Color StatusBarColor { get; set; }
 
         public Color NavigationBarColor { get; set; }
+
+        /// <summary>Whether the content stays clear of the system bars (false: it is drawn behind them and takes their insets).</summary>
+        public bool DecorFitsSystemWindows { get; set; } = true;
+
+        /// <summary>Whether the status bar is light, with dark icons.</summary>
+        public bool LightStatusBars { get; set; }
 
         public WindowManagerLayoutParams Attributes { get; set; } = new WindowManagerLayoutParams();
 
@@ -96,6 +104,9 @@ namespace Android.Views
 
     public partial class Display : Java.Lang.Object
     {
+        /// <summary>The stand-in device stays in portrait, as it was made.</summary>
+        public SurfaceOrientation Rotation => SurfaceOrientation.Rotation0;
+
         public int Width => Resources().DisplayMetrics.WidthPixels;
 
         public int Height => Resources().DisplayMetrics.HeightPixels;

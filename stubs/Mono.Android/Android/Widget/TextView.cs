@@ -20,6 +20,7 @@ namespace Android.Widget
         private readonly List<ITextWatcher> _watchers = new List<ITextWatcher>();
         private ICharSequence _text = new Java.Lang.String(string.Empty);
         private Editable _editable;
+        private IInputFilter[] _filters = new IInputFilter[0];
 
         public TextView(Context context) : base(context)
         {
@@ -109,6 +110,7 @@ namespace Android.Widget
         public virtual void SetText(ICharSequence text, BufferType type)
         {
             text ??= new Java.Lang.String(string.Empty);
+            foreach (var filter in _filters) text = filter.FilterFormatted(text, 0, text.Length(), new SpannableString(string.Empty), 0, 0) ?? text;
             var old = _text?.ToString() ?? string.Empty;
             var now = text.ToString();
             var changed = old != now;
@@ -152,6 +154,9 @@ namespace Android.Widget
         public void SetSingleLine(bool singleLine) => MaxLines = singleLine ? 1 : int.MaxValue;
 
         public void SetError(string error, Drawable icon) => Error = error;
+
+        /// <summary>The filters that text passes before the view takes it (typed or set).</summary>
+        public void SetFilters(IInputFilter[] filters) => _filters = filters ?? new IInputFilter[0];
 
         public void AddTextChangedListener(ITextWatcher watcher) => _watchers.Add(watcher);
 

@@ -32,6 +32,21 @@ namespace Java.IO
 
         public long Length() => System.IO.File.Exists(AbsolutePath) ? new System.IO.FileInfo(AbsolutePath).Length : 0;
 
+        /// <summary>Creates the file when it does not exist; false when it already does.</summary>
+        public bool CreateNewFile()
+        {
+            if (Exists()) return false;
+            try
+            {
+                System.IO.File.Create(AbsolutePath).Dispose();
+            }
+            catch (System.IO.IOException e)
+            {
+                throw new IOException(e.Message);
+            }
+            return true;
+        }
+
         public bool Mkdirs()
         {
             System.IO.Directory.CreateDirectory(AbsolutePath);

@@ -11,6 +11,16 @@ namespace Android.Graphics.Drawables
 
         public int Alpha { get; set; } = 255;
 
+        /// <summary>The level (0 to 10000) that level-aware drawables, such as a clip, show.</summary>
+        public int Level { get; private set; }
+
+        public bool SetLevel(int level)
+        {
+            var changed = Level != level;
+            Level = level;
+            return changed;
+        }
+
         public ColorFilter ColorFilter { get; private set; }
 
         public ColorStateList TintList { get; private set; }

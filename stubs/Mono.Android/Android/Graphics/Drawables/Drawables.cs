@@ -1,0 +1,141 @@
+// Stand-in of Mono.Android (the Android host), written for this project: the drawables the app builds in code (a
+// gradient or solid shape, layers, a clip); each keeps what it was made of and draws nothing.
+namespace Android.Graphics.Drawables
+{
+    public enum ShapeType
+    {
+        Rectangle = 0,
+        Oval = 1,
+        Line = 2,
+        Ring = 3
+    }
+
+    public partial class GradientDrawable : Drawable
+    {
+        public enum Orientation
+        {
+            TopBottom,
+            TrBl,
+            RightLeft,
+            BrTl,
+            BottomTop,
+            BlTr,
+            LeftRight,
+            TlBr
+        }
+
+        public GradientDrawable()
+        {
+        }
+
+        public GradientDrawable(Orientation orientation, int[] colors)
+        {
+            GradientOrientation = orientation;
+            Colors = colors;
+        }
+
+        public Orientation GradientOrientation { get; private set; } = Orientation.TopBottom;
+
+        /// <summary>The gradient's colours, or the one solid colour.</summary>
+        public int[] Colors { get; private set; }
+
+        public float CornerRadius { get; private set; }
+
+        public ShapeType Shape { get; private set; }
+
+        public void SetCornerRadius(float radius) => CornerRadius = radius;
+
+        public void SetColor(int argb) => Colors = new[] { argb };
+
+        public void SetShape(ShapeType shape) => Shape = shape;
+    }
+
+    public partial class LayerDrawable : Drawable
+    {
+        private readonly Rect[] _insets;
+
+        public LayerDrawable(Drawable[] layers)
+        {
+            Layers = layers;
+            _insets = new Rect[layers.Length];
+            for (var i = 0; i < layers.Length; i++) _insets[i] = new Rect();
+        }
+
+        public Drawable[] Layers { get; }
+
+        public void SetLayerInsetTop(int index, int top) => _insets[index].Top = top;
+    }
+
+    /// <summary>A drawable shown clipped to its level (0 shows nothing, 10000 all of it).</summary>
+    public partial class ClipDrawable : Drawable
+    {
+        public ClipDrawable(Drawable drawable, int gravity, int orientation)
+        {
+            Drawable = drawable;
+        }
+
+        public Drawable Drawable { get; }
+    }
+}
+
+namespace Android.Graphics
+{
+    public enum BlendMode
+    {
+        Clear,
+        Src,
+        Dst,
+        SrcOver,
+        DstOver,
+        SrcIn,
+        DstIn,
+        SrcOut,
+        DstOut,
+        SrcAtop,
+        DstAtop,
+        Xor,
+        Plus,
+        Modulate,
+        Screen,
+        Overlay,
+        Darken,
+        Lighten,
+        Multiply
+    }
+
+    public partial class BlendModeColorFilter : ColorFilter
+    {
+        public BlendModeColorFilter(int color, BlendMode mode)
+        {
+            Color = color;
+            Mode = mode;
+        }
+
+        public int Color { get; }
+
+        public BlendMode Mode { get; }
+    }
+
+    /// <summary>There is no image decoding here: no stream decodes to a bitmap.</summary>
+    public static partial class BitmapFactory
+    {
+        public static Bitmap DecodeStream(System.IO.Stream stream) => null;
+    }
+
+    public partial class Bitmap
+    {
+        /// <summary>There is no image encoding here: nothing is written, and the answer is false.</summary>
+        public bool Compress(CompressFormat format, int quality, System.IO.Stream stream) => false;
+
+        public sealed partial class CompressFormat : Java.Lang.Object
+        {
+            private CompressFormat()
+            {
+            }
+
+            public static CompressFormat Jpeg { get; } = new CompressFormat();
+
+            public static CompressFormat Png { get; } = new CompressFormat();
+        }
+    }
+}
