@@ -87,6 +87,11 @@ namespace Google.Android.Material.AppBar
         {
         }
 
+        /// <summary>Whether the bar is expanded (shown whole) or collapsed.</summary>
+        public bool Expanded { get; private set; } = true;
+
+        public void SetExpanded(bool expanded) => Expanded = expanded;
+
         /// <summary>How far the app bar can scroll off: nothing is measured here, so 0.</summary>
         public int TotalScrollRange => 0;
 

@@ -58,6 +58,9 @@ namespace AndroidX.Fragment.App
 
         public bool IsHidden { get; internal set; }
 
+        /// <summary>Whether the fragment is being removed from its activity (from its removal until it is added again).</summary>
+        public bool IsRemoving { get; internal set; }
+
         public bool IsVisible => IsAdded && !IsHidden && View != null && View.IsAttachedToWindow && View.Visibility == ViewStates.Visible;
 
         public bool IsResumed => State == FragmentState.Resumed;

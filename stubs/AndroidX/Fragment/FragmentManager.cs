@@ -126,6 +126,7 @@ namespace AndroidX.Fragment.App
         internal void Add(Fragment fragment, int containerId, string tag)
         {
             if (_added.Contains(fragment)) return;
+            fragment.IsRemoving = false;
             fragment.Activity = _host;
             fragment.ParentFragment = _parent;
             fragment.ParentFragmentManager = this;
@@ -139,6 +140,7 @@ namespace AndroidX.Fragment.App
         internal void Remove(Fragment fragment)
         {
             if (!_added.Remove(fragment)) return;
+            fragment.IsRemoving = true;
             fragment.MoveToState(FragmentState.Initial, null);
         }
 

@@ -16,6 +16,20 @@ namespace Android.Text
         IEditable Append(string text);
     }
 
+    /// <summary>Text laid out in lines.</summary>
+    public partial class Layout : Java.Lang.Object
+    {
+        internal Layout(ICharSequence text, int lineCount)
+        {
+            Text = text;
+            LineCount = lineCount;
+        }
+
+        public ICharSequence Text { get; }
+
+        public int LineCount { get; }
+    }
+
     public interface ITextWatcher : IJavaObject
     {
         void BeforeTextChanged(ICharSequence s, int start, int count, int after);

@@ -137,6 +137,8 @@ namespace Android.Views
 
         public virtual bool NestedScrollingEnabled { get; set; }
 
+        public ImportantForAutofill ImportantForAutofill { get; set; }
+
         public float TranslationX { get; set; }
 
         public float TranslationY { get; set; }
@@ -529,6 +531,16 @@ namespace Android.Views
         Unspecified = 0,
         Exactly = 0x40000000,
         AtMost = unchecked((int)0x80000000)
+    }
+
+    [System.Flags]
+    public enum ImportantForAutofill
+    {
+        Auto = 0,
+        Yes = 1,
+        No = 2,
+        YesExcludeDescendants = 4,
+        NoExcludeDescendants = 8
     }
 
     public enum OverScrollMode

@@ -90,6 +90,11 @@ namespace Android.Views
             for (var i = 0; i < count; i++) RemoveViewAt(start);
         }
 
+        /// <summary>Whether the group may take touches from its children (nothing scrolls here, so it never takes them).</summary>
+        public virtual bool OnInterceptTouchEvent(MotionEvent ev) => false;
+
+        public virtual void RequestDisallowInterceptTouchEvent(bool disallowIntercept) => (Parent as ViewGroup)?.RequestDisallowInterceptTouchEvent(disallowIntercept);
+
         public virtual void OnViewAdded(View child)
         {
         }

@@ -42,7 +42,12 @@ namespace Android.Widget
 
         public Android.Net.Uri ImageUri { get; private set; }
 
-        public ScaleType ScaleType { get; set; } = ScaleType.FitCenter;
+        private ScaleType _scaleType = ScaleType.FitCenter;
+
+        /// <summary>The largest size the view takes; unbounded unless set.</summary>
+        public int MaxWidth { get; set; } = int.MaxValue;
+
+        public int MaxHeight { get; set; } = int.MaxValue;
 
         public ColorStateList ImageTintList { get; set; }
 
@@ -75,7 +80,9 @@ namespace Android.Widget
             ImageUri = uri;
         }
 
-        public void SetScaleType(ScaleType scaleType) => ScaleType = scaleType;
+        public ScaleType GetScaleType() => _scaleType;
+
+        public void SetScaleType(ScaleType scaleType) => _scaleType = scaleType;
 
         public void SetColorFilter(Color color, PorterDuff.Mode mode) => ColorFilter = new PorterDuffColorFilter(color, mode);
 
@@ -84,18 +91,18 @@ namespace Android.Widget
         public void SetColorFilter(ColorFilter colorFilter) => ColorFilter = colorFilter;
 
         public void ClearColorFilter() => ColorFilter = null;
-    }
 
-    public enum ScaleType
-    {
-        Matrix,
-        FitXy,
-        FitStart,
-        FitCenter,
-        FitEnd,
-        Center,
-        CenterCrop,
-        CenterInside
+        public enum ScaleType
+        {
+            Matrix,
+            FitXy,
+            FitStart,
+            FitCenter,
+            FitEnd,
+            Center,
+            CenterCrop,
+            CenterInside
+        }
     }
 
     public partial class ImageButton : ImageView

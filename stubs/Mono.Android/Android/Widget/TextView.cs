@@ -90,6 +90,9 @@ namespace Android.Widget
 
         public int LineCount => Text.Split('\n').Length;
 
+        /// <summary>The laid-out text: there once the view is on screen (attached); nothing wraps, so a line is a paragraph.</summary>
+        public new Layout Layout => IsAttachedToWindow ? new Layout(TextFormatted, LineCount) : null;
+
         public event EventHandler<TextChangedEventArgs> BeforeTextChanged;
 
         public event EventHandler<TextChangedEventArgs> TextChanged;
@@ -226,6 +229,10 @@ namespace Android.Widget
         public EditText(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
         {
             Focusable = true;
+        }
+
+        public EditText(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : this(context, attrs, defStyleAttr)
+        {
         }
 
         protected EditText(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
