@@ -1,0 +1,1 @@
+namespace Backend { internal static class AddressSearchApi { public static void Register(BackendServer server) {} public static object Google(World w, string p, Microsoft.AspNetCore.Http.IQueryCollection q) => null; } }

@@ -1,0 +1,1 @@
+namespace Backend { internal static class AssociationsApi { public static void Register(BackendServer server) {} public static object PaymentPage(World w, string id) => null; } }

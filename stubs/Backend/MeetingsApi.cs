@@ -1,0 +1,1 @@
+namespace Backend { internal static class MeetingsApi { public static void Register(BackendServer server) {} } }
