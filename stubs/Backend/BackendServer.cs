@@ -243,7 +243,22 @@ namespace Backend
 
         public bool Bool(int i) => bool.TryParse(Arg(i), out bool value) && value;
 
-        public T Read<T>() => Body == null ? default : Body.ToObject<T>(Json.Serializer);
+        /// <summary>
+        /// The body as the core's request DTO. Many of those have only constructors that take other objects, so a
+        /// class without a parameterless one is filled from the JSON without running a constructor.
+        /// </summary>
+        public T Read<T>()
+        {
+            if (Body == null)
+                return default;
+            if (Body is not JObject || typeof(T).GetConstructor(Type.EmptyTypes) != null)
+                return Body.ToObject<T>(Json.Serializer);
+
+            var value = (T)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(T));
+            using JsonReader reader = Body.CreateReader();
+            Json.Serializer.Populate(reader, value);
+            return value;
+        }
     }
 
     internal sealed class ApiError : Exception
