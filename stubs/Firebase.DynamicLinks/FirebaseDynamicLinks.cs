@@ -3,7 +3,6 @@
 // one the host put in the intent that started the activity (a long dynamic link's "link" parameter, or the
 // intent's own address); otherwise the answer is no link. The task completes on the main looper.
 using System;
-using System.Collections.Generic;
 using Android.App;
 using Android.Content;
 using Android.OS;

@@ -44,8 +44,7 @@ namespace AndroidX.RecyclerView.Widget
         {
             if (name.StartsWith(".", StringComparison.Ordinal)) name = "AndroidX.RecyclerView.Widget" + name;
             else if (!name.Contains('.')) name = "AndroidX.RecyclerView.Widget." + name;
-            var type = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic)
-                .SelectMany(a => { try { return a.GetTypes(); } catch (System.Reflection.ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
+            var type = LayoutInflater.AppTypes()
                 .FirstOrDefault(t => typeof(LayoutManager).IsAssignableFrom(t) && !t.IsAbstract
                     && (string.Equals(t.FullName, name, StringComparison.OrdinalIgnoreCase) || string.Equals(t.GetCustomAttributes(typeof(RegisterAttribute), false).Cast<RegisterAttribute>().FirstOrDefault()?.Name?.Replace('/', '.'), name, StringComparison.OrdinalIgnoreCase)))
                 ?? throw new Java.Lang.IllegalStateException("Unable to find LayoutManager " + name);

@@ -3,6 +3,7 @@
 // its simple name ("TextView"), any other class by its registered Java name ([Register]) or its full name.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
@@ -110,15 +111,44 @@ namespace Android.Views
         }
 
         /// <summary>The view class a layout element names.</summary>
+        /// <summary>
+        /// The view class a layout element names: by its Java name ([Register]), its full name (Material's
+        /// "com.google.android.material.x.Y" is Google.Android.Material.X.Y), or a framework widget's simple name.
+        /// </summary>
         public static Type FindViewType(string name) => ViewTypes.GetOrAdd(name, key =>
         {
-            var types = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).SelectMany(SafeTypes)
-                .Where(t => typeof(View).IsAssignableFrom(t) && !t.IsAbstract).ToArray();
+            var types = AppTypes().Where(t => typeof(View).IsAssignableFrom(t) && !t.IsAbstract).ToArray();
             var javaName = key.Replace('$', '.');
+            var netName = javaName.StartsWith("com.google.android.material.", StringComparison.Ordinal) ? javaName.Substring("com.".Length) : javaName;
             return types.FirstOrDefault(t => string.Equals(t.GetCustomAttribute<RegisterAttribute>(false)?.Name?.Replace('/', '.'), javaName, StringComparison.OrdinalIgnoreCase))
-                ?? types.FirstOrDefault(t => string.Equals(t.FullName?.Replace('+', '.'), javaName, StringComparison.OrdinalIgnoreCase))
+                ?? types.FirstOrDefault(t => string.Equals(t.FullName?.Replace('+', '.'), netName, StringComparison.OrdinalIgnoreCase))
                 ?? (key.Contains('.') ? null : types.FirstOrDefault(t => FrameworkNamespaces.Any(ns => t.FullName == ns + key)));
         });
+
+        private static bool _appReferencesLoaded;
+
+        /// <summary>The classes of the app and of the libraries it references (loaded if they are not yet), which layouts may name.</summary>
+        internal static IEnumerable<Type> AppTypes()
+        {
+            if (!_appReferencesLoaded)
+            {
+                _appReferencesLoaded = true;
+                foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic && a.GetCustomAttribute<ResourceDesignerAttribute>()?.IsApplication == true).ToArray())
+                {
+                    foreach (var reference in assembly.GetReferencedAssemblies())
+                    {
+                        try
+                        {
+                            Assembly.Load(reference);
+                        }
+                        catch (System.IO.IOException)
+                        {
+                        }
+                    }
+                }
+            }
+            return AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).SelectMany(SafeTypes);
+        }
 
         private static Type[] SafeTypes(Assembly assembly)
         {
