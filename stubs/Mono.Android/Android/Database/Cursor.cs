@@ -5,11 +5,7 @@ namespace Android.Database
 {
     public interface ICursor : Android.Runtime.IJavaObject
     {
-        int Count { get; }
-
         bool MoveToFirst();
-
-        bool MoveToNext();
 
         int GetColumnIndex(string columnName);
 
@@ -21,7 +17,7 @@ namespace Android.Database
     }
 
     /// <summary>A cursor over rows held in memory.</summary>
-    public partial class MatrixCursor : Java.Lang.Object, ICursor
+    internal sealed class MatrixCursor : Java.Lang.Object, ICursor
     {
         private readonly string[] _columns;
         private readonly string[][] _rows;
@@ -33,11 +29,7 @@ namespace Android.Database
             _rows = rows;
         }
 
-        public int Count => _rows.Length;
-
         public bool MoveToFirst() => (_position = 0) < _rows.Length;
-
-        public bool MoveToNext() => ++_position < _rows.Length;
 
         public int GetColumnIndex(string columnName) => Array.IndexOf(_columns, columnName);
 

@@ -6,15 +6,7 @@ namespace Android.OS
 {
     public enum BuildVersionCodes
     {
-        Lollipop = 21,
-        M = 23,
-        N = 24,
-        O = 26,
         OMr1 = 27,
-        P = 28,
-        Q = 29,
-        R = 30,
-        S = 31,
         Tiramisu = 33,
         UpsideDownCake = 34
     }
@@ -30,7 +22,6 @@ namespace Android.OS
     public static partial class Environment
     {
         public const string DirectoryDownloads = "Download";
-        public const string DirectoryPictures = "Pictures";
 
         /// <summary>The root of the device's storage: a folder of this machine's user data.</summary>
         internal static string DeviceRoot => System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData, System.Environment.SpecialFolderOption.Create), "android-stand-in");

@@ -13,7 +13,6 @@ namespace Android.Widget
     public abstract partial class CompoundButton : Button
     {
         private bool _checked;
-        private IOnCheckedChangeListener _listener;
 
         protected CompoundButton(Context context) : base(context)
         {
@@ -37,12 +36,9 @@ namespace Android.Widget
             {
                 if (_checked == value) return;
                 _checked = value;
-                _listener?.OnCheckedChanged(this, value);
                 CheckedChange?.Invoke(this, new CheckedChangeEventArgs(value));
             }
         }
-
-        public void SetOnCheckedChangeListener(IOnCheckedChangeListener listener) => _listener = listener;
 
         public virtual void Toggle() => Checked = !Checked;
 
@@ -52,11 +48,6 @@ namespace Android.Widget
             if (!Enabled) return false;
             Toggle();
             return base.PerformClick();
-        }
-
-        public interface IOnCheckedChangeListener : IJavaObject
-        {
-            void OnCheckedChanged(CompoundButton buttonView, bool isChecked);
         }
 
         public partial class CheckedChangeEventArgs : EventArgs
@@ -169,8 +160,6 @@ namespace Android.Widget
 
         /// <summary>The latest date, in milliseconds since 1970 (UTC).</summary>
         public long MaxDate { get; set; } = long.MaxValue;
-
-        public DateTime DateTime => new DateTime(Year, Month + 1, DayOfMonth);
 
         /// <summary>Sets the date, kept within MinDate and MaxDate.</summary>
         public void UpdateDate(int year, int month, int dayOfMonth)

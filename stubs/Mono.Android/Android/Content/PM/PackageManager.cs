@@ -21,7 +21,7 @@ namespace Android.Content.PM
 
         /// <summary>The app's own information; any other package is not installed.</summary>
         public ApplicationInfo GetApplicationInfo(string packageName, PackageInfoFlags flags) =>
-            packageName == _context.PackageName ? new ApplicationInfo { PackageName = packageName, Enabled = true } : throw new NameNotFoundException(packageName);
+            packageName == _context.PackageName ? new ApplicationInfo { Enabled = true } : throw new NameNotFoundException(packageName);
 
         public ApplicationInfo GetApplicationInfo(string packageName, ApplicationInfoFlags flags) => GetApplicationInfo(packageName, (PackageInfoFlags)flags.Value);
 
@@ -47,8 +47,6 @@ namespace Android.Content.PM
 
     public partial class ApplicationInfo : Java.Lang.Object
     {
-        public string PackageName { get; set; }
-
         public bool Enabled { get; set; }
     }
 }
