@@ -7,7 +7,6 @@ using VALBETRA.Core.Common.Enums;
 using VALBETRA.Core.Common.Extensions;
 using VALBETRA.Core.Resources;
 using VALBETRA.Core.Units.Associations.Enums;
-using VALBETRA.Core.Units.CustomerService.Enums;
 using VALBETRA.Core.Units.ProfileInformation.Enums;
 using VALBETRA.Droid.BottomBar;
 using Java.Lang;

@@ -1,5 +1,4 @@
 using VALBETRA.Core.Common.Enums;
-using VALBETRA.Core.Unions.Global.Attributes;
 using VALBETRA.Core.Units.ProfileInformation.Enums;
 using MvvmCross;
 using MvvmCross.Converters;

@@ -1,5 +1,4 @@
 using Android.Views;
-using VALBETRA.Core.Unions.Global.Attributes;
 using MvvmCross;
 using MvvmCross.Converters;
 using MvvmCross.Converters;

@@ -1,5 +1,4 @@
 using Android.Views;
-using VALBETRA.Core.Common.Utils;
 using VALBETRA.Core.Units.ProfileInformation.Enums;
 using MvvmCross.Converters;
 using MvvmCross.Converters;

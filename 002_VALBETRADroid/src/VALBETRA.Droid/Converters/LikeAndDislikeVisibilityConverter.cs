@@ -1,6 +1,4 @@
 using Android.Views;
-using VALBETRA.Core.Common.Utils;
-using VALBETRA.Core.Unions.Global.Attributes;
 using VALBETRA.Core.Units.Publications.Enums;
 using MvvmCross;
 using MvvmCross.Converters;

@@ -1,4 +1,3 @@
-using VALBETRA.Core.Unions.Global.Attributes;
 using VALBETRA.Core.Units.Publications.Enums;
 using MvvmCross;
 using MvvmCross.Converters;

@@ -1,6 +1,5 @@
 using Android.App;
 using Android.Graphics;
-using VALBETRA.Core.Unions.Global.Attributes;
 using VALBETRA.Core.Units.Publications.Enums;
 using MvvmCross;
 using MvvmCross.Converters;

@@ -1,5 +1,4 @@
 using Android.Views;
-using VALBETRA.Core.Unions.Global.Attributes;
 using VALBETRA.Core.Units.Messenger.Enums;
 using MvvmCross;
 using MvvmCross.Converters;

@@ -1,5 +1,3 @@
-using VALBETRA.Core.Common.Utils;
-using VALBETRA.Core.Unions.Global.Attributes;
 using VALBETRA.Core.Units.Messenger.Enums;
 using MvvmCross;
 using MvvmCross.Converters;

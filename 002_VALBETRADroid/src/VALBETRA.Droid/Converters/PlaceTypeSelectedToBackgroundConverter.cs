@@ -5,7 +5,6 @@ using VALBETRA.Core.Common.Enums;
 using VALBETRA.Core.Resources;
 using VALBETRA.Core.Units.Associations.Enums;
 using VALBETRA.Core.Units.Associations.Models.CustomerService;
-using VALBETRA.Core.Units.CustomerService.Enums;
 using VALBETRA.Core.Units.ProfileInformation.Enums;
 using MvvmCross.Converters;
 using System;

@@ -4,7 +4,6 @@ using AndroidX.Core.Content;
 using VALBETRA.Core.Common.Enums;
 using VALBETRA.Core.Common.Extensions;
 using VALBETRA.Core.Resources;
-using VALBETRA.Core.Units.CustomerService.Enums;
 using MvvmCross.Converters;
 using System;
 using System.Globalization;

@@ -1,7 +1,6 @@
 using Android.App;
 using Android.Graphics.Drawables;
 using AndroidX.Core.Content;
-using VALBETRA.Core.Unions.Global.Attributes;
 using MvvmCross;
 using MvvmCross.Converters;
 using System;

@@ -1,4 +1,3 @@
-using VALBETRA.Core.Unions.Global.Attributes;
 using MvvmCross;
 using MvvmCross.Converters;
 using MvvmCross.Converters;

@@ -1,6 +1,4 @@
-using VALBETRA.Core.Common.Utils;
 using VALBETRA.Core.Resources;
-using VALBETRA.Core.Unions.Global.Attributes;
 using MvvmCross;
 using MvvmCross.Converters;
 using MvvmCross.Converters;

@@ -3,7 +3,6 @@ using Android.Runtime;
 using Android.Views;
 using VALBETRA.Core.Common.Enums;
 using VALBETRA.Core.Resources;
-using VALBETRA.Core.Units.CustomerService.Enums;
 using VALBETRA.Core.Units.ProfileInformation.Enums;
 using MvvmCross.Converters;
 using System;

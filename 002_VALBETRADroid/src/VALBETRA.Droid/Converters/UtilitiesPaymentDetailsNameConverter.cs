@@ -1,6 +1,5 @@
 using VALBETRA.Core.Units.Associations.Enums;
 using VALBETRA.Core.Units.Associations.Models.Utilities;
-using VALBETRA.Core.Units.Associations.ViewModels.Utilities;
 using MvvmCross.Converters;
 using System;
 using System.Collections.Generic;

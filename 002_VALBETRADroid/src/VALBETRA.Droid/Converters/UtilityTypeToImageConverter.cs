@@ -1,6 +1,5 @@
 using Android.Runtime;
 using Android.Views;
-using VALBETRA.Core.Unions.Global.Attributes;
 using VALBETRA.Core.Units.Associations.Enums;
 using MvvmCross.Converters;
 using System;

@@ -1,6 +1,5 @@
 using Android.App;
 using Android.Graphics;
-using VALBETRA.Core.Unions.Global.Attributes;
 using MvvmCross;
 using MvvmCross.Converters;
 using MvvmCross.Converters;

@@ -1,0 +1,13 @@
+namespace VALBETRA.Droid.Enums
+{
+    /// <summary>
+    /// What of a loaded image is kept on disk.
+    /// </summary>
+    public enum GlideCacheStrategy
+    {
+        All,
+        None,
+        Result,
+        Source
+    }
+}
