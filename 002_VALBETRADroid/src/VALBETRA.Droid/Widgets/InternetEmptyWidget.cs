@@ -9,7 +9,6 @@ using VALBETRA.Core.Common.Enums;
 using VALBETRA.Core.Common.Models;
 using VALBETRA.Core.Resources;
 using VALBETRA.Droid.Extensions;
-using VALBETRA.Droid.Utils;
 using AndroidX.ConstraintLayout.Widget;
 using Application = Android.App.Application;
 

@@ -10,7 +10,6 @@ using VALBETRA.Core.Units.Messenger.Models.Payloads;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
 using VALBETRA.Droid.Widgets;
-using VALBETRA.Droid.Helpers.Bindings;
 using VALBETRA.Droid.Helpers;
 using VALBETRA.Core.Units.Messenger.Helpers;
 using Android.Widget;

@@ -5,8 +5,6 @@ using Android.Text;
 using Android.Views;
 using Android.Views.InputMethods;
 using AndroidX.AppCompat.Widget;
-using VALBETRA.Core.Services.Messages.Interfaces;
-using VALBETRA.Core.Utils;
 using VALBETRA.Core.ViewModels.Messenger;
 using VALBETRA.Droid.Views.Abstract;
 using MvvmCross.Platforms.Android.Presenters.Attributes;

@@ -9,7 +9,6 @@ using VALBETRA.Core.Resources;
 using VALBETRA.Core.Units.Messenger;
 using VALBETRA.Core.ViewModels.Messenger;
 using VALBETRA.Droid.Views.Abstract;
-using VALBETRA.Droid.Views.Adapters.KeyValueItem;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Navigation;
 using MvvmCross.Platforms.Android.Presenters.Attributes;

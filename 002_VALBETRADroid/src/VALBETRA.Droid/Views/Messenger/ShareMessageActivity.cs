@@ -11,7 +11,6 @@ using AndroidX.DocumentFile.Provider;
 using VALBETRA.Core.Common.Interfaces;
 using VALBETRA.Core.PlatformAbstractions;
 using VALBETRA.Core.Resources;
-using VALBETRA.Core.Services.Messages.Interfaces;
 using VALBETRA.Core.Units.Files.Interfaces;
 using VALBETRA.Core.ViewModels;
 using VALBETRA.Core.ViewModels.Messenger;

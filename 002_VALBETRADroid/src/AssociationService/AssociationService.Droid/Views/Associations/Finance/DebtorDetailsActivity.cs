@@ -6,7 +6,6 @@ using Android.Content.PM;
 using Android.Widget;
 using AndroidX.AppCompat.Widget;
 using AndroidX.Core.Content;
-using VALBETRA.Core.Constants;
 using VALBETRA.Core.ViewModels.Associations.Finance;
 using VALBETRA.Droid.Extensions;
 using VALBETRA.Droid.Views.Abstract;

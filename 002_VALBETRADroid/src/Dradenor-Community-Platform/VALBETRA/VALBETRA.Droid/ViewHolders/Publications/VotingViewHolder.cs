@@ -1,9 +1,6 @@
 using Android.Graphics;
 using Android.Views;
 using Android.Widget;
-using VALBETRA.Core.Common.Components;
-using VALBETRA.Core.Multilingualism;
-using VALBETRA.Core.Units.Publications.Components;
 using VALBETRA.Core.Units.Publications.Enums;
 using VALBETRA.Core.Units.Publications.Models.POCO;
 using VALBETRA.Droid.CustomControls;

@@ -9,8 +9,6 @@ using AndroidX.AppCompat.Widget;
 using AndroidX.ConstraintLayout.Widget;
 using AndroidX.Core.Content;
 using VALBETRA.Core.Extensions;
-using VALBETRA.Core.Models.Responses.Associations;
-using VALBETRA.Core.Models.Responses.Associations.Meeting.Progress;
 using VALBETRA.Core.ViewModels.Associations.Meeting.Progress;
 using VALBETRA.Droid.Extensions;
 using VALBETRA.Droid.Views.Abstract;

@@ -7,8 +7,6 @@ using Android.Widget;
 using AndroidX.AppCompat.Widget;
 using AndroidX.Core.View;
 using VALBETRA.Core.Extensions;
-using VALBETRA.Core.Models.Responses.Associations;
-using VALBETRA.Core.Models.Responses.Associations.Meeting.Progress;
 using AndroidX.ConstraintLayout.Widget;
 using VALBETRA.Core.ViewModels.Associations.Meeting.Progress;
 using VALBETRA.Droid.Extensions;
