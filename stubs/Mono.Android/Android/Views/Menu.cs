@@ -145,8 +145,8 @@ namespace Android.Views
                     AttributeSet.ToText(_context, attrs.GetAttributeValue(AttributeSet.AndroidNamespace, "title")));
                 var icon = attrs.GetAttributeResourceValue(AttributeSet.AndroidNamespace, "icon", 0);
                 if (icon != 0) item.SetIcon(icon);
-                var actionViewClass = attrs.GetAttributeValue(AttributeSet.AppNamespace, "actionViewClass");
-                if (actionViewClass != null) item.SetActionView((View)Activator.CreateInstance(LayoutInflater.FindViewType(actionViewClass), _context));
+                var actionViewType = LayoutInflater.FindViewType(attrs.GetAttributeValue(AttributeSet.AppNamespace, "actionViewClass") ?? string.Empty);
+                if (actionViewType != null) item.SetActionView((View)Activator.CreateInstance(actionViewType, _context));
                 item.SetVisible(attrs.GetAttributeBooleanValue(AttributeSet.AndroidNamespace, "visible", true));
                 item.SetEnabled(attrs.GetAttributeBooleanValue(AttributeSet.AndroidNamespace, "enabled", true));
             }
