@@ -7,7 +7,6 @@ using VALBETRA.Core.Resources;
 using VALBETRA.Core.Units.Associations.Enums;
 using VALBETRA.Core.Units.ProfileInformation.Enums;
 using MvvmCross.Converters;
-using MvvmCross.Plugin.Color;
 using System;
 using System.Globalization;
 

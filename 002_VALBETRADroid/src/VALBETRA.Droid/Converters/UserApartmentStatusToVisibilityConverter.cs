@@ -9,7 +9,6 @@ using VALBETRA.Core.Units.ProfileInformation.Enums;
 using VALBETRA.Droid.BottomBar;
 using Java.Lang;
 using MvvmCross.Converters;
-using MvvmCross.Plugin.Color;
 using System;
 using System.Globalization;
 

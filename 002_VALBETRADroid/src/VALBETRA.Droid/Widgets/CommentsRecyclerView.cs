@@ -12,7 +12,6 @@ using VALBETRA.Droid.Extensions;
 using VALBETRA.Droid.Views.Abstract;
 using MvvmCross.Binding.Extensions;
 using MvvmCross.DroidX.RecyclerView;
-using MvvmCross.DroidX.RecyclerView.Binding;
 using Plugin.CurrentActivity;
 
 namespace VALBETRA.Droid.Widgets

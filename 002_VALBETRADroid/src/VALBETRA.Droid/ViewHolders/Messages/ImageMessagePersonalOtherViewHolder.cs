@@ -15,7 +15,6 @@ using VALBETRA.Droid.Widgets;
 using De.Hdodenhof.CircleImageView;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
-using MvvmCross.UI;
 using System.Globalization;
 
 namespace VALBETRA.Droid.ViewHolders.Messages

@@ -12,7 +12,6 @@ using VALBETRA.Droid.Interfaces;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.DroidX.RecyclerView;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
-using MvvmCross.UI;
 
 namespace VALBETRA.Droid.ViewHolders.Messages
 {
