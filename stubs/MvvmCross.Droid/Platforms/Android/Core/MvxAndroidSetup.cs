@@ -93,8 +93,8 @@ namespace MvvmCross.Platforms.Android.Core
 
     public abstract class MvxAndroidSetup<TApplication> : MvxAndroidSetup where TApplication : class, IMvxApplication, new()
     {
-        /// <summary>The app's assembly and the setup's own.</summary>
-        protected override IEnumerable<Assembly> ValueConverterAssemblies => base.ValueConverterAssemblies.Append(typeof(TApplication).Assembly).Distinct();
+        /// <summary>The app's core assembly, then the setup's own (whose converters win a name both have).</summary>
+        protected override IEnumerable<Assembly> ValueConverterAssemblies => base.ValueConverterAssemblies.Prepend(typeof(TApplication).Assembly).Distinct();
 
         protected override IMvxApplication CreateApp(IMvxIoCProvider iocProvider) => iocProvider.IoCConstruct<TApplication>();
     }

@@ -58,7 +58,7 @@ namespace MvvmCross.Platforms.Android.Views.Fragments
         public override void OnDestroy()
         {
             base.OnDestroy();
-            ViewModel?.ViewDestroy();
+            ViewModel?.ViewDestroy(IsRemoving || Activity == null || Activity.IsFinishing);
         }
     }
 
