@@ -1,4 +1,4 @@
-// Replacement of MvvmCross (binding), written for this project: one binding as a layout's local:MvxBind text or
+// Replacement of MvvmCross, written for this project: one binding as a layout's local:MvxBind text or
 // a fluent binding set describes it. The text form is "Target Path", "Target Path, Converter=Name,
 // ConverterParameter=Value, Mode=TwoWay, CommandParameter=Value" or the Tibet form "Target Name(Path, 'value')",
 // several separated by ';'.

@@ -1,4 +1,4 @@
-// Replacement of MvvmCross (binding), written for this project: makes a described binding live on a target and
+// Replacement of MvvmCross, written for this project: makes a described binding live on a target and
 // registers it in a binding context. The target binding comes from the registry the setup filled (the built-in
 // Android ones when no setup ran), the converter by name from the converter registry.
 using System.Diagnostics;

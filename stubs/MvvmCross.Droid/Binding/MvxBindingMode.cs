@@ -1,4 +1,4 @@
-// Replacement of MvvmCross (binding), written for this project: which way a binding carries values.
+// Replacement of MvvmCross, written for this project: which way a binding carries values.
 namespace MvvmCross.Binding
 {
     public enum MvxBindingMode

@@ -1,4 +1,4 @@
-// Replacement of MvvmCross (binding), written for this project: counting and indexing an untyped sequence,
+// Replacement of MvvmCross, written for this project: counting and indexing an untyped sequence,
 // as lists and adapters bound to any IEnumerable need.
 using System.Collections;
 

@@ -1,4 +1,4 @@
-// Replacement of MvvmCross (binding), written for this project: a live binding between a source path of the data
+// Replacement of MvvmCross, written for this project: a live binding between a source path of the data
 // context and a target binding on a view. The view is set when the path's value changes (on the main thread);
 // two-way, the view's changes are converted back and written to the source.
 using System;

@@ -1,4 +1,4 @@
-// Replacement of MvvmCross (binding), written for this project: the source side of a binding, a path such as
+// Replacement of MvvmCross, written for this project: the source side of a binding, a path such as
 // "Profile.FirstName", "Items[0].Name" or "[Key]" read from the binding's data context. The path watches
 // INotifyPropertyChanged (and, under an indexer, INotifyCollectionChanged) at every level, so a change anywhere
 // along it is seen, and it writes the last step back for two-way bindings.
@@ -176,7 +176,7 @@ namespace MvvmCross.Binding
                 if (!IsIndexer)
                 {
                     var property = MvxPropertyTargetBinding.FindProperty(owner.GetType(), Name);
-                    if (property == null || !property.CanRead) return false;
+                    if (property?.GetMethod?.IsPublic != true) return false;
                     value = property.GetValue(owner);
                     return true;
                 }
@@ -208,11 +208,11 @@ namespace MvvmCross.Binding
                 if (IsIndexer)
                 {
                     var indexer = Indexer(owner.GetType());
-                    if (indexer != null && indexer.CanWrite) indexer.SetValue(owner, value, new[] { Key(indexer) });
+                    if (indexer?.SetMethod?.IsPublic == true) indexer.SetValue(owner, value, new[] { Key(indexer) });
                     return;
                 }
                 var property = MvxPropertyTargetBinding.FindProperty(owner.GetType(), Name);
-                if (property != null && property.CanWrite) property.SetValue(owner, value);
+                if (property?.SetMethod?.IsPublic == true) property.SetValue(owner, value);
             }
 
             /// <summary>The one-parameter indexer, an int one for a numeric key, else a string one, where there are both.</summary>

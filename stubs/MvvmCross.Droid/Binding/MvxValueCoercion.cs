@@ -1,4 +1,4 @@
-// Replacement of MvvmCross (binding), written for this project: brings a bound value to the type of the property
+// Replacement of MvvmCross, written for this project: brings a bound value to the type of the property
 // it is written to (numbers to numbers, text to enums, anything to text, null to the type's default).
 using System;
 using System.Globalization;

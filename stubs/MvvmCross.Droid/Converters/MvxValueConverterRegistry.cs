@@ -1,4 +1,4 @@
-// Replacement of MvvmCross (binding), written for this project: the value converters that bindings name. The
+// Replacement of MvvmCross, written for this project: the value converters that bindings name. The
 // setup fills it from the app's and the core's assemblies: every non-abstract converter class with a public
 // parameterless constructor, named by its class name less "ValueConverter" or "Converter".
 using System;

@@ -1,4 +1,4 @@
-// Replacement of MvvmCross (binding), written for this project: a view's binding context holds its data context
+// Replacement of MvvmCross, written for this project: a view's binding context holds its data context
 // (the view model, or a list row's item) and the bindings made against it; a new data context reaches every
 // binding, then runs the bindings that waited for one (DelayBind).
 using System;

@@ -1,4 +1,4 @@
-// Replacement of MvvmCross (binding), written for this project: bindings written in code. A set made for a view
+// Replacement of MvvmCross, written for this project: bindings written in code. A set made for a view
 // (CreateBindingSet) collects Bind(target).For(...).To(...) descriptions and Apply makes them live in the view's
 // binding context, following its data context.
 using System;

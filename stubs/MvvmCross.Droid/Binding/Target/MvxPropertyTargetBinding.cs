@@ -1,4 +1,4 @@
-// Replacement of MvvmCross (binding), written for this project: binds any public settable property of a view
+// Replacement of MvvmCross, written for this project: binds any public settable property of a view
 // (or of any object) by name. When the object has an event named after the property ("TextChanged",
 // "CheckedChange", "ValueChanged"), a two-way binding reads the property back each time it fires; an EditText's
 // Text and a checkable view's Checked are two-way by default, everything else one-way.
@@ -44,7 +44,7 @@ namespace MvvmCross.Binding.Bindings.Target
 
         public override void SetValue(object value)
         {
-            if (_property.CanWrite) _property.SetValue(Target, value);
+            if (_property.SetMethod?.IsPublic == true) _property.SetValue(Target, value);
         }
 
         public override void SubscribeToEvents()
@@ -60,7 +60,7 @@ namespace MvvmCross.Binding.Bindings.Target
         {
             if (_handler != null) _changeEvent.RemoveEventHandler(Target, _handler);
             _handler = null;
-            if (isDisposing && _property.CanWrite && !_property.PropertyType.IsValueType
+            if (isDisposing && _property.SetMethod?.IsPublic == true && !_property.PropertyType.IsValueType
                 && _property.GetCustomAttribute<MvxSetToNullAfterBindingAttribute>() != null)
             {
                 _property.SetValue(Target, null);

@@ -1,4 +1,4 @@
-// Replacement of MvvmCross (binding), written for this project: the view side of a binding. A target binding
+// Replacement of MvvmCross, written for this project: the view side of a binding. A target binding
 // sets one aspect of a view (SetValue) and, for two-way bindings, tells the binding when the user changed it.
 using System;
 

@@ -1,4 +1,4 @@
-// Replacement of MvvmCross (binding), written for this project: finds the target binding for a target name on a
+// Replacement of MvvmCross, written for this project: finds the target binding for a target name on a
 // view. Named bindings (the built-in Android ones and those the app's Setup registers) come first, the most
 // derived view type winning and a later registration replacing an earlier one; else a public property of that
 // name is bound.

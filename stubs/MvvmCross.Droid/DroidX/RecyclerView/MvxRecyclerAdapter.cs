@@ -1,4 +1,4 @@
-// Replacement of MvvmCross (DroidX RecyclerView), written for this project: the adapter of a bound list. Its
+// Replacement of MvvmCross, written for this project: the adapter of a bound list. Its
 // items come from ItemsSource, followed through INotifyCollectionChanged; each row is a MvxRecyclerViewHolder
 // inflated (with its bindings) from the layout the template selector picks, its data context the row's item;
 // ItemClick and ItemLongClick run with the tapped item.

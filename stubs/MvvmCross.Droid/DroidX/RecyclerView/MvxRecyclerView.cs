@@ -1,4 +1,4 @@
-// Replacement of MvvmCross (DroidX RecyclerView), written for this project: a recycler view bound to a list. From
+// Replacement of MvvmCross, written for this project: a recycler view bound to a list. From
 // its layout element it reads the row template (local:MvxItemTemplate) or a template selector class
 // (local:MvxTemplateSelector); its ItemsSource, ItemClick and ItemLongClick are its adapter's, so bindings set them.
 using System;

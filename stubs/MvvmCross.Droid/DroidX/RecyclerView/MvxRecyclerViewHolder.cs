@@ -1,4 +1,4 @@
-// Replacement of MvvmCross (DroidX RecyclerView), written for this project: a list row. Its binding context's
+// Replacement of MvvmCross, written for this project: a list row. Its binding context's
 // data context is the row's item; tapping (long-pressing) the row runs its Click (LongClick) command with the
 // item, or else the list's ItemClick (ItemLongClick).
 using System;

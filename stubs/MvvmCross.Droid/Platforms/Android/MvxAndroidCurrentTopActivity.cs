@@ -1,4 +1,4 @@
-// Replacement of MvvmCross (Android), written for this project: the activity on top, as the app's activity life
+// Replacement of MvvmCross, written for this project: the activity on top, as the app's activity life
 // cycle callbacks report it (the last one created, started or resumed that is still alive).
 using System.Collections.Generic;
 using System.Linq;

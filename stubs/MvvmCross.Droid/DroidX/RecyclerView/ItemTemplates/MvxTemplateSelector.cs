@@ -1,4 +1,4 @@
-// Replacement of MvvmCross (DroidX RecyclerView), written for this project: picks each row's layout. A selector
+// Replacement of MvvmCross, written for this project: picks each row's layout. A selector
 // gives an item its view type, and a view type its layout; the default one gives every row the list's
 // MvxItemTemplate.
 namespace MvvmCross.DroidX.RecyclerView.ItemTemplates

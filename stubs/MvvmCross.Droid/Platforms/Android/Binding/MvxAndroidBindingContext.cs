@@ -1,4 +1,4 @@
-// Replacement of MvvmCross (Android binding), written for this project: a binding context that also inflates
+// Replacement of MvvmCross, written for this project: a binding context that also inflates
 // layouts, applying each view's local:MvxBind to itself (BindingInflate).
 using System;
 using System.Collections.Generic;

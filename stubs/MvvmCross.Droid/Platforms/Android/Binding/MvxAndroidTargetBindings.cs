@@ -1,4 +1,4 @@
-// Replacement of MvvmCross (Android binding), written for this project: the named targets of views that are not
+// Replacement of MvvmCross, written for this project: the named targets of views that are not
 // plain properties. Click and LongClick run the bound command (when it can execute; a clicked view is enabled
 // only while its command can execute), Visible and Hidden show or hide (Gone) the view, TextColor and
 // BackgroundColor take an Android colour, DrawableId and Drawable set an ImageView's image.

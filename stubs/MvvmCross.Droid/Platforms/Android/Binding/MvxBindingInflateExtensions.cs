@@ -1,4 +1,4 @@
-// Replacement of MvvmCross (Android binding), written for this project: BindingInflate on any view that owns an
+// Replacement of MvvmCross, written for this project: BindingInflate on any view that owns an
 // Android binding context (activities, fragments, list rows).
 using Android.Views;
 using MvvmCross.Binding.BindingContext;

@@ -1,4 +1,4 @@
-// Replacement of MvvmCross (Android binding), written for this project: the layout inflater of BindingInflate.
+// Replacement of MvvmCross, written for this project: the layout inflater of BindingInflate.
 // Each view it creates gets the bindings of its local:MvxBind attribute, made live in the inflating binding
 // context (so they follow its data context).
 using Android.Content;

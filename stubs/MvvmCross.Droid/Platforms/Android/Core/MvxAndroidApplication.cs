@@ -1,4 +1,4 @@
-// Replacement of MvvmCross (Android core), written for this project: the base of the app's [Application] class;
+// Replacement of MvvmCross, written for this project: the base of the app's [Application] class;
 // it names the app's setup class, which the launcher activity then runs.
 using System;
 using Android.App;

@@ -1,4 +1,4 @@
-// Replacement of MvvmCross (Android core), written for this project: the app's setup. It joins MvvmCross to the
+// Replacement of MvvmCross, written for this project: the app's setup. It joins MvvmCross to the
 // Android host in this order: logging (ILoggerFactory, ILogger<T>), the main-thread dispatcher (the main
 // looper), the current top activity, InitializeFirstChance (where the app registers its platform services),
 // the target bindings (FillTargetFactories) and value converters (FillValueConverters), the view presenter,

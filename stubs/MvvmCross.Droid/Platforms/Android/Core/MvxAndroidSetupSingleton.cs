@@ -1,4 +1,4 @@
-// Replacement of MvvmCross (Android core), written for this project: runs the app's setup once, whichever
+// Replacement of MvvmCross, written for this project: runs the app's setup once, whichever
 // comes first (the launcher activity, any MvxActivity, or the host). The setup class is the one the app's
 // MvxAndroidApplication registered, else the one MvxAndroidSetup subclass of the loaded assemblies.
 using System;

@@ -1,4 +1,4 @@
-// Replacement of MvvmCross (Android presenter), written for this project: shows the view models that navigation
+// Replacement of MvvmCross, written for this project: shows the view models that navigation
 // builds. The view of a view model is the class of the app's view assemblies that shows its type
 // (MvxActivity<T>, MvxFragment<T>, any IMvxView<T>, through the app's own base classes). An activity is started
 // with an intent that carries the view model's request number; a fragment gets its view model and is put into

@@ -1,4 +1,4 @@
-// Replacement of MvvmCross (Android presenter), written for this project: how a view is shown. An activity is
+// Replacement of MvvmCross, written for this project: how a view is shown. An activity is
 // started on its own; a fragment goes into a container of the activity that shows its host view model.
 using System;
 

@@ -1,4 +1,4 @@
-// Replacement of MvvmCross (Android views), written for this project: runs work on Android's main thread. On the
+// Replacement of MvvmCross, written for this project: runs work on Android's main thread. On the
 // main thread it runs at once; from any other thread it is posted to the main looper and the task completes when
 // it ran.
 using System;

@@ -1,4 +1,4 @@
-// Replacement of MvvmCross (Android views), written for this project: what a fragment (or dialog fragment) that
+// Replacement of MvvmCross, written for this project: what a fragment (or dialog fragment) that
 // shows a view model offers: its binding context, data context and view model.
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.ViewModels;

@@ -1,4 +1,4 @@
-// Replacement of MvvmCross (Android views), written for this project: the activity of a view model. When created
+// Replacement of MvvmCross, written for this project: the activity of a view model. When created
 // it makes sure the setup ran, takes the view model its intent asks for (or a new one of its type) as its data
 // context, inflates its layouts with their bindings, and on destroy tells the view model and drops the bindings.
 using System;

@@ -1,4 +1,4 @@
-// Replacement of MvvmCross (Android views), written for this project: the launcher activity. Creating it runs the
+// Replacement of MvvmCross, written for this project: the launcher activity. Creating it runs the
 // setup (as every MvxActivity does); when it first comes to the front it starts the app (IMvxAppStart), unless
 // the app was already started, which shows the first screen.
 using System;

@@ -1,4 +1,4 @@
-// Replacement of MvvmCross (Android views), written for this project: how an activity gets the very view model
+// Replacement of MvvmCross, written for this project: how an activity gets the very view model
 // that navigation built for it. The presenter files the view model under a number that travels in the
 // activity's intent; the activity takes it when it is created. A view created without a request (started by
 // hand, or a tab fragment) gets a new view model of its type from the view model locator.

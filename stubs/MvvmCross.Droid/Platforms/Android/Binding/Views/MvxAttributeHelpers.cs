@@ -1,4 +1,4 @@
-// Replacement of MvvmCross (Android binding), written for this project: reads a list's local: attributes, the row
+// Replacement of MvvmCross, written for this project: reads a list's local: attributes, the row
 // layout (MvxItemTemplate="@layout/x") and the template selector class (MvxTemplateSelector="Type, Assembly").
 using System;
 using System.Linq;

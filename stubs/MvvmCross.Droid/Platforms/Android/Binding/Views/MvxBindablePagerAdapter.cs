@@ -1,4 +1,4 @@
-// Replacement of MvvmCross (Android binding), written for this project: a pager adapter bound to a list. Each
+// Replacement of MvvmCross, written for this project: a pager adapter bound to a list. Each
 // page is inflated (with its bindings) from ItemTemplateId, its data context the page's item; tapping a page
 // runs ItemClick with its item. Its pages follow ItemsSource's collection changes.
 using System;

@@ -1,4 +1,4 @@
-// Replacement of MvvmCross (Android binding), written for this project: a grid bound to a list (ItemsSource,
+// Replacement of MvvmCross, written for this project: a grid bound to a list (ItemsSource,
 // ItemClick, local:MvxItemTemplate rows). The Android stand-in has no AbsListView, so the grid is the bound
 // recycler view laid out in columns (android:numColumns, three when not a number).
 using Android.Content;

@@ -1,4 +1,4 @@
-// Replacement of MvvmCross (Android views), written for this project: the fragment of a view model. The presenter
+// Replacement of MvvmCross, written for this project: the fragment of a view model. The presenter
 // hands it its view model before it is added; one created by hand gets a new view model of its type when it is
 // created. Its view's bindings go with its view, and its destruction tells the view model.
 using System;
