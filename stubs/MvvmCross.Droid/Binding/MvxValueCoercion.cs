@@ -1,7 +1,9 @@
 // Replacement of MvvmCross, written for this project: brings a bound value to the type of the property
-// it is written to (numbers to numbers, text to enums, anything to text, null to the type's default).
+// it is written to (numbers to numbers, text to enums, anything to text, a value to a type built from it such as
+// an Android colour from its ARGB number, null to the type's default).
 using System;
 using System.Globalization;
+using System.Reflection;
 
 namespace MvvmCross.Binding
 {
@@ -27,6 +29,7 @@ namespace MvvmCross.Binding
             {
                 if (type == typeof(string)) result = Convert.ToString(value, CultureInfo.CurrentCulture);
                 else if (type.IsEnum) result = value is string text ? Enum.Parse(type, text, true) : Enum.ToObject(type, value);
+                else if (type.GetConstructor(new[] { value.GetType() }) is ConstructorInfo constructor) result = constructor.Invoke(new[] { value });
                 else if (value is IConvertible) result = Convert.ChangeType(value, type, CultureInfo.CurrentCulture);
                 else return false;
                 return true;

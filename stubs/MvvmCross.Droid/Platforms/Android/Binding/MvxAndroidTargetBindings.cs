@@ -43,11 +43,7 @@ namespace MvvmCross.Platforms.Android.Binding.Target
 
         public override MvxBindingMode DefaultMode => MvxBindingMode.OneWay;
 
-        public override void SetValue(object value)
-        {
-            if (value is int argb && typeof(TValue) == typeof(Color)) value = new Color(argb);
-            _set((TView)Target, value is TValue typed ? typed : default);
-        }
+        public override void SetValue(object value) => _set((TView)Target, value is TValue typed ? typed : default);
     }
 
     public class MvxViewClickBinding : MvxTargetBinding
