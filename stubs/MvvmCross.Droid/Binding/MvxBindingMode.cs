@@ -7,8 +7,7 @@ namespace MvvmCross.Binding
         Default,
         TwoWay,
         OneWay,
-        OneTime,
-        OneWayToSource
+        OneTime
     }
 }
 

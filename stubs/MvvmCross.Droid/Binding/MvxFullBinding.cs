@@ -30,7 +30,7 @@ namespace MvvmCross.Binding
             _converter = converter;
             _mode = description.Mode == MvxBindingMode.Default ? target.DefaultMode : description.Mode;
             _source = new MvxSourcePath(description.SourcePath, OnSourceChanged);
-            if (_mode == MvxBindingMode.TwoWay || _mode == MvxBindingMode.OneWayToSource)
+            if (_mode == MvxBindingMode.TwoWay)
             {
                 _target.ValueChanged += OnTargetChanged;
                 _target.SubscribeToEvents();
@@ -43,13 +43,13 @@ namespace MvvmCross.Binding
             set
             {
                 _source.Root = value;
-                if (_mode != MvxBindingMode.OneWayToSource) UpdateTarget();
+                UpdateTarget();
             }
         }
 
         private void OnSourceChanged()
         {
-            if (_mode == MvxBindingMode.OneTime || _mode == MvxBindingMode.OneWayToSource || _updatingSource) return;
+            if (_mode == MvxBindingMode.OneTime || _updatingSource) return;
             MvxInlineMainThreadDispatcher.Current.ExecuteOnMainThreadAsync(UpdateTarget);
         }
 

@@ -26,10 +26,6 @@ namespace MvvmCross.DroidX.RecyclerView
         ICommand ItemClick { get; set; }
 
         ICommand ItemLongClick { get; set; }
-
-        int ItemCount { get; }
-
-        object GetItem(int viewPosition);
     }
 
     public class MvxRecyclerAdapter : RecyclerViewWidget.Adapter, IMvxRecyclerAdapter

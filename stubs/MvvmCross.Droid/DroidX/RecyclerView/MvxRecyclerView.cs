@@ -66,12 +66,6 @@ namespace MvvmCross.DroidX.RecyclerView
             set => Adapter.ItemsSource = value;
         }
 
-        public int ItemTemplateId
-        {
-            get => Adapter?.ItemTemplateSelector?.ItemTemplateId ?? 0;
-            set => Adapter.ItemTemplateSelector = new MvxDefaultTemplateSelector(value);
-        }
-
         public IMvxTemplateSelector ItemTemplateSelector
         {
             get => Adapter?.ItemTemplateSelector;

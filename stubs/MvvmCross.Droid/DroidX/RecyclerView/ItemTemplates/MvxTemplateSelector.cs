@@ -1,6 +1,6 @@
 // Replacement of MvvmCross, written for this project: picks each row's layout. A selector
-// gives an item its view type, and a view type its layout; the default one gives every row the list's
-// MvxItemTemplate.
+// gives an item its view type, and a view type its layout (the app's selectors use the layout's id as the view
+// type); the default one gives every row the list's MvxItemTemplate, its id as the view type too.
 namespace MvvmCross.DroidX.RecyclerView.ItemTemplates
 {
     public interface IMvxTemplateSelector
@@ -32,7 +32,7 @@ namespace MvvmCross.DroidX.RecyclerView.ItemTemplates
 
         public int ItemTemplateId { get; set; }
 
-        public int GetItemViewType(object forItemObject) => 0;
+        public int GetItemViewType(object forItemObject) => ItemTemplateId;
 
         public int GetItemLayoutId(int fromViewType) => ItemTemplateId;
     }

@@ -27,8 +27,6 @@ namespace MvvmCross.Platforms.Android.Core
         public static void RegisterSetupType<TMvxSetup>() where TMvxSetup : MvxAndroidSetup, new()
             => MvxAndroidSetupSingleton.SetupType = typeof(TMvxSetup);
 
-        public Context ApplicationContext { get; private set; }
-
         /// <summary>The assemblies whose views the presenter shows: the setup's own (the app's).</summary>
         protected virtual IEnumerable<Assembly> AndroidViewAssemblies => new[] { GetType().Assembly };
 
@@ -37,7 +35,6 @@ namespace MvvmCross.Platforms.Android.Core
 
         internal void Initialize(Context applicationContext)
         {
-            ApplicationContext = applicationContext;
             var iocProvider = Mvx.IoCProvider;
             iocProvider.RegisterSingleton(CreateLogFactory());
             iocProvider.RegisterType(typeof(ILogger<>), typeof(Logger<>));
