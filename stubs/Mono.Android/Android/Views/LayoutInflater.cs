@@ -125,29 +125,42 @@ namespace Android.Views
                 ?? (key.Contains('.') ? null : types.FirstOrDefault(t => FrameworkNamespaces.Any(ns => t.FullName == ns + key)));
         });
 
-        private static bool _appReferencesLoaded;
+        private static bool _viewAssembliesLoaded;
 
-        /// <summary>The classes of the app and of the libraries it references (loaded if they are not yet), which layouts may name.</summary>
+        /// <summary>
+        /// The classes that layouts may name: those of the loaded assemblies and of every assembly beside the app that
+        /// builds on this one (the Android libraries), loaded if it is not yet, as an app's libraries all ship with it.
+        /// </summary>
         internal static IEnumerable<Type> AppTypes()
         {
-            if (!_appReferencesLoaded)
+            if (!_viewAssembliesLoaded)
             {
-                _appReferencesLoaded = true;
-                foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic && a.GetCustomAttribute<ResourceDesignerAttribute>()?.IsApplication == true).ToArray())
+                _viewAssembliesLoaded = true;
+                var app = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(a => !a.IsDynamic && a.GetCustomAttribute<ResourceDesignerAttribute>()?.IsApplication == true);
+                var folder = System.IO.Path.GetDirectoryName(app?.Location ?? typeof(View).Assembly.Location);
+                var loaded = new HashSet<string>(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetName().Name), StringComparer.OrdinalIgnoreCase);
+                foreach (var path in System.IO.Directory.GetFiles(folder, "*.dll"))
                 {
-                    foreach (var reference in assembly.GetReferencedAssemblies())
-                    {
-                        try
-                        {
-                            Assembly.Load(reference);
-                        }
-                        catch (System.IO.IOException)
-                        {
-                        }
-                    }
+                    if (!loaded.Contains(System.IO.Path.GetFileNameWithoutExtension(path)) && ReferencesThisAssembly(path)) Assembly.LoadFrom(path);
                 }
             }
             return AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).SelectMany(SafeTypes);
+        }
+
+        private static bool ReferencesThisAssembly(string path)
+        {
+            try
+            {
+                using var pe = new System.Reflection.PortableExecutable.PEReader(System.IO.File.OpenRead(path));
+                if (!pe.HasMetadata) return false;
+                var metadata = System.Reflection.Metadata.PEReaderExtensions.GetMetadataReader(pe);
+                var name = typeof(View).Assembly.GetName().Name;
+                return metadata.AssemblyReferences.Any(r => metadata.GetString(metadata.GetAssemblyReference(r).Name) == name);
+            }
+            catch (BadImageFormatException)
+            {
+                return false;
+            }
         }
 
         private static Type[] SafeTypes(Assembly assembly)
