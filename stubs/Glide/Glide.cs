@@ -257,7 +257,7 @@ namespace Bumptech.Glide.Load.Engine
 
 namespace Bumptech.Glide.Load.Resource.Bitmap
 {
-    /// <summary>A transformation of the loaded bitmap; no bitmap is decoded here, so none is applied.</summary>
+    /// <summary>A transformation of a loaded bitmap; no bitmap is decoded here, so Glide applies none.</summary>
     public abstract partial class BitmapTransformation : Java.Lang.Object
     {
         protected BitmapTransformation()
@@ -267,5 +267,48 @@ namespace Bumptech.Glide.Load.Resource.Bitmap
         protected BitmapTransformation(Context context)
         {
         }
+
+        protected abstract Android.Graphics.Bitmap Transform(Engine.BitmapRecycle.IBitmapPool pool, Android.Graphics.Bitmap toTransform, int outWidth, int outHeight);
+
+        /// <summary>Adds what tells this transformation apart to the key of the cached result.</summary>
+        public abstract void UpdateDiskCacheKey(Java.Security.MessageDigest messageDigest);
+    }
+
+    public static partial class TransformationUtils
+    {
+        /// <summary>The bitmap centred and cut to the circle inscribed in width x height; the pixels outside it are transparent.</summary>
+        public static Android.Graphics.Bitmap CircleCrop(Engine.BitmapRecycle.IBitmapPool pool, Android.Graphics.Bitmap inBitmap, int destWidth, int destHeight)
+        {
+            var size = Math.Min(destWidth, destHeight);
+            var scale = Math.Max((float)size / inBitmap.Width, (float)size / inBitmap.Height);
+            var source = new int[inBitmap.Width * inBitmap.Height];
+            inBitmap.GetPixels(source, 0, inBitmap.Width, 0, 0, inBitmap.Width, inBitmap.Height);
+            var pixels = new int[size * size];
+            var radius = size / 2f;
+            for (var y = 0; y < size; y++)
+            {
+                for (var x = 0; x < size; x++)
+                {
+                    var dx = x + 0.5f - radius;
+                    var dy = y + 0.5f - radius;
+                    if (dx * dx + dy * dy > radius * radius) continue;
+                    var sx = Math.Min(inBitmap.Width - 1, (int)((x - radius) / scale + inBitmap.Width / 2f));
+                    var sy = Math.Min(inBitmap.Height - 1, (int)((y - radius) / scale + inBitmap.Height / 2f));
+                    pixels[y * size + x] = source[Math.Max(0, sy) * inBitmap.Width + Math.Max(0, sx)];
+                }
+            }
+            var result = pool.Get(size, size, Android.Graphics.Bitmap.Config.Argb8888);
+            result.SetPixels(pixels, 0, size, 0, 0, size, size);
+            return result;
+        }
+    }
+}
+
+namespace Bumptech.Glide.Load.Engine.BitmapRecycle
+{
+    /// <summary>Where transformations take the bitmaps they draw into.</summary>
+    public interface IBitmapPool : Android.Runtime.IJavaObject
+    {
+        Android.Graphics.Bitmap Get(int width, int height, Android.Graphics.Bitmap.Config config);
     }
 }

@@ -65,6 +65,9 @@ namespace AndroidX.CoordinatorLayout.Widget
             protected Behavior(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
             {
             }
+
+            /// <summary>Whether the child follows a nested scroll that starts; nothing scrolls here, so it is never asked.</summary>
+            public virtual bool OnStartNestedScroll(CoordinatorLayout coordinatorLayout, Java.Lang.Object child, View directTargetChild, View target, int axes, int type) => false;
         }
     }
 }

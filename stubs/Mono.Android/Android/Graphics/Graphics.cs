@@ -68,7 +68,15 @@ namespace Android.Graphics
         }
     }
 
+    /// <summary>Records nothing: nothing is drawn here. It keeps only its save count.</summary>
     public partial class Canvas : Java.Lang.Object
     {
+        private int _saveCount = 1;
+
+        public int Save() => _saveCount++;
+
+        public void RestoreToCount(int saveCount) => _saveCount = saveCount;
+
+        public bool ClipPath(Path path) => true;
     }
 }

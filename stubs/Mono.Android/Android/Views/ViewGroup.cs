@@ -90,6 +90,18 @@ namespace Android.Views
             for (var i = 0; i < count; i++) RemoveViewAt(start);
         }
 
+        public override void Draw(Android.Graphics.Canvas canvas)
+        {
+            base.Draw(canvas);
+            DispatchDraw(canvas);
+        }
+
+        /// <summary>Draws the children (nothing is drawn here: each child's Draw runs on a canvas that records nothing).</summary>
+        protected virtual void DispatchDraw(Android.Graphics.Canvas canvas)
+        {
+            foreach (var child in _children.ToArray()) child.Draw(canvas);
+        }
+
         /// <summary>Whether the group may take touches from its children (nothing scrolls here, so it never takes them).</summary>
         public virtual bool OnInterceptTouchEvent(MotionEvent ev) => false;
 

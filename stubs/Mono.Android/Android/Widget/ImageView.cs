@@ -130,7 +130,7 @@ namespace Android.Widget
 
 namespace Android.Graphics
 {
-    /// <summary>A bitmap is its size only: there is no image decoding here.</summary>
+    /// <summary>A bitmap in memory: its size and its ARGB pixels (there is no image decoding here, so none comes from a file).</summary>
     public partial class Bitmap : Java.Lang.Object
     {
         private Bitmap(int width, int height, Config config)

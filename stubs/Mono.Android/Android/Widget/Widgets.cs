@@ -174,6 +174,35 @@ namespace Android.Widget
         }
     }
 
+    /// <summary>Picks a number between its bounds, shown as its displayed value when it has them.</summary>
+    public partial class NumberPicker : LinearLayout
+    {
+        private int _value;
+
+        public NumberPicker(Context context) : base(context)
+        {
+        }
+
+        public NumberPicker(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        public int MinValue { get; set; }
+
+        public int MaxValue { get; set; }
+
+        /// <summary>The number picked, kept within MinValue and MaxValue.</summary>
+        public int Value
+        {
+            get => Math.Min(Math.Max(_value, MinValue), MaxValue);
+            set => _value = value;
+        }
+
+        public string[] DisplayedValues { get; private set; }
+
+        public void SetDisplayedValues(string[] displayedValues) => DisplayedValues = displayedValues;
+    }
+
     public enum ToastLength
     {
         Short = 0,

@@ -1,3 +1,4 @@
+using System;
 // Stand-in of Mono.Android (the Android host), written for this project: the drawables the app builds in code (a
 // gradient or solid shape, layers, a clip); each keeps what it was made of and draws nothing.
 namespace Android.Graphics.Drawables
@@ -45,6 +46,21 @@ namespace Android.Graphics.Drawables
 
         public void SetCornerRadius(float radius) => CornerRadius = radius;
 
+        /// <summary>The corners' radii: top-left, top-right, bottom-right, bottom-left, each as an x and a y radius.</summary>
+        public float[] CornerRadii { get; private set; }
+
+        public void SetCornerRadii(float[] radii) => CornerRadii = radii;
+
+        public int StrokeWidth { get; private set; }
+
+        public int StrokeColor { get; private set; }
+
+        public void SetStroke(int width, int color)
+        {
+            StrokeWidth = width;
+            StrokeColor = color;
+        }
+
         public void SetColor(int argb) => Colors = new[] { argb };
 
         public void SetShape(ShapeType shape) => Shape = shape;
@@ -80,6 +96,40 @@ namespace Android.Graphics.Drawables
 
 namespace Android.Graphics
 {
+    /// <summary>A path: nothing is drawn here, so it keeps no geometry.</summary>
+    public partial class Path : Java.Lang.Object
+    {
+        public enum Direction
+        {
+            Cw,
+            Ccw
+        }
+
+        public void Reset()
+        {
+        }
+
+        public void AddRoundRect(RectF rect, float[] radii, Direction dir)
+        {
+        }
+    }
+
+    public partial class RectF : Java.Lang.Object
+    {
+        public float Left;
+        public float Top;
+        public float Right;
+        public float Bottom;
+
+        public RectF(float left, float top, float right, float bottom)
+        {
+            Left = left;
+            Top = top;
+            Right = right;
+            Bottom = bottom;
+        }
+    }
+
     public enum BlendMode
     {
         Clear,
@@ -124,6 +174,21 @@ namespace Android.Graphics
 
     public partial class Bitmap
     {
+        private int[] _pixels;
+
+        private int[] Pixels => _pixels ??= new int[Width * Height];
+
+        /// <summary>Copies the pixels of the rectangle (x, y, width, height) into pixels, a row every stride.</summary>
+        public void GetPixels(int[] pixels, int offset, int stride, int x, int y, int width, int height)
+        {
+            for (var row = 0; row < height; row++) Array.Copy(Pixels, (y + row) * Width + x, pixels, offset + row * stride, width);
+        }
+
+        public void SetPixels(int[] pixels, int offset, int stride, int x, int y, int width, int height)
+        {
+            for (var row = 0; row < height; row++) Array.Copy(pixels, offset + row * stride, Pixels, (y + row) * Width + x, width);
+        }
+
         /// <summary>There is no image encoding here: nothing is written, and the answer is false.</summary>
         public bool Compress(CompressFormat format, int quality, System.IO.Stream stream) => false;
 
