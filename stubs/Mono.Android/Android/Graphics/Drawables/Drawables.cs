@@ -1,6 +1,7 @@
-using System;
 // Stand-in of Mono.Android (the Android host), written for this project: the drawables the app builds in code (a
-// gradient or solid shape, layers, a clip); each keeps what it was made of and draws nothing.
+// gradient or solid shape, layers, a clip), paths, blend filters and bitmaps' pixels; each keeps what it was made
+// of and draws nothing. There is no image decoding or encoding: no stream decodes to a bitmap, none compresses.
+using System;
 namespace Android.Graphics.Drawables
 {
     public enum ShapeType
