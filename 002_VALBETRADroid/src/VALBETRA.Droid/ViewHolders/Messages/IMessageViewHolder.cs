@@ -3,7 +3,7 @@ using VALBETRA.Core.Units.Messenger.Models.POCO;
 namespace VALBETRA.Droid.ViewHolders.Messages
 {
     /// <summary>
-    /// A chat row that the chat's adapter fills with its message and clears when the row is recycled.
+    /// A chat row that the chat's list fills with its message and clears when the row is recycled.
     /// </summary>
     public interface IMessageViewHolder
     {
