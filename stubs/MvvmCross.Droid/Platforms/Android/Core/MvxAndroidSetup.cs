@@ -1,4 +1,4 @@
-// Replacement of MvvmCross (Android core), written for this project: the app's setup. It joins MvvmCross to the
+// Replacement of MvvmCross, written for this project: the app's setup. It joins MvvmCross to the
 // Android host in this order: logging (ILoggerFactory, ILogger<T>), the main-thread dispatcher (the main
 // looper), the current top activity, InitializeFirstChance (where the app registers its platform services),
 // the target bindings (FillTargetFactories) and value converters (FillValueConverters), the view presenter,
@@ -93,8 +93,8 @@ namespace MvvmCross.Platforms.Android.Core
 
     public abstract class MvxAndroidSetup<TApplication> : MvxAndroidSetup where TApplication : class, IMvxApplication, new()
     {
-        /// <summary>The app's assembly and the setup's own.</summary>
-        protected override IEnumerable<Assembly> ValueConverterAssemblies => base.ValueConverterAssemblies.Append(typeof(TApplication).Assembly).Distinct();
+        /// <summary>The app's core assembly, then the setup's own (whose converters win a name both have).</summary>
+        protected override IEnumerable<Assembly> ValueConverterAssemblies => base.ValueConverterAssemblies.Prepend(typeof(TApplication).Assembly).Distinct();
 
         protected override IMvxApplication CreateApp(IMvxIoCProvider iocProvider) => iocProvider.IoCConstruct<TApplication>();
     }
