@@ -9,39 +9,46 @@ using MvvmCross.Platforms.Android.Binding.BindingContext;
 namespace VALBETRA.Droid.Adapters
 {
     /// <summary>
-    /// The publications feed: each publication in the layout of its type (announcements and discussions with their
-    /// photos, polls with their variants, votings with the user's vote), filled by its view holder.
+    /// The publications feed: a meeting in its card, an announcement or a discussion with its photos
+    /// (viewholder_event), a poll with its variants and a voting with the user's vote (viewholder_survey),
+    /// each filled by its view holder.
     /// </summary>
     public class PublicationsRecyclerAdapter : MvxRecyclerAdapter
     {
+        private const int MeetingViewType = 0;
+        private const int AnnouncementViewType = 1;
+        private const int PollViewType = 2;
+        private const int VotingViewType = 3;
+
         public override int GetItemViewType(int position)
         {
-            if (GetItem(position) is PublicationPOCO publication)
-            {
-                return publication.PublicationsType switch
-                {
-                    PublicationsType.POLL => Resource.Layout.item_publication_poll,
-                    PublicationsType.VOTING => Resource.Layout.item_publication_voting,
-                    _ => Resource.Layout.item_publication_discussion_announcement
-                };
-            }
+            var publication = (PublicationPOCO)GetItem(position);
+            if (publication.Meeting != null)
+                return MeetingViewType;
 
-            return base.GetItemViewType(position);
+            return publication.PublicationsType switch
+            {
+                PublicationsType.POLL => PollViewType,
+                PublicationsType.VOTING => VotingViewType,
+                _ => AnnouncementViewType
+            };
         }
 
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
             var itemBindingContext = new MvxAndroidBindingContext(parent.Context, BindingContext?.LayoutInflaterHolder);
-            var itemView = itemBindingContext.BindingInflate(viewType, parent, false);
 
-            if (viewType == Resource.Layout.item_publication_poll)
-                return new PollViewHolder(itemView, itemBindingContext);
-            if (viewType == Resource.Layout.item_publication_voting)
-                return new VotingViewHolder(itemView, itemBindingContext);
-            if (viewType == Resource.Layout.item_publication_discussion_announcement)
-                return new DiscussionAnnouncementViewHolder(itemView, itemBindingContext);
-
-            return new MvxRecyclerViewHolder(itemView, itemBindingContext);
+            switch (viewType)
+            {
+                case PollViewType:
+                    return new PollViewHolder(itemBindingContext.BindingInflate(Resource.Layout.viewholder_survey, parent, false), itemBindingContext);
+                case VotingViewType:
+                    return new VotingViewHolder(itemBindingContext.BindingInflate(Resource.Layout.viewholder_survey, parent, false), itemBindingContext);
+                case AnnouncementViewType:
+                    return new DiscussionAnnouncementViewHolder(itemBindingContext.BindingInflate(Resource.Layout.viewholder_event, parent, false), itemBindingContext);
+                default:
+                    return new MvxRecyclerViewHolder(itemBindingContext.BindingInflate(Resource.Layout.viewholder_meeting_card, parent, false), itemBindingContext);
+            }
         }
 
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
