@@ -16,7 +16,7 @@ namespace VALBETRA.Core.Helpers
         public static DateTime UnixTimeStampToDateTime(this long unixTimeStamp) =>
             DateTimeOffset.FromUnixTimeMilliseconds(unixTimeStamp).LocalDateTime;
 
-        public static long DateTimeInUtcMilliseconds(DateTime dateTime) =>
+        public static long DateTimeInUtcMilliseconds(this DateTime dateTime) =>
             new DateTimeOffset(dateTime.ToUniversalTime()).ToUnixTimeMilliseconds();
 
         /// <summary>

@@ -33,7 +33,7 @@ public static class ColorExtensions {
     }
     
     public static void SetWeightPartOfText(this SpannableString spannableString, FontType fontType, int start, int end) {
-        if (fontType == FontType.Medium) {
+        if (fontType == FontType.BOLD) {
             spannableString.SetSpan(new TypefaceSpan("sans-serif-medium"), start, end, SpanTypes.ExclusiveExclusive);
         }
         else {
@@ -43,55 +43,23 @@ public static class ColorExtensions {
     
     public static Color GetColorForPallete(this ColorPalette colorPalette) {
         switch (colorPalette) {
-            case ColorPalette.Accent10:
+            case ColorPalette.ACCENT_COLOR:
                 return GetColorFromResources(Resource.Color.mtrl_orange_accent_10);
-            case ColorPalette.Accent20:
-                return GetColorFromResources(Resource.Color.mtrl_orange_accent_20);
-            case ColorPalette.BackgroundButton:
+            case ColorPalette.ACCENT_BUTTON_COLOR:
                 return GetColorFromResources(Resource.Color.mtrl_green_bg_button);
-            case ColorPalette.Divider:
+            case ColorPalette.LIGHTGRAY_COLOR:
                 return GetColorFromResources(Resource.Color.mtrl_green_divider);
-            case ColorPalette.Fish20:
-                return GetColorFromResources(Resource.Color.mtrl_mint_fish_20);
-            case ColorPalette.Fish40:
-                return GetColorFromResources(Resource.Color.mtrl_mint_fish_40);
-            case ColorPalette.Neutral10:
-                return GetColorFromResources(Resource.Color.mtrl_green_neutral_10);
-            case ColorPalette.Neutral20:
-                return GetColorFromResources(Resource.Color.mtrl_green_neutral_20);
-            case ColorPalette.Neutral30:
-                return GetColorFromResources(Resource.Color.mtrl_green_neutral_30);
-            case ColorPalette.Neutral40:
-                return GetColorFromResources(Resource.Color.mtrl_green_neutral_40);
-            case ColorPalette.Neutral50:
-                return GetColorFromResources(Resource.Color.mtrl_green_neutral_50);
-            case ColorPalette.Neutral60:
-                return GetColorFromResources(Resource.Color.mtrl_green_neutral_60);
-            case ColorPalette.Neutral70:
-                return GetColorFromResources(Resource.Color.mtrl_green_neutral_70);
-            case ColorPalette.Neutral80:
-                return GetColorFromResources(Resource.Color.mtrl_green_neutral_80);
-            case ColorPalette.Neutral90:
-                return GetColorFromResources(Resource.Color.mtrl_green_neutral_90);
-            case ColorPalette.SeparatorButton:
-                return GetColorFromResources(Resource.Color.mtrl_green_separator_button);
-            case ColorPalette.Shadow:
-                return GetColorFromResources(Resource.Color.mtrl_green_shadow);
-            case ColorPalette.TextError:
+            case ColorPalette.ALTERNATE_RED:
                 return GetColorFromResources(Resource.Color.mtrl_red_error_text);
-            case ColorPalette.Fish43:
-                return GetColorFromResources(Resource.Color.mtrl_red_fish_43);
-            case ColorPalette.White:
+            case ColorPalette.WHITE_COLOR:
                 return GetColorFromResources(Resource.Color.mtrl_white);
-            case ColorPalette.Yellow21:
+            case ColorPalette.ALTERNATE_YELLOW:
                 return GetColorFromResources(Resource.Color.mtrl_yellow_21);
-            case ColorPalette.Grey:
+            case ColorPalette.GRAY_COLOR:
                 return GetColorFromResources(Resource.Color.mtrl_grey);
-            case ColorPalette.Accent30:
-                return GetColorFromResources(Resource.Color.mtrl_orange_accent_30);
-            case ColorPalette.Black:
+            case ColorPalette.PRIMARY_TEXT_COLOR:
                 return GetColorFromResources(Resource.Color.mtrl_black);
-            case ColorPalette.Blue:
+            case ColorPalette.ALTERNATE_BLUE:
                 return GetColorFromResources(Resource.Color.mtrl_blue);
             default:
                 return GetColorFromResources(Resource.Color.mtrl_green_neutral_90);
@@ -100,9 +68,9 @@ public static class ColorExtensions {
     
     public static TypefaceStyle GetFontWeight(this FontType fontType) {
         switch (fontType) {
-            case FontType.Medium:
+            case FontType.BOLD:
                 return TypefaceStyle.Bold;
-            case FontType.Regular:
+            case FontType.ITALIC:
                 return TypefaceStyle.Italic;
             default:
                 return TypefaceStyle.Normal;

@@ -13,32 +13,26 @@ namespace VALBETRA.Droid.Extensions {
                     return "res:empty_documents";
                 case InternetEmptyViewType.Neighbors:
                     return "res:empty_neighbors";
-                case InternetEmptyViewType.InfoDeskGeneral:
+                case InternetEmptyViewType.InfoDesk:
                     return "res:empty_info_desk";
-                case InternetEmptyViewType.Tariffs:
+                case InternetEmptyViewType.Tariff:
                     return "res:empty_tariff";
-                case InternetEmptyViewType.UtilitiesGeneral:
                 case InternetEmptyViewType.Utilities:
                     return "res:empty_utilities";
                 case InternetEmptyViewType.Finances:
-                case InternetEmptyViewType.FinancesGeneral:
-                case InternetEmptyViewType.FinancesLs:
                     return "res:empty_finances";
                 case InternetEmptyViewType.Tenants:
                     return "res:empty_tenants";
-                case InternetEmptyViewType.Monitoring:
-                case InternetEmptyViewType.Payments:
-                case InternetEmptyViewType.SingleMonitoring:
-                case InternetEmptyViewType.Worker:
+                case InternetEmptyViewType.DetailedFinancialReport:
                 case InternetEmptyViewType.Debtors:
                     return "res:empty_common";
-                case InternetEmptyViewType.Chats:
+                case InternetEmptyViewType.Messenger:
                     return "res:empty_messenger";
                 case InternetEmptyViewType.Publications:
                     return "res:empty_publications";
                 case InternetEmptyViewType.Notifications:
                     return "res:empty_notifications";
-                case InternetEmptyViewType.SupportMessage:
+                case InternetEmptyViewType.CustomerService:
                     return "res:empty_customer_service";
                 case InternetEmptyViewType.Meetings:
                     return "res:empty_meetings";
@@ -57,18 +51,15 @@ namespace VALBETRA.Droid.Extensions {
                     return Color.ParseColor(Android.App.Application.Context.Resources.GetString(Resource.Color.mtrl_orange_oranger));
                 case InternetEmptyViewType.Neighbors:
                     return Color.ParseColor(Android.App.Application.Context.Resources.GetString(Resource.Color.mtrl_violet_light));
-                case InternetEmptyViewType.InfoDeskGeneral:
+                case InternetEmptyViewType.InfoDesk:
                     return Color.ParseColor(Android.App.Application.Context.Resources.GetString(Resource.Color.mtrl_green_fish_default));
-                case InternetEmptyViewType.Tariffs:
+                case InternetEmptyViewType.Tariff:
                     return Color.ParseColor(Android.App.Application.Context.Resources.GetString(Resource.Color.mtrl_yellow_star));
-                case InternetEmptyViewType.UtilitiesGeneral:
                 case InternetEmptyViewType.Utilities:
                     return Color.ParseColor(Android.App.Application.Context.Resources.GetString(Resource.Color.mtrl_green_lynk));
                 case InternetEmptyViewType.Finances:
-                case InternetEmptyViewType.FinancesGeneral:
-                case InternetEmptyViewType.FinancesLs:
                     return Color.ParseColor(Android.App.Application.Context.Resources.GetString(Resource.Color.mtrl_green_hunt));
-                case InternetEmptyViewType.SupportMessage:
+                case InternetEmptyViewType.CustomerService:
                     return Color.ParseColor(Android.App.Application.Context.Resources.GetString(Resource.Color.mtrl_red_cherry));
                 case InternetEmptyViewType.Counters:
                     return Color.ParseColor(Android.App.Application.Context.Resources.GetString(Resource.Color.mtrl_green_grass));
@@ -93,26 +84,23 @@ namespace VALBETRA.Droid.Extensions {
                     startGradColor = "#75B3E6";
                     endGradColor = "#5E4FC4";
                     break;
-                case InternetEmptyViewType.InfoDeskGeneral:
+                case InternetEmptyViewType.InfoDesk:
                     startGradColor = "#38D98E";
                     endGradColor = "#2A9A66";
                     break;
-                case InternetEmptyViewType.Tariffs:
+                case InternetEmptyViewType.Tariff:
                     startGradColor = "#E6964F";
                     endGradColor = "#9E2B00";
                     break;
-                case InternetEmptyViewType.UtilitiesGeneral:
                 case InternetEmptyViewType.Utilities:
                     startGradColor = "#46BABA";
                     endGradColor = "#17779C";
                     break;
                 case InternetEmptyViewType.Finances:
-                case InternetEmptyViewType.FinancesGeneral:
-                case InternetEmptyViewType.FinancesLs:
                     startGradColor = "#A46CBF";
                     endGradColor = "#C23D4D";
                     break;
-                case InternetEmptyViewType.SupportMessage:
+                case InternetEmptyViewType.CustomerService:
                     startGradColor = "#E8607A";
                     endGradColor = "#C23D4D";
                     break;
@@ -143,18 +131,15 @@ namespace VALBETRA.Droid.Extensions {
                     return Resource.Drawable.spinl_gradient_bg;
                 case InternetEmptyViewType.Neighbors:
                     return Resource.Drawable.violet_gradient_bg;
-                case InternetEmptyViewType.InfoDeskGeneral:
+                case InternetEmptyViewType.InfoDesk:
                     return Resource.Drawable.green_gradient_bg;
-                case InternetEmptyViewType.Tariffs:
+                case InternetEmptyViewType.Tariff:
                     return Resource.Drawable.krasnoflot_gradient_bg;
-                case InternetEmptyViewType.UtilitiesGeneral:
                 case InternetEmptyViewType.Utilities:
                     return Resource.Drawable.blue_gradient_bg;
                 case InternetEmptyViewType.Finances:
-                case InternetEmptyViewType.FinancesGeneral:
-                case InternetEmptyViewType.FinancesLs:
                     return Resource.Drawable.purple_gradient_bg;
-                case InternetEmptyViewType.SupportMessage:
+                case InternetEmptyViewType.CustomerService:
                     return Resource.Drawable.pink_gradient_bg;
                 case InternetEmptyViewType.Meetings:
                     return Resource.Drawable.turquoise_gradient_bg;

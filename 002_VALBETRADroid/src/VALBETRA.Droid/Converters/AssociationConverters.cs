@@ -26,15 +26,15 @@ namespace VALBETRA.Droid.Converters
         {
             switch (value)
             {
-                case AssociationsType.Construction:
+                case AssociationsType.CONSTRUCTION:
                     return "res:placeholder_association_construction";
-                case AssociationsType.Association:
+                case AssociationsType.HOUSING_COOP:
                     return "res:placeholder_association_housing_coop";
-                case AssociationsType.HousingOffice:
+                case AssociationsType.HOUSING_OFFICE:
                     return "res:placeholder_association_housing_office";
-                case AssociationsType.PrivateSector:
+                case AssociationsType.PRIVATE_SECTOR_COOP:
                     return "res:placeholder_association_private_sector";
-                case AssociationsType.GarageCooperative:
+                case AssociationsType.GARAGE_COOP:
                     return "res:placeholder_association_garage_coop";
             }
 

@@ -22,17 +22,15 @@ namespace VALBETRA.Droid.Converters
             var type = (AssociationCoverType)parameter;
             switch (type)
             {
-                case AssociationCoverType.Network:
+                case AssociationCoverType.CoverLink:
                     return value;
                 case AssociationCoverType.Demo:
                     return "res:association_demo_image";
-                case AssociationCoverType.Association:
+                case AssociationCoverType.HousingCoopPlaceholder:
                     return "res:association_housing_coop_card_placeholder";
-                case AssociationCoverType.PrivateSector:
+                case AssociationCoverType.PrivateSectorPlaceholder:
                     return "res:association_private_sector_card_placeholder";
-                case AssociationCoverType.GarageCooperative:
-                    return "res:association_demo_image";
-                case AssociationCoverType.GarageCooperativeGarage:
+                case AssociationCoverType.GarageCoopPlaceholder:
                     return "res:association_garage_card_placeholder";
                 default:
                     return string.Empty;

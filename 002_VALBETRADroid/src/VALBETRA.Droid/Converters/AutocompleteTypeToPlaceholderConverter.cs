@@ -18,19 +18,12 @@ public class AutocompleteTypeToPlaceholderConverter : MvxValueConverter<Autocomp
     {
         switch (value)
         {
-            case AutocompleteType.Country:
-            case AutocompleteType.Region:
             case AutocompleteType.City:
-            case AutocompleteType.District:
-            case AutocompleteType.Apartment:
-            case AutocompleteType.FamilyMember:
-            case AutocompleteType.Employee:
-            case AutocompleteType.Language:
-            case AutocompleteType.Vat:
+            case AutocompleteType.TaskApartment:
                 return "res:shared_autocomplete_placeholder_icon";
             case AutocompleteType.TransportModel:
                 var modelType = (TransportType)parameter;
-                return modelType == TransportType.Car ? "res:profile_transport_car_icon" : "res:profile_transport_bike_icon";
+                return modelType == TransportType.CAR ? "res:profile_transport_car_icon" : "res:profile_transport_bike_icon";
             default:
                 return string.Empty;
         }

@@ -16,7 +16,7 @@ namespace VALBETRA.Droid.Converters
     {
         protected override ViewStates Convert(CommentLoadState value, Type targetType, object parameter, CultureInfo culture)
         {
-            if (value == CommentLoadState.Complete || value == CommentLoadState.AllCommentsLoaded)
+            if (value == CommentLoadState.Loaded || value == CommentLoadState.AllCommentsLoaded)
                 return ViewStates.Visible;
             return ViewStates.Gone;
         }

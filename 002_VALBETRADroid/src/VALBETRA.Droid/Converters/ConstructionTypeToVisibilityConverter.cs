@@ -18,9 +18,9 @@ namespace VALBETRA.Droid.Converters
         {
             switch (value)
             {
-                case AssociationsType.Construction:
-                case AssociationsType.Association:
-                case AssociationsType.HousingOffice:
+                case AssociationsType.CONSTRUCTION:
+                case AssociationsType.HOUSING_COOP:
+                case AssociationsType.HOUSING_OFFICE:
                     return ViewStates.Gone;
                 default:
                     return ViewStates.Visible;

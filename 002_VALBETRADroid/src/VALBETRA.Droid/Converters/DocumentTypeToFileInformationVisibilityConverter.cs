@@ -10,7 +10,7 @@ public class DocumentTypeToFileInformationVisibilityConverter : MvxValueConverte
 {
     protected override ViewStates Convert(DocumentType value, Type targetType, object parameter, CultureInfo culture)
     {
-        if (value == DocumentType.Image)
+        if (value == DocumentType.IMG)
             return ViewStates.Invisible;
 
         return ViewStates.Visible;

@@ -10,7 +10,7 @@ public class DocumentTypeToImageVisibilityConverter : MvxValueConverter<Document
 {
     protected override ViewStates Convert(DocumentType value, Type targetType, object parameter, CultureInfo culture)
     {
-        if (value == DocumentType.Image)
+        if (value == DocumentType.IMG)
             return ViewStates.Visible;
 
         return ViewStates.Invisible;

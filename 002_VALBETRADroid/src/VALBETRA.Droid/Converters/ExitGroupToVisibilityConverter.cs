@@ -15,6 +15,6 @@ public class ExitGroupToVisibilityConverter : MvxValueConverter<ConversationType
 {
     protected override ViewStates Convert(ConversationType value, Type targetType, object parameter, CultureInfo culture)
     {
-        return (value == ConversationType.Group ? ViewStates.Visible : ViewStates.Invisible);
+        return (value == ConversationType.CUSTOM ? ViewStates.Visible : ViewStates.Invisible);
     }
 }

@@ -13,16 +13,15 @@ public class FileFormatImageConverter : MvxValueConverter<DocumentType, string>
     {
         switch (value)
         {
-            case DocumentType.Txt:
+            case DocumentType.DOC:
                 return "res:general_doc_icon";
-            case DocumentType.Xlsx:
+            case DocumentType.EXCEL:
                 return "res:general_xls_icon";
-            case DocumentType.Image:
-            case DocumentType.Other:
+            case DocumentType.IMG:
                 return "res:general_img_icon";
-            case DocumentType.Pdf:
+            case DocumentType.PDF:
                 return "res:general_pdf_icon";
-            case DocumentType.Zip:
+            case DocumentType.ZIP:
                 return "res:general_zip_icon";
             default:
                 return string.Empty;

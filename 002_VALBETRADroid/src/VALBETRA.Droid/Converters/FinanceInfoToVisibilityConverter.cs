@@ -16,7 +16,7 @@ namespace VALBETRA.Droid.Converters
     {
         protected override ViewStates Convert(AssociationsType value, Type targetType, object parameter, CultureInfo culture)
         {
-            if (value == AssociationsType.Construction)
+            if (value == AssociationsType.CONSTRUCTION)
                 return ViewStates.Gone;
 
             return ViewStates.Visible;

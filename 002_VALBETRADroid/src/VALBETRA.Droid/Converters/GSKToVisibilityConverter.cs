@@ -16,7 +16,7 @@ namespace VALBETRA.Droid.Converters
     {
         protected override ViewStates Convert(AssociationsType value, Type targetType, object parameter, CultureInfo culture)
         {
-            if (value == AssociationsType.GarageCooperative)
+            if (value == AssociationsType.GARAGE_COOP)
                 return ViewStates.Visible;
             return ViewStates.Gone;
         }

@@ -20,9 +20,9 @@ namespace VALBETRA.Droid.Converters
         {
             switch (value)
             {
-                case Gender.Female:
+                case Gender.FEMALE:
                     return Translator.GetText("FemaleGenderString");
-                case Gender.Male:
+                case Gender.MALE:
                     return Translator.GetText("MaleGenderString");
                 default:
                     return string.Empty;

@@ -13,6 +13,6 @@ public class LikeAndDislikeVisibilityConverter : MvxValueConverter<PublicationsT
 {
     protected override ViewStates Convert(PublicationsType value, Type targetType, object parameter, CultureInfo culture)
     {
-        return (value == PublicationsType.Classified || value == PublicationsType.Event) ? ViewStates.Visible : ViewStates.Gone;
+        return (value == PublicationsType.DISCUSSION || value == PublicationsType.ANNOUNCEMENT) ? ViewStates.Visible : ViewStates.Gone;
     }
 }

@@ -13,7 +13,7 @@ public class LikeImageColorConverter : MvxValueConverter<RateType, string>
 {
     protected override string Convert(RateType value, Type targetType, object parameter, CultureInfo culture)
     {
-        if (value == RateType.Like)
+        if (value == RateType.LIKE)
             return "res:publication_like_selected_icon";
         else
             return "res:publication_like_icon";

@@ -16,7 +16,7 @@ public class LikeTextColorConverter : MvxValueConverter<RateType, Android.Graphi
 {
     protected override Android.Graphics.Color Convert(RateType value, Type targetType, object parameter, CultureInfo culture)
     {
-        if (value == RateType.Like)
+        if (value == RateType.LIKE)
             return Color.ParseColor(Android.App.Application.Context.Resources.GetString(Resource.Color.light_blue_color));
         else
             return Color.ParseColor(Android.App.Application.Context.Resources.GetString(Resource.Color.main_text_color));

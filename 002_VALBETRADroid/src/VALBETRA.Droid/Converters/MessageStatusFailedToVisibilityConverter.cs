@@ -14,7 +14,7 @@ public class MessageStatusFailedToVisibilityConverter : MvxValueConverter<Messag
 {
     protected override ViewStates Convert(MessageStatus value, Type targetType, object parameter, CultureInfo culture)
     {
-        if (value == MessageStatus.Sending || value == MessageStatus.Sent || value == MessageStatus.Delivered || value == MessageStatus.Viewed)
+        if (value == MessageStatus.FORMED || value == MessageStatus.SENT || value == MessageStatus.DELIVERED || value == MessageStatus.VIEWED)
             return ViewStates.Gone;
 
         return ViewStates.Visible;

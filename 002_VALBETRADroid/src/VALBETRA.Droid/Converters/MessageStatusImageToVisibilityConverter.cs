@@ -15,9 +15,9 @@ public class MessageStatusImageToVisibilityConverter : MvxValueConverter<VALBETR
     {
         return value switch
         {
-            MessageStatus.Sent => "res:messenger_status_sent_icon",
-            MessageStatus.Delivered => "res:messenger_status_delivered_icon",
-            MessageStatus.Viewed => "res:messenger_status_viewed_icon",
+            MessageStatus.SENT => "res:messenger_status_sent_icon",
+            MessageStatus.DELIVERED => "res:messenger_status_delivered_icon",
+            MessageStatus.VIEWED => "res:messenger_status_viewed_icon",
             _ => string.Empty
         };
     }

@@ -16,7 +16,7 @@ public class MessageTimeToVisibilityConverter : MvxValueConverter<MessageStatus,
 {
     protected override Android.Views.ViewStates Convert(MessageStatus value, Type targetType, object parameter, CultureInfo culture)
     {
-        if (value == MessageStatus.Failed)
+        if (value == MessageStatus.FAILED)
             return Android.Views.ViewStates.Gone; 
 		else
             return Android.Views.ViewStates.Visible;

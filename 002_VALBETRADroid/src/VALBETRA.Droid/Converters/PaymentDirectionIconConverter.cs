@@ -9,7 +9,7 @@ public class PaymentDirectionIconConverter : MvxValueConverter<PaymentDirection,
 {
     protected override string Convert(PaymentDirection value, Type targetType, object parameter, CultureInfo culture)
     {
-        if (value == PaymentDirection.Credit)
+        if (value == PaymentDirection.CREDIT)
             return "res:finances_credit_icon";
         else
             return "res:finances_debit_icon";

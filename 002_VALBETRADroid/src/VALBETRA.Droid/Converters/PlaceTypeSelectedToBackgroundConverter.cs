@@ -21,7 +21,7 @@ namespace VALBETRA.Droid.Converters
 
             switch (type.PlaceType)
             {
-                case PlaceType.Apartment:
+                case PlaceType.APARTMENT:
                     if (value != true)
                     {
                         return ContextCompat.GetDrawable(Android.App.Application.Context, Resource.Drawable.background_customer_service_place_type_unselected);
@@ -30,7 +30,7 @@ namespace VALBETRA.Droid.Converters
                     {
                         return ContextCompat.GetDrawable(Android.App.Application.Context, Resource.Drawable.background_customer_service_place_type_apartment_selected);
                     }
-                case PlaceType.Building:
+                case PlaceType.BUILDING:
                     if (value != true)
                     {
                         return ContextCompat.GetDrawable(Android.App.Application.Context, Resource.Drawable.background_customer_service_place_type_unselected);
@@ -39,18 +39,18 @@ namespace VALBETRA.Droid.Converters
                     {
                         return ContextCompat.GetDrawable(Android.App.Application.Context, Resource.Drawable.background_customer_service_place_type_building_selected);
                     }
-                case PlaceType.Association:
+                case PlaceType.ASSOCIATION:
                     if (value == true)
                     {
                         switch (type.AssociationsType)
                         {
-                            case AssociationsType.Construction:
-                            case AssociationsType.Association:
-                            case AssociationsType.HousingOffice:
+                            case AssociationsType.CONSTRUCTION:
+                            case AssociationsType.HOUSING_COOP:
+                            case AssociationsType.HOUSING_OFFICE:
                                 return ContextCompat.GetDrawable(Android.App.Application.Context, Resource.Drawable.background_customer_service_place_type_association_coop_selected);
-                            case AssociationsType.PrivateSector:
+                            case AssociationsType.PRIVATE_SECTOR_COOP:
                                 return ContextCompat.GetDrawable(Android.App.Application.Context, Resource.Drawable.background_customer_service_place_type_association_privat_selected);
-                            case AssociationsType.GarageCooperative:
+                            case AssociationsType.GARAGE_COOP:
                                 return ContextCompat.GetDrawable(Android.App.Application.Context, Resource.Drawable.background_customer_service_place_type_association_gsk_selected);
                             default:
                                 return ContextCompat.GetDrawable(Android.App.Application.Context, Resource.Drawable.background_customer_service_place_type_association_coop_selected);

@@ -20,13 +20,13 @@ namespace VALBETRA.Droid.Converters
         {
             switch (value)
             {
-                case PlaceType.Apartment:
+                case PlaceType.APARTMENT:
                     return ContextCompat.GetDrawable(Android.App.Application.Context, Resource.Drawable.background_customer_service_place_type_apartment_selected);
-                case PlaceType.Building:
+                case PlaceType.BUILDING:
                     return ContextCompat.GetDrawable(Android.App.Application.Context, Resource.Drawable.background_customer_service_place_type_building_selected);
-                case PlaceType.Association:
+                case PlaceType.ASSOCIATION:
                     return ContextCompat.GetDrawable(Android.App.Application.Context, Resource.Drawable.background_customer_service_place_type_association_coop_selected);
-                case PlaceType.Internal:
+                case PlaceType.INTERNAL:
                     return ContextCompat.GetDrawable(Android.App.Application.Context, Resource.Drawable.background_customer_service_place_type_internal_selected);
                 default:
                     return ContextCompat.GetDrawable(Android.App.Application.Context, Resource.Drawable.background_customer_service_place_type_unselected);

@@ -17,29 +17,29 @@ namespace VALBETRA.Droid.Converters
         {
             switch (value)
             {
-                case PlaceType.Apartment:
+                case PlaceType.APARTMENT:
                     return "res:place_type_icon_apartment";
-                case PlaceType.Building:
+                case PlaceType.BUILDING:
                     return "res:place_type_icon_building";
-                case PlaceType.Association:
+                case PlaceType.ASSOCIATION:
                     if (!(parameter is Core.Units.Associations.Enums.AssociationsType))
                         return "res:place_type_icon_association";
 
                     switch ((Core.Units.Associations.Enums.AssociationsType)parameter)
                     {
-                        case Core.Units.Associations.Enums.AssociationsType.Construction:
-                        case Core.Units.Associations.Enums.AssociationsType.Association:
-                        case Core.Units.Associations.Enums.AssociationsType.HousingOffice:
+                        case Core.Units.Associations.Enums.AssociationsType.CONSTRUCTION:
+                        case Core.Units.Associations.Enums.AssociationsType.HOUSING_COOP:
+                        case Core.Units.Associations.Enums.AssociationsType.HOUSING_OFFICE:
                             return "res:place_type_icon_association";
-                        case Core.Units.Associations.Enums.AssociationsType.PrivateSector:
+                        case Core.Units.Associations.Enums.AssociationsType.PRIVATE_SECTOR_COOP:
                             return "res:place_type_association_private_sector";
-                        case Core.Units.Associations.Enums.AssociationsType.GarageCooperative:
+                        case Core.Units.Associations.Enums.AssociationsType.GARAGE_COOP:
                             return "res:place_type_association_garage_coop";
                         default:
                             return "res:place_type_icon_association";
 
                     }
-                case PlaceType.Internal:
+                case PlaceType.INTERNAL:
                     return "res:place_type_icon_internal";
             }
 

@@ -15,6 +15,6 @@ public class PollVisibilityConverter : MvxValueConverter<PublicationsType, Andro
 {
     protected override ViewStates Convert(PublicationsType value, Type targetType, object parameter, CultureInfo culture)
     {
-        return (value == PublicationsType.Poll ? ViewStates.Visible : ViewStates.Gone);
+        return (value == PublicationsType.POLL ? ViewStates.Visible : ViewStates.Gone);
     }
 }

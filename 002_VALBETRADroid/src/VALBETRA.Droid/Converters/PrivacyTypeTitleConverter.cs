@@ -19,11 +19,11 @@ namespace VALBETRA.Droid.Converters
         {
             switch (value)
             {
-                case PrivacyType.Address:
+                case PrivacyType.ADDRESS:
                     return Translator.GetText("Address");
-                case PrivacyType.Contacts:
+                case PrivacyType.CONTACTS:
                     return Translator.GetText("contacts");
-                case PrivacyType.Car:
+                case PrivacyType.CAR:
                     return Translator.GetText("car");
                 default:
                     return string.Empty;

@@ -21,13 +21,11 @@ namespace VALBETRA.Droid.Converters
         {
             switch (value)
             {
-                case CustomerTaskStatus.Created:
+                case CustomerTaskStatus.NEW:
                     return ContextCompat.GetDrawable(Android.App.Application.Context, Resource.Drawable.background_customer_service_created_task);
-                case CustomerTaskStatus.Completed:
+                case CustomerTaskStatus.DONE:
                     return ContextCompat.GetDrawable(Android.App.Application.Context, Resource.Drawable.background_customer_service_completed_task);
-                case CustomerTaskStatus.Confirmed:
-                    return ContextCompat.GetDrawable(Android.App.Application.Context, Resource.Drawable.background_customer_service_confirmed_task);
-                case CustomerTaskStatus.Accepted:
+                case CustomerTaskStatus.IN_PROGRESS:
                     return ContextCompat.GetDrawable(Android.App.Application.Context, Resource.Drawable.background_customer_service_accepted_task);
                 default:
                     return ContextCompat.GetDrawable(Android.App.Application.Context, Resource.Drawable.background_customer_service_deleted_task);

@@ -20,25 +20,25 @@ namespace VALBETRA.Droid.Converters
         {
             switch (value)
             {
-                case CustomerTaskType.Water:
+                case CustomerTaskType.WATER:
                     return ContextCompat.GetDrawable(Android.App.Application.Context, Resource.Drawable.background_customer_service_water_button);
-                case CustomerTaskType.Electric:
+                case CustomerTaskType.ELECTRICITY:
                     return ContextCompat.GetDrawable(Android.App.Application.Context, Resource.Drawable.background_customer_service_electric_button);
-                case CustomerTaskType.Heat:
+                case CustomerTaskType.HEATING:
                     return ContextCompat.GetDrawable(Android.App.Application.Context, Resource.Drawable.background_customer_service_heating_button);
-                case CustomerTaskType.Gas:
+                case CustomerTaskType.GAS:
                     return ContextCompat.GetDrawable(Android.App.Application.Context, Resource.Drawable.background_customer_service_gas_task_button);
-                case CustomerTaskType.Building:
+                case CustomerTaskType.BUILDING:
                     return ContextCompat.GetDrawable(Android.App.Application.Context, Resource.Drawable.background_customer_service_building_button);
-                case CustomerTaskType.BuildingArea:
+                case CustomerTaskType.BUILDING_AREA:
                     return ContextCompat.GetDrawable(Android.App.Application.Context, Resource.Drawable.background_customer_service_building_area_button);
-                case CustomerTaskType.Security:
+                case CustomerTaskType.SECURITY:
                     return ContextCompat.GetDrawable(Android.App.Application.Context, Resource.Drawable.background_customer_service_security_button);
-                case CustomerTaskType.Administration:
+                case CustomerTaskType.ADMINISTRATION:
                     return ContextCompat.GetDrawable(Android.App.Application.Context, Resource.Drawable.background_customer_service_administration_button);
-                case CustomerTaskType.Accounting:
+                case CustomerTaskType.ACCOUNTING:
                     return ContextCompat.GetDrawable(Android.App.Application.Context, Resource.Drawable.background_customer_service_accounting_button);
-                case CustomerTaskType.Others:
+                case CustomerTaskType.OTHER:
                     return ContextCompat.GetDrawable(Android.App.Application.Context, Resource.Drawable.background_customer_service_other_button);
                 default:
                     return ContextCompat.GetDrawable(Android.App.Application.Context, Resource.Drawable.background_customer_service_other_button);

@@ -14,25 +14,25 @@ namespace VALBETRA.Droid.Converters
         {
             switch (value)
             {
-                case CustomerTaskType.Water:
+                case CustomerTaskType.WATER:
                     return "res:customer_service_water_icon";
-                case CustomerTaskType.Electric:
+                case CustomerTaskType.ELECTRICITY:
                     return "res:customer_service_electricity_icon";
-                case CustomerTaskType.Heat:
+                case CustomerTaskType.HEATING:
                     return "res:customer_service_heating_icon";
-                case CustomerTaskType.Gas:
+                case CustomerTaskType.GAS:
                     return "res:customer_service_gas_icon";
-                case CustomerTaskType.Building:
+                case CustomerTaskType.BUILDING:
                     return "res:customer_service_building_icon";
-                case CustomerTaskType.BuildingArea:
+                case CustomerTaskType.BUILDING_AREA:
                     return "res:customer_service_building_area_icon";
-                case CustomerTaskType.Security:
+                case CustomerTaskType.SECURITY:
                     return "res:customer_service_security_icon";
-                case CustomerTaskType.Administration:
+                case CustomerTaskType.ADMINISTRATION:
                     return "res:customer_service_administration_icon";
-                case CustomerTaskType.Accounting:
+                case CustomerTaskType.ACCOUNTING:
                     return "res:customer_service_accounting_icon";
-                case CustomerTaskType.Others:
+                case CustomerTaskType.OTHER:
                     return "res:customer_service_other_icon";
                 default:
                     return "res:customer_service_other_icon";

@@ -13,16 +13,14 @@ public class TransactionTypeIconConverter : MvxValueConverter<TransactionType, s
         
         switch (value)
         {
-            case TransactionType.CompaniesCredit:
-            case TransactionType.CompaniesDebit:
-                return direction == PaymentDirection.Credit ? "res:transaction_icon_company" : "res:transaction_icon_company_debit";
-            case TransactionType.FamilyMembersCredit:
-                return direction == PaymentDirection.Credit ? "res:transaction_icon_apartment" : "res:transaction_icon_apartment_debit";
-            case TransactionType.EmployeesCredit:
-            case TransactionType.EmployeesDebit:
-                return direction == PaymentDirection.Credit ? "res:transaction_icon_employee" : "res:transaction_icon_employee_debit";
-            case TransactionType.OutsidersCredit:
-                return direction == PaymentDirection.Credit ? "res:transaction_icon_other" : "res:transaction_icon_other_debit";
+            case TransactionType.COUNTERPARTY:
+            case TransactionType.OTHER_COUNTERPARTY:
+                return direction == PaymentDirection.CREDIT ? "res:transaction_icon_company" : "res:transaction_icon_company_debit";
+            case TransactionType.EMPLOYEE:
+            case TransactionType.SALARY:
+                return direction == PaymentDirection.CREDIT ? "res:transaction_icon_employee" : "res:transaction_icon_employee_debit";
+            case TransactionType.OTHER:
+                return direction == PaymentDirection.CREDIT ? "res:transaction_icon_other" : "res:transaction_icon_other_debit";
             default:
                 return "";
         }

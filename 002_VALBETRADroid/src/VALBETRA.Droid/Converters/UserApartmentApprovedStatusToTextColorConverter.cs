@@ -11,6 +11,6 @@ public class UserApartmentApprovedStatusToTextColorConverter : MvxValueConverter
 {
     protected override Color Convert(ApartmentStatus value, Type targetType, object parameter, CultureInfo culture)
     {
-        return value == ApartmentStatus.Approved ? Color.ParseColor(Application.Context.Resources.GetString(Resource.Color.white_color)) : Color.ParseColor(Application.Context.Resources.GetString(Resource.Color.main_text_color));
+        return value == ApartmentStatus.APPROVED ? Color.ParseColor(Application.Context.Resources.GetString(Resource.Color.white_color)) : Color.ParseColor(Application.Context.Resources.GetString(Resource.Color.main_text_color));
     }
 }

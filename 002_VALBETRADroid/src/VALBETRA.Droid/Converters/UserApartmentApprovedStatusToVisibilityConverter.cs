@@ -12,6 +12,6 @@ public class UserApartmentApprovedStatusToVisibilityConverter : MvxValueConverte
 {
     protected override ViewStates Convert(ApartmentStatus value, Type targetType, object parameter, CultureInfo culture)
     {
-        return value == ApartmentStatus.Approved ? ViewStates.Visible : ViewStates.Gone; 
+        return value == ApartmentStatus.APPROVED ? ViewStates.Visible : ViewStates.Gone; 
     }
 }

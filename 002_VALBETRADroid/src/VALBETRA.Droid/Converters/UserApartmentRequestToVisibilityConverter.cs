@@ -15,6 +15,6 @@ public class UserApartmentRequestToVisibilityConverter : MvxValueConverter<Apart
 {
     protected override ViewStates Convert(ApartmentStatus value, Type targetType, object parameter, CultureInfo culture)
     {
-        return value != ApartmentStatus.Approved ? ViewStates.Visible : ViewStates.Gone;
+        return value != ApartmentStatus.APPROVED ? ViewStates.Visible : ViewStates.Gone;
     }
 }

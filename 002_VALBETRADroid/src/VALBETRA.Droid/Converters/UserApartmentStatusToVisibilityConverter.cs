@@ -22,7 +22,7 @@ namespace VALBETRA.Droid.Converters
     {
         protected override ViewStates Convert(ApartmentStatus value, Type targetType, object parameter, CultureInfo culture)
         {
-            if (value == ApartmentStatus.Confirmed)
+            if (value == ApartmentStatus.APPROVED)
                 return ViewStates.Visible;
             return ViewStates.Gone;
         }

@@ -20,9 +20,9 @@ namespace VALBETRA.Droid.Converters
         {
             switch (value)
             {
-                case UserContactType.Email:
+                case UserContactType.EMAIL:
                     return "res:general_email_icon";
-                case UserContactType.Phone:
+                case UserContactType.PHONE:
                     return "res:general_phone_icon";
                 default:
                     return string.Empty;

@@ -22,12 +22,12 @@ public class UtilityTypeBackgroundConverter : MvxValueConverter<UtilityType, And
 
         return value switch
         {
-            UtilityType.Maintanance => ContextCompat.GetDrawable(Application.Context, Resource.Drawable.utility_background_maintanance),
-            UtilityType.Electricity => ContextCompat.GetDrawable(Application.Context, Resource.Drawable.utility_background_electricity),
-            UtilityType.ColdWater => ContextCompat.GetDrawable(Application.Context, Resource.Drawable.utility_background_cold_water),
-            UtilityType.HotWater => ContextCompat.GetDrawable(Application.Context, Resource.Drawable.utility_background_hot_water),
-            UtilityType.Heating => ContextCompat.GetDrawable(Application.Context, Resource.Drawable.utility_background_heating),
-            UtilityType.Gas => ContextCompat.GetDrawable(Application.Context, Resource.Drawable.utility_background_gas),
+            UtilityType.MAINTENANCE => ContextCompat.GetDrawable(Application.Context, Resource.Drawable.utility_background_maintanance),
+            UtilityType.ELECTRICITY => ContextCompat.GetDrawable(Application.Context, Resource.Drawable.utility_background_electricity),
+            UtilityType.COLD_WATER => ContextCompat.GetDrawable(Application.Context, Resource.Drawable.utility_background_cold_water),
+            UtilityType.HOT_WATER => ContextCompat.GetDrawable(Application.Context, Resource.Drawable.utility_background_hot_water),
+            UtilityType.HEATING => ContextCompat.GetDrawable(Application.Context, Resource.Drawable.utility_background_heating),
+            UtilityType.GAS => ContextCompat.GetDrawable(Application.Context, Resource.Drawable.utility_background_gas),
             _ => throw new SwitchExpressionException(value)
         };
     }

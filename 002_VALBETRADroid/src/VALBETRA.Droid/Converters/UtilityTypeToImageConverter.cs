@@ -17,12 +17,12 @@ public class UtilityTypeToImageConverter : MvxValueConverter<UtilityType, string
     {
         return value switch
         {
-            UtilityType.Maintanance => "res:utility_type_maintenance",
-            UtilityType.Electricity => "res:utility_type_electricity",
-            UtilityType.ColdWater => "res:utility_type_cold_water",
-            UtilityType.HotWater => "res:utility_type_hot_water",
-            UtilityType.Heating => "res:utility_type_heating",
-            UtilityType.Gas => "res:utility_type_gas",
+            UtilityType.MAINTENANCE => "res:utility_type_maintenance",
+            UtilityType.ELECTRICITY => "res:utility_type_electricity",
+            UtilityType.COLD_WATER => "res:utility_type_cold_water",
+            UtilityType.HOT_WATER => "res:utility_type_hot_water",
+            UtilityType.HEATING => "res:utility_type_heating",
+            UtilityType.GAS => "res:utility_type_gas",
             _ => string.Empty
         };
     }

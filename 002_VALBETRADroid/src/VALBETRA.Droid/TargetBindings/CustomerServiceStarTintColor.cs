@@ -19,16 +19,10 @@ namespace VALBETRA.Droid.TargetBindings
             int color = 0;
             switch (status)
             {
-                case CustomerTaskStatus.Unknown:
-                    color = Resource.Color.refactor_hintColor;
-                    break;
-                case CustomerTaskStatus.NotStarted:
+                case CustomerTaskStatus.NEW:
                     color = Resource.Color.yellowColor;
                     break;
-                case CustomerTaskStatus.RequestsCorrections:
-                    color = Resource.Color.redColor;
-                    break;
-                case CustomerTaskStatus.Completed:
+                case CustomerTaskStatus.DONE:
                     color = Resource.Color.GreenColor;
                     break;
             }

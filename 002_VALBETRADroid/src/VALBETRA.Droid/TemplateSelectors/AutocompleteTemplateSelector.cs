@@ -12,14 +12,8 @@ namespace VALBETRA.Droid.TemplateSelectors
         {
             switch (autocomplete.AutocompleteType)
             {
-                case AutocompleteType.CommentTag:
-                    return Resource.Layout.item_autocomplete_mention_tag;
-                case AutocompleteType.Rental:
-                    return Resource.Layout.item_autocomplete_link;
-                case AutocompleteType.Service:
-                    return Resource.Layout.item_autocomplete_service;
-                case AutocompleteType.Apartment:
-                case AutocompleteType.Building:
+                case AutocompleteType.TaskApartment:
+                case AutocompleteType.TaskBuilding:
                     return Resource.Layout.item_autocomplete_address;
                 default:
                     return Resource.Layout.item_autocomplete_default;

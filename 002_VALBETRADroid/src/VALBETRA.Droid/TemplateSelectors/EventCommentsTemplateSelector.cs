@@ -13,8 +13,8 @@ namespace VALBETRA.Droid.TemplateSelectors
         {
             return comment.Type switch
             {
-                ContentType.Text => Resource.Layout.viewholder_test_comment,
-                ContentType.PhotoMessage => Resource.Layout.viewholder_text_comment_message_with_attachment,
+                ContentType.TEXT => Resource.Layout.viewholder_test_comment,
+                ContentType.PHOTO => Resource.Layout.viewholder_text_comment_message_with_attachment,
                 _ => throw new ArgumentException("Unknown message type to inflate layout")
             };
         }

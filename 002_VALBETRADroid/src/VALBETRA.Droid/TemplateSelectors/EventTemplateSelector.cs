@@ -16,9 +16,8 @@ namespace VALBETRA.Droid.TemplateSelectors
             
             return publication.PublicationsType switch
             {
-                PublicationsType.Survey => Resource.Layout.viewholder_survey,
-                PublicationsType.BrokenCounter => Resource.Layout.viewholder_event_counter,
-                PublicationsType.Event or PublicationsType.Notification => Resource.Layout.viewholder_event,
+                PublicationsType.VOTING => Resource.Layout.viewholder_survey,
+                PublicationsType.ANNOUNCEMENT => Resource.Layout.viewholder_event,
                 _ => throw new ArgumentException("Unknown message type to inflate layout")
             };
         }

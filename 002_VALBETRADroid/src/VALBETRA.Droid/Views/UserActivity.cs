@@ -179,19 +179,19 @@ namespace VALBETRA.Droid.Views
 
                 switch (value)
                 {
-                    case EmptyViewState.ContentIsVisible:
+                    case EmptyViewState.None:
                         _avLoading.CancelAnimation();
                         _avLoading.Visibility = ViewStates.Gone;
                         _clFailedToLoad.Visibility = ViewStates.Gone;
                         _userInfoContainer.Visibility = ViewStates.Visible;
                         break;
-                    case EmptyViewState.LoadingVisible:
+                    case EmptyViewState.Loading:
                         _avLoading.PlayAnimation();
                         _avLoading.Visibility = ViewStates.Visible;
                         _clFailedToLoad.Visibility = ViewStates.Gone;
                         _userInfoContainer.Visibility = ViewStates.Gone;
                         break;
-                    case EmptyViewState.FailedToLoadVisible:
+                    case EmptyViewState.NoInternetConnection:
                         _avLoading.CancelAnimation();
                         _avLoading.Visibility = ViewStates.Gone;
                         _clFailedToLoad.Visibility = ViewStates.Visible;

@@ -67,6 +67,11 @@ namespace VALBETRA.Droid.Widgets
         /// </summary>
         public ICommand ImageLoadedCommand { get; set; }
 
+        /// <summary>
+        /// How the image fits the view, set as a property as the view holders do.
+        /// </summary>
+        public new Android.Widget.ImageView.ScaleType ScaleType { get => GetScaleType(); set => SetScaleType(value); }
+
         public override void SetImageDrawable(Drawable drawable)
         {
             base.SetImageDrawable(drawable);

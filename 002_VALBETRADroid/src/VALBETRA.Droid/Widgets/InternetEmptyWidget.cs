@@ -81,7 +81,7 @@ namespace VALBETRA.Droid.Widgets
                 case EmptyViewState.Loading:
                     Visibility = ViewStates.Gone;
                     break;
-                case EmptyViewState.Empty:
+                case EmptyViewState.EmptyList:
                     SetEmptyListData();
                     break;
                 case EmptyViewState.NoInternetConnection:

@@ -75,7 +75,7 @@ namespace VALBETRA.Droid.Widgets
                 _signStatus = value;
                 switch (value)
                 {
-                    case SignStatus.NoFile:
+                    case SignStatus.NOT_SIGNED:
                         SetBackgroundResource(Resource.Drawable.layout_meeting_progress_file_pdf_missing);
 
                         _tvTitle.Gravity = GravityFlags.Center;
@@ -90,7 +90,7 @@ namespace VALBETRA.Droid.Widgets
                         VotingListRecyclerView.Visibility = ViewStates.Gone;
                         break;
 
-                    case SignStatus.OfflineUnSigned:
+                    case SignStatus.SIGNED_OFFLINE:
                         SetBackgroundResource(Resource.Drawable.bg_card);
 
                         _tvTitle.Gravity = GravityFlags.CenterVertical | GravityFlags.Left;
@@ -109,7 +109,7 @@ namespace VALBETRA.Droid.Widgets
                         VotingListRecyclerView.Visibility = CanSetAnswers ? ViewStates.Visible : ViewStates.Gone;
                         break;
 
-                    case SignStatus.OfflineSigned:
+                    case SignStatus.SIGNED_ONLINE_CHECKED:
                         SetBackgroundResource(Resource.Drawable.bg_card);
 
                         _tvTitle.Gravity = GravityFlags.CenterVertical | GravityFlags.Left;
@@ -128,7 +128,7 @@ namespace VALBETRA.Droid.Widgets
                         VotingListRecyclerView.Visibility = CanSetAnswers ? ViewStates.Visible : ViewStates.Gone;
                         break;
 
-                    case SignStatus.OfflineSignedUtc:
+                    case SignStatus.SIGNED_ONLINE_UNCHECKED:
                         SetBackgroundResource(Resource.Drawable.bg_card);
 
                         _tvTitle.Gravity = GravityFlags.CenterVertical | GravityFlags.Left;

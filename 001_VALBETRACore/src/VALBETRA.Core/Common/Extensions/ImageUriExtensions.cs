@@ -22,7 +22,7 @@ namespace VALBETRA.Core.Common.Extensions
         /// <param name="imageLink">Ссылка на фото</param>
         /// <param name="compress">Флаг оптимизации (обычное фото или картинка для обложки)</param>
         /// <returns>Получает ссылку на картинку</returns>
-        public static string GetImagesUri(this string imageLink, PhotoSize ratio, bool compress = false)
+        public static string GetImagesUri(this string imageLink, PhotoSize ratio = PhotoSize.Middle, bool compress = false)
         {
             if (string.IsNullOrEmpty(imageLink))
             {

@@ -57,7 +57,7 @@ namespace VALBETRA.Core.Common.Extensions
         /// <summary>
         /// The MIME type of a file extension (with or without the dot).
         /// </summary>
-        public static string GetMimeType(string extension)
+        public static string GetMimeType(this string extension)
         {
             var key = (extension ?? string.Empty).TrimStart('.').ToLowerInvariant();
             return MimeTypes.TryGetValue(key, out var mimeType) ? mimeType : DefaultMimeType;

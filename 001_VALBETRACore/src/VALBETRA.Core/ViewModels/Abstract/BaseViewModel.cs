@@ -11,6 +11,7 @@ using VALBETRA.Core.Common.Enums;
 using VALBETRA.Core.Common.Interfaces;
 using VALBETRA.Core.Common.Models;
 using VALBETRA.Core.Common.Models.UserInteraction;
+using VALBETRA.Core.Common.Models.ViewModelParameters;
 using VALBETRA.Core.PlatformAbstractions;
 using VALBETRA.Core.Resources;
 using VALBETRA.Core.Units.Network.Enums;
@@ -26,6 +27,7 @@ namespace VALBETRA.Core.ViewModels.Abstract
         private bool _isBusy;
         private EmptyData _emptyData = new EmptyData(InternetEmptyViewType.GeneralNotFound);
         private ILogger _logger;
+        private IMvxAsyncCommand _openEmptyDetailsCommand;
 
         protected BaseViewModel()
         {
@@ -80,11 +82,26 @@ namespace VALBETRA.Core.ViewModels.Abstract
 
         public virtual IMvxAsyncCommand CloseCommand { get; }
 
+        /// <summary>
+        /// Opens the details of the empty screen that <see cref="EmptyData"/> describes: its picture by type and the association's text.
+        /// </summary>
+        public IMvxAsyncCommand OpenEmptyDetailsCommand => _openEmptyDetailsCommand ??= ServerCommandWrapperService.GetParallelCommand(() =>
+            NavigationService.Navigate<EmptyViewDetailsViewModel, ViewModelParameter>(new ViewModelParameter(new EmptyViewDetailsViewModelParameter
+            {
+                ViewType = EmptyData.Type,
+                HtmlText = EmptyData.Info?.Details
+            })));
+
         #endregion
 
         #region -- Texts --
 
         public static string GetText(string key, params object[] parameters) => Translator.GetText(key, parameters);
+
+        /// <summary>
+        /// The text of <paramref name="key"/>, for views that bind a text by its key ("[Key]").
+        /// </summary>
+        public string this[string key] => GetText(key);
 
         /// <summary>
         /// Shows the text of <paramref name="messageKey"/> in an alert titled by the text of <paramref name="titleKey"/>.

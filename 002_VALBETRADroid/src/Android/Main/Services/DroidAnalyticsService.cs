@@ -33,7 +33,7 @@ namespace VALBETRA.Droid.Services
         {
             var userId = _timelessTokenService.TimelessToken?.UserId;
 
-            string eventName = Enum.GetName(typeof(AnalyticsEvent), AnalyticsEvent.OpenView);
+            string eventName = Enum.GetName(typeof(AnalyticsEvent), AnalyticsEvent.ViewOpened);
 
             var bundle = new Bundle();
             bundle.PutString("UserId", userId ?? "");

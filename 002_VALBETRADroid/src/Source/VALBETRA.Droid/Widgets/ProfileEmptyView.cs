@@ -48,7 +48,7 @@ namespace VALBETRA.Droid.Widgets
                     case ProfileInformationType.Contacts:
                         _image.SetImageResource(Resource.Drawable.profile_contacts_empty_image);
                         return;
-                    case ProfileInformationType.Assotiations:
+                    case ProfileInformationType.Associations:
                         _image.SetImageResource(Resource.Drawable.profile_assotiations_empty_image);
                         return;
                     case ProfileInformationType.Transport:
@@ -67,7 +67,7 @@ namespace VALBETRA.Droid.Widgets
 
                 switch (value)
                 {
-                    case ProfileInformationVisibility.HiddenFromView:
+                    case ProfileInformationVisibility.Visible:
                         Visibility = ViewStates.Gone;
                         return;
                     case ProfileInformationVisibility.Empty:
@@ -78,7 +78,7 @@ namespace VALBETRA.Droid.Widgets
                         Visibility = ViewStates.Visible;
                         SetHiddenText();
                         return;
-                    case ProfileInformationVisibility.LoadingError:
+                    case ProfileInformationVisibility.ErrorLoading:
                         Visibility = ViewStates.Visible;
                         _text.Text = Translator.GetText("Common.Loading.ErrorWithClick");
                         return;
@@ -106,7 +106,7 @@ namespace VALBETRA.Droid.Widgets
                         return;
                     }
 
-                case ProfileInformationType.Assotiations:
+                case ProfileInformationType.Associations:
                     _text.Text = Translator.GetText("Profile.Profile.Empty.Associations");
                     return;
                 case ProfileInformationType.Transport:
@@ -130,7 +130,7 @@ namespace VALBETRA.Droid.Widgets
                 case ProfileInformationType.Contacts:
                     _text.Text = Translator.GetText("Profile.Profile.Hidden.Contacts");
                     return;
-                case ProfileInformationType.Assotiations:
+                case ProfileInformationType.Associations:
                     _text.Text = Translator.GetText("Profile.Profile.Hidden.Associations");
                     return;
                 case ProfileInformationType.Transport:

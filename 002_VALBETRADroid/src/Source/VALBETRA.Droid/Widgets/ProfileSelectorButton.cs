@@ -44,16 +44,16 @@ namespace VALBETRA.Droid.Widgets
 
                 switch (value)
                 {
-                    case ProfileSelectorViewType.Contacts:
+                    case ProfileSelectorViewType.CONTACTS:
                         _title.Text = Translator.GetText("Profile.Button.Contacts");
                         return;
-                    case ProfileSelectorViewType.Transport:
+                    case ProfileSelectorViewType.TRANSPORT:
                         _title.Text = Translator.GetText("Profile.Button.Transport");
                         return;
-                    case ProfileSelectorViewType.Assotiations:
+                    case ProfileSelectorViewType.ASSOCIATIONS:
                         _title.Text = Translator.GetText("Profile.Button.Associations");
                         return;
-                    case ProfileSelectorViewType.More:
+                    case ProfileSelectorViewType.MORE:
                         _title.Text = Translator.GetText("Profile.Button.More");
                         return;
                 }
@@ -75,22 +75,22 @@ namespace VALBETRA.Droid.Widgets
 
                 switch (CurrentViewType)
                 {
-                    case ProfileSelectorViewType.Contacts:
+                    case ProfileSelectorViewType.CONTACTS:
                         _icon.SetImageResource(value == CurrentViewType
                             ? Resource.Drawable.profile_contacts_active
                             : Resource.Drawable.profile_contacts_inactive);
                         return;
-                    case ProfileSelectorViewType.Transport:
+                    case ProfileSelectorViewType.TRANSPORT:
                         _icon.SetImageResource(value == CurrentViewType
                             ? Resource.Drawable.profile_transport_active
                             : Resource.Drawable.profile_transport_inactive);
                         return;
-                    case ProfileSelectorViewType.Assotiations:
+                    case ProfileSelectorViewType.ASSOCIATIONS:
                         _icon.SetImageResource(value == CurrentViewType
                             ? Resource.Drawable.profile_assotiations_active
                             : Resource.Drawable.profile_assotiations_inactive);
                         return;
-                    case ProfileSelectorViewType.More:
+                    case ProfileSelectorViewType.MORE:
                         _icon.SetImageResource(value == CurrentViewType
                             ? Resource.Drawable.profile_more_active
                             : Resource.Drawable.profile_more_inactive);

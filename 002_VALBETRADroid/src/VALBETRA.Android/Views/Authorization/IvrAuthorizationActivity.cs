@@ -118,7 +118,7 @@ namespace VALBETRA.Droid.Views.Authorization
                         tvDescription.Visibility = ViewStates.Invisible;
                         vRetry.Visibility = ViewStates.Visible;
                         break;
-                    case IvrStatus.Completed:
+                    case IvrStatus.Success:
                         animationView.PauseAnimation();
                         animationView.Visibility = ViewStates.Invisible;
                         ivError.Visibility = ViewStates.Invisible;

@@ -16,19 +16,19 @@ namespace VALBETRA.Droid.Converters.AssociationsCardsConverters
 		{
 			switch (value.AssociationInfoNavigationType)
 			{
-				case AssociationInfoType.AssociationDocuments:
+				case AssociationInfoType.Documents:
 					if (!value.Active)
 						return ContextCompat.GetDrawable(Application.Context, Resource.Drawable.pic_cardview_menu_border);
 
 					return ContextCompat.GetDrawable(Application.Context, Resource.Drawable.pic_cardview_menu_border_pressed_1);
 
-				case AssociationInfoType.Governing:
+				case AssociationInfoType.GoverningBody:
 					if (!value.Active)
 						return ContextCompat.GetDrawable(Application.Context, Resource.Drawable.pic_cardview_menu_border);
 
 					return ContextCompat.GetDrawable(Application.Context, Resource.Drawable.pic_cardview_menu_border_pressed_5);
 
-				case AssociationInfoType.Neighbours:
+				case AssociationInfoType.Neighborhood:
 					if (!value.Active)
 						return ContextCompat.GetDrawable(Application.Context, Resource.Drawable.pic_cardview_menu_border);
 
@@ -40,13 +40,13 @@ namespace VALBETRA.Droid.Converters.AssociationsCardsConverters
 
 					return ContextCompat.GetDrawable(Application.Context, Resource.Drawable.pic_cardview_menu_border_pressed_8);
 
-				case AssociationInfoType.Bills:
+				case AssociationInfoType.UtilitiesOnline:
 					if (!value.Active)
 						return ContextCompat.GetDrawable(Application.Context, Resource.Drawable.pic_cardview_menu_border);
 
 					return ContextCompat.GetDrawable(Application.Context, Resource.Drawable.pic_cardview_menu_border_pressed_2);
 
-				case AssociationInfoType.Tariffs:
+				case AssociationInfoType.Tariff:
 					if (!value.Active)
 						return ContextCompat.GetDrawable(Application.Context, Resource.Drawable.pic_cardview_menu_border);
 
@@ -58,7 +58,7 @@ namespace VALBETRA.Droid.Converters.AssociationsCardsConverters
 
 					return ContextCompat.GetDrawable(Application.Context, Resource.Drawable.pic_cardview_menu_border_pressed_3);
 
-				case AssociationInfoType.Questions:
+				case AssociationInfoType.InfoDesk:
 					if (!value.Active)
 						return ContextCompat.GetDrawable(Application.Context, Resource.Drawable.pic_cardview_menu_border);
 
@@ -70,13 +70,13 @@ namespace VALBETRA.Droid.Converters.AssociationsCardsConverters
 
 					return ContextCompat.GetDrawable(Application.Context, Resource.Drawable.pic_cardview_menu_border_pressed_0);
 
-				case AssociationInfoType.MeetingData:
+				case AssociationInfoType.Meetings:
 					if (!value.Active)
 						return ContextCompat.GetDrawable(Application.Context, Resource.Drawable.pic_cardview_menu_border);
 
 					return ContextCompat.GetDrawable(Application.Context, Resource.Drawable.pic_cardview_menu_border_pressed_9);
 
-				case AssociationInfoType.MaintenanceTasks:
+				case AssociationInfoType.CustomerService:
 					if (!value.Active)
 						return ContextCompat.GetDrawable(Application.Context, Resource.Drawable.pic_cardview_menu_border);
 

@@ -13,25 +13,25 @@ namespace VALBETRA.Droid.Converters.AssociationsCardsConverters
 		{
 			switch (value)
 			{
-				case AssociationInfoType.AssociationDocuments:
+				case AssociationInfoType.Documents:
 					return "res:association_menu_documents_icon";
 
-				case AssociationInfoType.Governing:
+				case AssociationInfoType.GoverningBody:
 					return "res:association_menu_governing_icon";
 
-				case AssociationInfoType.Neighbours:
+				case AssociationInfoType.Neighborhood:
 					return "res:association_menu_neighbours_icon";
 
-				case AssociationInfoType.Tariffs:
+				case AssociationInfoType.Tariff:
 					return "res:association_menu_tariff_icon";
 
-				case AssociationInfoType.Bills:
+				case AssociationInfoType.UtilitiesOnline:
 					return "res:association_menu_bills_icon";
 
 				case AssociationInfoType.Finances:
 					return "res:association_menu_finances_icon";
 
-				case AssociationInfoType.Questions:
+				case AssociationInfoType.InfoDesk:
 					return "res:association_menu_info_desk_icon";
 
 				case AssociationInfoType.Tenants:
@@ -40,10 +40,10 @@ namespace VALBETRA.Droid.Converters.AssociationsCardsConverters
 				case AssociationInfoType.Counters:
 					return "res:association_menu_counters_icon";
 
-				case AssociationInfoType.MaintenanceTasks:
+				case AssociationInfoType.CustomerService:
 					return "res:association_menu_customer_service_icon";
 
-				case AssociationInfoType.MeetingData:
+				case AssociationInfoType.Meetings:
 					return "res:association_menu_meeting_icon";
 
 				default:

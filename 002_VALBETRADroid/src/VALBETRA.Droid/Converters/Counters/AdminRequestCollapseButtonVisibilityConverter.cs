@@ -12,8 +12,8 @@ namespace VALBETRA.Droid.Converters.Counters
         {
             return value switch
             {
-                AdminRequestState.Expanded => ViewStates.Gone,
-                AdminRequestState.Collapsed => ViewStates.Visible,
+                AdminRequestState.RequestUserOwner => ViewStates.Gone,
+                AdminRequestState.RequestOrganisationOwner => ViewStates.Visible,
                 _ => ViewStates.Gone
             };
         }

@@ -12,8 +12,8 @@ namespace VALBETRA.Droid.Converters.Counters
         {
             return value switch
             {
-                AdminRequestState.Expanded => Translator.GetText("Counter.AdminRequest.UnderstandButton"),
-                AdminRequestState.Collapsed => Translator.GetText("Counter.AdminRequest.ConfirmButton"),
+                AdminRequestState.RequestUserOwner => Translator.GetText("Counter.AdminRequest.UnderstandButton"),
+                AdminRequestState.RequestOrganisationOwner => Translator.GetText("Counter.AdminRequest.ConfirmButton"),
                 _ => string.Empty,
             };
         }

@@ -12,8 +12,8 @@ namespace VALBETRA.Droid.Converters.Counters
         {
             return value switch
             {
-                AdminRequestState.Expanded => Translator.GetText("Counter.AdminRequest.RequestUserOwner"),
-                AdminRequestState.Collapsed => Translator.GetText("Counter.AdminRequest.RequestOrganisationOwner"),
+                AdminRequestState.RequestUserOwner => Translator.GetText("Counter.AdminRequest.RequestUserOwner"),
+                AdminRequestState.RequestOrganisationOwner => Translator.GetText("Counter.AdminRequest.RequestOrganisationOwner"),
                 _ => string.Empty,
             };
         }

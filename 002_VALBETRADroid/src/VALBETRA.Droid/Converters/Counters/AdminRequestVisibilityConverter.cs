@@ -12,8 +12,8 @@ namespace VALBETRA.Droid.Converters.Counters
         {
             return value switch
             {
-                AdminRequestState.Hidden => ViewStates.Gone,
-                AdminRequestState.Collapsed or AdminRequestState.Expanded => ViewStates.Visible,
+                AdminRequestState.None => ViewStates.Gone,
+                AdminRequestState.RequestOrganisationOwner or AdminRequestState.RequestUserOwner => ViewStates.Visible,
                 _ => ViewStates.Gone
             };
         }

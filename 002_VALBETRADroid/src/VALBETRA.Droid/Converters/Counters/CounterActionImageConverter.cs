@@ -13,7 +13,7 @@ namespace VALBETRA.Droid.Converters.Counters
 		{
 			return value switch
 			{
-				ItemActionType.Default => "res:",
+				ItemActionType.None => "res:",
 				ItemActionType.Edit => "res:associations_counter_edit",
 				ItemActionType.Delete => "res:associations_counter_delete",
 				ItemActionType.More => "res:associations_counter_more",

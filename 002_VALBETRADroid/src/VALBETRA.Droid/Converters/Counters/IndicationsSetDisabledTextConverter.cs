@@ -20,7 +20,7 @@ namespace VALBETRA.Droid.Converters.Counters
 			var semiResult = result.IndexOf(mass[2], StringComparison.OrdinalIgnoreCase);
 			var stopLength = semiResult + mass[2].Length;
 
-			sourceResult.SetWeightPartOfText(FontType.Bold, semiResult, stopLength);
+			sourceResult.SetWeightPartOfText(FontType.BOLD, semiResult, stopLength);
 
 			return sourceResult;
 		}

@@ -26,7 +26,7 @@ namespace VALBETRA.Droid.Converters.Counters
 			var sourceResult = new SpannableString(value);
 			var semiResult = value.IndexOf(mass.LastOrDefault(), StringComparison.OrdinalIgnoreCase);
 
-			sourceResult.SetWeightPartOfText(FontType.Bold, semiResult, value.Length);
+			sourceResult.SetWeightPartOfText(FontType.BOLD, semiResult, value.Length);
 
 			return sourceResult;
 		}

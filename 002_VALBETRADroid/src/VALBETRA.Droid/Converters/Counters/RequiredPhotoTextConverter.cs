@@ -14,7 +14,7 @@ namespace VALBETRA.Droid.Converters.Counters
         {
             var startText = Translator.GetText("Counters.Urgent");
             var spannableStartText = new SpannableString(startText);
-            spannableStartText.SetColorForText(ColorPalette.Red, startText.IndexOf("*", StringComparison.OrdinalIgnoreCase), startText.Length);
+            spannableStartText.SetColorForText(ColorPalette.ALTERNATE_RED, startText.IndexOf("*", StringComparison.OrdinalIgnoreCase), startText.Length);
 
             return spannableStartText;
         }

@@ -15,19 +15,19 @@ namespace VALBETRA.Droid.Converters.CustomerService
 
             switch (value)
             {
-                case CustomerTaskStatus.Processed:
+                case CustomerTaskStatus.NEW:
                     colorId = Resource.Color.color_stroke_gray;
                     break;
 
-                case CustomerTaskStatus.Assigned:
+                case CustomerTaskStatus.IN_PROGRESS:
                     colorId = Resource.Color.color_silver;
                     break;
 
-                case CustomerTaskStatus.Closed:
+                case CustomerTaskStatus.DONE:
                     colorId = Resource.Color.color_woodsmoke;
                     break;
 
-                case CustomerTaskStatus.Rejected:
+                case CustomerTaskStatus.CANCELED:
                     colorId = Resource.Color.color_tuscany;
                     break;
 

@@ -11,11 +11,8 @@ namespace VALBETRA.Droid.Converters.Meetings
         {
             switch (value)
             {
-                case MeetingType.ActualMeeting:
+                case MeetingType.INITIALS_LAW_3270:
                     return "res:meeting_cell_title_initial_image";
-
-                case MeetingType.AbsenteeSurvey:
-                    return "res:meeting_cell_title_image";
 
                 default:
                     return "res:meeting_cell_title_image";

@@ -15,11 +15,8 @@ namespace VALBETRA.Droid.Converters.Meetings
         {
             switch (value)
             {
-                case MeetingType.ActualMeeting:
+                case MeetingType.INITIALS_LAW_3270:
                     return ContextCompat.GetDrawable(Application.Context, Resource.Drawable.pic_meeting_title_2);
-
-                case MeetingType.AbsenteeSurvey:
-                    return ContextCompat.GetDrawable(Application.Context, Resource.Drawable.pic_meeting_title_1);
 
                 default:
                     return ContextCompat.GetDrawable(Application.Context, Resource.Drawable.pic_meeting_title_1);

@@ -12,13 +12,13 @@ namespace VALBETRA.Droid.Converters.Meetings
         {
             if ((bool)parameter)
             {
-                if (value == MeetingStatus.Accepted || value == MeetingStatus.PartiallyAccepted)
+                if (value == MeetingStatus.FINISHED)
                     return ViewStates.Gone;
 
                 return ViewStates.Visible;
             }
 
-            if (value == MeetingStatus.Accepted || value == MeetingStatus.PartiallyAccepted)
+            if (value == MeetingStatus.FINISHED)
                 return ViewStates.Visible;
 
             return ViewStates.Gone;

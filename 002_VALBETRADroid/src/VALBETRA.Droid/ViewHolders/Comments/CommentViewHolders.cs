@@ -42,7 +42,7 @@ namespace VALBETRA.Droid.ViewHolders.Comments
         {
             _ivUserPhoto.Placeholder = "res:placeholder_user_avatar";
             _ivUserPhoto.LoadingPlaceholderImagePath = comment.AuthorAvatarUrl.GetPreloadImageUri();
-            _ivUserPhoto.ImageUrl = comment.AuthorAvatarUrl.GetImagesUri(size: Core.Common.Enums.PhotoSize.Micro);
+            _ivUserPhoto.ImageUrl = comment.AuthorAvatarUrl.GetImagesUri(ratio: Core.Common.Enums.PhotoSize.Preload);
             _tvUserName.Text = comment.UserShortName;
 
             _ivUserMessageImage.EnableImageInteraction = true;
@@ -81,7 +81,7 @@ namespace VALBETRA.Droid.ViewHolders.Comments
         {
             _ivUserPhoto.Placeholder = "res:placeholder_user_avatar";
             _ivUserPhoto.LoadingPlaceholderImagePath = comment.AuthorAvatarUrl.GetPreloadImageUri();
-            _ivUserPhoto.ImageUrl = comment.AuthorAvatarUrl.GetImagesUri(size: Core.Common.Enums.PhotoSize.Micro);
+            _ivUserPhoto.ImageUrl = comment.AuthorAvatarUrl.GetImagesUri(ratio: Core.Common.Enums.PhotoSize.Preload);
             _tvUserName.Text = comment.UserShortName;
             _tvUserMessage.Text = (comment.Payload as TextPayload)?.Text;
         }

@@ -50,7 +50,7 @@ namespace VALBETRA.Droid.ViewHolders.Meetings
 
                 var model = new PlotModel
                 {
-                    PlotType = PlotType.Xy
+                    PlotType = PlotType.XY
                 };
 
                 var series1 = new PieSeries

@@ -51,7 +51,7 @@ namespace VALBETRA.Droid.ViewHolders.Messages
                     _avDownloading.Visibility = ViewStates.Visible;
                     _avDownloading.PlayAnimation();
                 }
-                else if (value == FileLoadingStatus.LoadedWithError)
+                else if (value == FileLoadingStatus.DownloadingFailed)
                 {
                     _avDownloading.CancelAnimation();
                     _avDownloading.Visibility = ViewStates.Gone;

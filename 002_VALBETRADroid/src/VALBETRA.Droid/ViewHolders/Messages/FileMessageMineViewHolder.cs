@@ -59,21 +59,21 @@ namespace VALBETRA.Droid.ViewHolders.Messages
             {
                 _fileLoadingStatus = value;
                 //if message is formed or unsent do not set file's status
-                if (MessageStatus == MessageStatus.Formed || MessageStatus == MessageStatus.Unsent)
+                if (MessageStatus == MessageStatus.FORMED || MessageStatus == MessageStatus.FAILED)
                     return;
                 switch (value)
                 {
-                    case FileLoadingStatus.NotLoad:
+                    case FileLoadingStatus.NotLoaded:
                         _ivFileImage.Visibility = ViewStates.Visible;
                         _ivFileImage.ImageUrl = "res:messenger_file_message_not_load_icon";
                         _avDownloading.Visibility = ViewStates.Gone;
                         break;
-                    case FileLoadingStatus.Loading:
+                    case FileLoadingStatus.Downloading:
                         _ivFileImage.Visibility = ViewStates.Gone;
                         _avDownloading.Visibility = ViewStates.Visible;
                         _avDownloading.PlayAnimation();
                         break;
-                    case FileLoadingStatus.FailedLoading:
+                    case FileLoadingStatus.DownloadingFailed:
                         _avDownloading.CancelAnimation();
                         _avDownloading.Visibility = ViewStates.Gone;
                         _ivFileImage.Visibility = ViewStates.Visible;
@@ -119,7 +119,7 @@ namespace VALBETRA.Droid.ViewHolders.Messages
                 set.Bind(_clFileMessagePayload).For(nameof(BaseMessageViewHolder.Click))
                     .To(vm => vm.FileMessageActionCommand);
                 set.Bind(_clFileMessagePayload).For(nameof(BaseMessageViewHolder.LongClick))
-                    .To(nameof(BaseMessageViewHolder.ShowMenuCommand));
+                    .To(nameof(MessagePOCO.ShowMenuCommand));
                 set.Bind(this).For(nameof(FileLoadingStatus)).To($"{nameof(MessagePOCO.Payload)}.{nameof(FilePayload.FileLoadingStatus)}");
                 set.Bind(_tvFileSize).To($"{nameof(MessagePOCO.Payload)}.{nameof(FilePayload.FileSize)}");
                 set.Apply();
@@ -214,7 +214,7 @@ namespace VALBETRA.Droid.ViewHolders.Messages
         {
             _messageContainer.SetPaddingRelative(PixelsConverter.DpToPx(70), PixelsConverter.DpToPx(10), PixelsConverter.DpToPx(15), 0);
 
-            if (MessageStatus == MessageStatus.Formed)
+            if (MessageStatus == MessageStatus.FORMED)
             {
                 _clFileMessagePayload.SetBackgroundResource(Resource.Drawable.ic_file_form_message_bg);
                 return;
@@ -227,7 +227,7 @@ namespace VALBETRA.Droid.ViewHolders.Messages
         {
             _messageContainer.SetPaddingRelative(PixelsConverter.DpToPx(70), PixelsConverter.DpToPx(2), PixelsConverter.DpToPx(15), 0);
 
-            if (MessageStatus == MessageStatus.Formed)
+            if (MessageStatus == MessageStatus.FORMED)
             {
                 _clFileMessagePayload.SetBackgroundResource(Resource.Drawable.ic_file_message_without_head_form_bg);
                 return;

@@ -40,17 +40,17 @@ namespace VALBETRA.Droid.ViewHolders.Messages
             {
                 switch (value)
                 {
-                    case FileLoadingStatus.NotLoad:
+                    case FileLoadingStatus.NotLoaded:
                         _ivFileImage.Visibility = ViewStates.Visible;
                         _ivFileImage.ImageUrl = "res:messenger_file_message_not_load_icon";
                         _avDownloading.Visibility = ViewStates.Gone;
                         break;
-                    case FileLoadingStatus.Loading:
+                    case FileLoadingStatus.Downloading:
                         _ivFileImage.Visibility = ViewStates.Gone;
                         _avDownloading.Visibility = ViewStates.Visible;
                         _avDownloading.PlayAnimation();
                         break;
-                    case FileLoadingStatus.FailedLoading:
+                    case FileLoadingStatus.DownloadingFailed:
                         _avDownloading.CancelAnimation();
                         _avDownloading.Visibility = ViewStates.Gone;
                         _ivFileImage.Visibility = ViewStates.Visible;

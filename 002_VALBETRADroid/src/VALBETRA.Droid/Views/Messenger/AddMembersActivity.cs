@@ -44,7 +44,7 @@ namespace VALBETRA.Droid.Views.Messenger
         {
             if (item.ItemId == Resource.Id.create_chat)
             {
-                ViewModel?.CreateGroupCommand?.Execute();
+                ViewModel?.CreateGroupCommand?.Execute(null);
                 return true;
             }
 

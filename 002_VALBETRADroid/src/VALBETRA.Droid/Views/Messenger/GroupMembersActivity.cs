@@ -76,7 +76,7 @@ namespace VALBETRA.Droid.Views.Messenger
             set
             {
                 _type = value;
-                if (value == ConversationType.Group)
+                if (value == ConversationType.CUSTOM)
                 {
                     _addMemberMenuItem.SetVisible(true);
                 }

@@ -38,7 +38,7 @@ namespace VALBETRA.Droid.Extensions
                 return uri;
             }
 
-            return uri.GetImagesUri(PhotoSize.Thumbnail);
+            return uri.GetImagesUri(PhotoSize.Small);
         }
 
         public static string GetImageUri(this string uri)
@@ -53,7 +53,7 @@ namespace VALBETRA.Droid.Extensions
                 return uri;
             }
 
-            return uri.GetImagesUri(PhotoSize.Default);
+            return uri.GetImagesUri(PhotoSize.Middle);
         }
     }
 }

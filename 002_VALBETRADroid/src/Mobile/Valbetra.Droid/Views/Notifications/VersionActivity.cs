@@ -162,7 +162,7 @@ namespace VALBETRA.Droid.Views.Notifications
                         IsLoaded = false;
                         _appBarLayout.SetExpanded(false);
                         break;
-                    case EmptyViewState.NetworkFailure:
+                    case EmptyViewState.NoInternetConnection:
                         _avLoading.CancelAnimation();
                         _avLoading.Visibility = ViewStates.Gone;
                         _clFailedToLoad.Visibility = ViewStates.Visible;
@@ -188,19 +188,19 @@ namespace VALBETRA.Droid.Views.Notifications
 
                 switch (value.Value)
                 {
-                    case VersionPriority.Optional:
+                    case VersionPriority.TRIVIAL:
                         _appBarLayout.Background = ContextCompat.GetDrawable(Android.App.Application.Context, Resource.Drawable.version_toolbar_1);
                         _ivVersionImage.SetImageResource(Resource.Drawable.version_image_1);
                         break;
-                    case VersionPriority.Improvements:
+                    case VersionPriority.MINOR:
                         _appBarLayout.Background = ContextCompat.GetDrawable(Android.App.Application.Context, Resource.Drawable.version_toolbar_2);
                         _ivVersionImage.SetImageResource(Resource.Drawable.version_image_2);
                         break;
-                    case VersionPriority.ImportantUpdate:
+                    case VersionPriority.MAJOR:
                         _appBarLayout.Background = ContextCompat.GetDrawable(Android.App.Application.Context, Resource.Drawable.version_toolbar_3);
                         _ivVersionImage.SetImageResource(Resource.Drawable.version_image_3);
                         break;
-                    case VersionPriority.Mandatory:
+                    case VersionPriority.CRITICAL:
                         _appBarLayout.Background = ContextCompat.GetDrawable(Android.App.Application.Context, Resource.Drawable.version_toolbar_4);
                         _ivVersionImage.SetImageResource(Resource.Drawable.version_image_4);
                         break;

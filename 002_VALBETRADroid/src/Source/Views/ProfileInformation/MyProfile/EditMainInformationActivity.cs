@@ -53,7 +53,7 @@ namespace VALBETRA.Droid.Views.ProfileInformation.MyProfile
         
         public DateTime? Birthday { get; set; }
         
-        private Gender _gender = Gender.NoInformation;
+        private Gender _gender = Gender.UNDEFINED;
         public Gender Gender
         {
             get => _gender;
@@ -63,7 +63,7 @@ namespace VALBETRA.Droid.Views.ProfileInformation.MyProfile
                 
                 switch (value)
                 {
-                    case Gender.NoInformation:
+                    case Gender.UNDEFINED:
                         _clMaleGender.Background = null;
                         _ivMaleGender.SetColorFilter(Resource.Color.profile_info_black_51.GetColorFromResources());
                         _tvMaleGender.SetTextColor(Resource.Color.profile_info_black_51.GetColorFromResources());
@@ -73,7 +73,7 @@ namespace VALBETRA.Droid.Views.ProfileInformation.MyProfile
                         _tvFemaleGender.SetTextColor(Resource.Color.profile_info_black_51.GetColorFromResources());
                         break;
                     
-                    case Gender.Male:
+                    case Gender.MALE:
                         _clMaleGender.SetBackgroundResource(Resource.Drawable.gender_male_active);
                         _ivMaleGender.SetColorFilter(Resource.Color.profile_info_orange.GetColorFromResources());
                         _tvMaleGender.SetTextColor(Resource.Color.profile_info_orange.GetColorFromResources());
@@ -83,7 +83,7 @@ namespace VALBETRA.Droid.Views.ProfileInformation.MyProfile
                         _tvFemaleGender.SetTextColor(Resource.Color.profile_info_black_51.GetColorFromResources());
                         break;
                     
-                    case Gender.Female:
+                    case Gender.FEMALE:
                         _clMaleGender.Background = null;
                         _ivMaleGender.SetColorFilter(Resource.Color.profile_info_black_51.GetColorFromResources());
                         _tvMaleGender.SetTextColor(Resource.Color.profile_info_black_51.GetColorFromResources());

@@ -16,15 +16,15 @@ namespace VALBETRA.Droid.Converters.Meetings
         {
             switch (value)
             {
-                case AdministrateMeetingActionType.StartVoting: return Translator.GetText("Meeting.Action.StartVoting.Button");
+                case AdministrateMeetingActionType.StartOnlineVoting: return Translator.GetText("Meeting.Action.StartVoting.Button");
 
                 case AdministrateMeetingActionType.ContinueVoting: return Translator.GetText("Meeting.Action.ContinueMeeting.Button");
 
                 case AdministrateMeetingActionType.FinishMeeting: return Translator.GetText("Meeting.Action.Finish.Button");
 
-                case AdministrateMeetingActionType.ActivityOnMeeting: return Translator.GetText("Meeting.Action.Activity.Button");
+                case AdministrateMeetingActionType.Activity: return Translator.GetText("Meeting.Action.Activity.Button");
 
-                case AdministrateMeetingActionType.ViewVotingResult: return Translator.GetText("Meeting.Action.VotingResult.Button");
+                case AdministrateMeetingActionType.Results: return Translator.GetText("Meeting.Action.VotingResult.Button");
 
                 default: return string.Empty;
             }

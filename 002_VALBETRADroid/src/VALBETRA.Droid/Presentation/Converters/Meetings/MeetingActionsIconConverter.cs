@@ -18,15 +18,15 @@ namespace VALBETRA.Droid.Converters.Meetings
         {
             switch (value)
             {
-                case AdministrateMeetingActionType.StartVoting: return "res:association_meeting_start_voting";
+                case AdministrateMeetingActionType.StartOnlineVoting: return "res:association_meeting_start_voting";
 
                 case AdministrateMeetingActionType.ContinueVoting: return "res:association_meeting_continue_voting";
 
                 case AdministrateMeetingActionType.FinishMeeting: return "res:association_meeting_stop_meeting";
 
-                case AdministrateMeetingActionType.ActivityOnMeeting: return "res:association_meeting_activity";
+                case AdministrateMeetingActionType.Activity: return "res:association_meeting_activity";
 
-                case AdministrateMeetingActionType.ViewVotingResult: return "res:association_meeting_view_results";
+                case AdministrateMeetingActionType.Results: return "res:association_meeting_view_results";
 
                 default: return string.Empty;
             }

@@ -19,12 +19,12 @@ namespace VALBETRA.Droid.Converters.Meetings
         protected override string Convert(MeetingParticipantUser value, Type targetType, object parameter, CultureInfo culture)
         {
             if (string.IsNullOrEmpty(value.UserId) ||
-                value.UserStatus != RegistrationStatus.Activated)
+                value.UserStatus != RegistrationStatus.ACTIVE)
             {
                 return "res:meeting_avatar_not_registered_placeholder";
             }
 
-            return value.UserAvatar.GetImagesUri(PhotoSize.Medium);
+            return value.UserAvatar.GetImagesUri(PhotoSize.Middle);
         }
     }
 }

@@ -18,13 +18,13 @@ namespace VALBETRA.Droid.Converters.Meetings
         {
             switch (value)
             {
-                case MeetingStatus.InProgress:
+                case MeetingStatus.IN_PROGRESS:
                     return ColorExtensions.GetColorFromResources(2131034164);
 
-                case MeetingStatus.Archive:
+                case MeetingStatus.FINISHED:
                     return ColorExtensions.GetColorFromResources(2131034789);
 
-                case MeetingStatus.Planned:
+                case MeetingStatus.INVITATION_SIGNING:
                 default:
                     return ColorExtensions.GetColorFromResources(2131034802);
             }

@@ -20,7 +20,7 @@ namespace VALBETRA.Droid.Converters.Notifications
         {
             NotificationPOCO notification = (NotificationPOCO)parameter;
 
-            if (notification.Type == NotificationType.Version)
+            if (notification.Type == NotificationType.VERSION)
             {
                 if (notification.IsNewVersion)
                 {
@@ -32,7 +32,7 @@ namespace VALBETRA.Droid.Converters.Notifications
                 }
             }
 
-            if (value == NotificationStatus.Actual)
+            if (value == NotificationStatus.UNREAD)
             {
                 return Color.ParseColor(Application.Context.Resources.GetString(2131034822));
             }

@@ -13,7 +13,7 @@ namespace VALBETRA.Droid.Converters.Notifications
     {
         protected override ViewStates Convert(NotificationType value, Type targetType, object parameter, CultureInfo culture)
         {
-            if (value == NotificationType.Version)
+            if (value == NotificationType.VERSION)
             {
                 return ViewStates.Gone;
             }

@@ -21,69 +21,68 @@ namespace VALBETRA.Droid.Converters.Notifications
     {
         protected override Drawable Convert(NotificationType value, Type targetType, object parameter, CultureInfo culture)
         {
-            if (value == NotificationType.Version && parameter is VersionPriority versionPriority)
+            if (value == NotificationType.VERSION && parameter is VersionPriority versionPriority)
             {
                 switch (versionPriority)
                 {
-                    case VersionPriority.Critical:
+                    case VersionPriority.CRITICAL:
                     return ContextCompat.GetDrawable(Application.Context, 2131166155);
-                    case VersionPriority.High:
+                    case VersionPriority.MAJOR:
                     return ContextCompat.GetDrawable(Application.Context, 2131166154);
-                    case VersionPriority.Warning:
+                    case VersionPriority.MINOR:
                     return ContextCompat.GetDrawable(Application.Context, 2131166153);
-                    case VersionPriority.Low:
+                    case VersionPriority.TRIVIAL:
                     return ContextCompat.GetDrawable(Application.Context, 2131166152);
                 }
             }
 
             switch (value)
             {
-                case NotificationType.AnnouncementCreated:
-                case NotificationType.AnnouncementModified:
-                case NotificationType.AnnouncementDeleted:
+                case NotificationType.PUBLICATION_ANNOUNCEMENT_ADDED:
+                case NotificationType.PUBLICATION_ANNOUNCEMENT_COMMENT_ADDED:
+                case NotificationType.PUBLICATION_ANNOUNCEMENT_RATED:
                     return ContextCompat.GetDrawable(Application.Context, 2131165848);
-                case NotificationType.DiscussionCreated:
-                case NotificationType.DiscussionModified:
-                case NotificationType.DiscussionDeleted:
+                case NotificationType.PUBLICATION_DISCUSSION_ADDED:
+                case NotificationType.PUBLICATION_DISCUSSION_COMMENT_ADDED:
+                case NotificationType.PUBLICATION_DISCUSSION_RATED:
                     return ContextCompat.GetDrawable(Application.Context, 2131165855);
-                case NotificationType.PollCreated:
-                case NotificationType.PollModified:
-                case NotificationType.PollDeleted:
+                case NotificationType.PUBLICATION_POLL_ADDED:
+                case NotificationType.PUBLICATION_POLL_COMMENT_ADDED:
+                case NotificationType.PUBLICATION_POLL_RATED:
                     return ContextCompat.GetDrawable(Application.Context, 2131165863);
-                case NotificationType.PollClosed:
-                case NotificationType.PollStoped:
-                case NotificationType.PollPublished:
-                case NotificationType.PollTerminatedOrAlmostTerminated:
-                case NotificationType.PollResultPublished:
-                case NotificationType.MultiQuestionPollResultPublished:
+                case NotificationType.PUBLICATION_VOTING_ADDED:
+                case NotificationType.PUBLICATION_VOTING_RATED:
+                case NotificationType.PUBLICATION_VOTING_COMMENT_ADDED:
+                case NotificationType.PUBLICATION_VOTING_NOT_ANSWERED:
+                case NotificationType.PUBLICATION_VOTING_FINISHED_ACCEPTED:
+                case NotificationType.PUBLICATION_VOTING_FINISHED_NOT_ACCEPTED:
                     return ContextCompat.GetDrawable(Application.Context, 2131165869);
-                case NotificationType.PaymentCreated:
-                case NotificationType.PaymentForAllAparmentsCreated:
+                case NotificationType.PAYMENT_RENT_ADDED:
+                case NotificationType.PAYMENT_RENT_CHANGED:
                     return ContextCompat.GetDrawable(Application.Context, 2131165861);
-                case NotificationType.TariffChanged:
+                case NotificationType.MANAGEMENT_TARIFF_CHANGED:
                     return ContextCompat.GetDrawable(Application.Context, 2131165867);
-                case NotificationType.ApartmentCreated:
-                case NotificationType.ApartmentDeleted:
-                case NotificationType.CommonApartmentCreated:
-                case NotificationType.MyApartmentDeleted:
-                case NotificationType.MyApartmentCreated:
-                case NotificationType.MyCommonApartmentCreated:
-                case NotificationType.ApartmentNumberChanged:
+                case NotificationType.APARTMENT_INFO:
+                case NotificationType.APARTMENT_ADDED:
+                case NotificationType.APARTMENT_APPLICATION:
+                case NotificationType.APARTMENT_APPLICATION_APPROVED:
+                case NotificationType.APARTMENT_APPLICATION_APPROVED_BY_TOP_MANAGER:
+                case NotificationType.APARTMENT_INVITE_BY_USER:
+                case NotificationType.APARTMENT_INVITE_APPROVED:
                     return ContextCompat.GetDrawable(Application.Context, 2131165850);
-                case NotificationType.System:
+                case NotificationType.SYSTEM_INFO:
                     return ContextCompat.GetDrawable(Application.Context, 2131165865);
-                case NotificationType.ApartmentWaitingApproval:
-                case NotificationType.ApartmentApproveRejectChanged:
-                case NotificationType.ApartmentActiveNotificationChanged:
-                case NotificationType.ApartmentZeroBalanceNotificationChanged:
+                case NotificationType.NEW_ORDER:
+                case NotificationType.ORDER_STATUS_CHANGED:
+                case NotificationType.ORDER_REMOVED:
+                case NotificationType.ORDER_SUBSCRIBED:
                     return ContextCompat.GetDrawable(Application.Context, 2131165853);
-                case NotificationType.IntercomFeaturesChanged:
+                case NotificationType.OWNER_NOTIFICATION:
                     return ContextCompat.GetDrawable(Application.Context, 2131165859);
-                case NotificationType.NewMeeting:
+                case NotificationType.MEETING:
                     return ContextCompat.GetDrawable(Application.Context, 2131165857);
-                case NotificationType.Counters:
+                case NotificationType.COUNTER:
                     return ContextCompat.GetDrawable(Application.Context, 2131165852);
-                case NotificationType.Unknown:
                 default:
                     return ContextCompat.GetDrawable(Application.Context, 2131165865);
             }

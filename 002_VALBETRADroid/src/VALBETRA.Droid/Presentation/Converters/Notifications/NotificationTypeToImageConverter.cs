@@ -18,54 +18,53 @@ namespace VALBETRA.Droid.Converters.Notifications
         {
             switch (value)
             {
-                case NotificationType.AnnouncementCreated:
-                case NotificationType.AnnouncementModified:
-                case NotificationType.AnnouncementDeleted:
+                case NotificationType.PUBLICATION_ANNOUNCEMENT_ADDED:
+                case NotificationType.PUBLICATION_ANNOUNCEMENT_COMMENT_ADDED:
+                case NotificationType.PUBLICATION_ANNOUNCEMENT_RATED:
                     return "res:notification_type_announcement_icon";
-                case NotificationType.DiscussionCreated:
-                case NotificationType.DiscussionModified:
-                case NotificationType.DiscussionDeleted:
+                case NotificationType.PUBLICATION_DISCUSSION_ADDED:
+                case NotificationType.PUBLICATION_DISCUSSION_COMMENT_ADDED:
+                case NotificationType.PUBLICATION_DISCUSSION_RATED:
                     return "res:notification_type_discussion_icon";
-                case NotificationType.PollCreated:
-                case NotificationType.PollModified:
-                case NotificationType.PollDeleted:
+                case NotificationType.PUBLICATION_POLL_ADDED:
+                case NotificationType.PUBLICATION_POLL_COMMENT_ADDED:
+                case NotificationType.PUBLICATION_POLL_RATED:
                     return "res:notification_type_poll_icon";
-                case NotificationType.PollClosed:
-                case NotificationType.PollStoped:
-                case NotificationType.PollPublished:
-                case NotificationType.PollTerminatedOrAlmostTerminated:
-                case NotificationType.PollResultPublished:
-                case NotificationType.MultiQuestionPollResultPublished:
+                case NotificationType.PUBLICATION_VOTING_ADDED:
+                case NotificationType.PUBLICATION_VOTING_RATED:
+                case NotificationType.PUBLICATION_VOTING_COMMENT_ADDED:
+                case NotificationType.PUBLICATION_VOTING_NOT_ANSWERED:
+                case NotificationType.PUBLICATION_VOTING_FINISHED_ACCEPTED:
+                case NotificationType.PUBLICATION_VOTING_FINISHED_NOT_ACCEPTED:
                     return "res:notification_type_voting_icon";
-                case NotificationType.PaymentCreated:
-                case NotificationType.PaymentForAllAparmentsCreated:
+                case NotificationType.PAYMENT_RENT_ADDED:
+                case NotificationType.PAYMENT_RENT_CHANGED:
                     return "res:notification_type_payment_icon";
-                case NotificationType.TariffChanged:
+                case NotificationType.MANAGEMENT_TARIFF_CHANGED:
                     return "res:notification_type_tariff_icon";
-                case NotificationType.ApartmentCreated:
-                case NotificationType.ApartmentDeleted:
-                case NotificationType.CommonApartmentCreated:
-                case NotificationType.MyApartmentDeleted:
-                case NotificationType.MyApartmentCreated:
-                case NotificationType.MyCommonApartmentCreated:
-                case NotificationType.ApartmentNumberChanged:
+                case NotificationType.APARTMENT_INFO:
+                case NotificationType.APARTMENT_ADDED:
+                case NotificationType.APARTMENT_APPLICATION:
+                case NotificationType.APARTMENT_APPLICATION_APPROVED:
+                case NotificationType.APARTMENT_APPLICATION_APPROVED_BY_TOP_MANAGER:
+                case NotificationType.APARTMENT_INVITE_BY_USER:
+                case NotificationType.APARTMENT_INVITE_APPROVED:
                     return "res:notification_type_apartment_icon";
-                case NotificationType.System:
+                case NotificationType.SYSTEM_INFO:
                     return "res:notification_type_system_icon";
-                case NotificationType.ApartmentWaitingApproval:
-                case NotificationType.ApartmentApproveRejectChanged:
-                case NotificationType.ApartmentActiveNotificationChanged:
-                case NotificationType.ApartmentZeroBalanceNotificationChanged:
+                case NotificationType.NEW_ORDER:
+                case NotificationType.ORDER_STATUS_CHANGED:
+                case NotificationType.ORDER_REMOVED:
+                case NotificationType.ORDER_SUBSCRIBED:
                     return "res:notification_type_customer_service_icon";
-                case NotificationType.IntercomFeaturesChanged:
+                case NotificationType.OWNER_NOTIFICATION:
                     return "res:notification_type_owner_icon";
-                case NotificationType.NewMeeting:
+                case NotificationType.MEETING:
                     return "res:notification_type_meeting_icon";
-                case NotificationType.Version:
+                case NotificationType.VERSION:
                     return "res:version_icon";
-                case NotificationType.Counters:
+                case NotificationType.COUNTER:
                     return "res:notification_counter_icon";
-                case NotificationType.Unknown:
                 default:
                     return string.Empty;
             }

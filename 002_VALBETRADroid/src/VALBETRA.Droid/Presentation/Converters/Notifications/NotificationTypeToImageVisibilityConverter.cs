@@ -15,7 +15,7 @@ namespace VALBETRA.Droid.Converters.Notifications
     {
         protected override ViewStates Convert(NotificationPriority value, Type targetType, object parameter, CultureInfo culture)
         {
-            if (value == NotificationPriority.Normal)
+            if (value == NotificationPriority.MIDDLE)
             {
                 return ViewStates.Visible;
             }

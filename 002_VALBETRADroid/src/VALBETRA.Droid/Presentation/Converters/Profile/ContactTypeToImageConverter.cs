@@ -17,12 +17,12 @@ namespace VALBETRA.Droid.Converters.Profile
     {
         protected override string Convert(UserContactType value, Type targetType, object parameter, CultureInfo culture)
         {
-            if (value == UserContactType.Phone)
+            if (value == UserContactType.PHONE)
             {
                 return "res:general_phone_rounded_icon";
             }
             
-            if (value == UserContactType.Email)
+            if (value == UserContactType.EMAIL)
             {
                 return "res:general_email_rounded_icon";
             }

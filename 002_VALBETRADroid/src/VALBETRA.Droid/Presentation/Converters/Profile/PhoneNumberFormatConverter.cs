@@ -16,7 +16,7 @@ namespace VALBETRA.Droid.Converters.Profile
         {
             UserContactType userContactType = (UserContactType)parameter;
 
-            if (userContactType != UserContactType.Phone)
+            if (userContactType != UserContactType.PHONE)
             {
                 return value;
             }

@@ -21,11 +21,11 @@ namespace VALBETRA.Droid.Converters.Profile
             {
                 if (item.StartsWith('•'))
                 {
-                    spannable.SetColorForText(ColorPalette.Orange, value.IndexOf(item, StringComparison.Ordinal), value.Length);
+                    spannable.SetColorForText(ColorPalette.ALTERNATE_ORANGE, value.IndexOf(item, StringComparison.Ordinal), value.Length);
                 }
                 else
                 {
-                    spannable.SetColorForText(ColorPalette.Black, value.IndexOf(item, StringComparison.Ordinal), value.Length);
+                    spannable.SetColorForText(ColorPalette.PRIMARY_TEXT_COLOR, value.IndexOf(item, StringComparison.Ordinal), value.Length);
                 }
             }
 

@@ -14,7 +14,7 @@ namespace VALBETRA.Droid.Converters.Profile
         protected override ViewStates Convert(ProfileInformationVisibility value, Type targetType, object parameter, CultureInfo culture)
         {
             
-            if (value != ProfileInformationVisibility.HiddenForUserAndNeighbors)
+            if (value != ProfileInformationVisibility.Hidden)
             {
                 return ViewStates.Gone;
             }

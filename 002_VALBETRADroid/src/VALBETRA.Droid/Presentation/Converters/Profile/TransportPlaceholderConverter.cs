@@ -15,9 +15,9 @@ namespace VALBETRA.Droid.Converters.Profile
         {
             switch (value)
             {
-                case TransportType.Car:
+                case TransportType.CAR:
                     return "res:profile_transport_car_placeholder2";
-                case TransportType.Bike:
+                case TransportType.MOTORCYCLE:
                     return "res:profile_transport_bike_placeholder2";
                 default:
                     return string.Empty;

@@ -20,13 +20,13 @@ namespace VALBETRA.Droid.Converters.Profile
         {
             switch (value)
             {
-                case VersionPriority.Critical:
+                case VersionPriority.CRITICAL:
                     return ContextCompat.GetDrawable(Application.Context, 2131166155);
-                case VersionPriority.High:
+                case VersionPriority.MAJOR:
                     return ContextCompat.GetDrawable(Application.Context, 2131166154);
-                case VersionPriority.Warning:
+                case VersionPriority.MINOR:
                     return ContextCompat.GetDrawable(Application.Context, 2131166153);
-                case VersionPriority.Low:
+                case VersionPriority.TRIVIAL:
                     return ContextCompat.GetDrawable(Application.Context, 2131166152);
                 default:
                     return null;

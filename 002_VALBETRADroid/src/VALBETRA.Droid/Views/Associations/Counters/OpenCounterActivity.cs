@@ -101,7 +101,7 @@ namespace VALBETRA.Droid.Views.Associations.Counters
                 _indicationsEmptyViewState = value;
                 switch (value)
                 {
-                    case EmptyViewState.Content:
+                    case EmptyViewState.None:
                         _avIndicationLoadingView.CancelAnimation();
                         _avIndicationLoadingView.Visibility = Android.Views.ViewStates.Gone;
                         _indicationFailedToLoad.Visibility = Android.Views.ViewStates.Gone;
@@ -115,7 +115,7 @@ namespace VALBETRA.Droid.Views.Associations.Counters
                         _indicationFailedToLoad.Visibility = Android.Views.ViewStates.Gone;
                         _indicationDataContainer.Visibility = Android.Views.ViewStates.Gone;
                         break;
-                    case EmptyViewState.Error:
+                    case EmptyViewState.NoInternetConnection:
                         _avIndicationLoadingView.CancelAnimation();
                         _avIndicationLoadingView.Visibility = Android.Views.ViewStates.Gone;
                         _indicationsLoadingContainer.Visibility = Android.Views.ViewStates.Visible;
@@ -163,7 +163,7 @@ namespace VALBETRA.Droid.Views.Associations.Counters
                 _consumptionEmptyViewState = value;
                 switch (value)
                 {
-                    case EmptyViewState.Content:
+                    case EmptyViewState.None:
                         _avConsumptionLoadingView.CancelAnimation();
                         _avConsumptionLoadingView.Visibility = Android.Views.ViewStates.Gone;
                         _consumptionFailedToLoad.Visibility = Android.Views.ViewStates.Gone;
@@ -177,7 +177,7 @@ namespace VALBETRA.Droid.Views.Associations.Counters
                         _consumptionFailedToLoad.Visibility = Android.Views.ViewStates.Gone;
                         _consumptionDataContainer.Visibility = Android.Views.ViewStates.Gone;
                         break;
-                    case EmptyViewState.Error:
+                    case EmptyViewState.NoInternetConnection:
                         _avConsumptionLoadingView.CancelAnimation();
                         _avConsumptionLoadingView.Visibility = Android.Views.ViewStates.Gone;
                         _consumptionLoadingContainer.Visibility = Android.Views.ViewStates.Visible;

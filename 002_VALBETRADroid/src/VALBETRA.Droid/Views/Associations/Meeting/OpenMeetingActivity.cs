@@ -53,13 +53,6 @@ public class OpenMeetingActivity : BaseInnerActivity<OpenMeetingViewModel>
             _meetingType = value;
             switch (value)
             {
-                case MeetingType.Planned:
-                    ViewLayout.SetBackgroundResource(Resource.Color.LightPinkSoftColor);
-                    break;
-                case MeetingType.Current:
-                case MeetingType.Completed:
-                    ViewLayout.SetBackgroundResource(Resource.Color.LightMishkiColor);
-                    break;
             }
         } 
     }

@@ -139,15 +139,15 @@ namespace VALBETRA.Droid.Views.Publications.OpenPublication
         {
             switch (value)
             {
-                case VoteValue.Ignored:
+                case VoteValue.UNDEFINED:
                     _ivCheckFor.Visibility = ViewStates.Gone;
                     _ivCheckAgainst.Visibility = ViewStates.Gone;
                     break;
-                case VoteValue.For:
+                case VoteValue.FOR:
                     _ivCheckFor.Visibility = ViewStates.Visible;
                     _ivCheckAgainst.Visibility = ViewStates.Gone;
                     break;
-                case VoteValue.Against:
+                case VoteValue.AGAINST:
                     _ivCheckAgainst.Visibility = ViewStates.Visible;
                     _ivCheckFor.Visibility = ViewStates.Gone;
                     break;

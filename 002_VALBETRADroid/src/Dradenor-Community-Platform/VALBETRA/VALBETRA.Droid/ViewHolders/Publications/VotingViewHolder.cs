@@ -95,19 +95,19 @@ namespace VALBETRA.Droid.ViewHolders.Publications
         {
             switch (value)
             {
-                case VoteValue.NotVoted:
+                case VoteValue.UNDEFINED:
                     _ivCheckFor.Visibility = ViewStates.Gone;
                     _ivCheckAgainst.Visibility = ViewStates.Gone;
                     break;
-                case VoteValue.YES:
+                case VoteValue.FOR:
                     _ivCheckFor.Visibility = ViewStates.Visible;
                     _ivCheckAgainst.Visibility = ViewStates.Gone;
                     break;
-                case VoteValue.NO:
+                case VoteValue.AGAINST:
                     _ivCheckAgainst.Visibility = ViewStates.Visible;
                     _ivCheckFor.Visibility = ViewStates.Gone;
                     break;
-                case VoteValue.Abstained:
+                case VoteValue.ABSTAINED:
                     _ivCheckFor.Visibility = ViewStates.Gone;
                     _ivCheckAgainst.Visibility = ViewStates.Gone;
                     break;

@@ -43,7 +43,7 @@ namespace VALBETRA.Droid.Views.ProfileInformation.Password
         {
             var set = this.CreateBindingSet<PasswordForgotActivity, ForgotPasswordViewModel>();
 
-            set.Bind<PasswordForgotActivity>(this).For(v => v.TimerString).To(vm => vm.TimerString);
+            set.Bind<PasswordForgotActivity>(this).For(nameof(TimerString)).To(vm => vm.TimerString);
             set.Bind<PasswordForgotActivity>(this).For(v => v.PhoneNumber).To(vm => vm.PhoneNumber);
 
             set.Apply();
