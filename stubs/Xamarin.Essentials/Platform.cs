@@ -22,9 +22,15 @@ namespace Xamarin.Essentials
         public static void Init(Activity activity, Bundle bundle)
         {
             CurrentActivity = activity;
-            if (_application == activity.Application) return;
+            Init(activity.Application);
+        }
+
+        /// <summary>Follows the application's activities from its start on.</summary>
+        public static void Init(Application application)
+        {
+            if (_application == application) return;
             _application?.UnregisterActivityLifecycleCallbacks(LifecycleTracker);
-            _application = activity.Application;
+            _application = application;
             _application.RegisterActivityLifecycleCallbacks(LifecycleTracker);
         }
 

@@ -23,8 +23,17 @@ namespace Android.OS
     {
         public const string DirectoryDownloads = "Download";
 
-        /// <summary>The root of the device's storage: a folder of this machine's user data.</summary>
-        internal static string DeviceRoot => System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData, System.Environment.SpecialFolderOption.Create), "android-stand-in");
+        private static string _deviceRoot;
+
+        /// <summary>
+        /// The root of the device's storage: a folder of this machine's user data, unless the host sets another
+        /// (a fresh device, or the one an earlier run used).
+        /// </summary>
+        public static string DeviceRoot
+        {
+            get => _deviceRoot ?? System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData, System.Environment.SpecialFolderOption.Create), "android-stand-in");
+            set => _deviceRoot = value;
+        }
 
         public static Java.IO.File ExternalStorageDirectory => new Java.IO.File(System.IO.Path.Combine(DeviceRoot, "storage", "emulated", "0"));
 

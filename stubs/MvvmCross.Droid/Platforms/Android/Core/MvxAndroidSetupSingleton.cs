@@ -30,6 +30,15 @@ namespace MvvmCross.Platforms.Android.Core
             }
         }
 
+        /// <summary>Forgets the setup that ran, as a new process would (a host that starts the app again).</summary>
+        public static void Reset()
+        {
+            lock (Gate)
+            {
+                _instance = null;
+            }
+        }
+
         public void EnsureInitialized()
         {
             lock (Gate)

@@ -1,0 +1,218 @@
+// The touch screen of the Android stand-in, as the start program and the tests drive it: it starts the app as
+// Android does, finds views by their id names, taps, types, picks list rows, presses back, pumps the main looper
+// after each touch, and prints what the screen shows.
+using System;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using Android.App;
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
+using AndroidX.RecyclerView.Widget;
+using MvvmCross;
+using MvvmCross.Platforms.Android.Core;
+using VALBETRA.Core.PlatformAbstractions;
+using VALBETRA.Core.Settings;
+using VALBETRA.Core.Units.SearchAddress.API.Implementation;
+using VALBETRA.Droid;
+
+namespace Start
+{
+    public sealed class TouchScreen
+    {
+        private int _toastsShown;
+
+        private TouchScreen()
+        {
+        }
+
+        /// <summary>
+        /// Starts the app on the device kept under <paramref name="deviceRoot"/> (the stand-in's own folder when null):
+        /// the application, its setup pointed at <paramref name="backend"/>, then the launcher activity.
+        /// </summary>
+        public static TouchScreen Start(string backend, string deviceRoot = null)
+        {
+            if (!string.IsNullOrEmpty(deviceRoot))
+            {
+                Android.OS.Environment.DeviceRoot = deviceRoot;
+            }
+            Looper.PrepareMainLooper();
+            var application = new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
+            application.OnCreate();
+            MvxAndroidSetupSingleton.EnsureSingletonAvailable(application).EnsureInitialized();
+
+            var address = backend.TrimEnd('/');
+            SettingUriService.BaseUri = address;
+            SettingUriService.BaseWsUri = Regex.Replace(address, "^http", "ws");
+            Mvx.IoCProvider.Resolve<ISettingsBaseService>().Set(address + "/maps/api", GoogleSearchApiService.GoogleApiUriKey);
+
+            ActivityThread.Launch(ActivityThread.MainLauncher(typeof(MainApplication).Assembly));
+            var screen = new TouchScreen();
+            screen.Pump();
+            return screen;
+        }
+
+        /// <summary>
+        /// One touch line: "tap ID", "type ID TEXT", "item ID N" or "back"; the main looper runs until the app is idle.
+        /// </summary>
+        public void Touch(string line)
+        {
+            var words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            switch (words[0])
+            {
+                case "tap" when words.Length == 2:
+                    Tap(words[1]);
+                    break;
+                case "type" when words.Length >= 2:
+                    Type(words[1], words.Length == 3 ? words[2] : string.Empty);
+                    break;
+                case "item" when words.Length == 3 && int.TryParse(words[2], out var position):
+                    Item(words[1], position);
+                    break;
+                case "back" when words.Length == 1:
+                    ActivityThread.Back();
+                    break;
+                default:
+                    throw new ArgumentException("Touch lines: tap ID, type ID TEXT, item ID N, back");
+            }
+            Pump();
+        }
+
+        /// <summary>A tap on the view with this id name, else on the top activity's menu item of that name or its up button (home).</summary>
+        public void Tap(string id)
+        {
+            var view = Find(id);
+            if (view != null)
+            {
+                Click(view, id);
+                return;
+            }
+            var item = ActivityThread.ShownDialogs.Count == 0 ? MenuItems().FirstOrDefault(i => IdName(i.ItemId) == id) : null;
+            if (item == null && id != "home")
+            {
+                throw new ArgumentException("Nothing on the screen is " + id);
+            }
+            ActivityThread.SelectOptionsItem(item?.ItemId ?? Android.Resource.Id.Home);
+        }
+
+        public void Type(string id, string text)
+        {
+            var field = Find(id) as EditText ?? throw new ArgumentException("No field on the screen is " + id);
+            field.RequestFocus();
+            field.Text = text;
+        }
+
+        /// <summary>A tap on row <paramref name="position"/> (from 0) of the list with this id name.</summary>
+        public void Item(string id, int position)
+        {
+            var row = Find(id) switch
+            {
+                RecyclerView list => list.FindViewHolderForAdapterPosition(position)?.ItemView,
+                ViewGroup group => group.GetChildAt(position),
+                _ => throw new ArgumentException("No list on the screen is " + id)
+            };
+            Click(row ?? throw new ArgumentException(id + " has no row " + position), id);
+        }
+
+        public void Pump() => Looper.MainLooper.RunUntilIdle();
+
+        /// <summary>The shown view with this id name on the top dialog, else on the top activity; null when there is none.</summary>
+        public View Find(string id) => Shown(ActivityThread.Screen).FirstOrDefault(v => IdName(v.Id) == id);
+
+        /// <summary>
+        /// The screen: a line a shown view (its id name, type, text, hint and checked state; containers without an id give
+        /// none) indented by depth, then the top activity's menu and the toasts shown since the last print.
+        /// </summary>
+        public string Print()
+        {
+            var text = new StringBuilder();
+            var activity = ActivityThread.TopActivity;
+            text.Append("== ").Append(activity?.GetType().Name ?? "(nothing)");
+            text.AppendLine(ActivityThread.ShownDialogs.Count > 0 ? " / dialog" : string.Empty);
+            Print(ActivityThread.Screen, 0, text);
+            if (ActivityThread.ShownDialogs.Count == 0)
+            {
+                foreach (var item in MenuItems())
+                {
+                    text.AppendLine($"menu {IdName(item.ItemId)} \"{item.TitleFormatted}\"");
+                }
+            }
+            foreach (var toast in ActivityThread.Toasts.Skip(_toastsShown))
+            {
+                text.AppendLine($"toast \"{toast}\"");
+            }
+            _toastsShown = ActivityThread.Toasts.Count;
+            return text.ToString();
+        }
+
+        private static void Print(View view, int depth, StringBuilder text)
+        {
+            if (view == null || view.Visibility == ViewStates.Gone)
+            {
+                return;
+            }
+            var group = view as ViewGroup;
+            if (group == null || IdName(view.Id) != null)
+            {
+                text.Append(' ', depth * 2).Append(IdName(view.Id) ?? "-").Append(' ').Append(view.GetType().Name);
+                if (view is TextView textView)
+                {
+                    if (!string.IsNullOrEmpty(textView.Text)) text.Append(" \"").Append(textView.Text).Append('"');
+                    if (view is EditText && !string.IsNullOrEmpty(textView.Hint)) text.Append(" hint \"").Append(textView.Hint).Append('"');
+                }
+                if (view is CompoundButton button) text.Append(button.Checked ? " [x]" : " [ ]");
+                if (!view.Enabled) text.Append(" (disabled)");
+                if (view.Visibility == ViewStates.Invisible) text.Append(" (invisible)");
+                text.AppendLine();
+                depth++;
+            }
+            for (var i = 0; i < (group?.ChildCount ?? 0); i++)
+            {
+                Print(group.GetChildAt(i), depth, text);
+            }
+        }
+
+        private static System.Collections.Generic.IEnumerable<View> Shown(View view)
+        {
+            if (view == null || view.Visibility == ViewStates.Gone) yield break;
+            yield return view;
+            if (view is ViewGroup group)
+            {
+                for (var i = 0; i < group.ChildCount; i++)
+                {
+                    foreach (var child in Shown(group.GetChildAt(i))) yield return child;
+                }
+            }
+        }
+
+        private static System.Collections.Generic.IEnumerable<IMenuItem> MenuItems()
+        {
+            var menu = ActivityThread.TopActivity?.OptionsMenu;
+            return Enumerable.Range(0, menu?.Size() ?? 0).Select(i => menu.GetItem(i)).Where(i => i.IsVisible);
+        }
+
+        private static void Click(View view, string id)
+        {
+            if (!view.Enabled)
+            {
+                throw new InvalidOperationException(id + " is disabled");
+            }
+            view.PerformClick();
+        }
+
+        private static string IdName(int id)
+        {
+            if (id <= 0) return null;
+            try
+            {
+                return Android.Content.Res.Resources.App.GetResourceEntryName(id);
+            }
+            catch (Android.Content.Res.Resources.NotFoundException)
+            {
+                return id.ToString();
+            }
+        }
+    }
+}
