@@ -12,7 +12,7 @@ namespace VALBETRA.Droid.Views.Authorization
     [MvxActivityPresentation]
     [Activity(Theme = "@style/Valbetra.MainTheme", ScreenOrientation = ScreenOrientation.Portrait,
         WindowSoftInputMode = Android.Views.SoftInput.AdjustResize)]
-    public class CheckSmsCodeActivity : BaseToolbarActivity<CheckSmsCodeViewModel>
+    public class CheckSmsCodeActivity : BaseAuthorizationActivity<CheckSmsCodeViewModel>
     {
         protected override int LayoutId => Resource.Layout.activity_check_sms_code;
     }

@@ -11,7 +11,7 @@ namespace VALBETRA.Droid.Views.Authorization
     /// </summary>
     [MvxActivityPresentation]
     [Activity(Theme = "@style/Valbetra.MainTheme", ScreenOrientation = ScreenOrientation.Portrait)]
-    public class GetCountryCodeActivity : BaseToolbarActivity<GetCountryCodeViewModel>
+    public class GetCountryCodeActivity : BaseAuthorizationActivity<GetCountryCodeViewModel>
     {
         protected override int LayoutId => Resource.Layout.activity_get_country_code;
     }

@@ -11,7 +11,7 @@ namespace VALBETRA.Droid.Views.Authorization
     /// </summary>
     [MvxActivityPresentation]
     [Activity(Theme = "@style/Valbetra.MainTheme", ScreenOrientation = ScreenOrientation.Portrait)]
-    public class PrivacyPolicyActivity : BaseToolbarActivity<PrivacyPolicyViewModel>
+    public class PrivacyPolicyActivity : BaseAuthorizationActivity<PrivacyPolicyViewModel>
     {
         protected override int LayoutId => Resource.Layout.activity_privacy_policy;
     }

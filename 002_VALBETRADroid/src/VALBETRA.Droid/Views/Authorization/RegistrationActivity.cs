@@ -12,7 +12,7 @@ namespace VALBETRA.Droid.Views.Authorization
     [MvxActivityPresentation]
     [Activity(Theme = "@style/Valbetra.MainTheme", ScreenOrientation = ScreenOrientation.Portrait,
         WindowSoftInputMode = Android.Views.SoftInput.AdjustResize)]
-    public class RegistrationActivity : BaseToolbarActivity<RegistrationViewModel>
+    public class RegistrationActivity : BaseAuthorizationActivity<RegistrationViewModel>
     {
         protected override int LayoutId => Resource.Layout.activity_registration;
     }
