@@ -1,0 +1,14 @@
+using Android.App;
+using Android.Content.PM;
+using VALBETRA.Core.ViewModels.Associations.CustomerService;
+using VALBETRA.Droid.Views.Abstract;
+using MvvmCross.Platforms.Android.Presenters.Attributes;
+
+namespace VALBETRA.Droid.Views.Associations.CustomerService
+{
+    [MvxActivityPresentation, Activity(Label = "OpenedTaskActivity", ScreenOrientation = ScreenOrientation.Portrait, Theme = "@style/Valbetra.MainTheme")]
+    public class OpenedTaskActivity : BaseToolbarActivity<OpenedTaskViewModel>
+    {
+        protected override int LayoutId => Resource.Layout.opened_task_view;
+    }
+}
