@@ -23,7 +23,9 @@ namespace VALBETRA.Droid
         protected override void FillTargetFactories(IMvxTargetBindingFactoryRegistry registry)
         {
             base.FillTargetFactories(registry);
+            registry.RegisterCustomBindingFactory<TextView>(FormattedTextTargetBinding.PropertyName, view => new FormattedTextTargetBinding(view));
             registry.RegisterCustomBindingFactory<TextView>(SpannableStringTargetBinding.PropertyName, view => new SpannableStringTargetBinding(view));
+            registry.RegisterCustomBindingFactory<ImageView>(CustomerServiceStarTintColor.PropertyName, view => new CustomerServiceStarTintColor(view));
         }
     }
 }
