@@ -2,9 +2,12 @@
 // Android does, finds views by their id names, taps, types, picks list rows, presses back, pumps the main looper
 // after each touch, and prints what the screen shows.
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading;
 using Android.App;
 using Android.OS;
 using Android.Runtime;
@@ -22,6 +25,7 @@ namespace Start
 {
     public sealed class TouchScreen
     {
+        private static readonly HttpRequests Requests = new HttpRequests();
         private int _toastsShown;
 
         private TouchScreen()
@@ -38,6 +42,10 @@ namespace Start
             {
                 Android.OS.Environment.DeviceRoot = deviceRoot;
             }
+            // Each start of the app keeps a pool thread for good (the loop of its socket messages, ResponseHandlerHubService),
+            // and an earlier start that a host stopped keeps its own: the pool gets room for one more.
+            ThreadPool.GetMinThreads(out var workers, out var ports);
+            ThreadPool.SetMinThreads(workers + 1, ports);
             Looper.PrepareMainLooper();
             var application = new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
             application.OnCreate();
@@ -116,7 +124,16 @@ namespace Start
             Click(row ?? throw new ArgumentException(id + " has no row " + position), id);
         }
 
-        public void Pump() => Looper.MainLooper.RunUntilIdle();
+        /// <summary>Runs the main looper until it is idle with no request of the app's on its way to a server (at most a minute).</summary>
+        public void Pump()
+        {
+            var end = DateTime.UtcNow.AddMinutes(1);
+            do
+            {
+                Looper.MainLooper.RunUntilIdle();
+            }
+            while (Requests.InFlight > 0 && DateTime.UtcNow < end);
+        }
 
         /// <summary>The shown view with this id name on the top dialog, else on the top activity; null when there is none.</summary>
         public View Find(string id) => Shown(ActivityThread.Screen).FirstOrDefault(v => IdName(v.Id) == id);
@@ -174,7 +191,7 @@ namespace Start
             }
         }
 
-        private static System.Collections.Generic.IEnumerable<View> Shown(View view)
+        private static IEnumerable<View> Shown(View view)
         {
             if (view == null || view.Visibility == ViewStates.Gone) yield break;
             yield return view;
@@ -187,7 +204,7 @@ namespace Start
             }
         }
 
-        private static System.Collections.Generic.IEnumerable<IMenuItem> MenuItems()
+        private static IEnumerable<IMenuItem> MenuItems()
         {
             var menu = ActivityThread.TopActivity?.OptionsMenu;
             return Enumerable.Range(0, menu?.Size() ?? 0).Select(i => menu.GetItem(i)).Where(i => i.IsVisible);
@@ -214,5 +231,37 @@ namespace Start
                 return id.ToString();
             }
         }
-    }
+
+        /// <summary>Counts the HTTP requests on their way, as .NET's HTTP stack reports them to diagnostic listeners.</summary>
+        private sealed class HttpRequests : IObserver<DiagnosticListener>, IObserver<KeyValuePair<string, object>>
+        {
+            private int _inFlight;
+
+            public HttpRequests()
+            {
+                DiagnosticListener.AllListeners.Subscribe(this);
+            }
+
+            public int InFlight => Volatile.Read(ref _inFlight);
+
+            public void OnNext(DiagnosticListener listener)
+            {
+                if (listener.Name == "HttpHandlerDiagnosticListener") listener.Subscribe(this);
+            }
+
+            public void OnNext(KeyValuePair<string, object> value)
+            {
+                if (value.Key == "System.Net.Http.HttpRequestOut.Start") Interlocked.Increment(ref _inFlight);
+                else if (value.Key == "System.Net.Http.HttpRequestOut.Stop") Interlocked.Decrement(ref _inFlight);
+            }
+
+            public void OnCompleted()
+            {
+            }
+
+            public void OnError(Exception error)
+            {
+            }
+        }
+}
 }

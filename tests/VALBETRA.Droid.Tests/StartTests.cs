@@ -72,9 +72,9 @@ namespace VALBETRA.Droid.Tests
         public void Dispose()
         {
             Stop();
+            SynchronizationContext.SetSynchronizationContext(_context);
             _backend.Dispose();
             Android.OS.Environment.DeviceRoot = null;
-            SynchronizationContext.SetSynchronizationContext(_context);
             Directory.Delete(_device, true);
         }
     }

@@ -205,7 +205,7 @@ namespace Android.App
 
         internal static void Hide(Dialog dialog) => Dialogs.Remove(dialog);
 
-        /// <summary>Ends every activity and dialog (a process that is killed).</summary>
+        /// <summary>Ends every activity and dialog and the main looper (a process that is killed).</summary>
         public static void Reset()
         {
             Dialogs.Clear();
@@ -219,6 +219,7 @@ namespace Android.App
             Stack.Clear();
             Sent.Clear();
             ShownToasts.Clear();
+            Looper.Reset();
         }
 
         internal static void RequestPermissions(Activity activity, string[] permissions, int requestCode)
