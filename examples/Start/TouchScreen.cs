@@ -46,14 +46,13 @@ namespace Start
             // and an earlier start that a host stopped keeps its own: the pool gets room for one more.
             ThreadPool.GetMinThreads(out var workers, out var ports);
             ThreadPool.SetMinThreads(workers + 1, ports);
+            var address = backend.TrimEnd('/');
+            System.Environment.SetEnvironmentVariable("VALBETRA_BACKEND", address);
             Looper.PrepareMainLooper();
             var application = new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
             application.OnCreate();
             MvxAndroidSetupSingleton.EnsureSingletonAvailable(application).EnsureInitialized();
 
-            var address = backend.TrimEnd('/');
-            SettingUriService.BaseUri = address;
-            SettingUriService.BaseWsUri = Regex.Replace(address, "^http", "ws");
             Mvx.IoCProvider.Resolve<ISettingsBaseService>().Set(address + "/maps/api", GoogleSearchApiService.GoogleApiUriKey);
 
             ActivityThread.Launch(ActivityThread.MainLauncher(typeof(MainApplication).Assembly));

@@ -13,6 +13,7 @@ using Microsoft.AspNetCore.Hosting.Server;
 using Microsoft.AspNetCore.Hosting.Server.Features;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
@@ -50,6 +51,7 @@ namespace Backend
             WebApplicationBuilder builder = WebApplication.CreateSlimBuilder();
             builder.WebHost.UseUrls(url);
             builder.Logging.ClearProviders();
+            builder.Services.Configure<HostOptions>(options => options.ShutdownTimeout = TimeSpan.FromSeconds(1));
             _app = builder.Build();
             _app.UseWebSockets();
             _app.Run(HandleAsync);
@@ -92,7 +94,7 @@ namespace Backend
         public void Dispose()
         {
             Sockets.CloseAll();
-            _app.StopAsync().GetAwaiter().GetResult();
+            Task.Run(() => _app.StopAsync()).GetAwaiter().GetResult();
             ((IDisposable)_app).Dispose();
         }
 

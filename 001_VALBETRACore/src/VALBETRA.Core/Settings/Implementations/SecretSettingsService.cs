@@ -68,6 +68,14 @@ namespace VALBETRA.Core.Settings.Implementations
                     SettingUriService.BaseWsUri = ProdWsUri;
                     break;
             }
+
+            // a run or a test on this machine points the app at the backend it gives (VALBETRA_BACKEND, see README)
+            var backend = System.Environment.GetEnvironmentVariable("VALBETRA_BACKEND")?.TrimEnd('/');
+            if (!string.IsNullOrEmpty(backend))
+            {
+                SettingUriService.BaseUri = backend;
+                SettingUriService.BaseWsUri = "ws" + backend.Substring(4);
+            }
         }
     }
 }

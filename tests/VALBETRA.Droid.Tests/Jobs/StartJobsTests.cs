@@ -1,0 +1,43 @@
+using VALBETRA.Core.ViewModels;
+using VALBETRA.Core.ViewModels.Authorization;
+using Xunit;
+
+namespace VALBETRA.Droid.Tests.Jobs
+{
+    /// <summary>
+    /// The program's start as Android runs it, through the start program's touch screen: MainApplication, the launcher
+    /// activity, Setup, App and AppStart, on a device folder of the test's own, against the backend's stand-in.
+    /// </summary>
+    public class StartJobsTests
+    {
+        [Fact]
+        public void The_first_start_shows_the_welcome_screen_and_the_next_start_the_sign_in()
+        {
+            using var host = JobHost.FirstStart();
+            Assert.IsType<WelcomeScreenViewModel>(JobHost.Shown);
+            host.Screen.Touch("tap open_authorization");
+            Assert.IsType<AuthorizationViewModel>(JobHost.Shown);
+
+            host.Restart();
+            Assert.IsType<AuthorizationViewModel>(JobHost.Shown);
+        }
+
+        [Fact]
+        public void Signing_in_by_password_asks_the_backend_given_to_the_start_and_the_next_start_opens_the_main_screen()
+        {
+            using var host = JobHost.FirstStart();
+            host.Screen.Touch("tap open_authorization");
+            host.Screen.Touch("type phone_number " + JobHost.NeighbourPhone);
+            host.Screen.Touch("tap login_button");
+
+            // The backend knows the neighbour and that they have a password.
+            Assert.IsType<InputPasswordViewModel>(JobHost.Shown);
+            host.Screen.Touch("type password " + JobHost.NeighbourPassword);
+            host.Screen.Touch("tap login_button");
+            Assert.IsType<MainViewModel>(JobHost.Shown);
+
+            host.Restart();
+            Assert.IsType<MainViewModel>(JobHost.Shown);
+        }
+    }
+}
