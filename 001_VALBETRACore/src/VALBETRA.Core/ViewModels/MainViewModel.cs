@@ -68,7 +68,8 @@ namespace VALBETRA.Core.ViewModels
             _logOutService.SubscribeAutoLogout();
             HasNewNotifications = _notificationStorageService.HasNewNotifications;
 
-            await _applicationTokenCoreService.Login();
+            if (await _applicationTokenCoreService.Login())
+                await _applicationTokenCoreService.Resume();
             UnreadMessageCount = await _unreadMessageService.GetCountAsync();
         }
 
