@@ -33,6 +33,10 @@ namespace Backend
 
             public string AdminUserId { get; set; }
 
+            public ConversationOwnerType? OwnerType { get; set; }
+
+            public string OwnerId { get; set; }
+
             public bool Deleted { get; set; }
 
             public long UpdateTime { get; set; }
@@ -111,7 +115,36 @@ namespace Backend
             server.Map("POST", ApiType.Messenger, GroupSettingsApiCommand.UpdateConversationSettings, UpdateSettings);
         }
 
-        private static Conversations Store(Call call) => call.World.State<Conversations>("conversations");
+        private static Conversations Store(Call call)
+        {
+            var store = call.World.State<Conversations>("conversations");
+            foreach (var association in call.World.Seed.Associations)
+            {
+                HouseGroup(call, store, association.GroupId, ConversationOwnerType.ASSOCIATION, association.Id);
+                foreach (var building in association.Buildings)
+                    HouseGroup(call, store, building.GroupId, ConversationOwnerType.BUILDING, building.Id);
+            }
+            return store;
+        }
+
+        /// <summary>
+        /// The group chat of an association or a building: its members are those with an approved flat there.
+        /// </summary>
+        private static void HouseGroup(Call call, Conversations store, string groupId, ConversationOwnerType ownerType, string ownerId)
+        {
+            var group = store.FirstOrDefault(x => x.Id == groupId);
+            if (group == null)
+                store.Add(group = new Conversation
+                {
+                    Id = groupId, Index = ++store.LastIndex, Type = ConversationType.PUBLIC, Name = call.World.GroupName(groupId),
+                    OwnerType = ownerType, OwnerId = ownerId, UpdateTime = call.World.Now(),
+                });
+            foreach (UserRecord member in call.World.MembersOfGroup(groupId).Where(x => !group.Members.ContainsKey(x.Id)))
+            {
+                group.Members[member.Id] = new Member { Start = group.LastIndex };
+                group.UpdateTime = call.World.Now();
+            }
+        }
 
         private static bool Knows(Conversation conversation, string userId) =>
             conversation.Members.ContainsKey(userId) || conversation.Former.Contains(userId);
@@ -168,6 +201,8 @@ namespace Backend
                 Name = interlocutor != null ? World.FullName(interlocutor) : conversation.Name,
                 Logo = interlocutor != null ? interlocutor.Profile.AvatarLink : conversation.Logo,
                 InterlocutorId = interlocutorId,
+                ConversationOwnerType = conversation.OwnerType,
+                ConversationOwnderId = conversation.OwnerId,
                 MembersCount = conversation.Members.Count,
                 Notification = own.Notification,
                 UpdateTime = conversation.UpdateTime,
