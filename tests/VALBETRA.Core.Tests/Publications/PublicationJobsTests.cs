@@ -19,7 +19,6 @@ using VALBETRA.Core.Units.Publications.Services.Abstractions;
 using VALBETRA.Core.Units.Users.DTO;
 using VALBETRA.Core.ViewModels.Abstract;
 using VALBETRA.Core.ViewModels.Publications;
-using VALBETRA.Core.ViewModels.Publications.CreatePublication;
 using VALBETRA.Core.ViewModels.Publications.OpenPublication;
 using Xunit;
 
@@ -102,45 +101,6 @@ namespace VALBETRA.Core.Tests.Publications
             var item = feed.ManagedItemsSource.Single();
             Assert.Equal((7, 3, "Renamed", 2), (item.ViewsCount, item.LikeCount, item.PublicationTitle, item.VotedMembersCount));
             Assert.Equal("b", item.VariantsItemsSource.Single().Id);
-        }
-
-        [Fact]
-        public async Task Filters_SavesTheChosenTypesAndGroups()
-        {
-            var filters = Mvx.IoCProvider.IoCConstruct<OpenFiltersViewModel>();
-            await filters.Initialize();
-
-            await Run(filters.SelectPollsCommand);
-            await Run(filters.GroupSelectedCommand, filters.ItemsSource.First(x => x.Id == "g2"));
-            await Run(filters.SaveFilterSettingsCommand);
-
-            var filter = PublicationsHost.Resolve<IPublicationFilterService>();
-            Assert.DoesNotContain(PublicationsType.POLL, filter.GetFilteredPublicationTypes());
-            Assert.Equal(new[] { "g1", "g3" }, await filter.GetFilteredPublicationGroups());
-        }
-
-        [Fact]
-        public async Task Create_SendsAPollWithItsGroupVariantsAndEnd_AndShowsItInTheFeed()
-        {
-            _host.Backend.Answer("/AddPublication", PublicationsHost.Poll("created", 5, "a", "b"));
-            var created = new List<Publication>();
-            PublicationsHost.Resolve<INotificationHubService>().OnPublicationCreated += (_, p) => created.Add(p);
-
-            var create = Build<CreatePublicationViewModel>(new CreatePublicationOperationParameter { OperationType = OperationType.Create, PublicationsType = PublicationsType.POLL });
-            await create.Initialize();
-            create.VariantsItemsSource.Add(new ShortVariantPOCO(new Variant { Id = "a", Title = "A" }));
-
-            await Run(create.SaveCommand);
-            Assert.Empty(_host.Backend.Calls);
-
-            create.PublicationTitle = "Where to plant the trees?";
-            create.VariantsItemsSource.Add(new ShortVariantPOCO(new Variant { Id = "b", Title = "B" }));
-            await Run(create.SaveCommand);
-
-            var sent = (AddPublicationData)_host.Backend.Calls.Single(x => x.Url.EndsWith("/AddPublication")).Request;
-            Assert.Equal(("g1", PublicationsType.POLL, 2), (sent.GroupId, sent.Type, sent.Variants.Count));
-            Assert.True(sent.EndDate > DateConvertorNow());
-            Assert.Equal("created", created.Single().Id);
         }
 
         [Fact]
@@ -242,7 +202,5 @@ namespace VALBETRA.Core.Tests.Publications
             await Run(comments.DeleteMessageCommand, comment);
             Assert.Empty(comments.ItemsSource);
         }
-
-        private static long DateConvertorNow() => Core.Helpers.DateConvertor.DateTimeInUtcMilliseconds(System.DateTime.Now);
     }
 }

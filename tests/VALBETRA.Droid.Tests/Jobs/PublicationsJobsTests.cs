@@ -1,0 +1,67 @@
+using System.Collections.Generic;
+using System.Linq;
+using Android.Views;
+using Android.Widget;
+using VALBETRA.Core.Units.Publications.Enums;
+using Xunit;
+
+namespace VALBETRA.Droid.Tests.Jobs
+{
+    /// <summary>
+    /// The publications from the start, on the main screen's Events tab, as the seeded neighbour of OSBB Sadova 12.
+    /// </summary>
+    public class PublicationsJobsTests
+    {
+        [Fact]
+        public void The_events_feed_shows_the_associations_publications_and_a_filter_narrows_it()
+        {
+            using var host = JobHost.SignedIn();
+            Assert.Equal(new[] { "Where to plant the trees?", "Water off on Friday" }, Texts(host, "publications", "tv_publication_title"));
+
+            host.Screen.Touch("tap open_filters");
+            host.Screen.Touch("tap show_polls");
+            host.Screen.Touch("tap save_filters");
+            Assert.Equal(new[] { "Water off on Friday" }, Texts(host, "publications", "tv_publication_title"));
+        }
+
+        [Fact]
+        public void A_poll_with_its_variants_is_posted_to_the_associations_group_shows_in_the_feed_and_the_backend_keeps_it()
+        {
+            using var host = JobHost.SignedIn();
+            host.Screen.Touch("tap refresh"); // the Association tab's refresh loads the flats, whose association allows polls
+            host.Screen.Touch("tap add_publication");
+            host.Screen.Touch("tap create_poll");
+            host.Screen.Touch("type publication_title Where to park bicycles?");
+            host.Screen.Touch("type description A rack for ten bicycles");
+            foreach (var variant in new[] { "By the entrance", "In the yard" })
+            {
+                host.Screen.Touch("tap add_variant");
+                host.Screen.Touch("type variant_name " + variant);
+                host.Screen.Touch("tap save");
+            }
+            Assert.Equal("OSBB Sadova 12", ((TextView)host.Screen.Find("selected_group")).Text);
+            host.Screen.Touch("tap save");
+
+            Assert.Equal("Where to park bicycles?", Texts(host, "publications", "tv_publication_title").First());
+            var kept = host.Backend.World.Publications.Last();
+            Assert.Equal(("Where to park bicycles?", PublicationsType.POLL, "group-assoc-1"), (kept.Title, kept.Type, kept.GroupId));
+            Assert.Equal(new[] { "By the entrance", "In the yard" }, kept.Variants.Select(x => x.Title));
+        }
+
+        /// <summary>The non-empty texts of the views named <paramref name="id"/> inside the shown view <paramref name="within"/>.</summary>
+        private static List<string> Texts(JobHost host, string within, string id)
+        {
+            var texts = new List<string>();
+            void Walk(View view)
+            {
+                if (view.Visibility != ViewStates.Visible) return;
+                if (view is TextView text && view.Id > 0 && view.Resources.GetResourceEntryName(view.Id) == id && !string.IsNullOrEmpty(text.Text))
+                    texts.Add(text.Text);
+                for (var i = 0; i < (view as ViewGroup)?.ChildCount; i++)
+                    Walk(((ViewGroup)view).GetChildAt(i));
+            }
+            Walk(host.Screen.Find(within));
+            return texts;
+        }
+    }
+}
