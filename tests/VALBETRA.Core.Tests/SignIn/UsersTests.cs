@@ -120,6 +120,8 @@ namespace VALBETRA.Core.Tests.SignIn
         {
             var host = SignInHost.StartWithDatabase();
             Mvx.IoCProvider.Resolve<INotificationStorageService>().HasNewNotifications = true;
+            // no one is signed in here: the main screen's profile request would end the session
+            SignInHost.Use(Double<Units.ProfileInformation.Interfaces.IProfileService>.With());
             await host.Navigation.Navigate<MainViewModel>();
             var main = await host.WaitShown<MainViewModel>();
             Assert.True(main.HasNewNotifications);

@@ -3,6 +3,7 @@ using VALBETRA.Core.Common.Interfaces;
 using VALBETRA.Core.Units.Authorization.Interfaces;
 using VALBETRA.Core.Units.Messenger.Services.Abstractions;
 using VALBETRA.Core.Units.Notifications.Services.Interfaces;
+using VALBETRA.Core.Units.ProfileInformation.Interfaces;
 using VALBETRA.Core.ViewModels.Abstract;
 
 namespace VALBETRA.Core.ViewModels
@@ -30,6 +31,7 @@ namespace VALBETRA.Core.ViewModels
         private readonly INotificationStorageService _notificationStorageService;
         private readonly IApplicationTokenCoreService _applicationTokenCoreService;
         private readonly ILogOutService _logOutService;
+        private readonly IProfileService _profileService;
 
         private long _unreadMessageCount;
         private bool _hasNewNotifications;
@@ -37,12 +39,14 @@ namespace VALBETRA.Core.ViewModels
         public MainViewModel(IUnreadMessageService unreadMessageService,
             INotificationStorageService notificationStorageService,
             IApplicationTokenCoreService applicationTokenCoreService,
-            ILogOutService logOutService)
+            ILogOutService logOutService,
+            IProfileService profileService)
         {
             _unreadMessageService = unreadMessageService;
             _notificationStorageService = notificationStorageService;
             _applicationTokenCoreService = applicationTokenCoreService;
             _logOutService = logOutService;
+            _profileService = profileService;
 
             NotificationHubService.OnCountChanged += UnreadMessageCountChanged;
             NotificationHubService.OnUnreadNotificationsChanged += UnreadNotificationsChanged;
@@ -69,6 +73,7 @@ namespace VALBETRA.Core.ViewModels
             HasNewNotifications = _notificationStorageService.HasNewNotifications;
 
             await _applicationTokenCoreService.Login();
+            await _profileService.SyncProfile();
             UnreadMessageCount = await _unreadMessageService.GetCountAsync();
         }
 
