@@ -1,0 +1,50 @@
+using Xunit;
+using Xunit.Abstractions;
+
+namespace VALBETRA.Droid.Tests.Jobs
+{
+    /// <summary>
+    /// The profile tab's jobs from the program's start: the profile, its settings, the application's information and the
+    /// service requests and addresses reached from it, against the backend's stand-in.
+    /// </summary>
+    public class ProfileJobsTests
+    {
+        private readonly ITestOutputHelper _out;
+        public ProfileJobsTests(ITestOutputHelper output) => _out = output;
+
+        private static string Text(JobHost host, string id) => (host.Screen.Find(id) as Android.Widget.TextView)?.Text;
+
+        /// <summary>The main screen's last tab (the bottom bar's fifth icon).</summary>
+        private static void OpenProfileTab(JobHost host) => host.Screen.Touch("item bottomBar 4");
+
+        [Fact]
+        public void The_profile_shows_the_user_and_keeps_an_edited_name_and_an_added_car_on_the_server()
+        {
+            using var host = JobHost.SignedIn();
+            OpenProfileTab(host);
+            Assert.Equal(("Olena Kovalenko", "+380501112233"), (Text(host, "full_name"), Text(host, "contact_value")));
+
+            host.Screen.Touch("tap edit_profile");
+            host.Screen.Touch("type Value Shevchenko"); // the first field: the last name
+            host.Screen.Touch("tap save_button");
+            Assert.Equal("Olena Shevchenko", Text(host, "full_name"));
+
+            host.Screen.Touch("tap transport_button");
+            host.Screen.Touch("tap add_transport");
+            foreach (var choice in new[] { "transport_brand", "transport_model", "transport_color" })
+            {
+                host.Screen.Touch("tap " + choice);
+                host.Screen.Touch("item autocomplete_list 0");
+            }
+            host.Screen.Touch("type registration_number AA1234BB");
+            host.Screen.Touch("tap save_transport");
+
+            // a new start reads both from the server
+            host.Restart();
+            OpenProfileTab(host);
+            host.Screen.Touch("tap transport_button");
+            Assert.Equal(("Olena Shevchenko", "Skoda Fabia", "AA1234BB"),
+                (Text(host, "full_name"), Text(host, "transport_name"), Text(host, "transport_number")));
+        }
+    }
+}
