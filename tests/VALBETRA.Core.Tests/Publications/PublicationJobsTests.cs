@@ -104,43 +104,6 @@ namespace VALBETRA.Core.Tests.Publications
         }
 
         [Fact]
-        public async Task Open_CountsTheView_AndRatesTheAnnouncement()
-        {
-            var announcement = PublicationsHost.Poll("ann", 1);
-            announcement.Type = PublicationsType.ANNOUNCEMENT;
-            announcement.AnswersData = new PublicationAnswersData();
-            _host.Backend.Answer("/ViewPublication/ann", new ViewPublicationResponse { ViewsCount = 4 });
-            _host.Backend.Answer("/RatePublication/ann/LIKE", new RatePublicationResponse { LikeCount = 8 });
-
-            var opened = Build<OpenedAnnouncementViewModel>(new OpenPublicationParameter { Publication = announcement });
-            await opened.Initialize();
-            await Run(opened.LikeCommand);
-
-            for (var wait = 0; opened.ViewsCount != 4 && wait < 200; wait++)
-                await Task.Delay(10); // the view is counted in the background
-            Assert.Equal(4, opened.ViewsCount);
-            Assert.Equal((8, RateType.LIKE), (opened.LikeCount, opened.LikeValue));
-        }
-
-        [Fact]
-        public async Task Poll_VotesForAVariant()
-        {
-            var poll = PublicationsHost.Poll("poll", 3, "a", "b");
-            poll.AnswersData = new PublicationAnswersData { Answers = new List<AnswerData>() };
-            _host.Backend.Answer("/AnswerOnPublicationPercentage", new PublicationAnswersData
-            {
-                Answers = new List<AnswerData> { new AnswerData { VariantId = "b", AnswersCount = 1, AnswersPercent = 100 } }
-            });
-
-            var opened = Build<OpenedPollViewModel>(new OpenPublicationParameter { Publication = poll });
-            await opened.Initialize();
-            await Run(opened.VoteVariantCommand, opened.VariantsItemsSource.Single(x => x.Id == "b"));
-
-            Assert.True(opened.VariantsItemsSource.Single(x => x.Id == "b").IsVoted);
-            Assert.Equal(1, opened.VotedMembersCount);
-        }
-
-        [Fact]
         public async Task Voting_VotesFor()
         {
             var voting = PublicationsHost.Poll("voting", 3);
@@ -156,51 +119,6 @@ namespace VALBETRA.Core.Tests.Publications
 
             Assert.Equal(VoteValue.FOR, opened.VotingVariants.VoteValue);
             Assert.Equal(100, opened.VotingVariants.ForVariantData.Percent);
-        }
-
-        [Fact]
-        public async Task UserLists_ShowWhoLikedViewedVotedAndLikedAComment()
-        {
-            var name = new UserName { FullName = "One" };
-            _host.Backend.Answer("/GetPublicationLikedUsers/pub", new PageableResponse<PublicationLikedUser> { Content = new List<PublicationLikedUser> { new PublicationLikedUser { Id = "u1", UserName = name } } });
-            _host.Backend.Answer("/GetPublicationViewedUsers/pub", new PageableResponse<PublicationViewedUser> { Content = new List<PublicationViewedUser> { new PublicationViewedUser { Id = "u1", UserName = name }, new PublicationViewedUser { Id = "u2", UserName = name } } });
-            _host.Backend.Answer("/GetPublicationReactions", new PageableResponse<VotedMember> { Content = new List<VotedMember> { new VotedMember { Id = "u3", ShortName = "Three" } } });
-            _host.Backend.Answer("/GetCommentedUsers/c1", new PageableResponse<CommentedUser> { Content = new List<CommentedUser> { new CommentedUser { Id = "u4" } } });
-
-            var lists = new BaseListViewModel[]
-            {
-                Build<PublicationLikedUsersViewModel>("pub"),
-                Build<PublicationViewedUsersViewModel>("pub"),
-                Build<VotedMembersViewModel>(new VotedMembersParameter { PublicationId = "pub", VariantId = "a", VoteValue = VoteValue.FOR }),
-                Build<CommentLikedUsersViewModel>("c1")
-            };
-            foreach (var list in lists)
-                await list.ReloadCommand.ExecuteAsync();
-
-            Assert.Equal(new[] { 1, 2, 1, 1 }, lists.Select(x => x.ItemsSource?.Count ?? 0));
-        }
-
-        [Fact]
-        public async Task Comments_AreAddedLikedAndDeleted()
-        {
-            _host.Backend.Answer("/Sync", new PageableResponse<Comment> { Content = new List<Comment>() });
-            _host.Backend.Answer("/Add", new AddCommentResponse { Id = "c1", CreateTime = 5, CommentsCount = 1 });
-            _host.Backend.Answer("/AddLikes/c1", new Likes { IsLiked = true, LikesCount = 1 });
-            _host.Backend.Answer("/Delete", new DeleteCommentResponse { CommentsCount = 0 });
-
-            var comments = Build<PublicationCommentViewModel>("pub");
-            await comments.Initialize();
-            comments.MessageText = "Hello";
-            await Run(comments.SendTextMessageCommand);
-
-            var comment = comments.ItemsSource.Single();
-            Assert.Equal(("c1", "Hello", 1), (comment.Id, comment.Payload.GetTextString(), comments.CommentsCount));
-
-            comment.SetLikeCommand.Execute(null);
-            Assert.Equal((true, 1), (comment.IsLiked, comment.LikesCount));
-
-            await Run(comments.DeleteMessageCommand, comment);
-            Assert.Empty(comments.ItemsSource);
         }
     }
 }

@@ -39,7 +39,7 @@ namespace VALBETRA.Droid.Tests.Jobs
                 host.Screen.Touch("type variant_name " + variant);
                 host.Screen.Touch("tap save");
             }
-            Assert.Equal("OSBB Sadova 12", ((TextView)host.Screen.Find("selected_group")).Text);
+            Assert.Equal("OSBB Sadova 12", Text(host, "selected_group"));
             host.Screen.Touch("tap save");
 
             Assert.Equal("Where to park bicycles?", Texts(host, "publications", "tv_publication_title").First());
@@ -47,6 +47,58 @@ namespace VALBETRA.Droid.Tests.Jobs
             Assert.Equal(("Where to park bicycles?", PublicationsType.POLL, "group-assoc-1"), (kept.Title, kept.Type, kept.GroupId));
             Assert.Equal(new[] { "By the entrance", "In the yard" }, kept.Variants.Select(x => x.Title));
         }
+
+        [Fact]
+        public void An_opened_poll_takes_a_vote_and_shows_who_voted_and_viewed_and_an_announcement_its_like_and_who_liked()
+        {
+            using var host = JobHost.SignedIn();
+            host.Screen.Touch("item publications 1"); // the poll (the meeting comes first)
+            host.Screen.Touch("item rvVariants 1");
+            host.Screen.Touch("item List 1"); // select the variant
+            Assert.Equal(new[] { "0%", "100%" }, Texts(host, "rvVariants", "variant_percent"));
+            Assert.Equal("Votes count 1", Text(host, "tvVotesCount"));
+
+            host.Screen.Touch("item rvVariants 1"); // the chosen variant with who chose it
+            Assert.Equal(new[] { "Olena K." }, Texts(host, "members", "tvUserName"));
+            host.Screen.Touch("back");
+            host.Screen.Touch("tap tvViewsCount");
+            Assert.Equal(new[] { "Olena Kovalenko" }, Texts(host, "rvViewedUsers", "tvUserName"));
+
+            host.Screen.Touch("back");
+            host.Screen.Touch("back");
+            host.Screen.Touch("item publications 2"); // the announcement
+            host.Screen.Touch("tap ivLike");
+            Assert.Equal("1", Text(host, "tvLikeCount"));
+            host.Screen.Touch("tap tvLikeCount");
+            Assert.Equal(new[] { "Olena Kovalenko" }, Texts(host, "rvLikedUsers", "tvUserName"));
+        }
+
+        [Fact]
+        public void A_comment_is_added_liked_and_deleted_and_the_backend_keeps_each_change()
+        {
+            using var host = JobHost.SignedIn();
+            host.Screen.Touch("item publications 2"); // the announcement
+            host.Screen.Touch("tap tvCommentsCount");
+            host.Screen.Touch("type etMessage Will there be hot water?");
+            host.Screen.Touch("tap ivSend");
+            Assert.Equal(new[] { "Will there be hot water?", "Thank you for the warning!" }, Texts(host, "rvComments", "tv_comment_user_message"));
+            var kept = host.Backend.World.Comments.Single(x => x.Payload == "Will there be hot water?");
+
+            host.Screen.Touch("tap iv_comment_like"); // the newest comment's like
+            Assert.Equal("1", Texts(host, "rvComments", "tv_comment_likes_count")[0]);
+            Assert.Single(host.Backend.World.State<HashSet<string>>("comment-likes:" + kept.Id));
+            host.Screen.Touch("item rvComments 0");
+            host.Screen.Touch("item List 1"); // copy, who liked it, delete
+            Assert.Equal(new[] { "Olena K." }, Texts(host, "liked_users", "tvUserName"));
+
+            host.Screen.Touch("back");
+            host.Screen.Touch("item rvComments 0");
+            host.Screen.Touch("item List 2");
+            Assert.Equal(new[] { "Thank you for the warning!" }, Texts(host, "rvComments", "tv_comment_user_message"));
+            Assert.DoesNotContain(kept, host.Backend.World.Comments);
+        }
+
+        private static string Text(JobHost host, string id) => ((TextView)host.Screen.Find(id)).Text;
 
         /// <summary>The non-empty texts of the views named <paramref name="id"/> inside the shown view <paramref name="within"/>.</summary>
         private static List<string> Texts(JobHost host, string within, string id)
