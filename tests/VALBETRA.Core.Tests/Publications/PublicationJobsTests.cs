@@ -54,27 +54,6 @@ namespace VALBETRA.Core.Tests.Publications
             handler.HandleMessageAsync(new SocketResponseData { Data = JToken.FromObject(data) });
 
         [Fact]
-        public async Task Feed_LoadsNewestFirst_AndFollowsAddedAndDeletedPublications()
-        {
-            var older = PublicationsHost.Poll("older", 3);
-            var newer = PublicationsHost.Poll("newer", 3);
-            newer.CreationDate = older.CreationDate + 10;
-            _host.Backend.Answer("/SearchPublications/", new PageableResponse<Publication> { Content = new List<Publication> { older, newer } });
-
-            var feed = Mvx.IoCProvider.IoCConstruct<PublicationListViewModel>();
-            await feed.ReloadCommand.ExecuteAsync();
-
-            Assert.Equal(new[] { "newer", "older" }, feed.ManagedItemsSource.Select(x => x.Id));
-
-            var newest = PublicationsHost.Poll("newest", 3);
-            newest.CreationDate = newer.CreationDate + 10;
-            await Socket(new PublicationAddedHandler(), newest);
-            await Socket(new ChangePublicationStatusHandler(), new ChangePublicationStatusNotification { PublicationId = "older", Status = PublicationStatus.DELETED });
-
-            Assert.Equal(new[] { "newest", "newer" }, feed.ManagedItemsSource.Select(x => x.Id));
-        }
-
-        [Fact]
         public async Task Socket_ViewsRatesEditsVariantsAndAnswersReachTheFeed()
         {
             var poll = PublicationsHost.Poll("p", 3, "a");

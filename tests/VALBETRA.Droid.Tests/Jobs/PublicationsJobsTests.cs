@@ -1,7 +1,15 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
+using System.Text;
+using System.Threading;
 using Android.Views;
 using Android.Widget;
+using Backend;
+using VALBETRA.Core.Settings;
+using VALBETRA.Core.Units.Files.Enums;
+using VALBETRA.Core.Units.Publications.DTO;
 using VALBETRA.Core.Units.Publications.Enums;
 using Xunit;
 
@@ -55,7 +63,7 @@ namespace VALBETRA.Droid.Tests.Jobs
             host.Screen.Touch("item publications 1"); // the poll (the meeting comes first)
             host.Screen.Touch("item rvVariants 1");
             host.Screen.Touch("item List 1"); // select the variant
-            Assert.Equal(new[] { "0%", "100%" }, Texts(host, "rvVariants", "variant_percent"));
+            Assert.Equal(new[] { "0 Users", "1 Users" }, Texts(host, "rvVariants", "variant_answers"));
             Assert.Equal("Votes count 1", Text(host, "tvVotesCount"));
 
             host.Screen.Touch("item rvVariants 1"); // the chosen variant with who chose it
@@ -96,6 +104,44 @@ namespace VALBETRA.Droid.Tests.Jobs
             host.Screen.Touch("item List 2");
             Assert.Equal(new[] { "Thank you for the warning!" }, Texts(host, "rvComments", "tv_comment_user_message"));
             Assert.DoesNotContain(kept, host.Backend.World.Comments);
+        }
+
+        [Fact]
+        public void A_neighbours_new_discussion_and_comment_reach_the_open_feed_over_the_socket()
+        {
+            using var host = JobHost.SignedIn();
+            AsNeighbour(host, "Publications/AddPublication", new AddPublicationData
+            {
+                Type = PublicationsType.DISCUSSION, Status = PublicationStatus.PUBLISHED, GroupId = "group-assoc-1", Title = "Whose keys?",
+            });
+            Assert.True(Until(host, () => Texts(host, "publications", "tv_publication_title").FirstOrDefault() == "Whose keys?"));
+
+            AsNeighbour(host, "Publications/Add", new AddCommentData("pub-seed-1", "Thanks for the warning", ContentType.TEXT));
+            Assert.True(Until(host, () => Texts(host, "publications", "tv_comments_count").LastOrDefault() == "Comments count 2"));
+        }
+
+        /// <summary>What the neighbour from flat 2, Petro, does on a device of his own: a call of the backend's route.</summary>
+        private static void AsNeighbour(JobHost host, string route, object body)
+        {
+            var world = host.Backend.World;
+            using var client = new HttpClient();
+            var request = new HttpRequestMessage(HttpMethod.Post, host.Backend.BaseUri + "/" + route)
+            {
+                Content = new StringContent(Json.Write(body), Encoding.UTF8, "application/json"),
+            };
+            request.Headers.Add(SettingUriService.SecureHeader, SettingUriService.Bearer + " " + world.IssueTokens(world.UserById("user-petro")).Access);
+            client.Send(request).EnsureSuccessStatusCode();
+        }
+
+        /// <summary>Pumps the app's main looper until the condition holds (socket messages arrive on their own), at most ten seconds.</summary>
+        private static bool Until(JobHost host, Func<bool> condition)
+        {
+            for (var wait = 0; wait < 200 && !condition(); wait++)
+            {
+                Thread.Sleep(50);
+                host.Screen.Pump();
+            }
+            return condition();
         }
 
         private static string Text(JobHost host, string id) => ((TextView)host.Screen.Find(id)).Text;
