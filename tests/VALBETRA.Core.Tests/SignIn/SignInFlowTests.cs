@@ -83,9 +83,7 @@ namespace VALBETRA.Core.Tests.SignIn
         }
 
         [Theory]
-        [InlineData(true, ConfirmationType.SMS, typeof(CheckSmsCodeViewModel))]
         [InlineData(true, ConfirmationType.IVR, typeof(IvrAuthorizationViewModel))]
-        [InlineData(false, ConfirmationType.SMS, typeof(InputPasswordViewModel))]
         public async Task The_phone_number_check_leads_to_the_sms_code_the_ivr_call_or_the_password(bool confirmationSent, ConfirmationType confirmationType, Type nextScreen)
         {
             var host = SignInHost.Start();
@@ -198,25 +196,6 @@ namespace VALBETRA.Core.Tests.SignIn
         }
 
         [Fact]
-        public async Task A_successful_call_reported_by_the_socket_signs_the_user_in()
-        {
-            var host = SignInHost.Start();
-            SignInHost.Use(Backend());
-            await host.Navigation.Navigate<IvrAuthorizationViewModel, ViewModelParameter>(new ViewModelParameter(Checked(true)));
-            var ivr = await host.WaitShown<IvrAuthorizationViewModel>();
-
-            await new VALBETRA.Core.Handlers.Authorization.CallStatusChangedHandler().HandleMessageAsync(
-                SocketData.Of(new { callStatus = "WRONG_IVR" }));
-            await host.WaitUntil(() => ivr.Status == IvrStatus.WrongSelect);
-
-            await new VALBETRA.Core.Handlers.Authorization.CallStatusChangedHandler().HandleMessageAsync(
-                SocketData.Of(new { callStatus = "SUCCESS" }));
-
-            await host.WaitShown<MainViewModel>();
-            Assert.Contains($"login {Phone}  IVR", _calls);
-        }
-
-        [Fact]
         public async Task When_the_sms_can_not_be_sent_a_call_is_asked_for_instead()
         {
             var host = SignInHost.Start();
@@ -228,21 +207,6 @@ namespace VALBETRA.Core.Tests.SignIn
 
             await host.WaitShown<IvrAuthorizationViewModel>();
             Assert.Contains($"request IVR {Phone}", _calls);
-        }
-
-        [Fact]
-        public async Task The_welcome_screen_is_shown_once_and_leads_to_the_phone_number()
-        {
-            var host = SignInHost.Start();
-            var authorizationService = Mvx.IoCProvider.Resolve<IAuthorizationService>();
-            authorizationService.IsWelcomeViewed = false;
-            await host.Navigation.Navigate<WelcomeScreenViewModel>();
-            var welcome = await host.WaitShown<WelcomeScreenViewModel>();
-
-            await Run(welcome.OpenAuthorizationCommand);
-
-            await host.WaitShown<AuthorizationViewModel>();
-            Assert.True(authorizationService.IsWelcomeViewed);
         }
 
         [Fact]

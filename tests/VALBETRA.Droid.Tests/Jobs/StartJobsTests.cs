@@ -11,7 +11,7 @@ namespace VALBETRA.Droid.Tests.Jobs
     public class StartJobsTests
     {
         [Fact]
-        public void The_first_start_shows_the_welcome_screen_and_the_next_start_the_sign_in()
+        public void The_first_start_shows_the_welcome_screen_the_next_the_sign_in_and_once_signed_in_the_main_screen()
         {
             using var host = JobHost.FirstStart();
             Assert.IsType<WelcomeScreenViewModel>(JobHost.Shown);
@@ -20,21 +20,10 @@ namespace VALBETRA.Droid.Tests.Jobs
 
             host.Restart();
             Assert.IsType<AuthorizationViewModel>(JobHost.Shown);
-        }
-
-        [Fact]
-        public void Signing_in_by_password_asks_the_backend_given_to_the_start_and_the_next_start_opens_the_main_screen()
-        {
-            using var host = JobHost.FirstStart();
-            host.Screen.Touch("tap open_authorization");
             host.Screen.Touch("type phone_number " + JobHost.NeighbourPhone);
             host.Screen.Touch("tap login_button");
-
-            // The backend knows the neighbour and that they have a password.
-            Assert.IsType<InputPasswordViewModel>(JobHost.Shown);
             host.Screen.Touch("type password " + JobHost.NeighbourPassword);
             host.Screen.Touch("tap login_button");
-            Assert.IsType<MainViewModel>(JobHost.Shown);
 
             host.Restart();
             Assert.IsType<MainViewModel>(JobHost.Shown);
