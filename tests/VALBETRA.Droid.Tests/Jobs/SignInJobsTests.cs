@@ -2,7 +2,6 @@ using Android.Widget;
 using VALBETRA.Core.ViewModels;
 using VALBETRA.Core.ViewModels.Authorization;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace VALBETRA.Droid.Tests.Jobs
 {
@@ -14,10 +13,6 @@ namespace VALBETRA.Droid.Tests.Jobs
     {
         private const string NewPhone = "+380507654321";
 
-        private readonly ITestOutputHelper _out;
-
-        public SignInJobsTests(ITestOutputHelper output) => _out = output;
-
         private static string Text(JobHost host, string id) => ((TextView)host.Screen.Find(id)).Text;
 
         /// <summary>From the start to the sign-in screen, the phone number given.</summary>
@@ -28,6 +23,14 @@ namespace VALBETRA.Droid.Tests.Jobs
             host.Screen.Touch("type phone_number " + phone);
             host.Screen.Touch("tap login_button");
             return host;
+        }
+
+        private static void LogOut(JobHost host)
+        {
+            host.Screen.Touch("item bottomBar 4");
+            host.Screen.Touch("tap edit_profile");
+            host.Screen.Touch("tap logout_button");
+            host.Screen.Touch("tap Button1");
         }
 
         [Fact]
@@ -55,6 +58,41 @@ namespace VALBETRA.Droid.Tests.Jobs
             Assert.IsType<MainViewModel>(JobHost.Shown);
 
             host.Restart();
+            Assert.IsType<MainViewModel>(JobHost.Shown);
+        }
+
+        [Fact]
+        public void A_user_changes_the_password_resets_it_by_sms_code_and_signs_in_with_the_new_one_only()
+        {
+            using var host = JobHost.SignedIn();
+            host.Screen.Touch("item bottomBar 4");
+            host.Screen.Touch("tap change_password");
+            host.Screen.Touch("type old_password " + JobHost.NeighbourPassword);
+            host.Screen.Touch("type new_password secret2");
+            host.Screen.Touch("type confirm_password secret2");
+            host.Screen.Touch("tap done_button");
+            Assert.Equal("Password changed", Text(host, "Message"));
+            host.Screen.Touch("tap Button1");
+
+            host.Screen.Touch("tap change_password");
+            host.Screen.Touch("tap forgot_password_button");
+            host.Screen.Touch("tap Button1");
+            host.Screen.Touch("type code " + host.Backend.LastCode("+380" + JobHost.NeighbourPhone));
+            host.Screen.Touch("type new_password secret3");
+            host.Screen.Touch("type confirm_password secret3");
+            host.Screen.Touch("tap done_button");
+            Assert.Equal("Password changed", Text(host, "Message"));
+            host.Screen.Touch("tap Button1");
+            host.Screen.Touch("back");
+
+            LogOut(host);
+            host.Screen.Touch("type phone_number " + JobHost.NeighbourPhone);
+            host.Screen.Touch("tap login_button");
+            host.Screen.Touch("type password secret2");
+            host.Screen.Touch("tap login_button");
+            Assert.Equal("bad_credentials", Text(host, "error_text"));
+            host.Screen.Touch("type password secret3");
+            host.Screen.Touch("tap login_button");
             Assert.IsType<MainViewModel>(JobHost.Shown);
         }
     }
