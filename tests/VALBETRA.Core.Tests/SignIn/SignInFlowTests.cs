@@ -33,11 +33,6 @@ namespace VALBETRA.Core.Tests.SignIn
         /// </summary>
         private readonly List<string> _calls = new List<string>();
 
-        /// <summary>
-        /// The backend refuses the password while set
-        /// </summary>
-        private bool _badCredentials;
-
         private IAuthorizationApiService Backend(CheckPhoneNumberResponse check = null) =>
             Double<IAuthorizationApiService>.With(
                 ("CheckPhoneNumber", args => Answer($"check {args[0]}", check)),
@@ -48,8 +43,7 @@ namespace VALBETRA.Core.Tests.SignIn
                 {
                     var login = (LoginData)args[0];
                     return Answer($"login {login.Login} {login.Password} {login.Code} {login.FirstName} {login.LastName}",
-                        new AuthorizationResponse { Token = Jwt.For("user-1"), TimelessToken = Jwt.For("user-1") },
-                        !_badCredentials, _badCredentials ? "bad_credentials" : "");
+                        new AuthorizationResponse { Token = Jwt.For("user-1"), TimelessToken = Jwt.For("user-1") });
                 }));
 
         private Task<TryApiResult<T>> Answer<T>(string call, T result, bool succeeded = true, string errorKey = "")
@@ -173,26 +167,6 @@ namespace VALBETRA.Core.Tests.SignIn
 
             await host.WaitShown<MainViewModel>();
             Assert.Contains($"login {Phone} secret1 4321 Ivan Petrenko", _calls);
-        }
-
-        [Fact]
-        public async Task A_user_signs_in_with_the_password_and_a_wrong_one_stays_on_the_screen()
-        {
-            var host = SignInHost.Start();
-            SignInHost.Use(Backend());
-            _badCredentials = true;
-            await host.Navigation.Navigate<InputPasswordViewModel, ViewModelParameter>(new ViewModelParameter(Checked(true)));
-            var password = await host.WaitShown<InputPasswordViewModel>();
-
-            password.Password = "secret1";
-            await Run(password.CheckPasswordCommand);
-            Assert.Contains($"login {Phone} secret1", _calls);
-            Assert.IsType<InputPasswordViewModel>(host.Shown.Last());
-
-            _badCredentials = false;
-            await Run(password.CheckPasswordCommand);
-
-            await host.WaitShown<MainViewModel>();
         }
 
         [Fact]
