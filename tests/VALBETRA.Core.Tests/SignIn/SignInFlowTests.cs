@@ -145,31 +145,6 @@ namespace VALBETRA.Core.Tests.SignIn
         }
 
         [Fact]
-        public async Task A_new_user_confirms_the_sms_code_registers_and_reaches_the_main_screen()
-        {
-            var host = SignInHost.Start();
-            SignInHost.Use(Backend());
-            await host.Navigation.Navigate<CheckSmsCodeViewModel, ViewModelParameter>(new ViewModelParameter(Checked(false)));
-            var checkSms = await host.WaitShown<CheckSmsCodeViewModel>();
-
-            checkSms.Code = "4321";
-            var registration = await host.WaitShown<RegistrationViewModel>();
-            Assert.Equal("Ivan", registration.Name);
-            Assert.Equal("Petrenko", registration.LastName);
-
-            registration.Password = "secret1";
-            registration.PasswordConfirm = "secret2";
-            await Run(registration.RegistrationCommand);
-            Assert.True(registration.IsPasswordConfirmError);
-
-            registration.PasswordConfirm = "secret1";
-            await Run(registration.RegistrationCommand);
-
-            await host.WaitShown<MainViewModel>();
-            Assert.Contains($"login {Phone} secret1 4321 Ivan Petrenko", _calls);
-        }
-
-        [Fact]
         public async Task When_the_sms_can_not_be_sent_a_call_is_asked_for_instead()
         {
             var host = SignInHost.Start();
@@ -203,18 +178,6 @@ namespace VALBETRA.Core.Tests.SignIn
             await host.WaitUntil(() => authorization.CountryInfo?.Code == "+48");
             authorization.PhoneNumber = "512 345 678";
             Assert.True(authorization.IsValidPhoneNumber);
-        }
-
-        [Fact]
-        public async Task The_privacy_policy_shows_the_link_given_by_the_server()
-        {
-            var host = SignInHost.Start();
-            SignInHost.Use(Double<IPrivacyPolicyApiService>.With(
-                ("GetPrivacyPolicyLink", _ => Task.FromResult(TryApiResult.Create(true, new PrivacyPolicyLinkResponse { Value = "https://example.org/privacy" })))));
-            await host.Navigation.Navigate<PrivacyPolicyViewModel>();
-            var policy = await host.WaitShown<PrivacyPolicyViewModel>();
-
-            await host.WaitUntil(() => policy.PrivacyPolicyLink == "https://example.org/privacy");
         }
 
         [Fact]

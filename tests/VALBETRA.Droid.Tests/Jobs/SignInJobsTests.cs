@@ -1,6 +1,7 @@
 using Android.Widget;
 using VALBETRA.Core.ViewModels;
 using VALBETRA.Core.ViewModels.Authorization;
+using VALBETRA.Core.ViewModels.SearchAddress;
 using Xunit;
 
 namespace VALBETRA.Droid.Tests.Jobs
@@ -94,6 +95,34 @@ namespace VALBETRA.Droid.Tests.Jobs
             host.Screen.Touch("type password secret3");
             host.Screen.Touch("tap login_button");
             Assert.IsType<MainViewModel>(JobHost.Shown);
+        }
+
+        [Fact]
+        public void A_new_user_reads_the_privacy_policy_registers_with_a_name_and_password_and_the_backend_keeps_them()
+        {
+            using var host = JobHost.FirstStart();
+            host.Screen.Touch("tap open_authorization");
+            host.Screen.Touch("tap login_privacy_text_view");
+            Assert.Equal("https://valbetra.example/privacy", Text(host, "privacy_policy_link"));
+            host.Screen.Touch("back");
+
+            host.Screen.Touch("type phone_number " + NewPhone.Substring(4));
+            host.Screen.Touch("tap login_button");
+            host.Screen.Touch("type code " + host.Backend.LastCode(NewPhone));
+            host.Screen.Touch("type last_name Shevchenko");
+            host.Screen.Touch("type first_name Taras");
+            host.Screen.Touch("type password secret1");
+            host.Screen.Touch("type password_confirm secret2");
+            host.Screen.Touch("tap register");
+            Assert.Equal("Passwords are different", Text(host, "password_confirm_error"));
+            host.Screen.Touch("type password_confirm secret1");
+            host.Screen.Touch("tap register");
+            // a user with no flat yet looks for their house first
+            Assert.IsType<GoogleAutocompleteViewModel>(JobHost.Shown);
+
+            host.Restart();
+            host.Screen.Touch("item bottomBar 4");
+            Assert.Equal("Taras Shevchenko", Text(host, "full_name"));
         }
     }
 }
