@@ -113,6 +113,40 @@ namespace Backend
                 return null;
             });
             server.Map("POST", ApiType.Messenger, GroupSettingsApiCommand.UpdateConversationSettings, UpdateSettings);
+            Seed(server.World);
+        }
+
+        /// <summary>
+        /// The conversations of the seed, each message sent by its sender in turn.
+        /// </summary>
+        private static void Seed(World world)
+        {
+            var store = world.State<Conversations>("conversations");
+            foreach (SeedConversation seed in world.Seed.Conversations)
+            {
+                var conversation = new Conversation
+                {
+                    Id = world.NewId("conv"), Index = ++store.LastIndex, Type = seed.Type, Name = seed.Name,
+                    AdminUserId = seed.Type == ConversationType.PERSONAL ? null : seed.Members[0], UpdateTime = world.Now(),
+                };
+                foreach (string id in seed.Members)
+                    conversation.Members[id] = new Member();
+                foreach (MessageDTO message in seed.Messages)
+                {
+                    var sender = world.UserById(message.SenderId);
+                    message.Id = world.NewId("msg");
+                    message.ConversationId = conversation.Id;
+                    message.Index = ++conversation.LastIndex;
+                    message.Status = MessageStatus.SENT;
+                    message.CreateTime = message.ServerReceiveTime = world.Now();
+                    (message.SenderFirstName, message.SenderLastName, message.SenderUpdateTime) = (sender.Profile.Firstname, sender.Profile.Lastname, sender.UpdateTime);
+                    conversation.Messages.Add(message);
+                    conversation.Members[sender.Id].Delivered = conversation.Members[sender.Id].Viewed = message.Index;
+                }
+
+                conversation.UpdateTime = world.Now();
+                store.Add(conversation);
+            }
         }
 
         private static Conversations Store(Call call)
