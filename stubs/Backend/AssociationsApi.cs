@@ -172,7 +172,7 @@ namespace Backend
                     AnswerPoll = true, AnswerVoting = membership.Role == RoleInApartment.OWNER, CreateDiscussion = true, CreatePoll = true,
                     CreateVoting = user.Manager,
                 },
-                FinanceEnabled = association.Finance,
+                FinanceEnabled = association.Finance, DemoAssociation = association.Demo,
                 ApartmentGroups = new List<string> { association.GroupId, building.GroupId },
                 PersonalAccountNumber = apartment.Pan, Size = apartment.Size, LivingSize = apartment.LivingSize, HeatingSize = apartment.HeatingSize,
                 Empties = new Dictionary<string, EmptyInfo>(),
@@ -189,7 +189,7 @@ namespace Backend
                    Association = new Association
                    {
                        Id = home.Key.Id, Name = home.Key.Name, Type = home.Key.Type, Address = home.Key.Address, City = home.Key.City,
-                       LogoLink = home.Key.LogoLink, CoverLink = home.Key.CoverLink, Finance = home.Key.Finance, MeetingEnabled = home.Key.MeetingEnabled,
+                       LogoLink = home.Key.LogoLink, CoverLink = home.Key.CoverLink, Finance = home.Key.Finance, MeetingEnabled = home.Key.MeetingEnabled, Demo = home.Key.Demo,
                        BuildingsCount = home.Key.Buildings.Count, GroupIds = new List<string> { home.Key.GroupId },
                        AllowedVotingTypes = new List<VotingType> { VotingType.BY_COUNT },
                        PublicationTypesAllowedToCreate = new List<PublicationsType> { PublicationsType.DISCUSSION, PublicationsType.POLL },

@@ -148,9 +148,43 @@ namespace Backend
                 return null;
             });
 
-            server.Map("GET", ApiType.Users, DemoApiCommand.JoinDemo, _ => throw new ApiError(400, "demo_unavailable"));
-            server.Map("DELETE", ApiType.Users, DemoApiCommand.LeaveDemo, call => HideDemo(call));
+            server.Map("GET", ApiType.Users, DemoApiCommand.JoinDemo, JoinDemo);
+            server.Map("DELETE", ApiType.Users, DemoApiCommand.LeaveDemo, LeaveDemo);
             server.Map("DELETE", ApiType.Users, DemoApiCommand.HideDemo, call => HideDemo(call));
+        }
+
+        /// <summary>
+        /// The seed's demo association of the type asked for.
+        /// </summary>
+        private static SeedAssociation Demo(Call call) =>
+            call.World.Seed.Associations.FirstOrDefault(x => x.Demo && x.Type.ToString() == call.Arg(0)) ?? throw new ApiError(400, "demo_unavailable");
+
+        /// <summary>
+        /// The user owns the demo association's first flat, as one of its members.
+        /// </summary>
+        private static object JoinDemo(Call call)
+        {
+            var apartment = Demo(call).Apartments.First();
+            if (call.User.Memberships.All(x => x.ApartmentId != apartment.Id))
+            {
+                var membership = new Membership { Id = call.World.NewId("ua"), ApartmentId = apartment.Id, Role = RoleInApartment.OWNER, Status = ApartmentStatus.APPROVED };
+                call.User.Memberships.Add(membership);
+                AssociationsApi.FlatsChanged(call.World, call.User, "ApartmentAdded", AssociationsApi.UserApartmentOf(call.World, call.User, membership));
+            }
+
+            return new object();
+        }
+
+        private static object LeaveDemo(Call call)
+        {
+            var demo = Demo(call);
+            foreach (Membership membership in call.User.Memberships.Where(x => demo.Apartments.Any(a => a.Id == x.ApartmentId)).ToList())
+            {
+                call.User.Memberships.Remove(membership);
+                AssociationsApi.FlatsChanged(call.World, call.User, "ApartmentRemoved", AssociationsApi.UserApartmentOf(call.World, call.User, membership));
+            }
+
+            return null;
         }
 
         private static object HideDemo(Call call)

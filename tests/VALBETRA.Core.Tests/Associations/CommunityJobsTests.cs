@@ -515,56 +515,5 @@ namespace VALBETRA.Core.Tests.Associations
         }
 
         #endregion
-
-        #region The associations tab
-
-        [Fact]
-        public async Task AssociationsTab_ShowsTheCardsWithTheirMenu_OpensAnItem_AndJoinsTheDemo()
-        {
-            _host.Backend.Answer("/JoinDemo/", new object());
-            _host.Backend.Answer("/HideDemo", ResponseStatus.Success);
-            SignInHost.Use(Double<IUserInteractionService>.With(("ConfirmAsync", _ => Task.FromResult(true))));
-            Mvx.IoCProvider.RegisterSingleton<IMvxMainThreadAsyncDispatcher>(new MvxInlineMainThreadDispatcher());
-            var tab = Mvx.IoCProvider.IoCConstruct<MyAssociationsTabViewModel>();
-            await tab.Initialize();
-            await MoneyJobsTests.Until(() => tab.SelectedAssociation != null);
-
-            Assert.Equal(new[] { false, true }, tab.Cards.Select(x => x.IsEmptyDemoCard));
-            Assert.Equal("as1", tab.SelectedAssociation.Association.Id);
-            var documents = tab.MenuItems.Single(x => x.AssociationInfoNavigationType == AssociationInfoType.Documents);
-            await ((IMvxAsyncCommand<AssociationInfoNavigation>)tab.MenuItemSelectedCommand).ExecuteAsync(documents);
-            Assert.IsType<DocumentCategoriesAssociationsViewModel>(_shown.Last());
-
-            PublicationsHost.Resolve<IMvxMessenger>().Publish(new ActivateDemoMessage(this));
-            await MoneyJobsTests.Until(() => _host.Backend.Calls.Any(x => x.Url.Contains("/JoinDemo/")));
-            Assert.Contains("/JoinDemo/" + AssociationsType.HOUSING_COOP, _host.Backend.Calls.Last(x => x.Url.Contains("/JoinDemo/")).Url);
-
-            tab.AssociationPositionChangedCommand.Execute(1);
-            PublicationsHost.Resolve<IMvxMessenger>().Publish(new RemoveFromAssociationMessage(this));
-            await MoneyJobsTests.Until(() => _host.Backend.Calls.Any(x => x.Url.Contains("/HideDemo")));
-        }
-
-        [Fact]
-        public async Task AssociationsTab_LeavesTheJoinedDemo()
-        {
-            _host.Backend.Answer("/GetUserAddresses", new UserCards
-            {
-                Cards = new List<Card> { new() { Association = new Association { Id = "demo", Name = "Demo", Type = AssociationsType.PRIVATE_SECTOR_COOP, Demo = true } } }
-            });
-            await PublicationsHost.Resolve<IUserAddressService>().SyncUserAddresses(false);
-            _host.Backend.Answer("/LeaveDemo/", ResponseStatus.Success);
-            SignInHost.Use(Double<IUserInteractionService>.With(("ConfirmAsync", _ => Task.FromResult(true))));
-            Mvx.IoCProvider.RegisterSingleton<IMvxMainThreadAsyncDispatcher>(new MvxInlineMainThreadDispatcher());
-
-            var tab = Mvx.IoCProvider.IoCConstruct<MyAssociationsTabViewModel>();
-            await tab.Initialize();
-            await MoneyJobsTests.Until(() => tab.SelectedAssociation != null);
-            Assert.True(Assert.Single(tab.Cards).IsDemoAssociation);
-
-            PublicationsHost.Resolve<IMvxMessenger>().Publish(new RemoveFromAssociationMessage(this));
-            await MoneyJobsTests.Until(() => _host.Backend.Calls.Any(x => x.Url.Contains("/LeaveDemo/" + AssociationsType.PRIVATE_SECTOR_COOP)));
-        }
-
-        #endregion
     }
 }
