@@ -374,11 +374,17 @@ namespace Backend
             server.Map("GET", ApiType.Accrual, CountersApiCommand.GetCounterIndications, call =>
             {
                 var (counter, _) = FindCounter(call, call.Arg(0));
-                var period = DateTime.ParseExact(call.Arg(1) ?? throw new ApiError(400, "bad_request"), "yyyy-MM-dd", CultureInfo.InvariantCulture);
+                var period = Month(DateTime.ParseExact(call.Arg(1) ?? throw new ApiError(400, "bad_request"), "yyyy-MM-dd", CultureInfo.InvariantCulture));
                 var view = Json.Copy(counter);
-                view.Indication = History(call, counter).LastOrDefault(x => x.Period <= period) ?? new IndicationInfo
+                var last = History(call, counter).LastOrDefault(x => x.Period <= period);
+                // a month with no reading yet: its zones start where the last reading ended
+                view.Indication = last?.Period == period ? last : new IndicationInfo
                 {
-                    Period = period, AuthorType = CounterIndicationAuthorType.NO_INDICATION, Indications = new Dictionary<int, IndicationValue>(),
+                    Period = period, AuthorType = CounterIndicationAuthorType.NO_INDICATION,
+                    Indications = Enumerable.Range(1, Math.Max(counter.Zones, 1)).ToDictionary(x => x, x => new IndicationValue
+                    {
+                        Start = last?.Indications != null && last.Indications.TryGetValue(x, out var before) ? before.End : 0,
+                    }),
                 };
                 return view;
             });
@@ -401,11 +407,14 @@ namespace Backend
             {
                 var (counter, _) = FindCounter(call, call.Arg(0));
                 var indication = call.Read<IndicationInfo>() ?? throw new ApiError(400, "bad_request");
+                indication.Period = Month(indication.Period);
                 var history = History(call, counter);
                 var previous = history.LastOrDefault(x => x.Period < indication.Period);
+                var replaced = history.FirstOrDefault(x => x.Period == indication.Period);
                 foreach (var (zone, value) in indication.Indications ?? new Dictionary<int, IndicationValue>())
                 {
-                    value.Start = previous?.Indications != null && previous.Indications.TryGetValue(zone, out var before) ? before.End : value.Start;
+                    value.Start = previous?.Indications != null && previous.Indications.TryGetValue(zone, out var before) ? before.End
+                        : replaced?.Indications != null && replaced.Indications.TryGetValue(zone, out var initial) ? initial.Start : value.Start;
                     if (value.End < value.Start)
                         throw new ApiError(400, "indication_less_than_previous");
                     value.Consumed = value.End - value.Start;
@@ -432,6 +441,9 @@ namespace Backend
                 var counter = call.Read<Counter>() ?? throw new ApiError(400, "bad_request");
                 counter.Id = call.World.NewId("counter");
                 counter.Owner = CounterOwnerType.USER;
+                counter.InitialIndicationPeriod = Month(counter.Indication?.Period ?? DateTime.Today);
+                if (counter.Indication != null)
+                    counter.Indication.Period = counter.InitialIndicationPeriod;
                 (apartment.Counters.Counters ??= new List<Counter>()).Add(counter);
                 return counter;
             });
@@ -462,6 +474,11 @@ namespace Backend
 
             throw ApiError.NotFound;
         }
+
+        /// <summary>
+        /// Readings are kept by month.
+        /// </summary>
+        private static DateTime Month(DateTime date) => new DateTime(date.Year, date.Month, 1);
 
         /// <summary>
         /// The readings of a counter by period, starting from the one the seed gives.

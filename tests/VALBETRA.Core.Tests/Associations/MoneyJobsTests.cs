@@ -50,15 +50,6 @@ namespace VALBETRA.Core.Tests.Associations
     [Collection(PublicationsHost.Collection)]
     public class MoneyJobsTests : IMvxViewPresenter
     {
-        private static readonly Dictionary<UtilityType, ResourceSettings> Settings = new()
-        {
-            [UtilityType.GAS] = new ResourceSettings
-            {
-                ResourceName = "Gas", SetIndicationType = SetIndicationType.SAME_PRIORITY, CounterPrecision = 2,
-                Units = new List<ResourceUnit> { new() { Unit = "M3", Name = "m3" } }
-            }
-        };
-
         private readonly PublicationsHost _host = new PublicationsHost();
         private readonly List<IMvxViewModel> _shown = new();
         private Func<IMvxViewModel, Task> _onShow = _ => Task.CompletedTask;
@@ -123,17 +114,6 @@ namespace VALBETRA.Core.Tests.Associations
 
         private static ApartmentParameter Apartment1 => new() { IsActiveApartment = true, ApartmentId = "ap1", AssociationId = "as1", BuildingId = "b1" };
 
-        private static Counter GasCounter() => new()
-        {
-            Id = "c1", Number = "42", Owner = CounterOwnerType.USER, Type = UtilityType.GAS, Zones = 1,
-            InitialIndicationPeriod = new DateTime(DateTime.Today.Year - 1, 1, 1), Unit = Settings[UtilityType.GAS].Units[0],
-            Indication = new IndicationInfo
-            {
-                Period = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1),
-                Indications = new Dictionary<int, IndicationValue> { [1] = new() { Start = 10, End = 10 } }
-            }
-        };
-
         private static Bill TwoApartments() => new()
         {
             Total = -65, ReceiptName = "r",
@@ -143,42 +123,6 @@ namespace VALBETRA.Core.Tests.Associations
                 new() { Id = "ap2", Name = "2", Amount = -25, TypeDetails = new List<BillTypeDetail> { Type(UtilityType.HEATING, -25, Flow("h", -25)) } }
             }
         };
-
-        [Fact]
-        public async Task Counters_ListOpenAndSendAReading()
-        {
-            var counter = GasCounter();
-            _host.Backend.Answer("/GetCounters/", new CountersResponse { Settings = Settings, Counters = new List<Counter> { counter } });
-            _host.Backend.Answer("/GetCounterIndications/", counter);
-            _host.Backend.Answer("/GetCounterConsumption/", new CounterConsumption { Consumption = new List<IndicationInfo> { counter.Indication } });
-            _host.Backend.Answer("/SetCounterIndications/", counter);
-
-            var list = Build<CountersViewModel>(Apartment1);
-            await list.ReloadCommand.ExecuteAsync();
-            await list.SelectionChangedCommand.ExecuteAsync(Assert.Single(list.ManagedItemsSource));
-
-            var open = Shown<OpenCounterViewModel>();
-            open.Indications[0].CurrentValue = "15,5";
-            await Run(open.SendIndicationsCommand);
-
-            Assert.Equal(15.5, ((IndicationInfo)Sent("SetCounterIndications/c1")).Indications[1].End);
-        }
-
-        [Fact]
-        public async Task Counters_AddACounterOfAChosenResourceType()
-        {
-            _onShow = vm => vm is SelectResourceTypeViewModel types ? types.SelectionChangedCommand.ExecuteAsync(types.ItemsSource[0]) : Task.CompletedTask;
-            _host.Backend.Answer("/AddCounter/", GasCounter());
-
-            var add = Build<AddCounterViewModel>(new AddEditCounterParameter { OperationType = OperationType.Create, ApartmentId = "ap1", Settings = Settings });
-            await Run(add.SelectResourceTypeCommand);
-            add.CounterNumber = "77";
-            add.Zones[0].CurrentValue = "3";
-            await Run(add.SaveCommand);
-
-            var posted = (Counter)Sent("AddCounter/ap1");
-            Assert.Equal((UtilityType.GAS, "77", 3.0), (posted.Type, posted.Number, posted.Indication.Indications[1].Start));
-        }
 
         [Fact]
         public async Task Utilities_ApartmentsBillThenItsOperationsAndTheirDetails()
@@ -241,19 +185,6 @@ namespace VALBETRA.Core.Tests.Associations
             await Run(several.PayMultipleCommand);
             Assert.Equal(new[] { "ap1" }, ((Bill)Sent("PerformPayment/as1")).Apartments.Select(x => x.Id));
             Assert.Equal(3, _shown.OfType<LiqPayWebViewModel>().Count());
-        }
-
-        [Fact]
-        public async Task Tariff_ListsTheServicesAndOpensOne()
-        {
-            _host.Backend.Answer("/GetApartmentTariff/", new Tariff { TariffPricePerApartment = 310, Services = new List<Service> { new() { ServiceId = "s1", ServiceName = "Cleaning", Price = 2.5, ServiceUnit = ServiceUnit.PER_SQUARE } } });
-
-            var tariff = Build<TariffViewModel>(Apartment1);
-            await tariff.ReloadCommand.ExecuteAsync();
-            Assert.Equal(310, tariff.TariffPricePerApartment);
-            await tariff.SelectionChangedCommand.ExecuteAsync(tariff.ItemsSource[0]);
-
-            Assert.Equal("Cleaning", Shown<DetailedServiceInfoViewModel>().ServiceName);
         }
 
         [Fact]

@@ -43,6 +43,51 @@ namespace VALBETRA.Droid.Tests.Jobs
             Assert.NotNull(screen.Find("activate_demo"));
         }
 
+        [Fact]
+        public void A_counter_is_added_to_the_flat_opened_and_its_reading_submitted()
+        {
+            using var host = JobHost.SignedIn();
+            var screen = host.Screen;
+            screen.Touch("tap refresh");
+            screen.Touch("item association_menu 5");
+            Assert.Empty(Texts("tvCounterName"));
+
+            screen.Touch("tap btnAddCounter");
+            screen.Touch("tap tvResourceType");
+            screen.Touch("item rvResourceTypes 0");
+            screen.Touch("type etCounterNumber HW-0011");
+            screen.Touch("type etZoneValue 10.5");
+            Assert.Equal(new[] { "cubic metre" }, Texts("tvUnit"));
+            screen.Touch("tap btnSave");
+            Assert.Equal(new[] { "Hot water" }, Texts("tvCounterName"));
+
+            screen.Touch("item rvCounters 0");
+            Assert.Equal(new[] { "10.5" }, Texts("tvStartValue"));
+            screen.Touch("type etCurrentValue 12.75");
+            screen.Touch("tap btnSendIndications");
+            screen.Touch("tap Button1");
+            screen.Touch("back");
+
+            // The list reads the counter again from the backend: the reading it keeps, and what was used since the first one.
+            Assert.Equal(new[] { "12.75" }, Texts("etCurrentValue"));
+            Assert.Equal(new[] { "Consumed: 2.25 cubic metre" }, Texts("tvConsumed"));
+        }
+
+        [Fact]
+        public void The_tariff_of_the_flat_lists_its_services_and_opens_one()
+        {
+            using var host = JobHost.SignedIn();
+            host.Screen.Touch("tap refresh");
+            host.Screen.Touch("item association_menu 4");
+            Assert.EndsWith("Sadova street, 12, 1", Texts("tvApartmentTitle").Single());
+            Assert.StartsWith("412.5 ", Texts("tvTariffPrice").Single());
+            Assert.Equal(new[] { "Maintenance" }, Texts("tvServiceName"));
+
+            host.Screen.Touch("item rvServices 0");
+            Assert.Equal(new[] { "House maintenance" }, Texts("tvAssociationServiceDescription"));
+            Assert.StartsWith("7.5 ", Texts("tvServicePrice").Single());
+        }
+
         /// <summary>The shown views with this id name, in the screen's order.</summary>
         private static IEnumerable<View> Shown(string id, View view = null)
         {
