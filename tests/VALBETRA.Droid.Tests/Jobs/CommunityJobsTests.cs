@@ -1,0 +1,103 @@
+using System.Collections.Generic;
+using System.Linq;
+using Android.App;
+using Android.Views;
+using Android.Widget;
+using AndroidX.ViewPager.Widget;
+using Start;
+using Xunit;
+
+namespace VALBETRA.Droid.Tests.Jobs
+{
+    /// <summary>
+    /// The jobs of the association tab and the screens its menu opens, from the start, as the seeded neighbour.
+    /// </summary>
+    public class CommunityJobsTests
+    {
+        [Fact]
+        public void The_association_tab_shows_the_cards_the_house_information_the_governing_body_and_the_info_desk_and_joins_and_leaves_the_demo()
+        {
+            using var host = JobHost.SignedIn();
+            var screen = host.Screen;
+            screen.Touch("tap refresh");
+            Assert.Equal(new[] { "OSBB Sadova 12", "" }, Texts("association_name"));
+
+            screen.Touch("tap association_name");
+            Assert.Equal(new[] { "1978", "5" }, Texts("tvCharacteristicValue"));
+            screen.Touch("back");
+            screen.Touch("item association_menu 1");
+            Assert.Equal(new[] { "Olena Kovalenko" }, Texts("tvPositionFullName"));
+            screen.Touch("back");
+            screen.Touch("item association_menu 3");
+            Assert.Equal(new[] { "Emergency service", "Board office" }, Texts("tvInfoDeskName"));
+            screen.Touch("back");
+
+            // The demo: the backend adds the neighbour to its demo house, and the app reads the cards again.
+            screen.Touch("tap activate_demo");
+            Assert.Equal(new[] { "OSBB Sadova 12", "Demo housing association" }, Texts("association_name"));
+            ((ViewPager)screen.Find("association_cards")).CurrentItem = 1;
+            Shown("remove_card").Last().PerformClick();
+            screen.Pump();
+            screen.Touch("tap Button1");
+            Assert.Equal(new[] { "OSBB Sadova 12", "" }, Texts("association_name"));
+            Assert.NotNull(screen.Find("activate_demo"));
+        }
+
+        [Fact]
+        public void A_counter_is_added_to_the_flat_opened_and_its_reading_submitted()
+        {
+            using var host = JobHost.SignedIn();
+            var screen = host.Screen;
+            screen.Touch("tap refresh");
+            screen.Touch("item association_menu 5");
+            Assert.Empty(Texts("tvCounterName"));
+
+            screen.Touch("tap btnAddCounter");
+            screen.Touch("tap tvResourceType");
+            screen.Touch("item rvResourceTypes 0");
+            screen.Touch("type etCounterNumber HW-0011");
+            screen.Touch("type etZoneValue 10.5");
+            Assert.Equal(new[] { "cubic metre" }, Texts("tvUnit"));
+            screen.Touch("tap btnSave");
+            Assert.Equal(new[] { "Hot water" }, Texts("tvCounterName"));
+
+            screen.Touch("item rvCounters 0");
+            Assert.Equal(new[] { "10.5" }, Texts("tvStartValue"));
+            screen.Touch("type etCurrentValue 12.75");
+            screen.Touch("tap btnSendIndications");
+            screen.Touch("tap Button1");
+            screen.Touch("back");
+
+            // The list reads the counter again from the backend: the reading it keeps, and what was used since the first one.
+            Assert.Equal(new[] { "12.75" }, Texts("etCurrentValue"));
+            Assert.Equal(new[] { "Consumed: 2.25 cubic metre" }, Texts("tvConsumed"));
+        }
+
+        [Fact]
+        public void The_tariff_of_the_flat_lists_its_services_and_opens_one()
+        {
+            using var host = JobHost.SignedIn();
+            host.Screen.Touch("tap refresh");
+            host.Screen.Touch("item association_menu 4");
+            Assert.EndsWith("Sadova street, 12, 1", Texts("tvApartmentTitle").Single());
+            Assert.StartsWith("412.5 ", Texts("tvTariffPrice").Single());
+            Assert.Equal(new[] { "Maintenance" }, Texts("tvServiceName"));
+
+            host.Screen.Touch("item rvServices 0");
+            Assert.Equal(new[] { "House maintenance" }, Texts("tvAssociationServiceDescription"));
+            Assert.StartsWith("7.5 ", Texts("tvServicePrice").Single());
+        }
+
+        /// <summary>The shown views with this id name, in the screen's order.</summary>
+        private static IEnumerable<View> Shown(string id, View view = null)
+        {
+            view ??= ActivityThread.Screen;
+            if (view.Visibility == ViewStates.Gone) yield break;
+            if (view.Id > 0 && Android.Content.Res.Resources.App.GetResourceEntryName(view.Id) == id) yield return view;
+            for (var i = 0; i < ((view as ViewGroup)?.ChildCount ?? 0); i++)
+                foreach (var child in Shown(id, ((ViewGroup)view).GetChildAt(i))) yield return child;
+        }
+
+        private static string[] Texts(string id) => Shown(id).Select(x => ((TextView)x).Text ?? string.Empty).ToArray();
+    }
+}
