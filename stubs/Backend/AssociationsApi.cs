@@ -496,14 +496,14 @@ namespace Backend
             {
                 var association = Member(call, call.Arg(0));
                 var bill = call.Read<Bill>() ?? throw new ApiError(400, "bad_request");
-                var apartments = (bill.Apartments ?? new List<BillApartment>()).Where(x => x.Amount > 0).ToList();
+                var apartments = (bill.Apartments ?? new List<BillApartment>()).Where(x => Paid(x) > 0).ToList();
                 if (apartments.Count == 0 || apartments.Any(x => call.World.ApprovedApartments(call.User).All(a => a.Apartment.Id != x.Id)))
                     throw new ApiError(400, "payment_amount_invalid");
 
                 string orderId = call.World.NewId("order");
                 call.World.State<Dictionary<string, PaymentOrder>>("orders")[orderId] = new PaymentOrder
                 {
-                    AssociationId = association.Id, Amount = apartments.Sum(x => x.Amount), Apartments = apartments.Select(x => x.Id).ToList(),
+                    AssociationId = association.Id, Amount = apartments.Sum(Paid), Apartments = apartments.Select(x => x.Id).ToList(),
                 };
                 return new PerformPaymentResponse { Link = $"{call.World.BaseUri}/pay/{orderId}" };
             });
@@ -543,6 +543,12 @@ namespace Backend
             });
         }
 
+        /// <summary>
+        /// What the app pays for a flat: the amounts of the utilities it chose, or of their flow items.
+        /// </summary>
+        private static double Paid(BillApartment apartment) =>
+            apartment.TypeDetails?.Sum(x => x.FlowItemDetails?.Sum(f => f.Amount) ?? x.Amount) ?? 0;
+
         private static SeedOperation Operation(Call call) =>
             Own(call, call.Arg(0)).Apartment.Operations.FirstOrDefault(x => x.Id == call.Arg(1)) ?? throw ApiError.NotFound;
 
@@ -568,6 +574,9 @@ namespace Backend
             return debt;
         }
 
+        /// <summary>
+        /// The bill of the user's flats in the association: what is owed stands negative, as the app reads it.
+        /// </summary>
         private static Bill BillOf(Call call, string associationId)
         {
             var association = Member(call, associationId);
@@ -580,13 +589,13 @@ namespace Backend
                 return new BillApartment
                 {
                     Id = home.Apartment.Id, Name = $"{home.Association.Street}, {home.Building.Number}, {home.Apartment.Number}",
-                    Pan = home.Apartment.Pan, Amount = Math.Max(0, Math.Round(debt.Values.Sum(), 2)), PrintPaperReceipt = home.Apartment.PrintPaperReceipt,
+                    Pan = home.Apartment.Pan, Amount = Math.Min(0, -Math.Round(debt.Values.Sum(), 2)), PrintPaperReceipt = home.Apartment.PrintPaperReceipt,
                     TypeDetails = debt.Select(x => new BillTypeDetail
                     {
-                        Type = x.Key, Name = x.Key.ToString(), Amount = x.Value,
+                        Type = x.Key, Name = x.Key.ToString(), Amount = -x.Value,
                         CountersPresent = home.Apartment.Counters?.Counters?.Any(c => c.Type == x.Key) == true,
                         PaymentSystems = new List<PaymentSystemType> { PaymentSystemType.LIQPAY },
-                        FlowItemDetails = FlowItems(new Dictionary<UtilityType, double> { [x.Key] = x.Value }),
+                        FlowItemDetails = FlowItems(new Dictionary<UtilityType, double> { [x.Key] = -x.Value }),
                     }).ToList(),
                 };
             }).ToList();

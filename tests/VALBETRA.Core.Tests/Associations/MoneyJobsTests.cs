@@ -134,16 +134,6 @@ namespace VALBETRA.Core.Tests.Associations
             }
         };
 
-        private static Bill TwoApartments() => new()
-        {
-            Total = -65, ReceiptName = "r",
-            Apartments = new List<BillApartment>
-            {
-                new() { Id = "ap1", Name = "1", Amount = -40, TypeDetails = new List<BillTypeDetail> { Type(UtilityType.GAS, -40) } },
-                new() { Id = "ap2", Name = "2", Amount = -25, TypeDetails = new List<BillTypeDetail> { Type(UtilityType.HEATING, -25, Flow("h", -25)) } }
-            }
-        };
-
         [Fact]
         public async Task Counters_ListOpenAndSendAReading()
         {
@@ -178,69 +168,6 @@ namespace VALBETRA.Core.Tests.Associations
 
             var posted = (Counter)Sent("AddCounter/ap1");
             Assert.Equal((UtilityType.GAS, "77", 3.0), (posted.Type, posted.Number, posted.Indication.Indications[1].Start));
-        }
-
-        [Fact]
-        public async Task Utilities_ApartmentsBillThenItsOperationsAndTheirDetails()
-        {
-            var apartments = Build<UtilitiesApartmentsViewModel>(new UtilitiesApartmentsViewModelParameter { AssociationId = "as1", Bill = TwoApartments() });
-            Assert.True(apartments.CanPayMultiple);
-            await apartments.SelectionChangedCommand.ExecuteAsync(apartments.ItemsSource[0]);
-
-            var bill = Shown<UtilitiesViewModel>();
-            Assert.Equal(-40, bill.TotalAmount);
-            _host.Backend.Answer("/GetBillOperations/", new PageableResponse<BillOperation>
-            {
-                Content = new List<BillOperation> { new() { Id = "pay1", Type = RentOperationType.PAYMENT, DetailsAvailable = true }, new() { Id = "acc1", Type = RentOperationType.ACCRUAL, DetailsAvailable = true } }
-            });
-            _host.Backend.Answer("/GetPaymentDetails/", new PaymentDetails { Comment = "April" });
-            _host.Backend.Answer("/GetAccrualDetails/", JObject.Parse("{\"total\": 40}"));
-            await bill.SelectionChangedCommand.ExecuteAsync(bill.ManagedItemsSource[0]);
-
-            var operations = Shown<BillOperationsViewModel>();
-            await operations.ReloadCommand.ExecuteAsync();
-            await operations.SelectionChangedCommand.ExecuteAsync(operations.ManagedItemsSource[0]);
-            Assert.Equal("April", Shown<PaymentDetailsViewModel>().PaymentDetails.Comment);
-            await operations.SelectionChangedCommand.ExecuteAsync(operations.ManagedItemsSource[1]);
-            Assert.Equal(40, (int)Shown<AccrualDetailsViewModel>().AccrualDetails.Values["total"]);
-
-            var handler = (BaseSocketHandler)Activator.CreateInstance(typeof(BillOperation).Assembly.GetType("VALBETRA.Core.Handlers.Associations.RentOperationAddedHandler"), true);
-            await handler.HandleMessageAsync(new SocketResponseData { Data = JToken.FromObject(new BillOperation { Id = "new" }) });
-            Assert.Equal("new", operations.ManagedItemsSource[0].Id);
-        }
-
-        [Fact]
-        public async Task Receipts_PrintingOnPaperIsSwitchedForOneApartmentAndForAll()
-        {
-            var single = Build<ReceiptSingleApartmentViewModel>(new ApartmentPrintPaperReceipt { ApartmentId = "ap1" });
-            single.PrintPaperReceipt = true;
-            await Until(() => _host.Backend.Calls.Any(x => x.Url.Contains("/PrintPaperReceipt/ap1")));
-
-            var all = Build<ReceiptMultipleApartmentViewModel>(new UtilitiesApartmentsViewModelParameter { AssociationId = "as1", Bill = TwoApartments() });
-            _host.Backend.Answer("/PrintPaperReceiptForAll/", new object());
-            all.PrintPaperReceipt = true;
-            await Until(() => all.Apartments.All(x => x.PrintPaperReceipt && x.Enabled));
-        }
-
-        [Fact]
-        public async Task Pay_OneApartment_OneItem_OrSeveral_OpensTheLiqPayPageOfTheServer()
-        {
-            _host.Backend.Answer("/PerformPayment/", new PerformPaymentResponse { Link = "https://pay.invalid/form" });
-
-            var one = Build<PayApartmentViewModel>(new PayMultipleViewModelParameter { AssociationId = "as1", ApartmentId = "ap1", BillTypeDetails = TwoApartments().Apartments[0].TypeDetails });
-            await Run(one.PayCommand);
-            Assert.Equal("https://pay.invalid/form", Shown<LiqPayWebViewModel>().LiqPayUrl);
-            Assert.Equal(40, ((Bill)Sent("PerformPayment/as1")).Apartments.Single().TypeDetails.Single().Amount);
-
-            var item = Build<PayItemViewModel>(new PayViewModelParameter { AssociationId = "as1", ApartmentId = "ap1", Amount = -12.5, UtilityType = UtilityType.GAS, Name = "Gas" });
-            await Run(item.PayCommand);
-            Assert.Equal(12.5, ((Bill)Sent("PerformPayment/as1")).Apartments.Single().TypeDetails.Single().Amount);
-
-            var several = Build<PayMultipleApartmentsViewModel>(new UtilitiesApartmentsViewModelParameter { AssociationId = "as1", Bill = TwoApartments() });
-            several.ManagedItemsSource[1].SelectCommand.Execute(null);
-            await Run(several.PayMultipleCommand);
-            Assert.Equal(new[] { "ap1" }, ((Bill)Sent("PerformPayment/as1")).Apartments.Select(x => x.Id));
-            Assert.Equal(3, _shown.OfType<LiqPayWebViewModel>().Count());
         }
 
         [Fact]

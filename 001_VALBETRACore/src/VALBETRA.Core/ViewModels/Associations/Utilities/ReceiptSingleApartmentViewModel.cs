@@ -84,7 +84,7 @@ namespace VALBETRA.Core.ViewModels.Associations.Utilities
                     _apartmentId);
                 
             var result = await _downloadFileService.TryCheckFileAndDownload(apiGetFileUrl,
-                $"{_apartmentId}{DateConvertor.DateTimeInUtcMilliseconds(DateTime.Now)}");
+                $"{_apartmentId}{DateConvertor.DateTimeInUtcMilliseconds(DateTime.Now)}", isPrivateFile: true);
                 
             if (!result.OperationSucceeded)
             {
