@@ -657,10 +657,13 @@ namespace Backend
                        ApartmentName = x.Apartment.Number, ApartmentSection = x.Apartment.Section, Debt = Math.Round(x.Debt.Values.Sum(), 2),
                        Debts = x.Debt.Where(d => d.Value > 0).Select(d => new DebtItem { UtilityType = d.Key, Name = d.Key.ToString(), Debt = d.Value }).ToList(),
                    });
-                debtors = call.Arg(1)?.Contains("NAME") == true ? debtors.OrderBy(x => x.ApartmentName) : debtors.OrderByDescending(x => x.Debt);
+                debtors = call.Arg(1) == "APARTMENT" ? debtors.OrderBy(x => x.ApartmentName)
+                    : call.Arg(1) == "DEBT_ASC" ? debtors.OrderBy(x => x.Debt) : debtors.OrderByDescending(x => x.Debt);
                 return World.Page(debtors, call.Int(3, 0), call.Int(4, 20));
             });
-            server.Map("GET", ApiType.Accounting, FinancesApiCommand.GetTransactionDetails, _ => throw new ApiError(404, "finances_empty"));
+            server.Map("GET", ApiType.Accounting, FinancesApiCommand.GetTransactionDetails, call =>
+                call.World.ApprovedApartments(call.User).Select(x => x.Association).Distinct().SelectMany(x => x.Transactions)
+                   .FirstOrDefault(x => x.Item.Id == call.Arg(0) && x.FlowItemId == call.Arg(1))?.Details ?? throw new ApiError(404, "finances_empty"));
             server.Map("GET", ApiType.Accounting, FinancesApiCommand.GetTransactionDetailsByTaxSalary, _ => throw new ApiError(404, "finances_empty"));
         }
 
@@ -671,14 +674,15 @@ namespace Backend
         }
 
         /// <summary>
-        /// The transactions of one flow item: the stand-in keeps only the item's total, so the list is empty.
+        /// The transactions of one flow item that the association keeps, a page of them, and the item's total.
         /// </summary>
         private static object ByFlowItem(Call call, List<DetailReportItem> items)
         {
             var item = items.FirstOrDefault(x => x.FlowItemId == call.Arg(1)) ?? throw ApiError.NotFound;
+            var page = World.Page(Finances(call).Transactions.Where(x => x.FlowItemId == item.FlowItemId).Select(x => x.Item), call.Int(3, 0), call.Int(4, 20));
             return new DetailedReportPageableResponse
             {
-                Content = new List<DetailedReportByFlowsItems>(), TotalElements = 0, TotalPages = 0, Last = true, TotalAmount = item.Amount,
+                Content = page.Content, TotalElements = page.TotalElements, TotalPages = page.TotalPages, Last = page.Last, TotalAmount = item.Amount,
             };
         }
 

@@ -205,42 +205,5 @@ namespace VALBETRA.Core.Tests.Associations
             await Run(invite.AddUserCommand);
             Assert.NotNull(Sent("InviteUser"));
         }
-
-        [Fact]
-        public async Task Finance_BuildingReportAccountsDebtorsPaymentsAndATransaction()
-        {
-            _host.Backend.Answer("/GetCommonReport/", new FinancesReport
-            {
-                Balance = 1000, Income = 300, Expense = 200, Debt = 55, IncomeDetailsAvailable = true, DebtDetailsAvailable = true,
-                MoneyAccountDetails = new List<AccountDetail> { new() { Name = "Main", Amount = 900 }, new() { Name = "Cash", Amount = 100 } }
-            });
-            var association = PublicationsHost.Resolve<IUserAddressService>().GetAssociation("as1");
-            var buildings = Build<FinancesSelectBuildingViewModel>(new FinancesViewModelParameter
-            {
-                Association = association, Report = new FinancesReport { AvailableBuildings = new List<IdNameObject> { new() { Id = "b1", Name = "Building 1" } } }
-            });
-            await buildings.SelectionChangedCommand.ExecuteAsync(buildings.ItemsSource[0]);
-
-            var finance = Shown<FinanceAssociationViewModel>();
-            await Until(() => finance.IsLoaded);
-            Assert.Contains(_host.Backend.Calls, x => x.Url.Contains("/GetCommonReport/as1/b1"));
-            Assert.Equal((300.0, 200.0, 55.0), (finance.CreditAmount, finance.DebitAmount, finance.CurrentDebtorsAmount));
-            await Run(finance.OpenAccountDetailsCommand);
-            Assert.Equal(2, Shown<AccountDetailsViewModel>().AccountDetails.Count);
-
-            _host.Backend.Answer("/GetDebtorsList/", new PageableResponse<Debtor> { Content = new List<Debtor> { new() { ApartmentName = "12", Debt = 55, Debts = new List<DebtItem> { new() { Name = "Gas", Debt = 55 } } } } });
-            await Run(finance.ShowDebtorsListCommand);
-            var debtors = Shown<DebtorsListViewModel>();
-            await Until(() => debtors.ManagedItemsSource?.Count == 1);
-            await debtors.SelectionChangedCommand.ExecuteAsync(debtors.ManagedItemsSource[0]);
-            Assert.Equal("Gas", Shown<DebtorDetailsViewModel>().DebtItems.Single().ResourceName);
-
-            _host.Backend.Answer("/GetIncomeReportByFlowsItems/", new DetailedReportPageableResponse { TotalAmount = 300, Content = new List<DetailedReportByFlowsItems> { new() { Id = "t1", Amount = 300, DetailsAvailable = true } } });
-            _host.Backend.Answer("/GetTransactionDetails/", new TransactionDetails { CompanyName = "Water Ltd" });
-            var payments = Build<DetailedReportPaymentsViewModel>(new DetailReportByFlowItemParameter { AssociationId = "as1", FlowItemId = "f1", PaymentDirection = PaymentDirection.CREDIT, FinancialReportPeriod = new FinancialReportPeriodPOCO() });
-            await payments.ReloadCommand.ExecuteAsync();
-            await payments.SelectionChangedCommand.ExecuteAsync(payments.ItemsSource[0]);
-            Assert.Equal("Water Ltd", Shown<TransactionDetailsViewModel>().TransactionDetails.CompanyName);
-        }
     }
 }

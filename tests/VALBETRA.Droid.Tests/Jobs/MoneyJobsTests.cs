@@ -66,5 +66,31 @@ namespace VALBETRA.Droid.Tests.Jobs
             Assert.Contains("200.00 UAH for apt-1", order);
             Assert.Contains("not paid", order);
         }
+
+        [Fact]
+        public void Finance_shows_the_report_its_accounts_the_debtors_by_flat_and_a_transaction_of_an_income_item()
+        {
+            using var host = OpenMenu(7);
+            Assert.Equal("1 253,25", Text(host, "tvCurrentDebtorsAmount"));
+            host.Screen.Touch("tap btnAccountDetails");
+            Assert.Contains("tvAccountName TextView \"Repair fund\"", host.Screen.Print());
+            host.Screen.Touch("back");
+
+            host.Screen.Touch("tap tvCurrentDebtorsAmount");
+            Assert.Equal("1", Text(host, "tvDebtorApartmentName"));
+            host.Screen.Touch("tap btnSortByDebtDesc");
+            Assert.Equal("5", Text(host, "tvDebtorApartmentName"));
+            host.Screen.Touch("item rvDebtors 0");
+            Assert.Contains("tvResourceName TextView \"COLD_WATER\"", host.Screen.Print());
+            host.Screen.Touch("back");
+            host.Screen.Touch("back");
+
+            host.Screen.Touch("tap tvCreditAmount");
+            host.Screen.Touch("item rvArticles 0");
+            Assert.Equal("Flat 1", Text(host, "tvPaymentTitle"));
+            host.Screen.Touch("item rvPayments 0");
+            Assert.Equal("Olena Kovalenko", Text(host, "tvCompanyName"));
+            Assert.Equal("Maintenance", Text(host, "tvItemName"));
+        }
     }
 }
