@@ -513,14 +513,14 @@ namespace Backend
             {
                 var association = Member(call, call.Arg(0));
                 var bill = call.Read<Bill>() ?? throw new ApiError(400, "bad_request");
-                var apartments = (bill.Apartments ?? new List<BillApartment>()).Where(x => x.Amount > 0).ToList();
+                var apartments = (bill.Apartments ?? new List<BillApartment>()).Where(x => Paid(x) > 0).ToList();
                 if (apartments.Count == 0 || apartments.Any(x => call.World.ApprovedApartments(call.User).All(a => a.Apartment.Id != x.Id)))
                     throw new ApiError(400, "payment_amount_invalid");
 
                 string orderId = call.World.NewId("order");
                 call.World.State<Dictionary<string, PaymentOrder>>("orders")[orderId] = new PaymentOrder
                 {
-                    AssociationId = association.Id, Amount = apartments.Sum(x => x.Amount), Apartments = apartments.Select(x => x.Id).ToList(),
+                    AssociationId = association.Id, Amount = apartments.Sum(Paid), Apartments = apartments.Select(x => x.Id).ToList(),
                 };
                 return new PerformPaymentResponse { Link = $"{call.World.BaseUri}/pay/{orderId}" };
             });
@@ -560,6 +560,12 @@ namespace Backend
             });
         }
 
+        /// <summary>
+        /// What the app pays for a flat: the amounts of the utilities it chose, or of their flow items.
+        /// </summary>
+        private static double Paid(BillApartment apartment) =>
+            apartment.TypeDetails?.Sum(x => x.FlowItemDetails?.Sum(f => f.Amount) ?? x.Amount) ?? 0;
+
         private static SeedOperation Operation(Call call) =>
             Own(call, call.Arg(0)).Apartment.Operations.FirstOrDefault(x => x.Id == call.Arg(1)) ?? throw ApiError.NotFound;
 
@@ -585,6 +591,9 @@ namespace Backend
             return debt;
         }
 
+        /// <summary>
+        /// The bill of the user's flats in the association: what is owed stands negative, as the app reads it.
+        /// </summary>
         private static Bill BillOf(Call call, string associationId)
         {
             var association = Member(call, associationId);
@@ -597,13 +606,13 @@ namespace Backend
                 return new BillApartment
                 {
                     Id = home.Apartment.Id, Name = $"{home.Association.Street}, {home.Building.Number}, {home.Apartment.Number}",
-                    Pan = home.Apartment.Pan, Amount = Math.Max(0, Math.Round(debt.Values.Sum(), 2)), PrintPaperReceipt = home.Apartment.PrintPaperReceipt,
+                    Pan = home.Apartment.Pan, Amount = Math.Min(0, -Math.Round(debt.Values.Sum(), 2)), PrintPaperReceipt = home.Apartment.PrintPaperReceipt,
                     TypeDetails = debt.Select(x => new BillTypeDetail
                     {
-                        Type = x.Key, Name = x.Key.ToString(), Amount = x.Value,
+                        Type = x.Key, Name = x.Key.ToString(), Amount = -x.Value,
                         CountersPresent = home.Apartment.Counters?.Counters?.Any(c => c.Type == x.Key) == true,
                         PaymentSystems = new List<PaymentSystemType> { PaymentSystemType.LIQPAY },
-                        FlowItemDetails = FlowItems(new Dictionary<UtilityType, double> { [x.Key] = x.Value }),
+                        FlowItemDetails = FlowItems(new Dictionary<UtilityType, double> { [x.Key] = -x.Value }),
                     }).ToList(),
                 };
             }).ToList();
@@ -665,10 +674,13 @@ namespace Backend
                        ApartmentName = x.Apartment.Number, ApartmentSection = x.Apartment.Section, Debt = Math.Round(x.Debt.Values.Sum(), 2),
                        Debts = x.Debt.Where(d => d.Value > 0).Select(d => new DebtItem { UtilityType = d.Key, Name = d.Key.ToString(), Debt = d.Value }).ToList(),
                    });
-                debtors = call.Arg(1)?.Contains("NAME") == true ? debtors.OrderBy(x => x.ApartmentName) : debtors.OrderByDescending(x => x.Debt);
+                debtors = call.Arg(1) == "APARTMENT" ? debtors.OrderBy(x => x.ApartmentName)
+                    : call.Arg(1) == "DEBT_ASC" ? debtors.OrderBy(x => x.Debt) : debtors.OrderByDescending(x => x.Debt);
                 return World.Page(debtors, call.Int(3, 0), call.Int(4, 20));
             });
-            server.Map("GET", ApiType.Accounting, FinancesApiCommand.GetTransactionDetails, _ => throw new ApiError(404, "finances_empty"));
+            server.Map("GET", ApiType.Accounting, FinancesApiCommand.GetTransactionDetails, call =>
+                call.World.ApprovedApartments(call.User).Select(x => x.Association).Distinct().SelectMany(x => x.Transactions)
+                   .FirstOrDefault(x => x.Item.Id == call.Arg(0) && x.FlowItemId == call.Arg(1))?.Details ?? throw new ApiError(404, "finances_empty"));
             server.Map("GET", ApiType.Accounting, FinancesApiCommand.GetTransactionDetailsByTaxSalary, _ => throw new ApiError(404, "finances_empty"));
         }
 
@@ -679,14 +691,15 @@ namespace Backend
         }
 
         /// <summary>
-        /// The transactions of one flow item: the stand-in keeps only the item's total, so the list is empty.
+        /// The transactions of one flow item that the association keeps, a page of them, and the item's total.
         /// </summary>
         private static object ByFlowItem(Call call, List<DetailReportItem> items)
         {
             var item = items.FirstOrDefault(x => x.FlowItemId == call.Arg(1)) ?? throw ApiError.NotFound;
+            var page = World.Page(Finances(call).Transactions.Where(x => x.FlowItemId == item.FlowItemId).Select(x => x.Item), call.Int(3, 0), call.Int(4, 20));
             return new DetailedReportPageableResponse
             {
-                Content = new List<DetailedReportByFlowsItems>(), TotalElements = 0, TotalPages = 0, Last = true, TotalAmount = item.Amount,
+                Content = page.Content, TotalElements = page.TotalElements, TotalPages = page.TotalPages, Last = page.Last, TotalAmount = item.Amount,
             };
         }
 

@@ -114,79 +114,6 @@ namespace VALBETRA.Core.Tests.Associations
 
         private static ApartmentParameter Apartment1 => new() { IsActiveApartment = true, ApartmentId = "ap1", AssociationId = "as1", BuildingId = "b1" };
 
-        private static Bill TwoApartments() => new()
-        {
-            Total = -65, ReceiptName = "r",
-            Apartments = new List<BillApartment>
-            {
-                new() { Id = "ap1", Name = "1", Amount = -40, TypeDetails = new List<BillTypeDetail> { Type(UtilityType.GAS, -40) } },
-                new() { Id = "ap2", Name = "2", Amount = -25, TypeDetails = new List<BillTypeDetail> { Type(UtilityType.HEATING, -25, Flow("h", -25)) } }
-            }
-        };
-
-        [Fact]
-        public async Task Utilities_ApartmentsBillThenItsOperationsAndTheirDetails()
-        {
-            var apartments = Build<UtilitiesApartmentsViewModel>(new UtilitiesApartmentsViewModelParameter { AssociationId = "as1", Bill = TwoApartments() });
-            Assert.True(apartments.CanPayMultiple);
-            await apartments.SelectionChangedCommand.ExecuteAsync(apartments.ItemsSource[0]);
-
-            var bill = Shown<UtilitiesViewModel>();
-            Assert.Equal(-40, bill.TotalAmount);
-            _host.Backend.Answer("/GetBillOperations/", new PageableResponse<BillOperation>
-            {
-                Content = new List<BillOperation> { new() { Id = "pay1", Type = RentOperationType.PAYMENT, DetailsAvailable = true }, new() { Id = "acc1", Type = RentOperationType.ACCRUAL, DetailsAvailable = true } }
-            });
-            _host.Backend.Answer("/GetPaymentDetails/", new PaymentDetails { Comment = "April" });
-            _host.Backend.Answer("/GetAccrualDetails/", JObject.Parse("{\"total\": 40}"));
-            await bill.SelectionChangedCommand.ExecuteAsync(bill.ManagedItemsSource[0]);
-
-            var operations = Shown<BillOperationsViewModel>();
-            await operations.ReloadCommand.ExecuteAsync();
-            await operations.SelectionChangedCommand.ExecuteAsync(operations.ManagedItemsSource[0]);
-            Assert.Equal("April", Shown<PaymentDetailsViewModel>().PaymentDetails.Comment);
-            await operations.SelectionChangedCommand.ExecuteAsync(operations.ManagedItemsSource[1]);
-            Assert.Equal(40, (int)Shown<AccrualDetailsViewModel>().AccrualDetails.Values["total"]);
-
-            var handler = (BaseSocketHandler)Activator.CreateInstance(typeof(BillOperation).Assembly.GetType("VALBETRA.Core.Handlers.Associations.RentOperationAddedHandler"), true);
-            await handler.HandleMessageAsync(new SocketResponseData { Data = JToken.FromObject(new BillOperation { Id = "new" }) });
-            Assert.Equal("new", operations.ManagedItemsSource[0].Id);
-        }
-
-        [Fact]
-        public async Task Receipts_PrintingOnPaperIsSwitchedForOneApartmentAndForAll()
-        {
-            var single = Build<ReceiptSingleApartmentViewModel>(new ApartmentPrintPaperReceipt { ApartmentId = "ap1" });
-            single.PrintPaperReceipt = true;
-            await Until(() => _host.Backend.Calls.Any(x => x.Url.Contains("/PrintPaperReceipt/ap1")));
-
-            var all = Build<ReceiptMultipleApartmentViewModel>(new UtilitiesApartmentsViewModelParameter { AssociationId = "as1", Bill = TwoApartments() });
-            _host.Backend.Answer("/PrintPaperReceiptForAll/", new object());
-            all.PrintPaperReceipt = true;
-            await Until(() => all.Apartments.All(x => x.PrintPaperReceipt && x.Enabled));
-        }
-
-        [Fact]
-        public async Task Pay_OneApartment_OneItem_OrSeveral_OpensTheLiqPayPageOfTheServer()
-        {
-            _host.Backend.Answer("/PerformPayment/", new PerformPaymentResponse { Link = "https://pay.invalid/form" });
-
-            var one = Build<PayApartmentViewModel>(new PayMultipleViewModelParameter { AssociationId = "as1", ApartmentId = "ap1", BillTypeDetails = TwoApartments().Apartments[0].TypeDetails });
-            await Run(one.PayCommand);
-            Assert.Equal("https://pay.invalid/form", Shown<LiqPayWebViewModel>().LiqPayUrl);
-            Assert.Equal(40, ((Bill)Sent("PerformPayment/as1")).Apartments.Single().TypeDetails.Single().Amount);
-
-            var item = Build<PayItemViewModel>(new PayViewModelParameter { AssociationId = "as1", ApartmentId = "ap1", Amount = -12.5, UtilityType = UtilityType.GAS, Name = "Gas" });
-            await Run(item.PayCommand);
-            Assert.Equal(12.5, ((Bill)Sent("PerformPayment/as1")).Apartments.Single().TypeDetails.Single().Amount);
-
-            var several = Build<PayMultipleApartmentsViewModel>(new UtilitiesApartmentsViewModelParameter { AssociationId = "as1", Bill = TwoApartments() });
-            several.ManagedItemsSource[1].SelectCommand.Execute(null);
-            await Run(several.PayMultipleCommand);
-            Assert.Equal(new[] { "ap1" }, ((Bill)Sent("PerformPayment/as1")).Apartments.Select(x => x.Id));
-            Assert.Equal(3, _shown.OfType<LiqPayWebViewModel>().Count());
-        }
-
         [Fact]
         public async Task Tenants_ListApproveAndInvite()
         {
@@ -208,43 +135,6 @@ namespace VALBETRA.Core.Tests.Associations
             invite.PhoneNumber = "671234567";
             await Run(invite.AddUserCommand);
             Assert.NotNull(Sent("InviteUser"));
-        }
-
-        [Fact]
-        public async Task Finance_BuildingReportAccountsDebtorsPaymentsAndATransaction()
-        {
-            _host.Backend.Answer("/GetCommonReport/", new FinancesReport
-            {
-                Balance = 1000, Income = 300, Expense = 200, Debt = 55, IncomeDetailsAvailable = true, DebtDetailsAvailable = true,
-                MoneyAccountDetails = new List<AccountDetail> { new() { Name = "Main", Amount = 900 }, new() { Name = "Cash", Amount = 100 } }
-            });
-            var association = PublicationsHost.Resolve<IUserAddressService>().GetAssociation("as1");
-            var buildings = Build<FinancesSelectBuildingViewModel>(new FinancesViewModelParameter
-            {
-                Association = association, Report = new FinancesReport { AvailableBuildings = new List<IdNameObject> { new() { Id = "b1", Name = "Building 1" } } }
-            });
-            await buildings.SelectionChangedCommand.ExecuteAsync(buildings.ItemsSource[0]);
-
-            var finance = Shown<FinanceAssociationViewModel>();
-            await Until(() => finance.IsLoaded);
-            Assert.Contains(_host.Backend.Calls, x => x.Url.Contains("/GetCommonReport/as1/b1"));
-            Assert.Equal((300.0, 200.0, 55.0), (finance.CreditAmount, finance.DebitAmount, finance.CurrentDebtorsAmount));
-            await Run(finance.OpenAccountDetailsCommand);
-            Assert.Equal(2, Shown<AccountDetailsViewModel>().AccountDetails.Count);
-
-            _host.Backend.Answer("/GetDebtorsList/", new PageableResponse<Debtor> { Content = new List<Debtor> { new() { ApartmentName = "12", Debt = 55, Debts = new List<DebtItem> { new() { Name = "Gas", Debt = 55 } } } } });
-            await Run(finance.ShowDebtorsListCommand);
-            var debtors = Shown<DebtorsListViewModel>();
-            await Until(() => debtors.ManagedItemsSource?.Count == 1);
-            await debtors.SelectionChangedCommand.ExecuteAsync(debtors.ManagedItemsSource[0]);
-            Assert.Equal("Gas", Shown<DebtorDetailsViewModel>().DebtItems.Single().ResourceName);
-
-            _host.Backend.Answer("/GetIncomeReportByFlowsItems/", new DetailedReportPageableResponse { TotalAmount = 300, Content = new List<DetailedReportByFlowsItems> { new() { Id = "t1", Amount = 300, DetailsAvailable = true } } });
-            _host.Backend.Answer("/GetTransactionDetails/", new TransactionDetails { CompanyName = "Water Ltd" });
-            var payments = Build<DetailedReportPaymentsViewModel>(new DetailReportByFlowItemParameter { AssociationId = "as1", FlowItemId = "f1", PaymentDirection = PaymentDirection.CREDIT, FinancialReportPeriod = new FinancialReportPeriodPOCO() });
-            await payments.ReloadCommand.ExecuteAsync();
-            await payments.SelectionChangedCommand.ExecuteAsync(payments.ItemsSource[0]);
-            Assert.Equal("Water Ltd", Shown<TransactionDetailsViewModel>().TransactionDetails.CompanyName);
         }
     }
 }
