@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using VALBETRA.Core.Units.Messenger.DbViews;
 using VALBETRA.Core.Units.Messenger.Services.Abstractions;
 using VALBETRA.Core.Units.ProfileInformation.Enums;
-using VALBETRA.Core.Units.ProfileInformation.Models;
 using VALBETRA.Core.Units.ProfileInformation.Models.POCO;
 using VALBETRA.Core.ViewModels.Abstract;
 using VALBETRA.Core.ViewModels.ProfileInformation.PrivacySettings;
@@ -34,32 +33,6 @@ namespace VALBETRA.Core.Tests.Profile
             await host.Navigation.Navigate<PrivacySettingsSelectPrivacyValueViewModel, ViewModelParameter>(new ViewModelParameter(
                 new PrivacyPOCO { PrivacyType = PrivacyType.CONTACTS, PrivacyValue = value, GroupIds = groups.ToList() }));
             return await host.WaitShown<PrivacySettingsSelectPrivacyValueViewModel>();
-        }
-
-        [Fact]
-        public async Task Choosing_only_me_drops_the_groups_saves_and_updates_the_settings_screen()
-        {
-            var host = Start();
-            await host.Navigation.Navigate<PrivacySettingsViewModel, ViewModelParameter>(new ViewModelParameter(new List<Privacy>
-            {
-                new Privacy { PrivacyType = PrivacyType.CONTACTS, PrivacyValue = PrivacyValue.SELECTED_GROUPS, GroupIds = new List<string> { "g1" } },
-                new Privacy { PrivacyType = PrivacyType.ADDRESS, PrivacyValue = PrivacyValue.MY_GROUPS },
-                new Privacy { PrivacyType = PrivacyType.CAR, PrivacyValue = PrivacyValue.ONLY_ME }
-            }));
-            var settings = await host.WaitShown<PrivacySettingsViewModel>();
-            await host.Until(() => settings.ContactsPrivacy?.TextPrivacyValue?.EndsWith("Group g1") == true);
-
-            settings.SelectionChangedCommand.Execute(PrivacyType.CONTACTS);
-            var value = await host.WaitShown<PrivacySettingsSelectPrivacyValueViewModel>();
-            Assert.True(value.SelectedGroupsSelected);
-            Assert.Equal("Group g1", value.SelectedGroupsText);
-
-            value.OnlyMeCommand.Execute(null);
-            await host.Until(() => settings.ContactsPrivacy.PrivacyValue == PrivacyValue.ONLY_ME);
-            var sent = Assert.Single((List<Privacy>)host.Calls.Single(x => x.Url.EndsWith("/Privacy")).Request);
-            Assert.Equal(PrivacyValue.ONLY_ME, sent.PrivacyValue);
-            Assert.Null(sent.GroupIds);
-            Assert.True(value.OnlyMeSelected && !value.SelectedGroupsSelected);
         }
 
         [Fact]

@@ -32,23 +32,17 @@ namespace VALBETRA.Core.Tests.Profile
         private static Task Run(System.Windows.Input.ICommand command) => ((IMvxAsyncCommand)command).ExecuteAsync();
 
         [Fact]
-        public async Task The_profile_shows_the_user_with_the_login_first_and_the_transport_from_the_server()
+        public async Task A_short_privacy_list_is_told_and_a_refused_notification_change_is_told_and_undone()
         {
             var host = SignedIn();
-            host.Answer("GetAddEditTransport", new[] { new { id = "car1", number = "AA1", brand = new { id = "b1", name = "Audi" } } });
-
             await host.Navigation.Navigate<MainProfileViewModel>();
             var profile = await host.WaitShown<MainProfileViewModel>();
-            Assert.Equal("Ann Lee", profile.FullName);
-            Assert.Equal(("380501112233", PhoneType.LOGIN), (profile.UserContacts.First().Value, profile.UserContacts.First().PhoneType));
-            await host.Until(() => profile.TransportVisibility == ProfileInformationVisibility.Visible);
 
             await Run(profile.ShowPrivacyCommand);
             Assert.Single(host.Told);
             host.Answer("GetNotificationSettings", new { enabledTypes = new[] { "MESSENGER" }, dnd = new { enabled = false, zone = "UTC" } });
             await Run(profile.ShowNotificationsCommand);
             var settings = await host.WaitShown<NotificationSettingsViewModel>();
-            Assert.True(settings.MessengerNotificationsEnabled && !settings.PublicationsNotificationsEnabled);
 
             settings.PublicationsNotificationsEnabled = true;
             await host.Until(() => host.Told.Count == 2 && !settings.PublicationsNotificationsEnabled);

@@ -14,6 +14,8 @@ namespace VALBETRA.Droid.Tests.Jobs
 
         private static string Text(JobHost host, string id) => (host.Screen.Find(id) as Android.Widget.TextView)?.Text;
 
+        private static bool Checked(JobHost host, string id) => ((Android.Widget.CompoundButton)host.Screen.Find(id)).Checked;
+
         /// <summary>The main screen's last tab (the bottom bar's fifth icon).</summary>
         private static void OpenProfileTab(JobHost host) => host.Screen.Touch("item bottomBar 4");
 
@@ -45,6 +47,33 @@ namespace VALBETRA.Droid.Tests.Jobs
             host.Screen.Touch("tap transport_button");
             Assert.Equal(("Olena Shevchenko", "Skoda Fabia", "AA1234BB"),
                 (Text(host, "full_name"), Text(host, "transport_name"), Text(host, "transport_number")));
+        }
+
+        [Fact]
+        public void Notification_and_privacy_settings_are_changed_and_kept_by_the_server()
+        {
+            using var host = JobHost.SignedIn();
+            OpenProfileTab(host);
+            host.Screen.Touch("tap notification_settings");
+            Assert.True(Checked(host, "publications_notifications"));
+            host.Screen.Touch("tap publications_notifications");
+            host.Screen.Touch("back");
+
+            host.Screen.Touch("tap privacy_settings");
+            Assert.Equal("My house", Text(host, "contacts_privacy_value"));
+            host.Screen.Touch("tap contacts_privacy_value");
+            host.Screen.Touch("tap only_me");
+            host.Screen.Touch("back");
+            Assert.Equal("Only me", Text(host, "contacts_privacy_value"));
+            host.Screen.Touch("back");
+
+            // each settings screen opens with what the server keeps
+            host.Screen.Touch("tap notification_settings");
+            Assert.False(Checked(host, "publications_notifications"));
+            Assert.True(Checked(host, "messenger_notifications"));
+            host.Screen.Touch("back");
+            host.Screen.Touch("tap privacy_settings");
+            Assert.Equal(("Only me", "My house"), (Text(host, "contacts_privacy_value"), Text(host, "address_privacy_value")));
         }
     }
 }
