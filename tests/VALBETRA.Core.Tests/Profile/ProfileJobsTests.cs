@@ -132,19 +132,14 @@ namespace VALBETRA.Core.Tests.Profile
         }
 
         [Fact]
-        public async Task The_application_information_leads_to_support_and_a_message_is_sent_only_with_text()
+        public async Task A_support_message_is_sent_only_with_text()
         {
             var host = SignedIn();
             host.Answer("AddFeedback", 200);
-            await host.Navigation.Navigate<ApplicationInformationViewModel>();
-            var info = await host.WaitShown<ApplicationInformationViewModel>();
-            Assert.Equal(3, info.SupportContacts.Count);
-            info.SelectSupportContactCommand.Execute(info.SupportContacts.Last());
-            Assert.Contains("SendEmail support@company.example", host.Platform);
-
-            info.WriteToSupportCommand.Execute(null);
+            await host.Navigation.Navigate<SendMessageToSupportViewModel>();
             var support = await host.WaitShown<SendMessageToSupportViewModel>();
             await support.SendMessageCommand.ExecuteAsync();
+            Assert.DoesNotContain(host.Calls, x => x.Url.Contains("AddFeedback"));
             support.MessageText = "The lift is broken";
             await support.SendMessageCommand.ExecuteAsync();
             Assert.Single(host.Calls, x => x.Url.Contains("AddFeedback"));

@@ -10,8 +10,6 @@ using VALBETRA.Core.Units.Network.Factories;
 using VALBETRA.Core.Units.Notifications.Models.ViewModelParameters;
 using VALBETRA.Core.Units.ProfileInformation.Models.POCO;
 using VALBETRA.Core.ViewModels.Abstract;
-using VALBETRA.Core.ViewModels.Notifications;
-using VALBETRA.Core.ViewModels.ProfileInformation.ApplicationInformation;
 using VALBETRA.Core.ViewModels.SystemInfo;
 using Xunit;
 
@@ -62,25 +60,6 @@ namespace VALBETRA.Core.Tests.Profile
             secret.ChangeEnvironmentCommand.Execute(null);
             await host.Until(() => host.Told.Count == 3);
             Assert.Equal(ServerEnvironment.Production, ProfileHost.Resolve<ISecretSettingsService>().CurrentEnvironment);
-        }
-
-        [Fact]
-        public async Task The_version_history_opens_a_version_that_offers_the_store()
-        {
-            var host = ProfileHost.Start();
-            host.Answer("GetVersion", new { id = "v", name = "Spring", version = "2.0", description = new { main = "News" } });
-            host.Answer("GetVersionHistory", new[] { new { id = "v", name = "Spring", version = "2.0" } });
-
-            await host.Navigation.Navigate<VersionHistoryViewModel>();
-            var history = await host.WaitShown<VersionHistoryViewModel>();
-            await host.Until(() => history.ItemsSource?.Count == 1);
-            history.SelectionChangedCommand.Execute(history.ItemsSource[0]);
-
-            var version = await host.WaitShown<VersionViewModel>();
-            await host.Until(() => version.Version?.Description?.Main == "News");
-            Assert.Contains(host.Calls, x => x.Url.EndsWith("/2.0"));
-            version.UpdateCommand.Execute(null);
-            Assert.Contains(host.Platform, x => x.StartsWith("OpenUrlLink"));
         }
     }
 }

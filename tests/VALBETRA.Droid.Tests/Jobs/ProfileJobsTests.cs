@@ -1,3 +1,5 @@
+using System.Linq;
+using Android.App;
 using Xunit;
 using Xunit.Abstractions;
 
@@ -74,6 +76,36 @@ namespace VALBETRA.Droid.Tests.Jobs
             host.Screen.Touch("back");
             host.Screen.Touch("tap privacy_settings");
             Assert.Equal(("Only me", "My house"), (Text(host, "contacts_privacy_value"), Text(host, "address_privacy_value")));
+        }
+
+        [Fact]
+        public void The_application_information_writes_to_support_lists_the_versions_and_offers_the_newer_one_from_the_store()
+        {
+            using var host = JobHost.SignedIn();
+            OpenProfileTab(host);
+            host.Screen.Touch("tap application_info");
+            Assert.Equal("1.0.0", Text(host, "version_text"));
+            host.Screen.Touch("item support_contacts_list 2");
+            Assert.Equal("mailto:support@company.example", ActivityThread.SentIntents.Last().Data?.ToString());
+
+            host.Screen.Touch("tap write_to_support_button");
+            host.Screen.Touch("type message_text The lift is broken");
+            host.Screen.Touch("tap send_button");
+            Assert.Equal("Feedback sended succesfully", Text(host, "Message"));
+            host.Screen.Touch("tap Button1");
+
+            host.Screen.Touch("tap versions_history_button");
+            host.Screen.Touch("item versions_list 0");
+            Assert.Equal(("1.0.0", "The first version"), (Text(host, "tv_version_number"), Text(host, "version_description")));
+            Assert.Null(host.Screen.Find("update_button"));
+            host.Screen.Touch("back");
+            host.Screen.Touch("back");
+
+            // the server knows a newer version than this one: the store opens on its page
+            host.Screen.Touch("tap new_version_button");
+            Assert.Equal("1.1.0", Text(host, "tv_version_number"));
+            host.Screen.Touch("tap update_button");
+            Assert.StartsWith("https://play.google.com/store/apps/details?id=", ActivityThread.SentIntents.Last().Data?.ToString());
         }
     }
 }
