@@ -26,7 +26,7 @@ namespace VALBETRA.Droid.Tests.Jobs
             Assert.Equal(new[] { "1978", "5" }, Texts("tvCharacteristicValue"));
             screen.Touch("back");
             screen.Touch("item association_menu 1");
-            Assert.Equal(new[] { "Olena Kovalenko" }, Texts("tvPositionFullName"));
+            Assert.Equal(new[] { "You (Olena Kovalenko)" }, Texts("tvPositionFullName"));
             screen.Touch("back");
             screen.Touch("item association_menu 3");
             Assert.Equal(new[] { "Emergency service", "Board office" }, Texts("tvInfoDeskName"));

@@ -54,8 +54,8 @@ namespace VALBETRA.Droid.Tests.Jobs
             using var host = JobHost.SignedIn();
             host.Screen.Touch("item publications 1"); // the poll (the meeting comes first)
             host.Screen.Touch("item rvVariants 1");
-            host.Screen.Touch("item List 1"); // select the variant
-            Assert.Equal(new[] { "0%", "100%" }, Texts(host, "rvVariants", "variant_percent"));
+            host.Screen.Touch("item List 1"); // select the variant: one of the group's three members has answered
+            Assert.Equal(new[] { "0%", "33.33%" }, Texts(host, "rvVariants", "variant_percent"));
             Assert.Equal("Votes count 1", Text(host, "tvVotesCount"));
 
             host.Screen.Touch("item rvVariants 1"); // the chosen variant with who chose it
