@@ -181,27 +181,6 @@ namespace VALBETRA.Core.Tests.SignIn
         }
 
         [Fact]
-        public async Task Signing_in_keeps_the_token_in_the_session_and_logging_out_clears_it()
-        {
-            var host = SignInHost.Start();
-            SignInHost.Use(Backend());
-            var session = Mvx.IoCProvider.Resolve<ISessionService>();
-            var authorizationService = Mvx.IoCProvider.Resolve<IAuthorizationService>();
-
-            var signIn = await Mvx.IoCProvider.Resolve<IAuthenticationService>().Login(Phone, "secret1");
-
-            Assert.True(signIn.OperationSucceeded);
-            Assert.NotNull(session.TempToken);
-            Assert.True(authorizationService.IsAutorized);
-
-            await Mvx.IoCProvider.Resolve<ILogOutService>().Logout();
-
-            Assert.Null(session.TempToken);
-            Assert.False(authorizationService.IsAutorized);
-            await host.WaitShown<AuthorizationViewModel>();
-        }
-
-        [Fact]
         public async Task A_session_ended_by_the_server_signs_the_user_out_of_the_main_screen()
         {
             var host = SignInHost.StartWithDatabase();

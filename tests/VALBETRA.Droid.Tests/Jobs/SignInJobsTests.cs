@@ -1,4 +1,6 @@
 using Android.Widget;
+using AndroidX.AppCompat.Widget;
+using AndroidX.ViewPager.Widget;
 using VALBETRA.Core.ViewModels;
 using VALBETRA.Core.ViewModels.Authorization;
 using VALBETRA.Core.ViewModels.SearchAddress;
@@ -123,6 +125,32 @@ namespace VALBETRA.Droid.Tests.Jobs
             host.Restart();
             host.Screen.Touch("item bottomBar 4");
             Assert.Equal("Taras Shevchenko", Text(host, "full_name"));
+        }
+
+        [Fact]
+        public void Each_tab_of_the_main_screen_shows_its_page_and_logging_out_leads_back_to_the_sign_in()
+        {
+            using var host = JobHost.SignedIn();
+            var pages = new[] { "Association", "Messenger", "Events", "Notifications list screen" };
+            foreach (var tab in new[] { 1, 2, 3, 4, 0 })
+            {
+                host.Screen.Touch("item bottomBar " + tab);
+                var pager = (ViewPager)host.Screen.Find("viewPager");
+                if (tab == MainViewModel.ProfileFragment)
+                {
+                    Assert.Null(pager);
+                    Assert.NotNull(host.Screen.Find("change_password"));
+                    continue;
+                }
+                Assert.Equal(tab, pager.CurrentItem);
+                Assert.Equal(pages[tab], pager.GetChildAt(tab).FindViewById<Toolbar>(Resource.Id.toolbar).Title);
+            }
+
+            LogOut(host);
+            Assert.IsType<AuthorizationViewModel>(JobHost.Shown);
+            // the device keeps no session (logging out empties its database, the settings with it)
+            host.Restart();
+            Assert.IsNotType<MainViewModel>(JobHost.Shown);
         }
     }
 }
