@@ -33,40 +33,6 @@ namespace VALBETRA.Core.Tests.Messenger
         private const long Time = 1_700_000_000_000;
 
         [Fact]
-        public async Task GroupSettings_ClearTheHistory_SwitchNotifications_AndAddMembers()
-        {
-            MessengerHost.Start();
-            await MessengerHost.AddConversation("c1", lastIndex: 4);
-            await using (var context = MessengerHost.Db())
-            {
-                context.Messages.Add(MessengerHost.Message("m1", "c1", Time, 4));
-                await context.SaveChangesAsync();
-            }
-            var ok = Task.FromResult(TryApiResult.Create(true, default(ResponseStatus)));
-            SignInHost.Use(Double<IConversationApiService>.With(("ClearConversation", _ => ok)));
-            SignInHost.Use(Double<IGroupSettingsApiService>.With(("ChangeConversationNotificationSettings", _ => ok), ("UpdateConversationSettings", _ => ok)));
-            SignInHost.Use(Double<IGroupMembersApiService>.With(("AddConversationMembers", _ => ok)));
-
-            Assert.True(await Mvx.IoCProvider.Resolve<IConversationClearService>().ClearConversation("c1"));
-            Assert.True(await Mvx.IoCProvider.Resolve<IConversationNotificationSettingsService>().UpdateNotificationInConversation("c1", false));
-            Assert.True(await Mvx.IoCProvider.Resolve<IConversationMembersOperationService>().AddConversationMember(new List<string> { "u1", "u2" }, "c1"));
-
-            var settings = Mvx.IoCProvider.Resolve<IConversationSettingsService>();
-            Assert.False(await settings.CanEditGroup("c1"));
-            await MessengerHost.Handle("GroupAdminsChangedHandler", new GroupAdminsChangedData { GroupId = "c1", MainAdmin = new Admin { UserId = MessengerHost.Me } });
-            Assert.True(await settings.CanEditGroup("c1"));
-            Assert.True(await settings.UpdateConversationSettings("c1", "logo-1", "Renamed"));
-
-            await using (var context = MessengerHost.Db())
-            {
-                var conversation = context.Conversations.Single();
-                Assert.Empty(context.Messages);
-                Assert.Equal((4L, false, 5), (conversation.StartMessageIndex, conversation.Notification, conversation.MembersCount));
-                Assert.Equal(("Renamed", "logo-1"), (conversation.Name, conversation.Logo));
-            }
-        }
-
-        [Fact]
         public async Task Chat_SendsAFile_UploadingItBeforeTheMessage()
         {
             MessengerHost.Start();

@@ -6,9 +6,11 @@ using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using MvvmCross;
 using VALBETRA.Core.Units.Messenger.API.Abstractions;
+using VALBETRA.Core.Units.Messenger.DTO;
 using VALBETRA.Core.Units.Messenger.Enums;
+using VALBETRA.Core.Units.Messenger.Models;
+using VALBETRA.Core.ViewModels.Messenger;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace VALBETRA.Droid.Tests.Jobs
 {
@@ -17,10 +19,6 @@ namespace VALBETRA.Droid.Tests.Jobs
     /// </summary>
     public class MessengerJobsTests
     {
-        private readonly ITestOutputHelper _output;
-
-        public MessengerJobsTests(ITestOutputHelper output) => _output = output;
-
         [Fact]
         public void A_chat_opens_from_the_conversations_and_its_messages_are_sent_replied_to_edited_and_deleted()
         {
@@ -47,11 +45,58 @@ namespace VALBETRA.Droid.Tests.Jobs
             var shown = Texts(screen.Find("messages")).ToList();
             Assert.Equal("You deleted", shown[0]);
             Assert.Equal(new[] { "Yes, since eleven", "edited" }, shown.Skip(2).Take(2));
-            var chat = ((VALBETRA.Core.ViewModels.Messenger.ChatViewModel)JobHost.Shown).ConversationId;
-            var kept = Task.Run(() => Mvx.IoCProvider.Resolve<IMessagingApiService>().GetMessages(chat, long.MaxValue, 100)).Result.Result;
+            var chat = ((ChatViewModel)JobHost.Shown).ConversationId;
+            var kept = Server<IMessagingApiService, List<MessageDTO>>(x => x.GetMessages(chat, long.MaxValue, 100));
             Assert.Equal(new[] { "Good evening! Is the water back on?", "Yes, since eleven", "And the hot water tomorrow" }, kept.Select(x => x.Payload));
             Assert.Equal((MessageStatus.REMOVED, kept[1].Id), (kept[2].Status, kept[2].ReplyToMessage?.Id));
         }
+
+        [Fact]
+        public void A_group_is_created_from_two_conversations_its_message_liked_a_member_removed_and_added_back_and_it_is_muted_renamed_and_cleared()
+        {
+            using var host = JobHost.SignedIn();
+            var screen = host.Screen;
+            screen.Touch("tap create_chat");
+            screen.Touch($"item rvMembers {Row(host, "rvMembers", "Petro Shevchenko")}");
+            screen.Touch($"item rvMembers {Row(host, "rvMembers", "Iryna Bondar")}");
+            screen.Touch("tap create_chat");
+            screen.Touch("type group_name Yard");
+            screen.Touch("tap create_group");
+            Assert.Equal("3", ((TextView)screen.Find("conversation_info")).Text);
+            screen.Touch("type message_text Who will plant the trees?");
+            screen.Touch("tap send_message");
+            screen.Touch("tap v_like");
+            Assert.Equal("1", ((TextView)screen.Find("likes_count_text_view")).Text);
+
+            screen.Touch("tap conversation_info");
+            var group = ((GroupSettingsViewModel)JobHost.Shown).ConversationId;
+            var message = Server<IMessagingApiService, List<MessageDTO>>(x => x.GetMessages(group, long.MaxValue, 100)).Single();
+            Assert.Equal(("Who will plant the trees?", true, 1), (message.Payload, message.Liked, message.LikesCount));
+            screen.Touch("tap participants");
+            screen.Touch($"item rvMembers {Row(host, "rvMembers", "Iryna Bondar")}");
+            screen.Touch("item List 1");
+            Assert.DoesNotContain("Iryna Bondar", Texts(screen.Find("rvMembers")));
+            screen.Touch("tap action_add");
+            screen.Touch($"item rvMembers {Row(host, "rvMembers", "Iryna Bondar")}");
+            screen.Touch("tap create_chat");
+            Assert.Contains("Iryna Bondar", Texts(screen.Find("rvMembers")));
+
+            screen.Touch("back");
+            screen.Touch("tap switch_notifications");
+            screen.Touch("type group_name Yard and garden");
+            screen.Touch("tap save_group");
+            screen.Touch("tap conversation_info");
+            screen.Touch("tap clear_conversation");
+            screen.Touch("tap Button1");
+            Assert.Empty(Texts(screen.Find("messages")));
+            var kept = Server<IConversationApiService, GetConversationResponseData>(x => x.GetConversations(group));
+            Assert.Equal(("Yard and garden", 3, false), (kept.Name, kept.MembersCount, kept.Notification));
+            Assert.Empty(Server<IMessagingApiService, List<MessageDTO>>(x => x.GetMessages(group, long.MaxValue, 100)));
+        }
+
+        /// <summary>What the backend keeps, read with the app's own client of its API.</summary>
+        private static T Server<TApi, T>(System.Func<TApi, Task<VALBETRA.Core.Common.Models.TryApiResult<T>>> read) where TApi : class =>
+            Task.Run(() => read(Mvx.IoCProvider.Resolve<TApi>())).Result.Result;
 
         /// <summary>A long press on the shown text.</summary>
         private static void Hold(JobHost host, string text)
