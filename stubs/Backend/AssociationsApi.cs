@@ -77,8 +77,8 @@ namespace Backend
             server.Map("POST", ApiType.Users, TenantsApiCommand.CheckUser, call =>
             {
                 string login = call.Read<CheckUserData>()?.Login;
-                var user = call.World.UserByPhone(login) ?? throw new ApiError(404, "user_not_found");
-                return new CheckUserResponse { UserId = user.Id };
+                // no user has this phone yet: the app invites a new one by name
+                return new CheckUserResponse { UserId = call.World.UserByPhone(login)?.Id };
             });
             server.Map("POST", ApiType.Users, TenantsApiCommand.InviteUser, Invite);
             server.Map("GET", ApiType.Organization, TenantsApiCommand.ApproveUser, Approve);

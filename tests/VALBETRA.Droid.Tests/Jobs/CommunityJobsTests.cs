@@ -4,7 +4,7 @@ using Android.App;
 using Android.Views;
 using Android.Widget;
 using AndroidX.ViewPager.Widget;
-using Start;
+using VALBETRA.Droid.CustomControls.Authorization;
 using Xunit;
 
 namespace VALBETRA.Droid.Tests.Jobs
@@ -26,7 +26,7 @@ namespace VALBETRA.Droid.Tests.Jobs
             Assert.Equal(new[] { "1978", "5" }, Texts("tvCharacteristicValue"));
             screen.Touch("back");
             screen.Touch("item association_menu 1");
-            Assert.Equal(new[] { "Olena Kovalenko" }, Texts("tvPositionFullName"));
+            Assert.Equal(new[] { "Head of the board" }, Texts("tvPosition"));
             screen.Touch("back");
             screen.Touch("item association_menu 3");
             Assert.Equal(new[] { "Emergency service", "Board office" }, Texts("tvInfoDeskName"));
@@ -87,6 +87,32 @@ namespace VALBETRA.Droid.Tests.Jobs
             Assert.Equal(new[] { "House maintenance" }, Texts("tvAssociationServiceDescription"));
             Assert.StartsWith("7.5 ", Texts("tvServicePrice").Single());
         }
+
+        [Fact]
+        public void The_flat_lists_its_tenants_and_invites_a_new_one_by_phone_and_name()
+        {
+            using var host = JobHost.SignedIn();
+            var screen = host.Screen;
+            screen.Touch("tap refresh");
+            screen.Touch("item association_menu 0");
+            Assert.Equal(new[] { "Owner" }, Texts("tvTenantRole"));
+
+            screen.Touch("tap btnAddTenant");
+            screen.Touch("type etPhoneNumber 671234567");
+            Field("status").PerformClick();
+            screen.Pump();
+            screen.Touch("item List 1");
+            Field("layoutLastName").Text = "Petrenko";
+            Field("layoutName").Text = "Ivan";
+            screen.Touch("tap btnAddTenant");
+
+            // The list reads the flat's tenants again from the backend: the invited one is among them.
+            Assert.Equal(new[] { "Owner", "Tenant" }, Texts("tvTenantRole"));
+            Assert.Equal("Ivan Petrenko, +380671234567", Texts("tvTenantName")[1]);
+        }
+
+        /// <summary>The edit text of a form's underlined field (it has no id of its own).</summary>
+        private static EditText Field(string id) => ((UnderlinedEditTextErrorConstraintLayout)Shown(id).Single()).DataEditText;
 
         /// <summary>The shown views with this id name, in the screen's order.</summary>
         private static IEnumerable<View> Shown(string id, View view = null)
