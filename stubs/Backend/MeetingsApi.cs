@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text;
 using VALBETRA.Core.Units.Associations.API.ApiCommands;
 using VALBETRA.Core.Units.Associations.DTO.Meeting;
 using VALBETRA.Core.Units.Associations.Enums;
@@ -45,7 +46,7 @@ namespace Backend
             {
                 var meeting = Find(call, call.Arg(0)).Meeting;
                 var own = Own(call, meeting) ?? throw ApiError.Forbidden;
-                if (meeting.Status != MeetingStatus.IN_PROGRESS)
+                if (meeting.Status != MeetingStatus.VOTING_LIST_SIGNING)
                     throw new ApiError(400, "meeting_finished");
                 foreach (var (agendaId, vote) in call.Read<Dictionary<string, bool>>() ?? new Dictionary<string, bool>())
                     VoteOf(call, own).Answers[agendaId] = vote;
@@ -118,6 +119,8 @@ namespace Backend
                 {
                     var (_, participant) = ByFile(call, code);
                     code = code == InvitationId(participant) ? VoteOf(call, participant).InvitationFile : VoteOf(call, participant).VotingListFile;
+                    if (code == null && call.Arg(0) == VotingListId(participant))
+                        return VotingListToSign(call, participant);
                 }
 
                 var file = call.World.Files.GetValueOrDefault(code ?? string.Empty) ?? throw ApiError.NotFound;
@@ -245,11 +248,24 @@ namespace Backend
             var vote = VoteOf(call, participant);
             return new VotingList
             {
-                ParticipantFileId = VotingListId(participant), FileId = vote.VotingListFile, Signed = vote.VotingListFile != null,
+                ParticipantFileId = VotingListId(participant), FileId = vote.VotingListFile ?? (vote.Answers.Count > 0 ? VotingListId(participant) : null),
+                Signed = vote.VotingListFile != null, SignAvailable = vote.VotingListFile == null && participant.Meeting.Status == MeetingStatus.VOTING_LIST_SIGNING,
                 SignedOffline = vote.Offline && vote.VotingListFile != null, AnswersPresent = vote.Answers.Count > 0,
                 UploadedByTenant = vote.VotingListFile != null,
                 SignStatus = vote.VotingListFile == null ? SignStatus.NOT_SIGNED : SignStatus.SIGNED_ONLINE_UNCHECKED,
             };
+        }
+
+        /// <summary>
+        /// The participant's voting list with their answers, as it goes to be signed before a signed copy is uploaded.
+        /// </summary>
+        private static FileReply VotingListToSign(Call call, Participant participant)
+        {
+            var vote = VoteOf(call, participant);
+            var text = new StringBuilder($"Voting list. {participant.Meeting.Place}, {participant.Meeting.Date:dd.MM.yyyy}. {World.FullName(participant.User)}\n");
+            foreach (var agenda in participant.Meeting.Agendas)
+                text.AppendLine($"{agenda.Title}: {(vote.Answers.TryGetValue(agenda.Id, out bool answer) ? (answer ? "for" : "against") : "-")}");
+            return new FileReply(Encoding.UTF8.GetBytes(text.ToString()), "text/plain");
         }
 
         private static MeetingParticipant ParticipantView(Call call, Participant participant)

@@ -95,12 +95,6 @@ namespace VALBETRA.Core.Tests.Associations
 
         private static AssociationParameter Home => new() { IsActiveAssociation = true, Association = PublicationsHost.Resolve<IUserAddressService>().GetAssociation("as1") };
 
-        private static Task Handle(string handler, object data)
-        {
-            var type = typeof(App).Assembly.GetType("VALBETRA.Core.Handlers.Associations." + handler, true);
-            return ((BaseSocketHandler)Activator.CreateInstance(type, true)).HandleMessageAsync(new SocketResponseData { Data = JToken.FromObject(data) });
-        }
-
         private static void Permit(params Permission[] permissions) =>
             AssociationPermissionHelper.SetPermissions(new Dictionary<string, List<Permission>> { ["as1"] = permissions.ToList() });
 
@@ -261,88 +255,6 @@ namespace VALBETRA.Core.Tests.Associations
         #endregion
 
         #region Meetings
-
-        [Fact]
-        public async Task Meetings_ListOpenVoteAndSignTheVotingList_ThenTheSocketUpdatesTheMeeting()
-        {
-            var meeting = Meeting(MeetingStatus.VOTING_LIST_SIGNING);
-            _host.Backend.Answer("/GetMeetingsByAssociation/", new PageableResponse<SimpleMeeting> { Content = new List<SimpleMeeting> { meeting } });
-            _host.Backend.Answer("/GetMeeting/", meeting);
-            _host.Backend.Answer("/SetVotingList/", ResponseStatus.Success);
-            SignInHost.Use(Double<IDownloadFileService>.With(("TryCheckFileAndDownload", _ => Task.FromResult(TryResult.Create(true, "/tmp/voting-list.pdf")))));
-
-            var list = Build<MeetingsViewModel>(Home);
-            await list.ReloadCommand.ExecuteAsync();
-            await list.SelectionChangedCommand.ExecuteAsync(Assert.Single(list.ManagedItemsSource));
-            var open = Shown<OpenMeetingViewModel>();
-            await MoneyJobsTests.Until(() => open.Agendas != null);
-
-            Assert.All(open.Agendas, x => Assert.True(x.CanAnswer));
-            open.Agendas[1].Answer = false;
-            await Run(open.SignVotingListCommand);
-
-            Assert.Equal(new Dictionary<string, bool> { ["q1"] = true, ["q2"] = false }, Sent("SetVotingList/m1"));
-            Assert.Equal("/tmp/voting-list.pdf", Shown<SignDocumentViewModel>().FilePath);
-
-            _host.Backend.Answer("/GetMeeting/", Meeting(MeetingStatus.FINISHED));
-            await Handle("Meetings.MeetingUpdatedHandler", new MeetingUpdatedSocketData { MeetingId = "m1" });
-            Assert.Equal(MeetingStatus.FINISHED, open.Meeting.Status);
-        }
-
-        [Fact]
-        public async Task Meetings_TheAdministratorFollowsTheProgress_FiltersOpensAndNotifiesTheParticipants()
-        {
-            Permit(Permission.MEETING_EDIT);
-            try
-            {
-                var participant = new MeetingParticipant { Id = "p1", User = new MeetingParticipantUser { UserId = "u1" } };
-                _host.Backend.Answer("/GetMeeting/", Meeting(MeetingStatus.IN_PROGRESS));
-                _host.Backend.Answer("/GetMeetingsParticipants/", new MeetingParticipantsResponse
-                {
-                    CanNotify = true, Participants = new PageableResponse<MeetingParticipant> { Content = new List<MeetingParticipant> { participant } }
-                });
-                _host.Backend.Answer("/NotifyParticipants/", new object());
-                _onShow = vm => vm switch
-                {
-                    AdministrateActionsViewModel actions => actions.SelectionChangedCommand.ExecuteAsync(AdministrateMeetingActionType.Activity),
-                    MeetingProgressFilterViewModel filter => Filtered(filter),
-                    _ => Task.CompletedTask
-                };
-
-                var open = Build<OpenMeetingViewModel>(Meeting(MeetingStatus.IN_PROGRESS));
-                await open.Initialize();
-                Assert.True(open.ShowMultipleAdministrateAction);
-                await Run(open.MultipleAdministrateActionCommand);
-
-                var progress = Shown<MeetingProgressViewModel>();
-                await progress.ReloadCommand.ExecuteAsync();
-                Assert.True(progress.CanNotify);
-
-                await Run(progress.OpenFilterCommand);
-                Assert.True(progress.IsFilterOpened);
-                Assert.Equal(ParticipantStatus.UNREGISTERED, ((MeetingParticipantsFilterData)Sent("GetMeetingsParticipants/m1")).Status);
-
-                await Run(progress.NotifyParticipantsCommand);
-                Assert.Equal(ParticipantStatus.UNREGISTERED, ((MeetingParticipantsFilterData)Sent("NotifyParticipants/m1")).Status);
-
-                _host.Backend.Answer("/GetMeetingsParticipant/", new MeetingParticipant { Id = "p1", Offline = true, User = participant.User });
-                await Handle("Meetings.MeetingParticipantUpdatedHandler", new MeetingUpdatedSocketData { MeetingId = "m1", ParticipantId = "p1" });
-                Assert.True(Assert.Single(progress.ManagedItemsSource).Offline);
-
-                await progress.SelectionChangedCommand.ExecuteAsync(progress.ManagedItemsSource[0]);
-                Assert.Equal("p1", Shown<MeetingProgressApartmentViewModel>().Participant.Id);
-            }
-            finally
-            {
-                Permit();
-            }
-        }
-
-        private static async Task Filtered(MeetingProgressFilterViewModel filter)
-        {
-            filter.UserRegisteredChangedCommand.Execute(ParticipantStatus.UNREGISTERED);
-            await Run(filter.ApplyFilterCommand);
-        }
 
         [Fact]
         public async Task Meetings_TheAdministratorContinuesTheVoting_AndTheFullQuestionGivesTheAnswer()

@@ -4,6 +4,7 @@ using Android.App;
 using Android.Content;
 using Android.Widget;
 using VALBETRA.Core.ViewModels.Associations.Utilities;
+using VALBETRA.Core.ViewModels.Associations.Meeting;
 using Xunit;
 
 namespace VALBETRA.Droid.Tests.Jobs
@@ -91,6 +92,59 @@ namespace VALBETRA.Droid.Tests.Jobs
             host.Screen.Touch("item rvPayments 0");
             Assert.Equal("Olena Kovalenko", Text(host, "tvCompanyName"));
             Assert.Equal("Maintenance", Text(host, "tvItemName"));
+        }
+
+        [Fact]
+        public void Meetings_the_board_starts_the_voting_the_neighbour_votes_signing_is_unavailable_and_the_results_count_the_vote()
+        {
+            using var host = OpenMenu(10);
+            host.Screen.Touch("item rvMeetings 0");
+            host.Screen.Touch("tap btnMultipleAdministrateAction");
+            host.Screen.Touch("item rvAdministrateActions 0");
+            host.Screen.Touch("tap Button1");
+
+            host.Screen.Touch("item rvVotingListAgenda 1");
+            host.Screen.Touch("tap btnAnswerAgainst");
+            host.Screen.Touch("tap btnClose");
+            host.Screen.Touch("tap btnSignVotingList");
+            Assert.IsType<SignDocumentViewModel>(JobHost.Shown);
+            host.Screen.Touch("tap sign_document_sign_button");
+            Assert.Equal("sign_unavailable", Text(host, "Message"));
+            host.Screen.Touch("tap Button1");
+            host.Screen.Touch("back");
+
+            host.Screen.Touch("tap btnMultipleAdministrateAction");
+            host.Screen.Touch("item rvAdministrateActions 2");
+            Assert.Matches("Repair of the roof[^|]*\"Accepted\"[^|]*Budget for the year[^|]*\"Not accepted\"", host.Screen.Print());
+        }
+
+        [Fact]
+        public void Meeting_progress_marks_a_participant_offline_filters_the_participants_by_it_and_notifies_them()
+        {
+            using var host = OpenMenu(10);
+            host.Screen.Touch("item rvMeetings 0");
+            host.Screen.Touch("tap btnMultipleAdministrateAction");
+            host.Screen.Touch("item rvAdministrateActions 1");
+            host.Screen.Touch("item meeting_progress_screen_participants_list 0");
+            host.Screen.Touch("tap meeting_progress_screen_offline_switch");
+            host.Screen.Touch("back");
+
+            host.Screen.Touch("tap meeting_progress_screen_top_bar_filter_icon");
+            Assert.Equal("1", Text(host, "meeting_progress_filter_offline"));
+            host.Screen.Touch("tap meeting_progress_filter_online");
+            host.Screen.Touch("tap meeting_progress_filter_apply_button");
+            Assert.Null(host.Screen.Find("tvParticipantName"));
+            host.Screen.Touch("tap meeting_progress_screen_top_bar_filter_icon");
+            host.Screen.Touch("tap meeting_progress_filter_offline");
+            host.Screen.Touch("tap meeting_progress_filter_apply_button");
+            Assert.Equal("Olena Kovalenko", Text(host, "tvParticipantName"));
+
+            host.Screen.Touch("tap meeting_progress_screen_notify_button");
+            Assert.Equal("Notified", ActivityThread.Toasts.Last());
+            host.Screen.Touch("back");
+            host.Screen.Touch("back");
+            host.Screen.Touch("back");
+            Assert.Equal("OSBB Sadova 12: Yard of the house", Text(host, "notification_text"));
         }
     }
 }
