@@ -33,11 +33,6 @@ namespace VALBETRA.Core.Tests.SignIn
         /// </summary>
         private readonly List<string> _calls = new List<string>();
 
-        /// <summary>
-        /// The backend refuses the password while set
-        /// </summary>
-        private bool _badCredentials;
-
         private IAuthorizationApiService Backend(CheckPhoneNumberResponse check = null) =>
             Double<IAuthorizationApiService>.With(
                 ("CheckPhoneNumber", args => Answer($"check {args[0]}", check)),
@@ -48,8 +43,7 @@ namespace VALBETRA.Core.Tests.SignIn
                 {
                     var login = (LoginData)args[0];
                     return Answer($"login {login.Login} {login.Password} {login.Code} {login.FirstName} {login.LastName}",
-                        new AuthorizationResponse { Token = Jwt.For("user-1"), TimelessToken = Jwt.For("user-1") },
-                        !_badCredentials, _badCredentials ? "bad_credentials" : "");
+                        new AuthorizationResponse { Token = Jwt.For("user-1"), TimelessToken = Jwt.For("user-1") });
                 }));
 
         private Task<TryApiResult<T>> Answer<T>(string call, T result, bool succeeded = true, string errorKey = "")
@@ -83,9 +77,7 @@ namespace VALBETRA.Core.Tests.SignIn
         }
 
         [Theory]
-        [InlineData(true, ConfirmationType.SMS, typeof(CheckSmsCodeViewModel))]
         [InlineData(true, ConfirmationType.IVR, typeof(IvrAuthorizationViewModel))]
-        [InlineData(false, ConfirmationType.SMS, typeof(InputPasswordViewModel))]
         public async Task The_phone_number_check_leads_to_the_sms_code_the_ivr_call_or_the_password(bool confirmationSent, ConfirmationType confirmationType, Type nextScreen)
         {
             var host = SignInHost.Start();
@@ -153,70 +145,6 @@ namespace VALBETRA.Core.Tests.SignIn
         }
 
         [Fact]
-        public async Task A_new_user_confirms_the_sms_code_registers_and_reaches_the_main_screen()
-        {
-            var host = SignInHost.Start();
-            SignInHost.Use(Backend());
-            await host.Navigation.Navigate<CheckSmsCodeViewModel, ViewModelParameter>(new ViewModelParameter(Checked(false)));
-            var checkSms = await host.WaitShown<CheckSmsCodeViewModel>();
-
-            checkSms.Code = "4321";
-            var registration = await host.WaitShown<RegistrationViewModel>();
-            Assert.Equal("Ivan", registration.Name);
-            Assert.Equal("Petrenko", registration.LastName);
-
-            registration.Password = "secret1";
-            registration.PasswordConfirm = "secret2";
-            await Run(registration.RegistrationCommand);
-            Assert.True(registration.IsPasswordConfirmError);
-
-            registration.PasswordConfirm = "secret1";
-            await Run(registration.RegistrationCommand);
-
-            await host.WaitShown<MainViewModel>();
-            Assert.Contains($"login {Phone} secret1 4321 Ivan Petrenko", _calls);
-        }
-
-        [Fact]
-        public async Task A_user_signs_in_with_the_password_and_a_wrong_one_stays_on_the_screen()
-        {
-            var host = SignInHost.Start();
-            SignInHost.Use(Backend());
-            _badCredentials = true;
-            await host.Navigation.Navigate<InputPasswordViewModel, ViewModelParameter>(new ViewModelParameter(Checked(true)));
-            var password = await host.WaitShown<InputPasswordViewModel>();
-
-            password.Password = "secret1";
-            await Run(password.CheckPasswordCommand);
-            Assert.Contains($"login {Phone} secret1", _calls);
-            Assert.IsType<InputPasswordViewModel>(host.Shown.Last());
-
-            _badCredentials = false;
-            await Run(password.CheckPasswordCommand);
-
-            await host.WaitShown<MainViewModel>();
-        }
-
-        [Fact]
-        public async Task A_successful_call_reported_by_the_socket_signs_the_user_in()
-        {
-            var host = SignInHost.Start();
-            SignInHost.Use(Backend());
-            await host.Navigation.Navigate<IvrAuthorizationViewModel, ViewModelParameter>(new ViewModelParameter(Checked(true)));
-            var ivr = await host.WaitShown<IvrAuthorizationViewModel>();
-
-            await new VALBETRA.Core.Handlers.Authorization.CallStatusChangedHandler().HandleMessageAsync(
-                SocketData.Of(new { callStatus = "WRONG_IVR" }));
-            await host.WaitUntil(() => ivr.Status == IvrStatus.WrongSelect);
-
-            await new VALBETRA.Core.Handlers.Authorization.CallStatusChangedHandler().HandleMessageAsync(
-                SocketData.Of(new { callStatus = "SUCCESS" }));
-
-            await host.WaitShown<MainViewModel>();
-            Assert.Contains($"login {Phone}  IVR", _calls);
-        }
-
-        [Fact]
         public async Task When_the_sms_can_not_be_sent_a_call_is_asked_for_instead()
         {
             var host = SignInHost.Start();
@@ -228,21 +156,6 @@ namespace VALBETRA.Core.Tests.SignIn
 
             await host.WaitShown<IvrAuthorizationViewModel>();
             Assert.Contains($"request IVR {Phone}", _calls);
-        }
-
-        [Fact]
-        public async Task The_welcome_screen_is_shown_once_and_leads_to_the_phone_number()
-        {
-            var host = SignInHost.Start();
-            var authorizationService = Mvx.IoCProvider.Resolve<IAuthorizationService>();
-            authorizationService.IsWelcomeViewed = false;
-            await host.Navigation.Navigate<WelcomeScreenViewModel>();
-            var welcome = await host.WaitShown<WelcomeScreenViewModel>();
-
-            await Run(welcome.OpenAuthorizationCommand);
-
-            await host.WaitShown<AuthorizationViewModel>();
-            Assert.True(authorizationService.IsWelcomeViewed);
         }
 
         [Fact]
@@ -265,18 +178,6 @@ namespace VALBETRA.Core.Tests.SignIn
             await host.WaitUntil(() => authorization.CountryInfo?.Code == "+48");
             authorization.PhoneNumber = "512 345 678";
             Assert.True(authorization.IsValidPhoneNumber);
-        }
-
-        [Fact]
-        public async Task The_privacy_policy_shows_the_link_given_by_the_server()
-        {
-            var host = SignInHost.Start();
-            SignInHost.Use(Double<IPrivacyPolicyApiService>.With(
-                ("GetPrivacyPolicyLink", _ => Task.FromResult(TryApiResult.Create(true, new PrivacyPolicyLinkResponse { Value = "https://example.org/privacy" })))));
-            await host.Navigation.Navigate<PrivacyPolicyViewModel>();
-            var policy = await host.WaitShown<PrivacyPolicyViewModel>();
-
-            await host.WaitUntil(() => policy.PrivacyPolicyLink == "https://example.org/privacy");
         }
 
         [Fact]

@@ -1,3 +1,5 @@
+using System.Linq;
+using Android.App;
 using Xunit;
 using Xunit.Abstractions;
 
@@ -13,6 +15,8 @@ namespace VALBETRA.Droid.Tests.Jobs
         public ProfileJobsTests(ITestOutputHelper output) => _out = output;
 
         private static string Text(JobHost host, string id) => (host.Screen.Find(id) as Android.Widget.TextView)?.Text;
+
+        private static bool Checked(JobHost host, string id) => ((Android.Widget.CompoundButton)host.Screen.Find(id)).Checked;
 
         /// <summary>The main screen's last tab (the bottom bar's fifth icon).</summary>
         private static void OpenProfileTab(JobHost host) => host.Screen.Touch("item bottomBar 4");
@@ -45,6 +49,63 @@ namespace VALBETRA.Droid.Tests.Jobs
             host.Screen.Touch("tap transport_button");
             Assert.Equal(("Olena Shevchenko", "Skoda Fabia", "AA1234BB"),
                 (Text(host, "full_name"), Text(host, "transport_name"), Text(host, "transport_number")));
+        }
+
+        [Fact]
+        public void Notification_and_privacy_settings_are_changed_and_kept_by_the_server()
+        {
+            using var host = JobHost.SignedIn();
+            OpenProfileTab(host);
+            host.Screen.Touch("tap notification_settings");
+            Assert.True(Checked(host, "publications_notifications"));
+            host.Screen.Touch("tap publications_notifications");
+            host.Screen.Touch("back");
+
+            host.Screen.Touch("tap privacy_settings");
+            Assert.Equal("My house", Text(host, "contacts_privacy_value"));
+            host.Screen.Touch("tap contacts_privacy_value");
+            host.Screen.Touch("tap only_me");
+            host.Screen.Touch("back");
+            Assert.Equal("Only me", Text(host, "contacts_privacy_value"));
+            host.Screen.Touch("back");
+
+            // each settings screen opens with what the server keeps
+            host.Screen.Touch("tap notification_settings");
+            Assert.False(Checked(host, "publications_notifications"));
+            Assert.True(Checked(host, "messenger_notifications"));
+            host.Screen.Touch("back");
+            host.Screen.Touch("tap privacy_settings");
+            Assert.Equal(("Only me", "My house"), (Text(host, "contacts_privacy_value"), Text(host, "address_privacy_value")));
+        }
+
+        [Fact]
+        public void The_application_information_writes_to_support_lists_the_versions_and_offers_the_newer_one_from_the_store()
+        {
+            using var host = JobHost.SignedIn();
+            OpenProfileTab(host);
+            host.Screen.Touch("tap application_info");
+            Assert.Equal("1.0.0", Text(host, "version_text"));
+            host.Screen.Touch("item support_contacts_list 2");
+            Assert.Equal("mailto:support@company.example", ActivityThread.SentIntents.Last().Data?.ToString());
+
+            host.Screen.Touch("tap write_to_support_button");
+            host.Screen.Touch("type message_text The lift is broken");
+            host.Screen.Touch("tap send_button");
+            Assert.Equal("Feedback sended succesfully", Text(host, "Message"));
+            host.Screen.Touch("tap Button1");
+
+            host.Screen.Touch("tap versions_history_button");
+            host.Screen.Touch("item versions_list 0");
+            Assert.Equal(("1.0.0", "The first version"), (Text(host, "tv_version_number"), Text(host, "version_description")));
+            Assert.Null(host.Screen.Find("update_button"));
+            host.Screen.Touch("back");
+            host.Screen.Touch("back");
+
+            // the server knows a newer version than this one: the store opens on its page
+            host.Screen.Touch("tap new_version_button");
+            Assert.Equal("1.1.0", Text(host, "tv_version_number"));
+            host.Screen.Touch("tap update_button");
+            Assert.StartsWith("https://play.google.com/store/apps/details?id=", ActivityThread.SentIntents.Last().Data?.ToString());
         }
     }
 }

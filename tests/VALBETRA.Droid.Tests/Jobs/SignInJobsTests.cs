@@ -1,0 +1,128 @@
+using Android.Widget;
+using VALBETRA.Core.ViewModels;
+using VALBETRA.Core.ViewModels.Authorization;
+using VALBETRA.Core.ViewModels.SearchAddress;
+using Xunit;
+
+namespace VALBETRA.Droid.Tests.Jobs
+{
+    /// <summary>
+    /// Signing in and out from the start: by SMS code, by IVR call, by password, registering, the main tabs and the
+    /// secret settings, through the screens against the backend's stand-in.
+    /// </summary>
+    public class SignInJobsTests
+    {
+        private const string NewPhone = "+380507654321";
+
+        private static string Text(JobHost host, string id) => ((TextView)host.Screen.Find(id)).Text;
+
+        /// <summary>From the start to the sign-in screen, the phone number given.</summary>
+        private static JobHost AtPhone(string phone)
+        {
+            var host = JobHost.FirstStart();
+            host.Screen.Touch("tap open_authorization");
+            host.Screen.Touch("type phone_number " + phone);
+            host.Screen.Touch("tap login_button");
+            return host;
+        }
+
+        private static void LogOut(JobHost host)
+        {
+            host.Screen.Touch("item bottomBar 4");
+            host.Screen.Touch("tap edit_profile");
+            host.Screen.Touch("tap logout_button");
+            host.Screen.Touch("tap Button1");
+        }
+
+        [Fact]
+        public void A_new_phone_is_confirmed_by_the_sms_code_the_backend_sends()
+        {
+            using var host = AtPhone(NewPhone.Substring(4));
+            Assert.IsType<CheckSmsCodeViewModel>(JobHost.Shown);
+            Assert.Equal(NewPhone, Text(host, "phone_number"));
+
+            host.Screen.Touch("type code 0000");
+            Assert.IsType<CheckSmsCodeViewModel>(JobHost.Shown);
+            host.Screen.Touch("type code " + host.Backend.LastCode(NewPhone));
+
+            Assert.IsType<RegistrationViewModel>(JobHost.Shown);
+            Assert.Equal(NewPhone, Text(host, "phone_number"));
+        }
+
+        [Fact]
+        public void A_known_user_signs_in_by_the_ivr_call_the_backend_makes()
+        {
+            using var host = AtPhone(JobHost.NeighbourPhone);
+            Assert.IsType<InputPasswordViewModel>(JobHost.Shown);
+
+            host.Screen.Touch("tap forgot_password_button");
+            Assert.IsType<MainViewModel>(JobHost.Shown);
+
+            host.Restart();
+            Assert.IsType<MainViewModel>(JobHost.Shown);
+        }
+
+        [Fact]
+        public void A_user_changes_the_password_resets_it_by_sms_code_and_signs_in_with_the_new_one_only()
+        {
+            using var host = JobHost.SignedIn();
+            host.Screen.Touch("item bottomBar 4");
+            host.Screen.Touch("tap change_password");
+            host.Screen.Touch("type old_password " + JobHost.NeighbourPassword);
+            host.Screen.Touch("type new_password secret2");
+            host.Screen.Touch("type confirm_password secret2");
+            host.Screen.Touch("tap done_button");
+            Assert.Equal("Password changed", Text(host, "Message"));
+            host.Screen.Touch("tap Button1");
+
+            host.Screen.Touch("tap change_password");
+            host.Screen.Touch("tap forgot_password_button");
+            host.Screen.Touch("tap Button1");
+            host.Screen.Touch("type code " + host.Backend.LastCode("+380" + JobHost.NeighbourPhone));
+            host.Screen.Touch("type new_password secret3");
+            host.Screen.Touch("type confirm_password secret3");
+            host.Screen.Touch("tap done_button");
+            Assert.Equal("Password changed", Text(host, "Message"));
+            host.Screen.Touch("tap Button1");
+            host.Screen.Touch("back");
+
+            LogOut(host);
+            host.Screen.Touch("type phone_number " + JobHost.NeighbourPhone);
+            host.Screen.Touch("tap login_button");
+            host.Screen.Touch("type password secret2");
+            host.Screen.Touch("tap login_button");
+            Assert.Equal("bad_credentials", Text(host, "error_text"));
+            host.Screen.Touch("type password secret3");
+            host.Screen.Touch("tap login_button");
+            Assert.IsType<MainViewModel>(JobHost.Shown);
+        }
+
+        [Fact]
+        public void A_new_user_reads_the_privacy_policy_registers_with_a_name_and_password_and_the_backend_keeps_them()
+        {
+            using var host = JobHost.FirstStart();
+            host.Screen.Touch("tap open_authorization");
+            host.Screen.Touch("tap login_privacy_text_view");
+            Assert.Equal("https://valbetra.example/privacy", Text(host, "privacy_policy_link"));
+            host.Screen.Touch("back");
+
+            host.Screen.Touch("type phone_number " + NewPhone.Substring(4));
+            host.Screen.Touch("tap login_button");
+            host.Screen.Touch("type code " + host.Backend.LastCode(NewPhone));
+            host.Screen.Touch("type last_name Shevchenko");
+            host.Screen.Touch("type first_name Taras");
+            host.Screen.Touch("type password secret1");
+            host.Screen.Touch("type password_confirm secret2");
+            host.Screen.Touch("tap register");
+            Assert.Equal("Passwords are different", Text(host, "password_confirm_error"));
+            host.Screen.Touch("type password_confirm secret1");
+            host.Screen.Touch("tap register");
+            // a user with no flat yet looks for their house first
+            Assert.IsType<GoogleAutocompleteViewModel>(JobHost.Shown);
+
+            host.Restart();
+            host.Screen.Touch("item bottomBar 4");
+            Assert.Equal("Taras Shevchenko", Text(host, "full_name"));
+        }
+    }
+}
