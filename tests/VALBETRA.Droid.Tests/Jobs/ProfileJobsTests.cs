@@ -107,5 +107,50 @@ namespace VALBETRA.Droid.Tests.Jobs
             host.Screen.Touch("tap update_button");
             Assert.StartsWith("https://play.google.com/store/apps/details?id=", ActivityThread.SentIntents.Last().Data?.ToString());
         }
+
+        [Fact]
+        public void A_service_request_is_added_edited_commented_proceeded_and_filtered_and_the_server_keeps_it()
+        {
+            using var host = JobHost.SignedIn();
+            OpenServiceRequests(host);
+            host.Screen.Touch("tap btnAddTask");
+            host.Screen.Touch("tap tvSelectedCategory");
+            host.Screen.Touch("item rvCategories 0");
+            host.Screen.Touch("type etContent The tap drips in the basement");
+            host.Screen.Touch("tap btnSave");
+            Assert.Equal(("Plumbing", "The tap drips in the basement"), (Text(host, "tvTaskCategoryName"), Text(host, "tvTaskContent")));
+
+            host.Screen.Touch("item rvTasks 0");
+            host.Screen.Touch("tap btnActions");
+            host.Screen.Touch("item List 0"); // edit
+            host.Screen.Touch("type etContent The tap drips in the cellar");
+            host.Screen.Touch("tap btnSave");
+            host.Screen.Touch("tap tvCommentsCount");
+            host.Screen.Touch("type etComment The plumber comes on Monday");
+            host.Screen.Touch("tap btnSend");
+            Assert.Equal("The plumber comes on Monday", Text(host, "comment_text"));
+            host.Screen.Touch("back");
+            host.Screen.Touch("tap btnProceed");
+            host.Screen.Touch("tap btnStatusInProgress");
+            host.Screen.Touch("tap tvSubscribersCount");
+            Assert.Equal("Olena K.", Text(host, "tvUserName"));
+
+            // a new start reads the request from the server; the filter hides what is in progress
+            host.Restart();
+            OpenServiceRequests(host);
+            Assert.Equal(("The tap drips in the cellar", "IN_PROGRESS", "Comments count: 2"),
+                (Text(host, "tvTaskContent"), Text(host, "tvTaskStatus"), Text(host, "tvTaskCommentsCount")));
+            host.Screen.Touch("tap btnFilter");
+            host.Screen.Touch("tap cbShowInProgress");
+            host.Screen.Touch("tap btnSaveFilter");
+            Assert.Null(host.Screen.Find("tvTaskContent"));
+        }
+
+        /// <summary>The service requests of the neighbour's association: the tab's list is refreshed, then its menu's tenth item.</summary>
+        private static void OpenServiceRequests(JobHost host)
+        {
+            host.Screen.Touch("tap refresh");
+            host.Screen.Touch("item association_menu 9");
+        }
     }
 }
