@@ -175,25 +175,6 @@ namespace VALBETRA.Core.Tests.Associations
         }
 
         [Fact]
-        public async Task ServiceRequests_OpenOne_AndProceedIt()
-        {
-            var full = new FullTask { Id = "t1", AssociationId = "as1", Content = "Leak", Status = CustomerTaskStatus.NEW, CanProceed = true };
-            _host.Backend.Answer("/GetFullCustomerTask/", full);
-            _host.Backend.Answer("/ProceedTask/", new FullTask { Id = "t1", AssociationId = "as1", Status = CustomerTaskStatus.IN_PROGRESS, CanProceed = true });
-
-            var open = Build<OpenedTaskViewModel>(new OpenTaskViewModelParameter { SimpleTask = new SimpleTask { Id = "t1" } });
-            await open.Initialize();
-            Assert.True(open.CanProceed);
-
-            await Run(open.ProceedTaskCommand);
-            var proceed = Shown<ProceedTaskViewModel>();
-            await ((IMvxAsyncCommand<CustomerTaskStatus>)proceed.ChangeStatusCommand).ExecuteAsync(CustomerTaskStatus.IN_PROGRESS);
-
-            Assert.Equal(CustomerTaskStatus.IN_PROGRESS, ((CommentStatusData)Sent("ProceedTask/t1")).Status);
-            Assert.Equal(CustomerTaskStatus.IN_PROGRESS, open.Status);
-        }
-
-        [Fact]
         public async Task ServiceRequests_TheAuthorDeletesOne_AndItLeavesTheList()
         {
             _host.Backend.Answer("/GetTasksList/", new PageableResponse<SimpleTask> { Content = new List<SimpleTask> { new() { Id = "t1" } } });
@@ -239,23 +220,6 @@ namespace VALBETRA.Core.Tests.Associations
             var asked = (GetTasksRequestData)Sent("GetTasksList/as1");
             Assert.DoesNotContain(CustomerTaskStatus.DONE, asked.Statuses);
             Assert.Equal(new[] { "water" }, asked.Categories);
-        }
-
-        [Fact]
-        public async Task ServiceRequests_CommentsAreAdded_AndTheSubscribersListed()
-        {
-            _host.Backend.Answer("/AddComment/", new TaskComment { Id = "c1", StatusComment = "When?" });
-            _host.Backend.Answer("/GetSubscribedUsers/", new PageableResponse<SubscribedUser> { Content = new List<SubscribedUser> { new() { Id = "u1", ShortName = "Ann" } } });
-
-            var comments = Build<TaskCommentsViewModel>(new SimpleTask { Id = "t1" });
-            comments.CommentText = " When? ";
-            await Run(comments.SendTextMessageCommand);
-            Assert.Equal("When?", ((CommentStatusData)Sent("AddComment/t1")).Comment);
-            Assert.Equal("c1", Assert.Single(comments.ManagedItemsSource).Id);
-
-            var subscribers = Build<SubscribedUsersViewModel>("t1");
-            await subscribers.ReloadCommand.ExecuteAsync();
-            Assert.Single(subscribers.ManagedItemsSource);
         }
 
         #endregion

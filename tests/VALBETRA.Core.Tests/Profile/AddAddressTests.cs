@@ -41,29 +41,6 @@ namespace VALBETRA.Core.Tests.Profile
         }
 
         [Fact]
-        public async Task A_found_association_leads_to_its_apartments_and_the_chosen_role_adds_the_apartment()
-        {
-            var host = ProfileHost.Start();
-            host.Answer("SearchApartments", new { content = new[] { new { id = "ap1", apartmentName = "12", apartmentType = "APARTMENT" } } });
-            host.Answer("AddToApartment", new { });
-
-            await Open<SelectAssociationViewModel>(host, new SelectAssociationViewModelParameter
-            {
-                AddPropertyNavigationType = AddPropertyNavigationType.MyProperty,
-                Associations = new() { new SearchedAssociation { AssociationId = "a1", BuildingId = "b1" } }
-            });
-            var associations = await host.WaitShown<SelectAssociationViewModel>();
-            associations.SelectionChangedCommand.Execute(associations.ItemsSource[0]);
-            var apartments = await host.WaitShown<SelectApartmentViewModel>();
-            await host.Until(() => apartments.ManagedItemsSource?.Count == 1);
-
-            host.Picks = Translator.GetText("TenantString");
-            apartments.SelectionChangedCommand.Execute(apartments.ManagedItemsSource[0]);
-            await host.Until(() => host.Calls.Any(x => x.Url.EndsWith("AddToApartment/ap1/TENANT")));
-            Assert.Contains("\"b1\"", Newtonsoft.Json.JsonConvert.SerializeObject(host.Calls.First(x => x.Url.Contains("SearchApartments")).Request));
-        }
-
-        [Fact]
         public async Task A_request_needs_an_address_and_one_with_an_address_needs_the_building_number()
         {
             var host = ProfileHost.Start();

@@ -152,5 +152,52 @@ namespace VALBETRA.Droid.Tests.Jobs
             host.Screen.Touch("tap refresh");
             host.Screen.Touch("item association_menu 9");
         }
+
+        [Fact]
+        public void An_address_is_found_its_apartment_requested_an_unknown_one_asked_for_and_a_link_opens_its_association()
+        {
+            using var host = JobHost.SignedIn();
+            host.Screen.Touch("tap add_apartment");
+            Search(host, "Sadova");
+            Assert.Equal("OSBB Sadova 12", Text(host, "association_name"));
+            host.Screen.Touch("item rvAddresses 0");
+            Assert.Equal("2", Text((Android.Views.ViewGroup)host.Screen.Find("rvApartments"), 1));
+            host.Screen.Touch("item rvApartments 1");
+            host.Screen.Touch("item List 2"); // the owner
+            host.Screen.Touch("back");
+
+            // the association's flats, as the server now keeps them, hold the requested one
+            host.Screen.Touch("item association_menu 0");
+            Assert.Equal("2", Text((Android.Views.ViewGroup)host.Screen.Find("List"), 1));
+            host.Screen.Touch("back");
+
+            host.Screen.Touch("tap add_apartment");
+            Search(host, "Lypova 5");
+            Assert.Null(host.Screen.Find("association_name"));
+            host.Screen.Touch("tap btnNotFoundAddress");
+            host.Screen.Touch("type etAddress Kyiv, Lypova street 5");
+            host.Screen.Touch("tap btnApply");
+            Assert.Equal("GoogleAutocompleteActivity", ActivityThread.TopActivity.GetType().Name);
+            host.Screen.Touch("back");
+
+            // a link to the association opened on the device
+            Application.Context.StartActivity(new Android.Content.Intent(Application.Context, typeof(Views.DynamicLinksActivity))
+                .SetData(Android.Net.Uri.Parse("https://deeplinks.example/?associationId=assoc-1")));
+            host.Screen.Pump();
+            Assert.Equal("OSBB Sadova 12", Text(host, "tvAssociationName"));
+            host.Screen.Touch("tap btnAgree");
+            Assert.Equal("SelectApartmentActivity", ActivityThread.TopActivity.GetType().Name);
+        }
+
+        /// <summary>Types a search and waits out the screen's pause before it searches.</summary>
+        private static void Search(JobHost host, string query)
+        {
+            host.Screen.Touch("type etSearch " + query);
+            System.Threading.Thread.Sleep(600);
+            host.Screen.Pump();
+        }
+
+        private static string Text(Android.Views.ViewGroup list, int row) =>
+            ((Android.Widget.TextView)(list.GetChildAt(row) is Android.Views.ViewGroup g ? g.GetChildAt(0) : list.GetChildAt(row))).Text;
     }
 }
