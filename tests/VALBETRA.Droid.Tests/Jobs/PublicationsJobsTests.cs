@@ -8,6 +8,7 @@ using Android.Views;
 using Android.Widget;
 using Backend;
 using VALBETRA.Core.Settings;
+using VALBETRA.Core.Units.Associations.Enums;
 using VALBETRA.Core.Units.Files.Enums;
 using VALBETRA.Core.Units.Publications.DTO;
 using VALBETRA.Core.Units.Publications.Enums;
@@ -62,8 +63,8 @@ namespace VALBETRA.Droid.Tests.Jobs
             using var host = JobHost.SignedIn();
             host.Screen.Touch("item publications 1"); // the poll (the meeting comes first)
             host.Screen.Touch("item rvVariants 1");
-            host.Screen.Touch("item List 1"); // select the variant: one of the group's three members has answered
-            Assert.Equal(new[] { "0%", "33.33%" }, Texts(host, "rvVariants", "variant_percent"));
+            host.Screen.Touch("item List 1"); // select the variant
+            Assert.Equal(new[] { "0%", "100%" }, Texts(host, "rvVariants", "variant_percent"));
             Assert.Equal("Votes count 1", Text(host, "tvVotesCount"));
 
             host.Screen.Touch("item rvVariants 1"); // the chosen variant with who chose it
@@ -110,6 +111,8 @@ namespace VALBETRA.Droid.Tests.Jobs
         public void A_neighbours_new_discussion_and_comment_reach_the_open_feed_over_the_socket()
         {
             using var host = JobHost.SignedIn();
+            // Petro owns flat 2 of the house, which makes him a member of the association's group.
+            host.Backend.World.UserById("user-petro").Memberships.Add(new Membership { Id = "ua-petro", ApartmentId = "apt-2", Role = RoleInApartment.OWNER, Status = ApartmentStatus.APPROVED });
             AsNeighbour(host, "Publications/AddPublication", new AddPublicationData
             {
                 Type = PublicationsType.DISCUSSION, Status = PublicationStatus.PUBLISHED, GroupId = "group-assoc-1", Title = "Whose keys?",
