@@ -1,19 +1,15 @@
 using System.Linq;
 using Android.App;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace VALBETRA.Droid.Tests.Jobs
 {
     /// <summary>
-    /// The profile tab's jobs from the program's start: the profile, its settings, the application's information and the
-    /// service requests and addresses reached from it, against the backend's stand-in.
+    /// Jobs 26-28, 23 and 30 from the program's start, against the backend's stand-in: the profile tab (the profile, its
+    /// settings, the application's information) and, from the associations tab, the service requests and adding an address.
     /// </summary>
     public class ProfileJobsTests
     {
-        private readonly ITestOutputHelper _out;
-        public ProfileJobsTests(ITestOutputHelper output) => _out = output;
-
         private static string Text(JobHost host, string id) => (host.Screen.Find(id) as Android.Widget.TextView)?.Text;
 
         private static bool Checked(JobHost host, string id) => ((Android.Widget.CompoundButton)host.Screen.Find(id)).Checked;
