@@ -1,3 +1,5 @@
+using Android.OS;
+using Android.Views;
 using AndroidX.AppCompat.App;
 using VALBETRA.Core.ViewModels.Associations;
 using VALBETRA.Droid.Interfaces;
@@ -12,6 +14,13 @@ namespace VALBETRA.Droid.Views.Associations
     public class MyAssociationsTabFragment : BaseFragment<MyAssociationsTabViewModel>, IFragmentWithSupportActionBar
     {
         protected override int LayoutId => Resource.Layout.fragment_my_associations_tab;
+
+        public override void OnViewCreated(View view, Bundle savedInstanceState)
+        {
+            base.OnViewCreated(view, savedInstanceState);
+            // the user's flats come from the server when the tab is first shown, as the refresh button loads them again
+            ViewModel?.ReloadCommand.Execute(null);
+        }
 
         public void TryRefreshSupportActionBar()
         {
