@@ -1,4 +1,3 @@
-using System.Linq;
 using System.Threading.Tasks;
 using VALBETRA.Core.Settings;
 using VALBETRA.Core.Settings.Enums;
@@ -44,7 +43,7 @@ namespace VALBETRA.Core.Tests.Profile
         }
 
         [Fact]
-        public async Task The_secret_settings_copy_the_ids_and_refuse_the_environment_already_in_use()
+        public async Task The_secret_settings_refuse_the_environment_already_in_use()
         {
             var host = ProfileHost.Start();
             host.Settings["Profile"] = new Units.ProfileInformation.Models.Profile { Id = "u1" };
@@ -52,13 +51,9 @@ namespace VALBETRA.Core.Tests.Profile
 
             await host.Navigation.Navigate<SecretSettingsViewModel>();
             var secret = await host.WaitShown<SecretSettingsViewModel>();
-            secret.CopyUserIdCommand.Execute(null);
-            secret.CopyDeviceTokenCommand.Execute(null);
-            Assert.Equal(new[] { "CopyText u1", "CopyText session-token" }, host.Platform.Where(x => x.StartsWith("CopyText")));
-
             host.Picks = secret.CurrentEnvironment.ToString();
             secret.ChangeEnvironmentCommand.Execute(null);
-            await host.Until(() => host.Told.Count == 3);
+            await host.Until(() => host.Told.Count == 1);
             Assert.Equal(ServerEnvironment.Production, ProfileHost.Resolve<ISecretSettingsService>().CurrentEnvironment);
         }
     }

@@ -1,6 +1,9 @@
+using Android.App;
+using Android.Content;
 using Android.Widget;
 using AndroidX.AppCompat.Widget;
 using AndroidX.ViewPager.Widget;
+using VALBETRA.Core.Settings.Exceptions;
 using VALBETRA.Core.ViewModels;
 using VALBETRA.Core.ViewModels.Authorization;
 using VALBETRA.Core.ViewModels.SearchAddress;
@@ -34,6 +37,15 @@ namespace VALBETRA.Droid.Tests.Jobs
             host.Screen.Touch("tap edit_profile");
             host.Screen.Touch("tap logout_button");
             host.Screen.Touch("tap Button1");
+        }
+
+        /// <summary>The profile tab's application information; ten taps more on the version open the secret settings.</summary>
+        private static void OpenSecretSettings(JobHost host)
+        {
+            host.Screen.Touch("item bottomBar 4");
+            host.Screen.Touch("tap application_info");
+            for (var tap = 0; tap <= 10; tap++)
+                host.Screen.Touch("tap version_text");
         }
 
         [Fact]
@@ -148,9 +160,33 @@ namespace VALBETRA.Droid.Tests.Jobs
 
             LogOut(host);
             Assert.IsType<AuthorizationViewModel>(JobHost.Shown);
-            // the device keeps no session (logging out empties its database, the settings with it)
             host.Restart();
-            Assert.IsNotType<MainViewModel>(JobHost.Shown);
+            Assert.IsType<AuthorizationViewModel>(JobHost.Shown);
+        }
+
+        [Fact]
+        public void The_secret_settings_copy_the_user_id_and_keep_the_server_environment_chosen_for_the_next_start()
+        {
+            using var host = JobHost.SignedIn();
+            OpenSecretSettings(host);
+            Assert.Equal("Production", Text(host, "current_environment"));
+            host.Screen.Touch("tap user_id");
+            var clipboard = (ClipboardManager)Application.Context.GetSystemService(Context.ClipboardService);
+            Assert.Equal("user-neighbour", clipboard.PrimaryClip.Text);
+            Assert.Contains("User id copied", ActivityThread.Toasts);
+
+            host.Screen.Touch("tap change_environment_button");
+            host.Screen.Touch("item List 0");
+            // the app signs out and ends, to start anew on the server chosen
+            Assert.Throws<ChangeServerEnvironmentException>(() => host.Screen.Touch("tap Button1"));
+            host.Restart();
+            Assert.IsType<AuthorizationViewModel>(JobHost.Shown);
+            host.Screen.Touch("type phone_number " + JobHost.NeighbourPhone);
+            host.Screen.Touch("tap login_button");
+            host.Screen.Touch("type password " + JobHost.NeighbourPassword);
+            host.Screen.Touch("tap login_button");
+            OpenSecretSettings(host);
+            Assert.Equal("Development", Text(host, "current_environment"));
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Threading.Tasks;
+using Microsoft.EntityFrameworkCore;
 using VALBETRA.Core.Settings;
 using VALBETRA.Core.Units.Database.Context;
 using VALBETRA.Core.Units.Database.Interfaces;
@@ -30,13 +31,17 @@ namespace VALBETRA.Core.Units.Database.Services
         public DatabaseContext CreateContext() => new DatabaseContext(_databasePath);
 
         /// <summary>
-        /// Drops the signed-out user's data: the file is deleted and laid anew, empty, for the next sign-in.
+        /// Drops the signed-out user's data: the file is deleted and laid anew, empty, for the next sign-in; the device's
+        /// settings (the server environment, the welcome seen) stay.
         /// </summary>
         public async Task DestroyDbAsync()
         {
             await using DatabaseContext context = CreateContext();
+            var settings = await context.Settings.AsNoTracking().ToListAsync().ConfigureAwait(false);
             await context.Database.EnsureDeletedAsync().ConfigureAwait(false);
             await context.Database.EnsureCreatedAsync().ConfigureAwait(false);
+            context.Settings.AddRange(settings);
+            await context.SaveChangesAsync().ConfigureAwait(false);
         }
     }
 }
