@@ -482,18 +482,6 @@ namespace VALBETRA.Core.Tests.Associations
         }
 
         [Fact]
-        public async Task Neighbours_AreSearchedByTheTypedQuery()
-        {
-            _host.Backend.Answer("/SearchNeighbours/", new PageableResponse<ShortUser> { Content = new List<ShortUser> { new() { Id = "n1", FirstName = "Ann" } } });
-
-            var neighbours = Build<AssociationNeighboursViewModel>(Home);
-            neighbours.SearchQuery = "Ann";
-            await MoneyJobsTests.Until(() => neighbours.ManagedItemsSource?.Count == 1);
-
-            Assert.Equal("Ann", ((SearchUserData)Sent("SearchNeighbours/as1")).Query);
-        }
-
-        [Fact]
         public async Task InfoDeskOpensAContactsLink_AndTheBuildingInformationIsListed()
         {
             string opened = null;

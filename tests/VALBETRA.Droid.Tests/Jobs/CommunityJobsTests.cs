@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using Android.App;
+using Android.Content;
 using Android.Views;
 using Android.Widget;
 using AndroidX.ViewPager.Widget;
@@ -109,6 +111,47 @@ namespace VALBETRA.Droid.Tests.Jobs
             // The list reads the flat's tenants again from the backend: the invited one is among them.
             Assert.Equal(new[] { "Owner", "Tenant" }, Texts("tvTenantRole"));
             Assert.Equal("Ivan Petrenko, +380671234567", Texts("tvTenantName")[1]);
+        }
+
+        [Fact]
+        public void A_document_of_the_association_is_downloaded_from_its_category_and_opened()
+        {
+            using var host = JobHost.SignedIn();
+            host.Screen.Touch("tap refresh");
+            host.Screen.Touch("item association_menu 8");
+            Assert.Equal(new[] { "Statutes", "Reports" }, Texts("tvCategoryName"));
+
+            host.Screen.Touch("item rvDocumentCategories 0");
+            Assert.Equal(new[] { "Statute of the association" }, Texts("document_name"));
+            host.Screen.Touch("item rvDocuments 0");
+
+            // The file the backend keeps is downloaded and handed to a viewer app.
+            var opened = ActivityThread.SentIntents.Last();
+            Assert.Equal(Intent.ActionView, opened.Action);
+            Assert.EndsWith("/Statute of the association.pdf", opened.Data.ToString());
+        }
+
+        [Fact]
+        public void The_neighbours_of_the_association_are_listed_searched_by_name_and_one_opened()
+        {
+            using var host = JobHost.SignedIn();
+            var screen = host.Screen;
+            screen.Touch("tap refresh");
+            screen.Touch("item association_menu 2");
+            Assert.Equal(new[] { "Iryna Bondar", "Petro Shevchenko" }, Texts("tvUserName"));
+
+            // The search waits for the typing to pause, then asks the backend.
+            screen.Touch("type etSearch petro");
+            for (var i = 0; i < 50 && Texts("tvUserName").Length != 1; i++)
+            {
+                Thread.Sleep(100);
+                screen.Pump();
+            }
+            Assert.Equal(new[] { "Petro Shevchenko" }, Texts("tvUserName"));
+
+            screen.Touch("item rvNeighbours 0");
+            Assert.Equal(new[] { "Petro Shevchenko" }, Texts("name"));
+            Assert.Equal(new[] { "+380502223344" }, Texts("contact_value"));
         }
 
         /// <summary>The edit text of a form's underlined field (it has no id of its own).</summary>
