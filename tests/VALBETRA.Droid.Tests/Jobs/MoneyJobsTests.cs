@@ -1,8 +1,13 @@
+using System;
 using System.Linq;
 using System.Net.Http;
+using System.Text.RegularExpressions;
 using Android.App;
 using Android.Content;
 using Android.Widget;
+using AndroidX.RecyclerView.Widget;
+using OxyPlot.Series;
+using OxyPlot.Xamarin.Android;
 using VALBETRA.Core.ViewModels.Associations.Utilities;
 using VALBETRA.Core.ViewModels.Associations.Meeting;
 using Xunit;
@@ -15,6 +20,13 @@ namespace VALBETRA.Droid.Tests.Jobs
     public class MoneyJobsTests
     {
         private static string Text(JobHost host, string id) => ((TextView)host.Screen.Find(id)).Text;
+
+        private static string[] Texts(JobHost host, string id) =>
+            Regex.Matches(host.Screen.Print(), id + " TextView \"([^\"]*)\"").Select(x => x.Groups[1].Value).ToArray();
+
+        private static double[] Chart(JobHost host, int row) =>
+            ((PieSeries)((RecyclerView)host.Screen.Find("rvVotingResult")).FindViewHolderForAdapterPosition(row).ItemView
+                .FindViewById<PlotView>(Resource.Id.plotView).Model.Series[0]).Slices.Select(x => Math.Round(x.Value)).ToArray();
 
         /// <summary>The neighbour's association card, refreshed, and a row of its menu.</summary>
         private static JobHost OpenMenu(int row)
@@ -115,7 +127,9 @@ namespace VALBETRA.Droid.Tests.Jobs
 
             host.Screen.Touch("tap btnMultipleAdministrateAction");
             host.Screen.Touch("item rvAdministrateActions 2");
-            Assert.Matches("Repair of the roof[^|]*\"Accepted\"[^|]*Budget for the year[^|]*\"Not accepted\"", host.Screen.Print());
+            // each question's chart: for, against, not voted, in per cent of the three owners
+            Assert.Equal(new double[] { 33, 0, 67 }, Chart(host, 0));
+            Assert.Equal(new double[] { 0, 33, 67 }, Chart(host, 1));
         }
 
         [Fact]
@@ -129,15 +143,12 @@ namespace VALBETRA.Droid.Tests.Jobs
             host.Screen.Touch("tap meeting_progress_screen_offline_switch");
             host.Screen.Touch("back");
 
+            Assert.Equal(3, Texts(host, "tvParticipantName").Length);
             host.Screen.Touch("tap meeting_progress_screen_top_bar_filter_icon");
             Assert.Equal("1", Text(host, "meeting_progress_filter_offline"));
-            host.Screen.Touch("tap meeting_progress_filter_online");
-            host.Screen.Touch("tap meeting_progress_filter_apply_button");
-            Assert.Null(host.Screen.Find("tvParticipantName"));
-            host.Screen.Touch("tap meeting_progress_screen_top_bar_filter_icon");
             host.Screen.Touch("tap meeting_progress_filter_offline");
             host.Screen.Touch("tap meeting_progress_filter_apply_button");
-            Assert.Equal("Olena Kovalenko", Text(host, "tvParticipantName"));
+            Assert.Equal(new[] { "Olena Kovalenko" }, Texts(host, "tvParticipantName"));
 
             host.Screen.Touch("tap meeting_progress_screen_notify_button");
             Assert.Equal("Notified", ActivityThread.Toasts.Last());
