@@ -107,5 +107,97 @@ namespace VALBETRA.Droid.Tests.Jobs
             host.Screen.Touch("tap update_button");
             Assert.StartsWith("https://play.google.com/store/apps/details?id=", ActivityThread.SentIntents.Last().Data?.ToString());
         }
+
+        [Fact]
+        public void A_service_request_is_added_edited_commented_proceeded_and_filtered_and_the_server_keeps_it()
+        {
+            using var host = JobHost.SignedIn();
+            OpenServiceRequests(host);
+            host.Screen.Touch("tap btnAddTask");
+            host.Screen.Touch("tap tvSelectedCategory");
+            host.Screen.Touch("item rvCategories 0");
+            host.Screen.Touch("type etContent The tap drips in the basement");
+            host.Screen.Touch("tap btnSave");
+            Assert.Equal(("Plumbing", "The tap drips in the basement"), (Text(host, "tvTaskCategoryName"), Text(host, "tvTaskContent")));
+
+            host.Screen.Touch("item rvTasks 0");
+            host.Screen.Touch("tap btnActions");
+            host.Screen.Touch("item List 0"); // edit
+            host.Screen.Touch("type etContent The tap drips in the cellar");
+            host.Screen.Touch("tap btnSave");
+            host.Screen.Touch("tap tvCommentsCount");
+            host.Screen.Touch("type etComment The plumber comes on Monday");
+            host.Screen.Touch("tap btnSend");
+            Assert.Equal("The plumber comes on Monday", Text(host, "comment_text"));
+            host.Screen.Touch("back");
+            host.Screen.Touch("tap btnProceed");
+            host.Screen.Touch("tap btnStatusInProgress");
+            host.Screen.Touch("tap tvSubscribersCount");
+            Assert.Equal("Olena K.", Text(host, "tvUserName"));
+
+            // a new start reads the request from the server; the filter hides what is in progress
+            host.Restart();
+            OpenServiceRequests(host);
+            Assert.Equal(("The tap drips in the cellar", "IN_PROGRESS", "Comments count: 2"),
+                (Text(host, "tvTaskContent"), Text(host, "tvTaskStatus"), Text(host, "tvTaskCommentsCount")));
+            host.Screen.Touch("tap btnFilter");
+            host.Screen.Touch("tap cbShowInProgress");
+            host.Screen.Touch("tap btnSaveFilter");
+            Assert.Null(host.Screen.Find("tvTaskContent"));
+        }
+
+        /// <summary>The service requests of the neighbour's association: the tab's list is refreshed, then its menu's tenth item.</summary>
+        private static void OpenServiceRequests(JobHost host)
+        {
+            host.Screen.Touch("tap refresh");
+            host.Screen.Touch("item association_menu 9");
+        }
+
+        [Fact]
+        public void An_address_is_found_its_apartment_requested_an_unknown_one_asked_for_and_a_link_opens_its_association()
+        {
+            using var host = JobHost.SignedIn();
+            host.Screen.Touch("tap add_apartment");
+            Search(host, "Sadova");
+            Assert.Equal("OSBB Sadova 12", Text(host, "association_name"));
+            host.Screen.Touch("item rvAddresses 0");
+            Assert.Equal("2", Text((Android.Views.ViewGroup)host.Screen.Find("rvApartments"), 1));
+            host.Screen.Touch("item rvApartments 1");
+            host.Screen.Touch("item List 2"); // the owner
+            host.Screen.Touch("back");
+
+            // the association's flats, as the server now keeps them, hold the requested one
+            host.Screen.Touch("item association_menu 0");
+            Assert.Equal("2", Text((Android.Views.ViewGroup)host.Screen.Find("List"), 1));
+            host.Screen.Touch("back");
+
+            host.Screen.Touch("tap add_apartment");
+            Search(host, "Lypova 5");
+            Assert.Null(host.Screen.Find("association_name"));
+            host.Screen.Touch("tap btnNotFoundAddress");
+            host.Screen.Touch("type etAddress Kyiv, Lypova street 5");
+            host.Screen.Touch("tap btnApply");
+            Assert.Equal("GoogleAutocompleteActivity", ActivityThread.TopActivity.GetType().Name);
+            host.Screen.Touch("back");
+
+            // a link to the association opened on the device
+            Application.Context.StartActivity(new Android.Content.Intent(Application.Context, typeof(Views.DynamicLinksActivity))
+                .SetData(Android.Net.Uri.Parse("https://deeplinks.example/?associationId=assoc-1")));
+            host.Screen.Pump();
+            Assert.Equal("OSBB Sadova 12", Text(host, "tvAssociationName"));
+            host.Screen.Touch("tap btnAgree");
+            Assert.Equal("SelectApartmentActivity", ActivityThread.TopActivity.GetType().Name);
+        }
+
+        /// <summary>Types a search and waits out the screen's pause before it searches.</summary>
+        private static void Search(JobHost host, string query)
+        {
+            host.Screen.Touch("type etSearch " + query);
+            System.Threading.Thread.Sleep(600);
+            host.Screen.Pump();
+        }
+
+        private static string Text(Android.Views.ViewGroup list, int row) =>
+            ((Android.Widget.TextView)(list.GetChildAt(row) is Android.Views.ViewGroup g ? g.GetChildAt(0) : list.GetChildAt(row))).Text;
     }
 }
