@@ -1,11 +1,13 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
 using System.Threading;
 using Android.App;
 using Android.Content;
 using Android.Views;
 using Android.Widget;
 using AndroidX.ViewPager.Widget;
+using VALBETRA.Core.Settings;
 using VALBETRA.Droid.CustomControls.Authorization;
 using Xunit;
 
@@ -135,6 +137,8 @@ namespace VALBETRA.Droid.Tests.Jobs
         public void The_neighbours_of_the_association_are_listed_searched_by_name_and_one_opened()
         {
             using var host = JobHost.SignedIn();
+            JoinsFlat(host, "user-petro", "apt-2");
+            JoinsFlat(host, "user-iryna", "apt-5");
             var screen = host.Screen;
             screen.Touch("tap refresh");
             screen.Touch("item association_menu 2");
@@ -152,6 +156,16 @@ namespace VALBETRA.Droid.Tests.Jobs
             screen.Touch("item rvNeighbours 0");
             Assert.Equal(new[] { "Petro Shevchenko" }, Texts("name"));
             Assert.Equal(new[] { "+380502223344" }, Texts("contact_value"));
+        }
+
+        /// <summary>A seeded neighbour, on a device of their own, becomes the owner of a flat through the backend's route.</summary>
+        private static void JoinsFlat(JobHost host, string userId, string apartmentId)
+        {
+            var world = host.Backend.World;
+            using var client = new HttpClient();
+            var request = new HttpRequestMessage(HttpMethod.Get, $"{host.Backend.BaseUri}/Users/AddToApartment/{apartmentId}/OWNER");
+            request.Headers.Add(SettingUriService.SecureHeader, SettingUriService.Bearer + " " + world.IssueTokens(world.UserById(userId)).Access);
+            client.Send(request).EnsureSuccessStatusCode();
         }
 
         /// <summary>The edit text of a form's underlined field (it has no id of its own).</summary>
