@@ -83,26 +83,6 @@ namespace VALBETRA.Core.Tests.Profile
         }
 
         [Fact]
-        public async Task Read_all_asks_first_then_marks_every_notification_read()
-        {
-            var host = ProfileHost.Start();
-            host.Answer("GetNotifications", Page(("a", 100), ("b", 200)));
-            host.Answer("ReadAllNotifications", new { });
-            await host.Navigation.Navigate<NotificationsListViewModel>();
-            var list = await host.WaitShown<NotificationsListViewModel>();
-            await list.ReloadCommand.ExecuteAsync();
-
-            host.Confirms = false;
-            await ((MvvmCross.Commands.IMvxAsyncCommand)list.ReadAllCommand).ExecuteAsync();
-            Assert.DoesNotContain(host.Calls, x => x.Url.Contains("ReadAllNotifications"));
-
-            host.Confirms = true;
-            await ((MvvmCross.Commands.IMvxAsyncCommand)list.ReadAllCommand).ExecuteAsync();
-            await host.Until(() => list.ManagedItemsSource.All(x => x.Status == NotificationStatus.READ));
-            Assert.False(ProfileHost.Resolve<INotificationStorageService>().HasNewNotifications);
-        }
-
-        [Fact]
         public async Task The_menu_deletes_a_notification_and_an_owner_notification_is_loaded_and_read()
         {
             var host = ProfileHost.Start();

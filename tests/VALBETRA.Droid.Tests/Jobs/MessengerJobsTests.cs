@@ -5,17 +5,22 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using MvvmCross;
+using VALBETRA.Core.Common.Models;
 using VALBETRA.Core.Units.Messenger.API.Abstractions;
 using VALBETRA.Core.Units.Messenger.DTO;
 using VALBETRA.Core.Units.Messenger.Enums;
 using VALBETRA.Core.Units.Messenger.Models;
+using VALBETRA.Core.Units.Notifications.API.Interfaces;
+using VALBETRA.Core.Units.Notifications.Enums;
+using VALBETRA.Core.Units.Notifications.Models;
 using VALBETRA.Core.ViewModels.Messenger;
 using Xunit;
 
 namespace VALBETRA.Droid.Tests.Jobs
 {
     /// <summary>
-    /// The Messenger tab from the start: the seeded neighbour's conversations with Petro and Iryna (stubs/Backend/seed.json).
+    /// The Messenger and Notifications tabs from the start: the seeded neighbour's conversations with Petro and Iryna and
+    /// her two notifications (stubs/Backend/seed.json).
     /// </summary>
     public class MessengerJobsTests
     {
@@ -94,8 +99,27 @@ namespace VALBETRA.Droid.Tests.Jobs
             Assert.Empty(Server<IMessagingApiService, List<MessageDTO>>(x => x.GetMessages(group, long.MaxValue, 100)));
         }
 
+        [Fact]
+        public void A_notification_opens_its_publication_and_is_read_and_read_all_reads_the_rest()
+        {
+            using var host = JobHost.SignedIn();
+            var screen = host.Screen;
+            Assert.Equal(new[] { "UNREAD", "UNREAD" }, Texts(screen.Find("notifications")).Where(x => x.EndsWith("READ")));
+            screen.Touch($"item notifications {Row(host, "notifications", "New announcement: Water off on Friday")}");
+            Assert.Equal("Water off on Friday", ((TextView)screen.Find("tvPublicationTitle")).Text);
+            var kept = Server<INotificationsApiService, PageableResponse<Notification>>(x => x.GetNotifications()).Content;
+            Assert.Equal(new NotificationStatus?[] { NotificationStatus.READ, NotificationStatus.UNREAD }, kept.Select(x => x.Status));
+
+            screen.Touch("back");
+            screen.Touch("tap read_all");
+            screen.Touch("tap Button1");
+            Assert.Equal(new[] { "READ", "READ" }, Texts(screen.Find("notifications")).Where(x => x.EndsWith("READ")));
+            kept = Server<INotificationsApiService, PageableResponse<Notification>>(x => x.GetNotifications()).Content;
+            Assert.All(kept, x => Assert.Equal(NotificationStatus.READ, x.Status));
+        }
+
         /// <summary>What the backend keeps, read with the app's own client of its API.</summary>
-        private static T Server<TApi, T>(System.Func<TApi, Task<VALBETRA.Core.Common.Models.TryApiResult<T>>> read) where TApi : class =>
+        private static T Server<TApi, T>(System.Func<TApi, Task<TryApiResult<T>>> read) where TApi : class =>
             Task.Run(() => read(Mvx.IoCProvider.Resolve<TApi>())).Result.Result;
 
         /// <summary>A long press on the shown text.</summary>
