@@ -1,7 +1,7 @@
 // Stand-in for the Xamarin.Essentials package, written for this project: its Android side. Platform follows the
 // current activity through the application's life-cycle callbacks and hands the activity's permission results to
-// the requests waiting for them; a platform permission asks the activity for its Android permissions, and the
-// stand-in device grants none.
+// the requests waiting for them; a platform permission asks the activity for its Android permissions, which the
+// device grants as its user answers.
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;

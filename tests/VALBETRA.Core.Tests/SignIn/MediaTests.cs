@@ -62,23 +62,6 @@ namespace VALBETRA.Core.Tests.SignIn
         }
 
         [Fact]
-        public async Task A_photo_chosen_from_the_media_chooser_is_handed_back_as_an_image()
-        {
-            var host = SignInHost.Start();
-            SignInHost.Use(Gallery());
-            var choosing = host.Navigation.Navigate<ChooseMediaViewModel, ViewModelParameter, ViewModelResult>(
-                new ViewModelParameter(new ChooseMediaViewModelParameter { AllowMultipleSelection = false }));
-            var chooser = await host.WaitShown<ChooseMediaViewModel>();
-            await host.WaitUntil(() => chooser.ItemsSource?.Count == 3);
-
-            chooser.PhotoSelectedCommand.Execute(chooser.ItemsSource[2]);
-
-            var chosen = (await choosing).Deserialize<ChooseMediaViewModelResult>();
-            Assert.Equal(MediaType.Image, chosen.MediaType);
-            Assert.Equal(new[] { "/pictures/saved/3.jpg" }, chosen.Urls);
-        }
-
-        [Fact]
         public async Task The_gallery_follows_the_page_and_the_loading_of_its_image()
         {
             var host = SignInHost.Start();

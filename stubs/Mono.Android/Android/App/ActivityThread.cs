@@ -3,6 +3,9 @@
 // starts: create, start, resume; the one below: pause, then stop), delivers results, shows dialogs on top, and
 // takes the back key. Starts and finishes are posted to the main looper, as on Android, so they happen after
 // the code that asked for them returns. An intent for another app (share, view, dial) is kept in SentIntents.
+// A runtime permission that the manifest declares is asked for in the system's dialog (button1 Allow, button2
+// Deny); the device remembers the ones allowed while the process lives. The device has no notifications, so it
+// denies POST_NOTIFICATIONS without asking.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,6 +23,7 @@ namespace Android.App
         private static readonly List<Dialog> Dialogs = new List<Dialog>();
         private static readonly List<Intent> Sent = new List<Intent>();
         private static readonly List<string> ShownToasts = new List<string>();
+        private static readonly HashSet<string> Granted = new HashSet<string>();
 
         /// <summary>The back stack, bottom first.</summary>
         public static IReadOnlyList<Activity> Activities => Stack.ToArray();
@@ -219,13 +223,41 @@ namespace Android.App
             Stack.Clear();
             Sent.Clear();
             ShownToasts.Clear();
+            Granted.Clear();
             Looper.Reset();
         }
 
+        internal static bool IsGranted(string permission) => Granted.Contains(permission);
+
         internal static void RequestPermissions(Activity activity, string[] permissions, int requestCode)
         {
-            var results = permissions.Select(_ => Content.PM.Permission.Denied).ToArray();
-            new Handler(Looper.MainLooper).Post(() => activity.OnRequestPermissionsResult(requestCode, permissions, results));
+            var asked = permissions.Where(p => !Granted.Contains(p) && p != Manifest.Permission.PostNotifications && activity.Resources.Permissions.Contains(p)).ToArray();
+            void Answer(bool allowed)
+            {
+                if (allowed) Granted.UnionWith(asked);
+                activity.OnRequestPermissionsResult(requestCode, permissions, permissions.Select(p => Granted.Contains(p) ? Content.PM.Permission.Granted : Content.PM.Permission.Denied).ToArray());
+            }
+            if (asked.Length == 0)
+            {
+                new Handler(Looper.MainLooper).Post(() => Answer(false));
+                return;
+            }
+            var dialog = new Dialog(activity);
+            var content = new Widget.LinearLayout(activity) { Orientation = Widget.Orientation.Vertical };
+            content.AddView(new Widget.TextView(activity) { Id = Android.Resource.Id.Message, Text = "Allow access: " + string.Join(", ", asked) + "?" });
+            foreach (var (id, text, allowed) in new[] { (Android.Resource.Id.Button2, "Deny", false), (Android.Resource.Id.Button1, "Allow", true) })
+            {
+                var button = new Widget.Button(activity) { Id = id, Text = text };
+                button.Click += (sender, e) =>
+                {
+                    dialog.Dismiss();
+                    Answer(allowed);
+                };
+                content.AddView(button);
+            }
+            dialog.SetContentView(content);
+            dialog.SetCancelable(false);
+            new Handler(Looper.MainLooper).Post(dialog.Show);
         }
 
         internal static void SendBroadcast(Context context, Intent intent) => Sent.Add(intent);

@@ -66,8 +66,8 @@ namespace Android.Content
 
         public virtual Java.IO.File FilesDir => DataDir("files");
 
-        /// <summary>The stand-in device grants no runtime permission: every check answers Denied.</summary>
-        public virtual PM.Permission CheckSelfPermission(string permission) => PM.Permission.Denied;
+        /// <summary>Granted once the user allowed it in the permission dialog (ActivityThread.RequestPermissions).</summary>
+        public virtual PM.Permission CheckSelfPermission(string permission) => ActivityThread.IsGranted(permission) ? PM.Permission.Granted : PM.Permission.Denied;
     }
 
     public partial class ContextWrapper : Context

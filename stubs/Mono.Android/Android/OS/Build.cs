@@ -22,6 +22,7 @@ namespace Android.OS
     public static partial class Environment
     {
         public const string DirectoryDownloads = "Download";
+        public const string DirectoryPictures = "Pictures";
 
         private static string _deviceRoot;
 

@@ -1,5 +1,5 @@
 // Stand-in for the device gallery (the Android side reads it from the media store):
-// lists the image files found under the user's pictures folder, one bucket a folder.
+// lists the image files found under the device's pictures folder, one bucket a folder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,7 +18,7 @@ namespace VALBETRA.Core.Common.Services
         {
             return Task.Run(() =>
             {
-                var root = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
+                var root = Android.OS.Environment.GetExternalStoragePublicDirectory(Android.OS.Environment.DirectoryPictures).AbsolutePath;
                 if (string.IsNullOrEmpty(root) || !Directory.Exists(root))
                 {
                     return new List<Photo>();

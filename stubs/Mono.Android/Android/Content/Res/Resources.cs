@@ -70,6 +70,17 @@ namespace Android.Content.Res
 
         public string PackageName { get; } = "android";
 
+        /// <summary>The permissions the app's manifest declares (uses-permission).</summary>
+        internal IReadOnlyCollection<string> Permissions
+        {
+            get
+            {
+                using var manifest = _assembly.GetManifestResourceStream("AndroidManifest.xml");
+                return manifest == null ? Array.Empty<string>() : XDocument.Load(manifest).Root.Elements("uses-permission")
+                    .Select(e => (string)e.Attribute(XName.Get("name", "http://schemas.android.com/apk/res/android"))).ToArray();
+            }
+        }
+
         public DisplayMetrics DisplayMetrics { get; } = new DisplayMetrics();
 
         public Configuration Configuration { get; } = new Configuration();
