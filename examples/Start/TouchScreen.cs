@@ -62,7 +62,7 @@ namespace Start
         }
 
         /// <summary>
-        /// One touch line: "tap ID", "type ID TEXT", "item ID N" or "back"; the main looper runs until the app is idle.
+        /// One touch line: "tap ID", "type ID TEXT", "item ID N", "hold ID N" or "back"; the main looper runs until the app is idle.
         /// </summary>
         public void Touch(string line)
         {
@@ -78,11 +78,14 @@ namespace Start
                 case "item" when words.Length == 3 && int.TryParse(words[2], out var position):
                     Item(words[1], position);
                     break;
+                case "hold" when words.Length == 3 && int.TryParse(words[2], out var row):
+                    Hold(words[1], row);
+                    break;
                 case "back" when words.Length == 1:
                     ActivityThread.Back();
                     break;
                 default:
-                    throw new ArgumentException("Touch lines: tap ID, type ID TEXT, item ID N, back");
+                    throw new ArgumentException("Touch lines: tap ID, type ID TEXT, item ID N, hold ID N, back");
             }
             Pump();
         }
@@ -93,7 +96,8 @@ namespace Start
             var view = Find(id);
             if (view != null)
             {
-                Click(view, id);
+                // a form's field that wraps its edit text takes the tap in the edit text
+                Click(view is ViewGroup && !view.HasOnClickListeners ? FieldIn(view) ?? view : view, id);
                 return;
             }
             var item = ActivityThread.ShownDialogs.Count == 0 ? MenuItems().FirstOrDefault(i => IdName(i.ItemId) == id) : null;
@@ -106,13 +110,32 @@ namespace Start
 
         public void Type(string id, string text)
         {
-            var field = Find(id) as EditText ?? throw new ArgumentException("No field on the screen is " + id);
+            var field = FieldIn(Find(id)) ?? throw new ArgumentException("No field on the screen is " + id);
             field.RequestFocus();
             field.Text = text;
         }
 
-        /// <summary>A tap on row <paramref name="position"/> (from 0) of the list with this id name.</summary>
+        /// <summary>A tap on row <paramref name="position"/> (from 0) of the list with this id name; on a pager, a swipe to that page.</summary>
         public void Item(string id, int position)
+        {
+            if (Find(id) is AndroidX.ViewPager.Widget.ViewPager pager)
+            {
+                pager.CurrentItem = position;
+                return;
+            }
+            Click(Row(id, position), id);
+        }
+
+        /// <summary>A long press on row <paramref name="position"/> of the list with this id name: the first of its views that takes it.</summary>
+        public void Hold(string id, int position)
+        {
+            if (!Shown(Row(id, position)).Any(v => v.Enabled && v.PerformLongClick()))
+            {
+                throw new InvalidOperationException("Row " + position + " of " + id + " takes no long press");
+            }
+        }
+
+        private View Row(string id, int position)
         {
             var row = Find(id) switch
             {
@@ -120,8 +143,11 @@ namespace Start
                 ViewGroup group => group.GetChildAt(position),
                 _ => throw new ArgumentException("No list on the screen is " + id)
             };
-            Click(row ?? throw new ArgumentException(id + " has no row " + position), id);
+            return row ?? throw new ArgumentException(id + " has no row " + position);
         }
+
+        /// <summary>The edit text that is this view or that it wraps (a form's field).</summary>
+        private static EditText FieldIn(View view) => view as EditText ?? Shown(view).OfType<EditText>().FirstOrDefault();
 
         /// <summary>Runs the main looper until it is idle with no request of the app's on its way to a server (at most a minute).</summary>
         public void Pump()

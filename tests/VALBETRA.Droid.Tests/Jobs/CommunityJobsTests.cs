@@ -6,9 +6,7 @@ using Android.App;
 using Android.Content;
 using Android.Views;
 using Android.Widget;
-using AndroidX.ViewPager.Widget;
 using VALBETRA.Core.Settings;
-using VALBETRA.Droid.CustomControls.Authorization;
 using Xunit;
 
 namespace VALBETRA.Droid.Tests.Jobs
@@ -39,9 +37,8 @@ namespace VALBETRA.Droid.Tests.Jobs
             // The demo: the backend adds the neighbour to its demo house, and the app reads the cards again.
             screen.Touch("tap activate_demo");
             Assert.Equal(new[] { "OSBB Sadova 12", "Demo housing association" }, Texts("association_name"));
-            ((ViewPager)screen.Find("association_cards")).CurrentItem = 1;
-            Shown("remove_card").Last().PerformClick();
-            screen.Pump();
+            screen.Touch("item association_cards 1");
+            screen.Touch("tap remove_card");
             screen.Touch("tap Button1");
             Assert.Equal(new[] { "OSBB Sadova 12", "" }, Texts("association_name"));
             Assert.NotNull(screen.Find("activate_demo"));
@@ -103,11 +100,10 @@ namespace VALBETRA.Droid.Tests.Jobs
 
             screen.Touch("tap btnAddTenant");
             screen.Touch("type etPhoneNumber 671234567");
-            Field("status").PerformClick();
-            screen.Pump();
+            screen.Touch("tap status");
             screen.Touch("item List 1");
-            Field("layoutLastName").Text = "Petrenko";
-            Field("layoutName").Text = "Ivan";
+            screen.Touch("type layoutLastName Petrenko");
+            screen.Touch("type layoutName Ivan");
             screen.Touch("tap btnAddTenant");
 
             // The list reads the flat's tenants again from the backend: the invited one is among them.
@@ -167,9 +163,6 @@ namespace VALBETRA.Droid.Tests.Jobs
             request.Headers.Add(SettingUriService.SecureHeader, SettingUriService.Bearer + " " + world.IssueTokens(world.UserById(userId)).Access);
             client.Send(request).EnsureSuccessStatusCode();
         }
-
-        /// <summary>The edit text of a form's underlined field (it has no id of its own).</summary>
-        private static EditText Field(string id) => ((UnderlinedEditTextErrorConstraintLayout)Shown(id).Single()).DataEditText;
 
         /// <summary>The shown views with this id name, in the screen's order.</summary>
         private static IEnumerable<View> Shown(string id, View view = null)

@@ -35,15 +35,15 @@ namespace VALBETRA.Droid.Tests.Jobs
 
             screen.Touch("type message_text Yes, since noon");
             screen.Touch("tap send_message");
-            Hold(host, "Yes, since noon");
+            screen.Touch($"hold messages {Row(host, "messages", "Yes, since noon")}");
             screen.Touch($"item actions {Row(host, "actions", "Reply")}");
             screen.Touch("type message_text And the hot water tomorrow");
             screen.Touch("tap send_message");
-            Hold(host, "Yes, since noon");
+            screen.Touch($"hold messages {Row(host, "messages", "Yes, since noon")}");
             screen.Touch($"item actions {Row(host, "actions", "Edit")}");
             screen.Touch("type message_text Yes, since eleven");
             screen.Touch("tap send_message");
-            Hold(host, "And the hot water tomorrow");
+            screen.Touch($"hold messages {Row(host, "messages", "And the hot water tomorrow")}");
             screen.Touch($"item actions {Row(host, "actions", "Delete")}");
             screen.Touch("tap Button1");
 
@@ -121,13 +121,6 @@ namespace VALBETRA.Droid.Tests.Jobs
         /// <summary>What the backend keeps, read with the app's own client of its API.</summary>
         private static T Server<TApi, T>(System.Func<TApi, Task<TryApiResult<T>>> read) where TApi : class =>
             Task.Run(() => read(Mvx.IoCProvider.Resolve<TApi>())).Result.Result;
-
-        /// <summary>A long press on the shown text.</summary>
-        private static void Hold(JobHost host, string text)
-        {
-            All(Android.App.ActivityThread.Screen).OfType<TextView>().First(x => x.Text == text).PerformLongClick();
-            host.Screen.Pump();
-        }
 
         /// <summary>The position of the first row of the list that shows this text.</summary>
         private static int Row(JobHost host, string list, string text)
