@@ -1,8 +1,10 @@
 // A stand-in of the app's backend, written for this project: sign-in by phone (SMS code, IVR call, password),
 // registration, the tokens and their refresh, and the password change and reset. The codes are printed on the
 // server's console, which stands for the SMS here.
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using VALBETRA.Core.Settings;
 using VALBETRA.Core.Units.Authorization.DTO;
 using VALBETRA.Core.Units.Authorization.Enums;
@@ -83,7 +85,12 @@ namespace Backend
                 call.World.Calls[phone] = CallStatus.SUCCESS;
                 call.World.Console.WriteLine($"[backend] IVR call to {phone}: answered and confirmed");
                 if (call.World.DeviceByPhone.TryGetValue(phone, out string deviceId))
-                    call.World.Push(SocketHub.DevicePrefix + deviceId, "CallStatusChanged", CallStatusOf(call.World, phone));
+                {
+                    // the call rings a moment before it is answered: the device hears of it after the app has shown the call's screen
+                    CallStatusData status = CallStatusOf(call.World, phone);
+                    Action<string, string, object> push = call.World.Push;
+                    _ = Task.Delay(TimeSpan.FromSeconds(2)).ContinueWith(_ => push(SocketHub.DevicePrefix + deviceId, "CallStatusChanged", status));
+                }
                 return new object();
             }
 

@@ -1,3 +1,4 @@
+using System.Threading;
 using Android.App;
 using Android.Content;
 using Android.Widget;
@@ -70,6 +71,12 @@ namespace VALBETRA.Droid.Tests.Jobs
             Assert.IsType<InputPasswordViewModel>(JobHost.Shown);
 
             host.Screen.Touch("tap forgot_password_button");
+            // the backend's call is answered a moment later, and its status comes over the sign-in socket
+            for (var wait = 0; wait < 100 && JobHost.Shown is not MainViewModel; wait++)
+            {
+                Thread.Sleep(100);
+                host.Screen.Pump();
+            }
             Assert.IsType<MainViewModel>(JobHost.Shown);
 
             host.Restart();
