@@ -62,7 +62,7 @@ namespace Start
         }
 
         /// <summary>
-        /// One touch line: "tap ID", "type ID TEXT", "item ID N", "hold ID N" or "back"; the main looper runs until the app is idle.
+        /// One touch line: "tap ID", "type ID TEXT", "item ID N", "hold ID N", "open URL" or "back"; the main looper runs until the app is idle.
         /// </summary>
         public void Touch(string line)
         {
@@ -81,11 +81,14 @@ namespace Start
                 case "hold" when words.Length == 3 && int.TryParse(words[2], out var row):
                     Hold(words[1], row);
                     break;
+                case "open" when words.Length == 2:
+                    Open(words[1]);
+                    break;
                 case "back" when words.Length == 1:
                     ActivityThread.Back();
                     break;
                 default:
-                    throw new ArgumentException("Touch lines: tap ID, type ID TEXT, item ID N, hold ID N, back");
+                    throw new ArgumentException("Touch lines: tap ID, type ID TEXT, item ID N, hold ID N, open URL, back");
             }
             Pump();
         }
@@ -124,6 +127,17 @@ namespace Start
                 return;
             }
             Click(Row(id, position), id);
+        }
+
+        /// <summary>A link opened on the device: Android hands it to the app's activity whose intent filter views it.</summary>
+        public void Open(string url)
+        {
+            var link = new Uri(url);
+            var activity = typeof(MainApplication).Assembly.GetTypes().FirstOrDefault(t => typeof(Android.App.Activity).IsAssignableFrom(t) &&
+                t.GetCustomAttributes(typeof(IntentFilterAttribute), false).Cast<IntentFilterAttribute>().Any(f =>
+                    f.Actions.Contains(Android.Content.Intent.ActionView) && f.DataScheme == link.Scheme && f.DataHost == link.Host))
+                ?? throw new ArgumentException("No activity of the app opens " + url);
+            Android.App.Application.Context.StartActivity(new Android.Content.Intent(Android.App.Application.Context, activity).SetData(Android.Net.Uri.Parse(url)));
         }
 
         /// <summary>A long press on row <paramref name="position"/> of the list with this id name: the first of its views that takes it.</summary>

@@ -177,9 +177,7 @@ namespace VALBETRA.Droid.Tests.Jobs
             host.Screen.Touch("back");
 
             // a link to the association opened on the device
-            Application.Context.StartActivity(new Android.Content.Intent(Application.Context, typeof(Views.DynamicLinksActivity))
-                .SetData(Android.Net.Uri.Parse("https://deeplinks.example/?associationId=assoc-1")));
-            host.Screen.Pump();
+            host.Screen.Touch("open https://deeplinks.example/?associationId=assoc-1");
             Assert.Equal("OSBB Sadova 12", Text(host, "tvAssociationName"));
             host.Screen.Touch("tap btnAgree");
             Assert.Equal("SelectApartmentActivity", ActivityThread.TopActivity.GetType().Name);
