@@ -142,11 +142,7 @@ namespace VALBETRA.Droid.Tests.Jobs
 
             // The search waits for the typing to pause, then asks the backend.
             screen.Touch("type etSearch petro");
-            for (var i = 0; i < 50 && Texts("tvUserName").Length != 1; i++)
-            {
-                Thread.Sleep(100);
-                screen.Pump();
-            }
+            host.Until(() => Texts("tvUserName").Length == 1);
             Assert.Equal(new[] { "Petro Shevchenko" }, Texts("tvUserName"));
 
             screen.Touch("item rvNeighbours 0");

@@ -39,6 +39,20 @@ namespace VALBETRA.Droid.Tests.Jobs
         /// <summary>The view model of the top activity.</summary>
         public static IMvxViewModel Shown => (ActivityThread.TopActivity as IMvxView)?.ViewModel;
 
+        /// <summary>The text of the shown view with this id name.</summary>
+        public string Text(string id) => (Screen.Find(id) as Android.Widget.TextView)?.Text;
+
+        /// <summary>Pumps the app's main looper until the condition holds (what comes over the socket or after a screen's pause comes on its own), at most ten seconds.</summary>
+        public bool Until(Func<bool> condition)
+        {
+            for (var wait = 0; wait < 100 && !condition(); wait++)
+            {
+                Thread.Sleep(100);
+                Screen.Pump();
+            }
+            return condition();
+        }
+
         /// <summary>The app on the welcome screen of a first start.</summary>
         public static JobHost FirstStart()
         {

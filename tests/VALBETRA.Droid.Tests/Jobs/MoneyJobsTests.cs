@@ -19,7 +19,6 @@ namespace VALBETRA.Droid.Tests.Jobs
     /// </summary>
     public class MoneyJobsTests
     {
-        private static string Text(JobHost host, string id) => ((TextView)host.Screen.Find(id)).Text;
 
         private static string[] Texts(JobHost host, string id) =>
             Regex.Matches(host.Screen.Print(), id + " TextView \"([^\"]*)\"").Select(x => x.Groups[1].Value).ToArray();
@@ -41,10 +40,10 @@ namespace VALBETRA.Droid.Tests.Jobs
         public void Utilities_show_the_flats_bill_its_operations_their_details_and_the_receipt_kept_on_paper()
         {
             using var host = OpenMenu(6);
-            Assert.Equal("-406,50", Text(host, "tvTotalAmount"));
+            Assert.Equal("-406,50", host.Text("tvTotalAmount"));
             host.Screen.Touch("item rvUtilities 0");
             host.Screen.Touch("item rvBillOperations 1");
-            Assert.Equal("Payment description Paid by card", Text(host, "tvPaymentComment"));
+            Assert.Equal("Payment description Paid by card", host.Text("tvPaymentComment"));
             host.Screen.Touch("back");
             host.Screen.Touch("item rvBillOperations 0");
             Assert.Contains("02/28/2025", host.Screen.Print());
@@ -67,9 +66,9 @@ namespace VALBETRA.Droid.Tests.Jobs
         {
             using var host = OpenMenu(6);
             host.Screen.Touch("tap btnPayMultiple");
-            Assert.Equal("406,50", Text(host, "tvTotalAmount"));
+            Assert.Equal("406,50", host.Text("tvTotalAmount"));
             host.Screen.Touch("type etPayTypeCustomAmount 200");
-            Assert.Equal("200,00", Text(host, "tvTotalAmount"));
+            Assert.Equal("200,00", host.Text("tvTotalAmount"));
             host.Screen.Touch("tap btnPay");
 
             Assert.IsType<LiqPayWebViewModel>(JobHost.Shown);
@@ -84,15 +83,15 @@ namespace VALBETRA.Droid.Tests.Jobs
         public void Finance_shows_the_report_its_accounts_the_debtors_by_flat_and_a_transaction_of_an_income_item()
         {
             using var host = OpenMenu(7);
-            Assert.Equal("1 253,25", Text(host, "tvCurrentDebtorsAmount"));
+            Assert.Equal("1 253,25", host.Text("tvCurrentDebtorsAmount"));
             host.Screen.Touch("tap btnAccountDetails");
             Assert.Contains("tvAccountName TextView \"Repair fund\"", host.Screen.Print());
             host.Screen.Touch("back");
 
             host.Screen.Touch("tap tvCurrentDebtorsAmount");
-            Assert.Equal("1", Text(host, "tvDebtorApartmentName"));
+            Assert.Equal("1", host.Text("tvDebtorApartmentName"));
             host.Screen.Touch("tap btnSortByDebtDesc");
-            Assert.Equal("5", Text(host, "tvDebtorApartmentName"));
+            Assert.Equal("5", host.Text("tvDebtorApartmentName"));
             host.Screen.Touch("item rvDebtors 0");
             Assert.Contains("tvResourceName TextView \"COLD_WATER\"", host.Screen.Print());
             host.Screen.Touch("back");
@@ -100,10 +99,10 @@ namespace VALBETRA.Droid.Tests.Jobs
 
             host.Screen.Touch("tap tvCreditAmount");
             host.Screen.Touch("item rvArticles 0");
-            Assert.Equal("Flat 1", Text(host, "tvPaymentTitle"));
+            Assert.Equal("Flat 1", host.Text("tvPaymentTitle"));
             host.Screen.Touch("item rvPayments 0");
-            Assert.Equal("Olena Kovalenko", Text(host, "tvCompanyName"));
-            Assert.Equal("Maintenance", Text(host, "tvItemName"));
+            Assert.Equal("Olena Kovalenko", host.Text("tvCompanyName"));
+            Assert.Equal("Maintenance", host.Text("tvItemName"));
         }
 
         [Fact]
@@ -121,7 +120,7 @@ namespace VALBETRA.Droid.Tests.Jobs
             host.Screen.Touch("tap btnSignVotingList");
             Assert.IsType<SignDocumentViewModel>(JobHost.Shown);
             host.Screen.Touch("tap sign_document_sign_button");
-            Assert.Equal("sign_unavailable", Text(host, "Message"));
+            Assert.Equal("sign_unavailable", host.Text("Message"));
             host.Screen.Touch("tap Button1");
             host.Screen.Touch("back");
 
@@ -144,7 +143,7 @@ namespace VALBETRA.Droid.Tests.Jobs
             host.Screen.Touch("back");
 
             host.Screen.Touch("tap meeting_progress_screen_top_bar_filter_icon");
-            Assert.Equal("1", Text(host, "meeting_progress_filter_offline"));
+            Assert.Equal("1", host.Text("meeting_progress_filter_offline"));
             host.Screen.Touch("tap meeting_progress_filter_offline");
             host.Screen.Touch("tap meeting_progress_filter_apply_button");
             Assert.Equal(new[] { "Olena Kovalenko" }, Texts(host, "tvParticipantName"));
@@ -154,7 +153,7 @@ namespace VALBETRA.Droid.Tests.Jobs
             host.Screen.Touch("back");
             host.Screen.Touch("back");
             host.Screen.Touch("back");
-            Assert.Equal("OSBB Sadova 12: Yard of the house", Text(host, "notification_text"));
+            Assert.Equal("OSBB Sadova 12: Yard of the house", host.Text("notification_text"));
         }
     }
 }

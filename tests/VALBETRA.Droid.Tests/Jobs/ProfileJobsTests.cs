@@ -10,7 +10,6 @@ namespace VALBETRA.Droid.Tests.Jobs
     /// </summary>
     public class ProfileJobsTests
     {
-        private static string Text(JobHost host, string id) => (host.Screen.Find(id) as Android.Widget.TextView)?.Text;
 
         private static bool Checked(JobHost host, string id) => ((Android.Widget.CompoundButton)host.Screen.Find(id)).Checked;
 
@@ -22,12 +21,12 @@ namespace VALBETRA.Droid.Tests.Jobs
         {
             using var host = JobHost.SignedIn();
             OpenProfileTab(host);
-            Assert.Equal(("Olena Kovalenko", "+380501112233"), (Text(host, "full_name"), Text(host, "contact_value")));
+            Assert.Equal(("Olena Kovalenko", "+380501112233"), (host.Text("full_name"), host.Text("contact_value")));
 
             host.Screen.Touch("tap edit_profile");
             host.Screen.Touch("type Value Shevchenko"); // the first field: the last name
             host.Screen.Touch("tap save_button");
-            Assert.Equal("Olena Shevchenko", Text(host, "full_name"));
+            Assert.Equal("Olena Shevchenko", host.Text("full_name"));
 
             host.Screen.Touch("tap transport_button");
             host.Screen.Touch("tap add_transport");
@@ -44,7 +43,7 @@ namespace VALBETRA.Droid.Tests.Jobs
             OpenProfileTab(host);
             host.Screen.Touch("tap transport_button");
             Assert.Equal(("Olena Shevchenko", "Skoda Fabia", "AA1234BB"),
-                (Text(host, "full_name"), Text(host, "transport_name"), Text(host, "transport_number")));
+                (host.Text("full_name"), host.Text("transport_name"), host.Text("transport_number")));
         }
 
         [Fact]
@@ -58,11 +57,11 @@ namespace VALBETRA.Droid.Tests.Jobs
             host.Screen.Touch("back");
 
             host.Screen.Touch("tap privacy_settings");
-            Assert.Equal("My house", Text(host, "contacts_privacy_value"));
+            Assert.Equal("My house", host.Text("contacts_privacy_value"));
             host.Screen.Touch("tap contacts_privacy_value");
             host.Screen.Touch("tap only_me");
             host.Screen.Touch("back");
-            Assert.Equal("Only me", Text(host, "contacts_privacy_value"));
+            Assert.Equal("Only me", host.Text("contacts_privacy_value"));
             host.Screen.Touch("back");
 
             // each settings screen opens with what the server keeps
@@ -71,7 +70,7 @@ namespace VALBETRA.Droid.Tests.Jobs
             Assert.True(Checked(host, "messenger_notifications"));
             host.Screen.Touch("back");
             host.Screen.Touch("tap privacy_settings");
-            Assert.Equal(("Only me", "My house"), (Text(host, "contacts_privacy_value"), Text(host, "address_privacy_value")));
+            Assert.Equal(("Only me", "My house"), (host.Text("contacts_privacy_value"), host.Text("address_privacy_value")));
         }
 
         [Fact]
@@ -80,26 +79,26 @@ namespace VALBETRA.Droid.Tests.Jobs
             using var host = JobHost.SignedIn();
             OpenProfileTab(host);
             host.Screen.Touch("tap application_info");
-            Assert.Equal("1.0.0", Text(host, "version_text"));
+            Assert.Equal("1.0.0", host.Text("version_text"));
             host.Screen.Touch("item support_contacts_list 2");
             Assert.Equal("mailto:support@company.example", ActivityThread.SentIntents.Last().Data?.ToString());
 
             host.Screen.Touch("tap write_to_support_button");
             host.Screen.Touch("type message_text The lift is broken");
             host.Screen.Touch("tap send_button");
-            Assert.Equal("Feedback sended succesfully", Text(host, "Message"));
+            Assert.Equal("Feedback sended succesfully", host.Text("Message"));
             host.Screen.Touch("tap Button1");
 
             host.Screen.Touch("tap versions_history_button");
             host.Screen.Touch("item versions_list 0");
-            Assert.Equal(("1.0.0", "The first version"), (Text(host, "tv_version_number"), Text(host, "version_description")));
+            Assert.Equal(("1.0.0", "The first version"), (host.Text("tv_version_number"), host.Text("version_description")));
             Assert.Null(host.Screen.Find("update_button"));
             host.Screen.Touch("back");
             host.Screen.Touch("back");
 
             // the server knows a newer version than this one: the store opens on its page
             host.Screen.Touch("tap new_version_button");
-            Assert.Equal("1.1.0", Text(host, "tv_version_number"));
+            Assert.Equal("1.1.0", host.Text("tv_version_number"));
             host.Screen.Touch("tap update_button");
             Assert.StartsWith("https://play.google.com/store/apps/details?id=", ActivityThread.SentIntents.Last().Data?.ToString());
         }
@@ -114,7 +113,7 @@ namespace VALBETRA.Droid.Tests.Jobs
             host.Screen.Touch("item rvCategories 0");
             host.Screen.Touch("type etContent The tap drips in the basement");
             host.Screen.Touch("tap btnSave");
-            Assert.Equal(("Plumbing", "The tap drips in the basement"), (Text(host, "tvTaskCategoryName"), Text(host, "tvTaskContent")));
+            Assert.Equal(("Plumbing", "The tap drips in the basement"), (host.Text("tvTaskCategoryName"), host.Text("tvTaskContent")));
 
             host.Screen.Touch("item rvTasks 0");
             host.Screen.Touch("tap btnActions");
@@ -124,18 +123,18 @@ namespace VALBETRA.Droid.Tests.Jobs
             host.Screen.Touch("tap tvCommentsCount");
             host.Screen.Touch("type etComment The plumber comes on Monday");
             host.Screen.Touch("tap btnSend");
-            Assert.Equal("The plumber comes on Monday", Text(host, "comment_text"));
+            Assert.Equal("The plumber comes on Monday", host.Text("comment_text"));
             host.Screen.Touch("back");
             host.Screen.Touch("tap btnProceed");
             host.Screen.Touch("tap btnStatusInProgress");
             host.Screen.Touch("tap tvSubscribersCount");
-            Assert.Equal("Olena K.", Text(host, "tvUserName"));
+            Assert.Equal("Olena K.", host.Text("tvUserName"));
 
             // a new start reads the request from the server; the filter hides what is in progress
             host.Restart();
             OpenServiceRequests(host);
             Assert.Equal(("The tap drips in the cellar", "IN_PROGRESS", "Comments count: 2"),
-                (Text(host, "tvTaskContent"), Text(host, "tvTaskStatus"), Text(host, "tvTaskCommentsCount")));
+                (host.Text("tvTaskContent"), host.Text("tvTaskStatus"), host.Text("tvTaskCommentsCount")));
             host.Screen.Touch("tap btnFilter");
             host.Screen.Touch("tap cbShowInProgress");
             host.Screen.Touch("tap btnSaveFilter");
@@ -155,7 +154,7 @@ namespace VALBETRA.Droid.Tests.Jobs
             using var host = JobHost.SignedIn();
             host.Screen.Touch("tap add_apartment");
             Search(host, "Sadova");
-            Assert.Equal("OSBB Sadova 12", Text(host, "association_name"));
+            Assert.Equal("OSBB Sadova 12", host.Text("association_name"));
             host.Screen.Touch("item rvAddresses 0");
             Assert.Equal("2", Text((Android.Views.ViewGroup)host.Screen.Find("rvApartments"), 1));
             host.Screen.Touch("item rvApartments 1");
@@ -178,7 +177,7 @@ namespace VALBETRA.Droid.Tests.Jobs
 
             // a link to the association opened on the device
             host.Screen.Touch("open https://deeplinks.example/?associationId=assoc-1");
-            Assert.Equal("OSBB Sadova 12", Text(host, "tvAssociationName"));
+            Assert.Equal("OSBB Sadova 12", host.Text("tvAssociationName"));
             host.Screen.Touch("tap btnAgree");
             Assert.Equal("SelectApartmentActivity", ActivityThread.TopActivity.GetType().Name);
         }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
-using System.Threading;
 using Android.Views;
 using Android.Widget;
 using Backend;
@@ -48,7 +47,7 @@ namespace VALBETRA.Droid.Tests.Jobs
                 host.Screen.Touch("type variant_name " + variant);
                 host.Screen.Touch("tap save");
             }
-            Assert.Equal("OSBB Sadova 12", Text(host, "selected_group"));
+            Assert.Equal("OSBB Sadova 12", host.Text("selected_group"));
             host.Screen.Touch("tap save");
 
             Assert.Equal("Where to park bicycles?", Texts(host, "publications", "tv_publication_title").First());
@@ -65,7 +64,7 @@ namespace VALBETRA.Droid.Tests.Jobs
             host.Screen.Touch("item rvVariants 1");
             host.Screen.Touch("item List 1"); // select the variant
             Assert.Equal(new[] { "0%", "100%" }, Texts(host, "rvVariants", "variant_percent"));
-            Assert.Equal("Votes count 1", Text(host, "tvVotesCount"));
+            Assert.Equal("Votes count 1", host.Text("tvVotesCount"));
 
             host.Screen.Touch("item rvVariants 1"); // the chosen variant with who chose it
             Assert.Equal(new[] { "Olena K." }, Texts(host, "members", "tvUserName"));
@@ -77,7 +76,7 @@ namespace VALBETRA.Droid.Tests.Jobs
             host.Screen.Touch("back");
             host.Screen.Touch("item publications 2"); // the announcement
             host.Screen.Touch("tap ivLike");
-            Assert.Equal("1", Text(host, "tvLikeCount"));
+            Assert.Equal("1", host.Text("tvLikeCount"));
             host.Screen.Touch("tap tvLikeCount");
             Assert.Equal(new[] { "Olena Kovalenko" }, Texts(host, "rvLikedUsers", "tvUserName"));
         }
@@ -117,10 +116,10 @@ namespace VALBETRA.Droid.Tests.Jobs
             {
                 Type = PublicationsType.DISCUSSION, Status = PublicationStatus.PUBLISHED, GroupId = "group-assoc-1", Title = "Whose keys?",
             });
-            Assert.True(Until(host, () => Texts(host, "publications", "tv_publication_title").FirstOrDefault() == "Whose keys?"));
+            Assert.True(host.Until(() => Texts(host, "publications", "tv_publication_title").FirstOrDefault() == "Whose keys?"));
 
             AsNeighbour(host, "Publications/Add", new AddCommentData("pub-seed-1", "Thanks for the warning", ContentType.TEXT));
-            Assert.True(Until(host, () => Texts(host, "publications", "tv_comments_count").LastOrDefault() == "Comments count 2"));
+            Assert.True(host.Until(() => Texts(host, "publications", "tv_comments_count").LastOrDefault() == "Comments count 2"));
         }
 
         /// <summary>What the neighbour from flat 2, Petro, does on a device of his own: a call of the backend's route.</summary>
@@ -135,19 +134,6 @@ namespace VALBETRA.Droid.Tests.Jobs
             request.Headers.Add(SettingUriService.SecureHeader, SettingUriService.Bearer + " " + world.IssueTokens(world.UserById("user-petro")).Access);
             client.Send(request).EnsureSuccessStatusCode();
         }
-
-        /// <summary>Pumps the app's main looper until the condition holds (socket messages arrive on their own), at most ten seconds.</summary>
-        private static bool Until(JobHost host, Func<bool> condition)
-        {
-            for (var wait = 0; wait < 200 && !condition(); wait++)
-            {
-                Thread.Sleep(50);
-                host.Screen.Pump();
-            }
-            return condition();
-        }
-
-        private static string Text(JobHost host, string id) => ((TextView)host.Screen.Find(id)).Text;
 
         /// <summary>The non-empty texts of the views named <paramref name="id"/> inside the shown view <paramref name="within"/>.</summary>
         private static List<string> Texts(JobHost host, string within, string id)

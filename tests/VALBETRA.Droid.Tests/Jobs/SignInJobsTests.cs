@@ -20,7 +20,6 @@ namespace VALBETRA.Droid.Tests.Jobs
     {
         private const string NewPhone = "+380507654321";
 
-        private static string Text(JobHost host, string id) => ((TextView)host.Screen.Find(id)).Text;
 
         /// <summary>From the start to the sign-in screen, the phone number given.</summary>
         private static JobHost AtPhone(string phone)
@@ -54,14 +53,14 @@ namespace VALBETRA.Droid.Tests.Jobs
         {
             using var host = AtPhone(NewPhone.Substring(4));
             Assert.IsType<CheckSmsCodeViewModel>(JobHost.Shown);
-            Assert.Equal(NewPhone, Text(host, "phone_number"));
+            Assert.Equal(NewPhone, host.Text("phone_number"));
 
             host.Screen.Touch("type code 0000");
             Assert.IsType<CheckSmsCodeViewModel>(JobHost.Shown);
             host.Screen.Touch("type code " + host.Backend.LastCode(NewPhone));
 
             Assert.IsType<RegistrationViewModel>(JobHost.Shown);
-            Assert.Equal(NewPhone, Text(host, "phone_number"));
+            Assert.Equal(NewPhone, host.Text("phone_number"));
         }
 
         [Fact]
@@ -72,11 +71,7 @@ namespace VALBETRA.Droid.Tests.Jobs
 
             host.Screen.Touch("tap forgot_password_button");
             // the backend's call is answered a moment later, and its status comes over the sign-in socket
-            for (var wait = 0; wait < 100 && JobHost.Shown is not MainViewModel; wait++)
-            {
-                Thread.Sleep(100);
-                host.Screen.Pump();
-            }
+            host.Until(() => JobHost.Shown is MainViewModel);
             Assert.IsType<MainViewModel>(JobHost.Shown);
 
             host.Restart();
@@ -93,7 +88,7 @@ namespace VALBETRA.Droid.Tests.Jobs
             host.Screen.Touch("type new_password secret2");
             host.Screen.Touch("type confirm_password secret2");
             host.Screen.Touch("tap done_button");
-            Assert.Equal("Password changed", Text(host, "Message"));
+            Assert.Equal("Password changed", host.Text("Message"));
             host.Screen.Touch("tap Button1");
 
             host.Screen.Touch("tap change_password");
@@ -103,7 +98,7 @@ namespace VALBETRA.Droid.Tests.Jobs
             host.Screen.Touch("type new_password secret3");
             host.Screen.Touch("type confirm_password secret3");
             host.Screen.Touch("tap done_button");
-            Assert.Equal("Password changed", Text(host, "Message"));
+            Assert.Equal("Password changed", host.Text("Message"));
             host.Screen.Touch("tap Button1");
             host.Screen.Touch("back");
 
@@ -112,7 +107,7 @@ namespace VALBETRA.Droid.Tests.Jobs
             host.Screen.Touch("tap login_button");
             host.Screen.Touch("type password secret2");
             host.Screen.Touch("tap login_button");
-            Assert.Equal("bad_credentials", Text(host, "error_text"));
+            Assert.Equal("bad_credentials", host.Text("error_text"));
             host.Screen.Touch("type password secret3");
             host.Screen.Touch("tap login_button");
             Assert.IsType<MainViewModel>(JobHost.Shown);
@@ -124,7 +119,7 @@ namespace VALBETRA.Droid.Tests.Jobs
             using var host = JobHost.FirstStart();
             host.Screen.Touch("tap open_authorization");
             host.Screen.Touch("tap login_privacy_text_view");
-            Assert.Equal("https://valbetra.example/privacy", Text(host, "privacy_policy_link"));
+            Assert.Equal("https://valbetra.example/privacy", host.Text("privacy_policy_link"));
             host.Screen.Touch("back");
 
             host.Screen.Touch("type phone_number " + NewPhone.Substring(4));
@@ -135,7 +130,7 @@ namespace VALBETRA.Droid.Tests.Jobs
             host.Screen.Touch("type password secret1");
             host.Screen.Touch("type password_confirm secret2");
             host.Screen.Touch("tap register");
-            Assert.Equal("Passwords are different", Text(host, "password_confirm_error"));
+            Assert.Equal("Passwords are different", host.Text("password_confirm_error"));
             host.Screen.Touch("type password_confirm secret1");
             host.Screen.Touch("tap register");
             // a user with no flat yet looks for their house first
@@ -143,7 +138,7 @@ namespace VALBETRA.Droid.Tests.Jobs
 
             host.Restart();
             host.Screen.Touch("item bottomBar 4");
-            Assert.Equal("Taras Shevchenko", Text(host, "full_name"));
+            Assert.Equal("Taras Shevchenko", host.Text("full_name"));
         }
 
         [Fact]
@@ -176,7 +171,7 @@ namespace VALBETRA.Droid.Tests.Jobs
         {
             using var host = JobHost.SignedIn();
             OpenSecretSettings(host);
-            Assert.Equal("Production", Text(host, "current_environment"));
+            Assert.Equal("Production", host.Text("current_environment"));
             host.Screen.Touch("tap user_id");
             var clipboard = (ClipboardManager)Application.Context.GetSystemService(Context.ClipboardService);
             Assert.Equal("user-neighbour", clipboard.PrimaryClip.Text);
@@ -193,7 +188,7 @@ namespace VALBETRA.Droid.Tests.Jobs
             host.Screen.Touch("type password " + JobHost.NeighbourPassword);
             host.Screen.Touch("tap login_button");
             OpenSecretSettings(host);
-            Assert.Equal("Development", Text(host, "current_environment"));
+            Assert.Equal("Development", host.Text("current_environment"));
         }
     }
 }
