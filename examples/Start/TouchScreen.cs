@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Text;
-using System.Text.RegularExpressions;
 using System.Threading;
 using Android.App;
 using Android.OS;
@@ -17,7 +16,6 @@ using AndroidX.RecyclerView.Widget;
 using MvvmCross;
 using MvvmCross.Platforms.Android.Core;
 using VALBETRA.Core.PlatformAbstractions;
-using VALBETRA.Core.Settings;
 using VALBETRA.Core.Units.SearchAddress.API.Implementation;
 using VALBETRA.Droid;
 

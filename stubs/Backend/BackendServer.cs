@@ -78,15 +78,6 @@ namespace Backend
             new BackendServer(url, console);
 
         /// <summary>
-        /// Points the app's settings at this server.
-        /// </summary>
-        public void Apply()
-        {
-            SettingUriService.BaseUri = BaseUri;
-            SettingUriService.BaseWsUri = WsUri;
-        }
-
-        /// <summary>
         /// The last confirmation code sent to the phone (by SMS or for a password reset), or null.
         /// </summary>
         public string LastCode(string phone) => World.LastCode(phone);
