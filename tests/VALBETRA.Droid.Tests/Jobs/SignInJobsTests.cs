@@ -21,11 +21,16 @@ namespace VALBETRA.Droid.Tests.Jobs
         private const string NewPhone = "+380507654321";
 
 
-        /// <summary>From the start to the sign-in screen, the phone number given.</summary>
-        private static JobHost AtPhone(string phone)
+        /// <summary>From the start to the sign-in screen, the phone number given (after picking the country from the backend's list, if asked).</summary>
+        private static JobHost AtPhone(string phone, bool pickCountry = false)
         {
             var host = JobHost.FirstStart();
             host.Screen.Touch("tap open_authorization");
+            if (pickCountry)
+            {
+                host.Screen.Touch("tap country_code");
+                host.Screen.Touch("item countries 0");
+            }
             host.Screen.Touch("type phone_number " + phone);
             host.Screen.Touch("tap login_button");
             return host;
@@ -51,7 +56,7 @@ namespace VALBETRA.Droid.Tests.Jobs
         [Fact]
         public void A_new_phone_is_confirmed_by_the_sms_code_the_backend_sends()
         {
-            using var host = AtPhone(NewPhone.Substring(4));
+            using var host = AtPhone(NewPhone.Substring(4), pickCountry: true);
             Assert.IsType<CheckSmsCodeViewModel>(JobHost.Shown);
             Assert.Equal(NewPhone, host.Text("phone_number"));
 
