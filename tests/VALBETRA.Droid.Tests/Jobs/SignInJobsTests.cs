@@ -112,7 +112,7 @@ namespace VALBETRA.Droid.Tests.Jobs
             host.Screen.Touch("tap login_button");
             host.Screen.Touch("type password secret2");
             host.Screen.Touch("tap login_button");
-            Assert.Equal("bad_credentials", host.Text("error_text"));
+            Assert.Equal("Wrong password", host.Text("error_text"));
             host.Screen.Touch("type password secret3");
             host.Screen.Touch("tap login_button");
             Assert.IsType<MainViewModel>(JobHost.Shown);
