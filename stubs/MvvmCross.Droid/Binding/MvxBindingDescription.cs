@@ -1,9 +1,10 @@
 // Replacement of MvvmCross, written for this project: one binding as a layout's local:MvxBind text or
 // a fluent binding set describes it. The text form is "Target Path", "Target Path, Converter=Name,
-// ConverterParameter=Value, Mode=TwoWay, CommandParameter=Value" or the Tibet form "Target Name(Path, 'value')",
-// several separated by ';'.
+// ConverterParameter=Value, Mode=TwoWay, CommandParameter=Value" or the Tibet form "Target Name(Path, 'value')"
+// (or "Target Name(Path, ParameterPath)"), several separated by ';'.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using System.Text.RegularExpressions;
 using MvvmCross.Converters;
@@ -23,6 +24,8 @@ namespace MvvmCross.Binding
         public IMvxValueConverter Converter { get; set; }
 
         public object ConverterParameter { get; set; }
+
+        public string ConverterParameterPath { get; set; }
 
         public bool HasCommandParameter { get; set; }
 
@@ -69,7 +72,11 @@ namespace MvvmCross.Binding
             ConverterName = tibet.Groups[1].Value;
             var arguments = SplitTopLevel(tibet.Groups[2].Value, ',');
             SourcePath = arguments.Count > 0 ? arguments[0].Trim() : string.Empty;
-            if (arguments.Count > 1) ConverterParameter = Literal(arguments[1]);
+            if (arguments.Count < 2) return;
+            var parameter = arguments[1].Trim();
+            ConverterParameter = Literal(parameter);
+            // an unquoted name is a path of the data context, whose value is the parameter
+            if (ConverterParameter is string && parameter.Length > 0 && (char.IsLetter(parameter[0]) || parameter[0] == '_')) ConverterParameterPath = parameter;
         }
 
         private void SetOption(string key, string value)
@@ -95,7 +102,7 @@ namespace MvvmCross.Binding
             }
         }
 
-        /// <summary>'text' or "text" is that text; true, false and null are themselves; anything else is the text as written.</summary>
+        /// <summary>'text' or "text" is that text; true, false and null are themselves; a whole number is a long and a decimal a double; anything else is the text as written.</summary>
         private static object Literal(string value)
         {
             value = value.Trim();
@@ -105,6 +112,8 @@ namespace MvvmCross.Binding
                 "true" => true,
                 "false" => false,
                 "null" => null,
+                _ when long.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out var whole) => whole,
+                _ when double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out var number) => number,
                 _ => value
             };
         }

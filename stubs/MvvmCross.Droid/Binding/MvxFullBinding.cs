@@ -18,6 +18,7 @@ namespace MvvmCross.Binding
         private readonly MvxBindingDescription _description;
         private readonly IMvxValueConverter _converter;
         private readonly MvxSourcePath _source;
+        private readonly MvxSourcePath _parameter;
         private readonly MvxBindingMode _mode;
         private bool _updatingTarget;
         private bool _updatingSource;
@@ -30,6 +31,7 @@ namespace MvvmCross.Binding
             _converter = converter;
             _mode = description.Mode == MvxBindingMode.Default ? target.DefaultMode : description.Mode;
             _source = new MvxSourcePath(description.SourcePath, OnSourceChanged);
+            if (description.ConverterParameterPath != null) _parameter = new MvxSourcePath(description.ConverterParameterPath, OnSourceChanged);
             if (_mode == MvxBindingMode.TwoWay)
             {
                 _target.ValueChanged += OnTargetChanged;
@@ -43,6 +45,7 @@ namespace MvvmCross.Binding
             set
             {
                 _source.Root = value;
+                if (_parameter != null) _parameter.Root = value;
                 UpdateTarget();
             }
         }
@@ -61,7 +64,7 @@ namespace MvvmCross.Binding
                 object value = null;
                 if (_source.TryGetValue(out var sourceValue))
                 {
-                    value = _converter == null ? sourceValue : _converter.Convert(sourceValue, _target.TargetType, _description.ConverterParameter, CultureInfo.CurrentUICulture);
+                    value = _converter == null ? sourceValue : _converter.Convert(sourceValue, _target.TargetType, Parameter(), CultureInfo.CurrentUICulture);
                 }
                 if (_description.HasCommandParameter && value is ICommand command) value = new MvxParameterCommand(command, _description.CommandParameter);
                 _updatingTarget = true;
@@ -83,7 +86,7 @@ namespace MvvmCross.Binding
             try
             {
                 var type = _source.ValueType;
-                var value = _converter == null ? e.Value : _converter.ConvertBack(e.Value, type, _description.ConverterParameter, CultureInfo.CurrentUICulture);
+                var value = _converter == null ? e.Value : _converter.ConvertBack(e.Value, type, Parameter(), CultureInfo.CurrentUICulture);
                 if (!MvxValueCoercion.TryCoerce(value, type, out var coerced)) return;
                 _updatingSource = true;
                 _source.SetValue(coerced);
@@ -97,12 +100,16 @@ namespace MvvmCross.Binding
             }
         }
 
+        /// <summary>The converter's parameter: the value of its path, or the literal written.</summary>
+        private object Parameter() => _parameter == null ? _description.ConverterParameter : _parameter.TryGetValue(out var value) ? value : null;
+
         public void Dispose()
         {
             if (_disposed) return;
             _disposed = true;
             _target.ValueChanged -= OnTargetChanged;
             _source.Dispose();
+            _parameter?.Dispose();
             _target.Dispose();
         }
 

@@ -109,7 +109,9 @@ namespace VALBETRA.Droid.Tests.Jobs
         public void Meetings_the_board_starts_the_voting_the_neighbour_votes_signing_is_unavailable_and_the_results_count_the_vote()
         {
             using var host = OpenMenu(10);
+            Assert.Equal("In progress", host.Text("tvMeetingStatus"));
             host.Screen.Touch("item rvMeetings 0");
+            Assert.Equal("In progress", host.Text("tvMeetingStatus"));
             host.Screen.Touch("tap btnMultipleAdministrateAction");
             host.Screen.Touch("item rvAdministrateActions 0");
             host.Screen.Touch("tap Button1");
