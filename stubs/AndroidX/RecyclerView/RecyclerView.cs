@@ -1,6 +1,7 @@
 // Stand-in of the AndroidX libraries (recyclerview), written for this project: a recycler view creates and binds
-// a view holder for every item of its adapter, in order, as its children (nothing scrolls or is recycled); the
-// adapter's change notices add, rebind or remove those rows.
+// a view holder for every item of its adapter, in order, as its children (nothing scrolls or is recycled), when it
+// is laid out: once it is attached to its window, as Android lays it out after OnCreate; the adapter's change
+// notices add, rebind or remove those rows.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -24,6 +25,7 @@ namespace AndroidX.RecyclerView.Widget
         private Adapter _adapter;
         private LayoutManager _layoutManager;
         private RecycledViewPool _pool;
+        private bool _layoutPending;
 
         public RecyclerView(Context context) : base(context)
         {
@@ -191,8 +193,12 @@ namespace AndroidX.RecyclerView.Widget
             holder.Owner = null;
         }
 
+        /// <summary>Rows wait for the first layout while the list is not attached to a window.</summary>
+        private bool LayoutPending() => _layoutPending |= !IsAttachedToWindow;
+
         internal void Rebuild()
         {
+            if (LayoutPending()) return;
             while (_holders.Count > 0) RemoveAt(_holders.Count - 1);
             if (_adapter == null) return;
             var count = _adapter.ItemCount;
@@ -202,6 +208,7 @@ namespace AndroidX.RecyclerView.Widget
 
         internal void OnItemRangeChanged(int start, int count)
         {
+            if (LayoutPending()) return;
             for (var i = start; i < start + count && i < _holders.Count; i++)
             {
                 var viewType = _adapter.GetItemViewType(i);
@@ -219,18 +226,21 @@ namespace AndroidX.RecyclerView.Widget
 
         internal void OnItemRangeInserted(int start, int count)
         {
+            if (LayoutPending()) return;
             for (var i = 0; i < count; i++) Insert(Math.Min(start + i, _holders.Count));
             NotifyScrolled();
         }
 
         internal void OnItemRangeRemoved(int start, int count)
         {
+            if (LayoutPending()) return;
             for (var i = 0; i < count && start < _holders.Count; i++) RemoveAt(start);
             NotifyScrolled();
         }
 
         internal void OnItemMoved(int from, int to)
         {
+            if (LayoutPending()) return;
             if (from < 0 || from >= _holders.Count || to < 0 || to >= _holders.Count) return;
             var holder = _holders[from];
             _holders.RemoveAt(from);
@@ -244,6 +254,12 @@ namespace AndroidX.RecyclerView.Widget
         protected override void OnAttachedToWindow()
         {
             base.OnAttachedToWindow();
+            if (_layoutPending)
+            {
+                _layoutPending = false;
+                Rebuild();
+                return;
+            }
             foreach (var holder in _holders.ToArray()) _adapter?.OnViewAttachedToWindow(holder);
         }
 
