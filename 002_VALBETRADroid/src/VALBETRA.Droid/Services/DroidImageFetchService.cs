@@ -1,5 +1,3 @@
-// Stand-in for the device gallery (the Android side reads it from the media store):
-// lists the image files found under the device's pictures folder, one bucket a folder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,9 +6,12 @@ using System.Threading.Tasks;
 using VALBETRA.Core.PlatformAbstractions;
 using VALBETRA.Core.ViewModels.Media;
 
-namespace VALBETRA.Core.Common.Services
+namespace VALBETRA.Droid.Services
 {
-    public class ImageFetchService : IImageFetchService
+    /// <summary>
+    /// The device's gallery: the image files under its pictures folder, newest first, one bucket a folder.
+    /// </summary>
+    public class DroidImageFetchService : IImageFetchService
     {
         private static readonly string[] ImageExtensions = { ".jpg", ".jpeg", ".png", ".gif", ".bmp", ".webp", ".heic" };
 
