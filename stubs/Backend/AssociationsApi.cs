@@ -192,7 +192,9 @@ namespace Backend
                        LogoLink = home.Key.LogoLink, CoverLink = home.Key.CoverLink, Finance = home.Key.Finance, MeetingEnabled = home.Key.MeetingEnabled, Demo = home.Key.Demo,
                        BuildingsCount = home.Key.Buildings.Count, GroupIds = new List<string> { home.Key.GroupId },
                        AllowedVotingTypes = new List<VotingType> { VotingType.BY_COUNT },
-                       PublicationTypesAllowedToCreate = new List<PublicationsType> { PublicationsType.DISCUSSION, PublicationsType.POLL },
+                       PublicationTypesAllowedToCreate = call.User.Manager
+                           ? new List<PublicationsType> { PublicationsType.ANNOUNCEMENT, PublicationsType.DISCUSSION, PublicationsType.POLL, PublicationsType.VOTING }
+                           : new List<PublicationsType> { PublicationsType.DISCUSSION, PublicationsType.POLL },
                        PublicationTypesAllowedToAnswer = new List<PublicationsType> { PublicationsType.POLL, PublicationsType.VOTING },
                        Empties = new Dictionary<string, EmptyInfo>(),
                        Apartments = home.Select(x => new Apartment
@@ -681,7 +683,9 @@ namespace Backend
             server.Map("GET", ApiType.Accounting, FinancesApiCommand.GetTransactionDetails, call =>
                 call.World.ApprovedApartments(call.User).Select(x => x.Association).Distinct().SelectMany(x => x.Transactions)
                    .FirstOrDefault(x => x.Item.Id == call.Arg(0) && x.FlowItemId == call.Arg(1))?.Details ?? throw new ApiError(404, "finances_empty"));
-            server.Map("GET", ApiType.Accounting, FinancesApiCommand.GetTransactionDetailsByTaxSalary, _ => throw new ApiError(404, "finances_empty"));
+            server.Map("GET", ApiType.Accounting, FinancesApiCommand.GetTransactionDetailsByTaxSalary, call =>
+                call.World.ApprovedApartments(call.User).Select(x => x.Association).Distinct().SelectMany(x => x.Transactions)
+                   .FirstOrDefault(x => x.Item.Id == call.Arg(0))?.DetailsByTaxSalary ?? throw new ApiError(404, "finances_empty"));
         }
 
         private static SeedAssociation Finances(Call call)
