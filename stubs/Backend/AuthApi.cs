@@ -10,6 +10,7 @@ using VALBETRA.Core.Units.Authorization.DTO;
 using VALBETRA.Core.Units.Authorization.Enums;
 using VALBETRA.Core.Units.Network.Enums;
 using VALBETRA.Core.Units.Network.Extensions;
+using VALBETRA.Core.Units.ProfileInformation.Enums;
 using VALBETRA.Core.Units.ProfileInformation.API.ApiCommands;
 using VALBETRA.Core.Units.ProfileInformation.DTO.Password;
 
@@ -175,10 +176,17 @@ namespace Backend
             return Tokens(call.World, user);
         }
 
+        /// <summary>
+        /// The tokens, and the newest critical version of the app if there is one: the app asks for that update first.
+        /// </summary>
         private static AuthorizationResponse Tokens(World world, UserRecord user)
         {
             var (access, refresh) = world.IssueTokens(user);
-            return new AuthorizationResponse { Token = access, TimelessToken = refresh };
+            return new AuthorizationResponse
+            {
+                Token = access, TimelessToken = refresh,
+                CriticalVersion = world.Seed.Versions.LastOrDefault(x => x.Priority == VersionPriority.CRITICAL)?.Number,
+            };
         }
 
         private static object RefreshToken(Call call)
