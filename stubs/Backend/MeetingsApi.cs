@@ -1,6 +1,7 @@
 // A stand-in of the app's backend, written for this project: the general meetings of an association. Each owner of
 // a flat is a participant; their votes, offline and notified marks and uploaded signed files are kept, and the
-// results are counted from them. Signing through the state's signature service is not rebuilt.
+// results are counted from them. Signing through the state's signature service is not rebuilt: a file's sign link
+// is a link of the stand-in's own, which nothing behind it answers.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -41,7 +42,13 @@ namespace Backend
             server.Map("GET", ApiType.Organization, MeetingApiCommand.GetMeetingsByAssociation, call =>
                 World.Page(Meetings(call).Where(x => x.Association.Id == call.Arg(0)).Select(x => Simple(x.Meeting)), call.Int(1, 0), call.Int(2, 20)));
             server.Map("GET", ApiType.Organization, MeetingApiCommand.GetMeeting, call => Full(call, Find(call, call.Arg(0)).Meeting));
-            server.Map("GET", ApiType.Organization, MeetingApiCommand.GetSignLink, _ => throw new ApiError(400, "sign_unavailable"));
+            server.Map("GET", ApiType.Organization, MeetingApiCommand.GetSignLink, call =>
+            {
+                var (meeting, _) = ByFile(call, call.Arg(1));
+                return meeting.Id == call.Arg(0)
+                    ? new DeeplinkResponse { Deeplink = $"{call.World.BaseUri}/sign/{Uri.EscapeDataString(meeting.Id)}/{Uri.EscapeDataString(call.Arg(1))}" }
+                    : throw ApiError.NotFound;
+            });
             server.Map("PUT", ApiType.Organization, MeetingApiCommand.SetVotingList, call =>
             {
                 var meeting = Find(call, call.Arg(0)).Meeting;
