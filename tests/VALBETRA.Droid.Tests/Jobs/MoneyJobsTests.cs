@@ -80,7 +80,7 @@ namespace VALBETRA.Droid.Tests.Jobs
         }
 
         [Fact]
-        public void Finance_shows_the_report_its_accounts_the_debtors_by_flat_and_a_transaction_of_an_income_item()
+        public void Finance_shows_the_report_its_accounts_the_debtors_by_flat_a_transaction_of_an_income_item_and_a_salary_by_article()
         {
             using var host = OpenMenu(7);
             Assert.Equal("1 253,25", host.Text("tvCurrentDebtorsAmount"));
@@ -103,10 +103,19 @@ namespace VALBETRA.Droid.Tests.Jobs
             host.Screen.Touch("item rvPayments 0");
             Assert.Equal("Olena Kovalenko", host.Text("tvCompanyName"));
             Assert.Equal("Maintenance", host.Text("tvItemName"));
+            host.Screen.Touch("back");
+            host.Screen.Touch("back");
+            host.Screen.Touch("back");
+
+            host.Screen.Touch("tap tvDebitAmount");
+            host.Screen.Touch("item rvArticles 0");
+            host.Screen.Touch("item rvPayments 0"); // the cleaner's salary
+            Assert.Equal("Salary of the cleaner", host.Text("tvAnalytics"));
+            Assert.Equal(new[] { "Paid out", "Personal income tax", "Military levy" }, Texts(host, "tvDetailName"));
         }
 
         [Fact]
-        public void Meetings_the_board_starts_the_voting_the_neighbour_votes_signing_is_unavailable_and_the_results_count_the_vote()
+        public void Meetings_the_board_starts_the_voting_the_neighbour_votes_signs_through_a_link_and_the_results_count_the_vote()
         {
             using var host = OpenMenu(10);
             host.Screen.Touch("item rvMeetings 0");
@@ -120,9 +129,8 @@ namespace VALBETRA.Droid.Tests.Jobs
             host.Screen.Touch("tap btnSignVotingList");
             Assert.IsType<SignDocumentViewModel>(JobHost.Shown);
             host.Screen.Touch("tap sign_document_sign_button");
-            Assert.Equal("sign_unavailable", host.Text("Message"));
-            host.Screen.Touch("tap Button1");
-            host.Screen.Touch("back");
+            Assert.StartsWith(host.Backend.BaseUri + "/sign/meeting-1/", ActivityThread.SentIntents.Last().Data.ToString());
+            Assert.IsType<OpenMeetingViewModel>(JobHost.Shown);
 
             host.Screen.Touch("tap btnMultipleAdministrateAction");
             host.Screen.Touch("item rvAdministrateActions 2");

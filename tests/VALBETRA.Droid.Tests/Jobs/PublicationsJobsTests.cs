@@ -11,6 +11,7 @@ using VALBETRA.Core.Units.Associations.Enums;
 using VALBETRA.Core.Units.Files.Enums;
 using VALBETRA.Core.Units.Publications.DTO;
 using VALBETRA.Core.Units.Publications.Enums;
+using VALBETRA.Core.ViewModels.Publications.OpenPublication;
 using Xunit;
 
 namespace VALBETRA.Droid.Tests.Jobs
@@ -33,15 +34,17 @@ namespace VALBETRA.Droid.Tests.Jobs
         }
 
         [Fact]
-        public void A_poll_with_its_variants_is_posted_to_the_associations_group_shows_in_the_feed_and_the_backend_keeps_it()
+        public void The_manager_is_offered_every_type_posts_a_voting_to_the_associations_group_and_opens_it()
         {
             using var host = JobHost.SignedIn();
-            host.Screen.Touch("tap refresh"); // the Association tab's refresh loads the flats, whose association allows polls
+            host.Screen.Touch("tap refresh"); // the Association tab's refresh loads the flats, whose association lets its manager create every type
             host.Screen.Touch("tap add_publication");
-            host.Screen.Touch("tap create_poll");
-            host.Screen.Touch("type publication_title Where to park bicycles?");
-            host.Screen.Touch("type description A rack for ten bicycles");
-            foreach (var variant in new[] { "By the entrance", "In the yard" })
+            Assert.All(new[] { "create_announcement", "create_discussion", "create_voting", "create_poll" },
+                id => Assert.Equal(ViewStates.Visible, host.Screen.Find(id).Visibility));
+            host.Screen.Touch("tap create_voting");
+            host.Screen.Touch("type publication_title Paint the entrance?");
+            host.Screen.Touch("type description Green, in May");
+            foreach (var variant in new[] { "Yes", "No" })
             {
                 host.Screen.Touch("tap add_variant");
                 host.Screen.Touch("type variant_name " + variant);
@@ -50,10 +53,12 @@ namespace VALBETRA.Droid.Tests.Jobs
             Assert.Equal("OSBB Sadova 12", host.Text("selected_group"));
             host.Screen.Touch("tap save");
 
-            Assert.Equal("Where to park bicycles?", Texts(host, "publications", "tv_publication_title").First());
             var kept = host.Backend.World.Publications.Last();
-            Assert.Equal(("Where to park bicycles?", PublicationsType.POLL, "group-assoc-1"), (kept.Title, kept.Type, kept.GroupId));
-            Assert.Equal(new[] { "By the entrance", "In the yard" }, kept.Variants.Select(x => x.Title));
+            Assert.Equal(("Paint the entrance?", PublicationsType.VOTING, "group-assoc-1"), (kept.Title, kept.Type, kept.GroupId));
+            Assert.Equal(new[] { "Yes", "No" }, kept.Variants.Select(x => x.Title));
+            host.Screen.Touch("item publications 1"); // the voting (the meeting comes first)
+            Assert.IsType<OpenedVotingViewModel>(JobHost.Shown);
+            Assert.Equal("Paint the entrance?", host.Text("tvPublicationTitle"));
         }
 
         [Fact]

@@ -5,8 +5,10 @@ using Android.Widget;
 using AndroidX.AppCompat.Widget;
 using AndroidX.ViewPager.Widget;
 using VALBETRA.Core.Settings.Exceptions;
+using VALBETRA.Core.Units.ProfileInformation.Enums;
 using VALBETRA.Core.ViewModels;
 using VALBETRA.Core.ViewModels.Authorization;
+using VALBETRA.Core.ViewModels.Notifications;
 using VALBETRA.Core.ViewModels.SearchAddress;
 using Xunit;
 
@@ -76,6 +78,20 @@ namespace VALBETRA.Droid.Tests.Jobs
 
             host.Restart();
             Assert.IsType<MainViewModel>(JobHost.Shown);
+        }
+
+        [Fact]
+        public void A_critical_version_newer_than_the_app_stops_the_sign_in_at_the_version_screen()
+        {
+            using var host = AtPhone(JobHost.NeighbourPhone);
+            host.Backend.World.Seed.Versions.Add(new VALBETRA.Core.Units.Notifications.Models.Version
+            {
+                Id = "ver-9", Name = "VALBETRA", VersionName = "9.0.0", Number = "9.0.0", Priority = VersionPriority.CRITICAL,
+            });
+            host.Screen.Touch("type password " + JobHost.NeighbourPassword);
+            host.Screen.Touch("tap login_button");
+            Assert.IsType<VersionViewModel>(JobHost.Shown);
+            Assert.Equal("9.0.0", host.Text("tv_version_number"));
         }
 
         [Fact]
