@@ -10,9 +10,9 @@ using VALBETRA.Core.Units.Authorization.DTO;
 using VALBETRA.Core.Units.Authorization.Enums;
 using VALBETRA.Core.Units.Network.Enums;
 using VALBETRA.Core.Units.Network.Extensions;
-using VALBETRA.Core.Units.ProfileInformation.Enums;
 using VALBETRA.Core.Units.ProfileInformation.API.ApiCommands;
 using VALBETRA.Core.Units.ProfileInformation.DTO.Password;
+using VALBETRA.Core.Units.ProfileInformation.Enums;
 
 namespace Backend
 {
