@@ -1,11 +1,25 @@
-// Stand-in for the Xamarin.Essentials package, written for this project: a desktop process has no location
-// sensor, so the last known location is unknown (null), as on a device whose location is off.
+// Stand-in for the Xamarin.Essentials package, written for this project: the stand-in device has no location sensor,
+// so its last known location is what a host sets (LastKnownLocation), else the device's setting VALBETRA_LOCATION
+// ("lat,lng"); with neither it is unknown (null), as on a device whose location is off.
+using System;
+using System.Globalization;
 using System.Threading.Tasks;
 
 namespace Xamarin.Essentials
 {
     public static class Geolocation
     {
-        public static Task<Location> GetLastKnownLocationAsync() => Task.FromResult<Location>(null);
+        /// <summary>The location a host gives the device; null leaves it to VALBETRA_LOCATION.</summary>
+        public static Location LastKnownLocation { get; set; }
+
+        public static Task<Location> GetLastKnownLocationAsync() => Task.FromResult(LastKnownLocation ?? FromSetting());
+
+        private static Location FromSetting()
+        {
+            var parts = (Environment.GetEnvironmentVariable("VALBETRA_LOCATION") ?? string.Empty).Split(',');
+            return parts.Length == 2 && double.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out var latitude)
+                && double.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var longitude)
+                ? new Location(latitude, longitude) : null;
+        }
     }
 }

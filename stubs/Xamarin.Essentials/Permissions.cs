@@ -1,5 +1,6 @@
-// Stand-in for the Xamarin.Essentials package, written for this project. Runtime permissions belong to a
-// device; a desktop process has none to grant, so every permission answers Denied, to a check and to a request.
+// Stand-in for the Xamarin.Essentials package, written for this project. A permission that the stand-in device
+// does not know answers Denied, to a check and to a request; the camera and the location are asked for as their
+// Android permissions (Platform.cs), which the device grants as its user answers.
 using System.Threading.Tasks;
 
 namespace Xamarin.Essentials
@@ -26,12 +27,16 @@ namespace Xamarin.Essentials
             public virtual Task<PermissionStatus> RequestAsync() => Task.FromResult(PermissionStatus.Denied);
         }
 
-        public class Camera : BasePermission
+        public class Camera : BasePlatformPermission
         {
+            public override (string androidPermission, bool isRuntime)[] RequiredPermissions =>
+                new[] { ("android.permission.CAMERA", true) };
         }
 
-        public class LocationWhenInUse : BasePermission
+        public class LocationWhenInUse : BasePlatformPermission
         {
+            public override (string androidPermission, bool isRuntime)[] RequiredPermissions =>
+                new[] { ("android.permission.ACCESS_COARSE_LOCATION", true), ("android.permission.ACCESS_FINE_LOCATION", true) };
         }
     }
 }
