@@ -98,6 +98,7 @@ namespace VALBETRA.Droid.Tests.Jobs
             Stop();
             Backend.Dispose();
             Android.OS.Environment.DeviceRoot = null;
+            Xamarin.Essentials.Geolocation.LastKnownLocation = null;
             SynchronizationContext.SetSynchronizationContext(_context);
             if (Directory.Exists(_device)) Directory.Delete(_device, true);
         }

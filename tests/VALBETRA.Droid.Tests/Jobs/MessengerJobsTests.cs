@@ -6,6 +6,7 @@ using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using MvvmCross;
 using VALBETRA.Core.Common.Models;
+using VALBETRA.Core.Units.Files.Enums;
 using VALBETRA.Core.Units.Messenger.API.Abstractions;
 using VALBETRA.Core.Units.Messenger.DTO;
 using VALBETRA.Core.Units.Messenger.Enums;
@@ -54,6 +55,15 @@ namespace VALBETRA.Droid.Tests.Jobs
             var kept = Server<IMessagingApiService, List<MessageDTO>>(x => x.GetMessages(chat, long.MaxValue, 100));
             Assert.Equal(new[] { "Good evening! Is the water back on?", "Yes, since eleven", "And the hot water tomorrow" }, kept.Select(x => x.Payload));
             Assert.Equal((MessageStatus.REMOVED, kept[1].Id), (kept[2].Status, kept[2].ReplyToMessage?.Id));
+
+            // a file from the device's Download folder, picked in the system's chooser
+            var download = Android.OS.Environment.GetExternalStoragePublicDirectory(Android.OS.Environment.DirectoryDownloads).AbsolutePath;
+            System.IO.Directory.CreateDirectory(download);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(download, "minutes.txt"), "Meeting minutes");
+            screen.Touch("tap attach_file");
+            screen.Touch("item List 0");
+            Assert.Contains("minutes.txt", Texts(screen.Find("messages")));
+            Assert.Equal(ContentType.FILE, Server<IMessagingApiService, List<MessageDTO>>(x => x.GetMessages(chat, long.MaxValue, 100)).Last().MessageType);
         }
 
         [Fact]

@@ -24,6 +24,11 @@ namespace VALBETRA.Droid.Tests.Jobs
             Assert.Equal(("Olena Kovalenko", "+380501112233"), (host.Text("full_name"), host.Text("contact_value")));
 
             host.Screen.Touch("tap edit_profile");
+            host.Screen.Touch("tap change_photo_button");
+            host.Screen.Touch("tap Button1"); // photos allowed
+            host.Screen.Touch("tap take_photo_button");
+            host.Screen.Touch("tap Button1"); // the camera allowed
+            Assert.NotEmpty(((VALBETRA.Core.ViewModels.ProfileInformation.MyProfile.EditMainInformationViewModel)JobHost.Shown).PhotoUrl ?? "");
             host.Screen.Touch("type Value Shevchenko"); // the first field: the last name
             host.Screen.Touch("tap save_button");
             Assert.Equal("Olena Shevchenko", host.Text("full_name"));
@@ -153,6 +158,11 @@ namespace VALBETRA.Droid.Tests.Jobs
         {
             using var host = JobHost.SignedIn();
             host.Screen.Touch("tap add_apartment");
+            Xamarin.Essentials.Geolocation.LastKnownLocation = new Xamarin.Essentials.Location(50.4502, 30.5236); // by the seeded house
+            host.Screen.Touch("tap btnSearchByGeolocation");
+            host.Screen.Touch("tap Button1"); // the location allowed
+            Assert.Equal("Sadova street 12, Kyiv", host.Text("tvAddress"));
+            host.Screen.Touch("back");
             Search(host, "Sadova");
             Assert.Equal("OSBB Sadova 12", host.Text("association_name"));
             host.Screen.Touch("item rvAddresses 0");
