@@ -1,12 +1,14 @@
 // The touch screen of the Android stand-in, as the start program and the tests drive it: it starts the app as
-// Android does, finds views by their id names, taps, types, picks list rows, presses back, pumps the main looper
-// after each touch, and prints what the screen shows.
+// Android does, finds views by their id names, taps, types, picks list rows, presses back, hands the app what other
+// apps and Firebase send it, pumps the main looper after each touch, and prints what the screen shows.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
+using System.Threading.Tasks;
 using Android.App;
 using Android.OS;
 using Android.Runtime;
@@ -15,6 +17,7 @@ using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using MvvmCross;
 using MvvmCross.Platforms.Android.Core;
+using Plugin.FirebasePushNotification;
 using VALBETRA.Core.PlatformAbstractions;
 using VALBETRA.Core.Units.SearchAddress.API.Implementation;
 using VALBETRA.Droid;
@@ -25,6 +28,7 @@ namespace Start
     {
         private static readonly HttpRequests Requests = new HttpRequests();
         private int _toastsShown;
+        private int _notificationsShown;
 
         private TouchScreen()
         {
@@ -60,7 +64,8 @@ namespace Start
         }
 
         /// <summary>
-        /// One touch line: "tap ID", "type ID TEXT", "item ID N", "hold ID N", "open URL" or "back"; the main looper runs until the app is idle.
+        /// One touch line: "tap ID", "type ID TEXT", "item ID N", "hold ID N", "open URL", "share TEXT", "share file PATH",
+        /// "push KEY=VALUE …" or "back"; the main looper runs until the app is idle.
         /// </summary>
         public void Touch(string line)
         {
@@ -82,11 +87,20 @@ namespace Start
                 case "open" when words.Length == 2:
                     Open(words[1]);
                     break;
+                case "share" when words.Length == 3 && words[1] == "file":
+                    ShareFile(words[2]);
+                    break;
+                case "share" when words.Length >= 2:
+                    Share(line.Trim().Substring("share".Length).Trim());
+                    break;
+                case "push" when words.Length >= 2:
+                    Push(line.Trim().Substring("push".Length));
+                    break;
                 case "back" when words.Length == 1:
                     ActivityThread.Back();
                     break;
                 default:
-                    throw new ArgumentException("Touch lines: tap ID, type ID TEXT, item ID N, hold ID N, open URL, back");
+                    throw new ArgumentException("Touch lines: tap ID, type ID TEXT, item ID N, hold ID N, open URL, share TEXT, share file PATH, push KEY=VALUE …, back");
             }
             Pump();
         }
@@ -131,11 +145,51 @@ namespace Start
         public void Open(string url)
         {
             var link = new Uri(url);
-            var activity = typeof(MainApplication).Assembly.GetTypes().FirstOrDefault(t => typeof(Android.App.Activity).IsAssignableFrom(t) &&
-                t.GetCustomAttributes(typeof(IntentFilterAttribute), false).Cast<IntentFilterAttribute>().Any(f =>
-                    f.Actions.Contains(Android.Content.Intent.ActionView) && f.DataScheme == link.Scheme && f.DataHost == link.Host))
+            var activity = ActivityTaking(f => f.Actions.Contains(Android.Content.Intent.ActionView) && f.DataScheme == link.Scheme && f.DataHost == link.Host)
                 ?? throw new ArgumentException("No activity of the app opens " + url);
             Android.App.Application.Context.StartActivity(new Android.Content.Intent(Android.App.Application.Context, activity).SetData(Android.Net.Uri.Parse(url)));
+        }
+
+        /// <summary>A text shared from another app: an ACTION_SEND intent of type text/plain, handed to the app's activity that takes it.</summary>
+        public void Share(string text) => Send(new Android.Content.Intent(Android.Content.Intent.ActionSend).SetType("text/plain").PutExtra(Android.Content.Intent.ExtraText, text));
+
+        /// <summary>A file of the device folder (a path relative to it) shared from the device's files app as ACTION_SEND's stream.</summary>
+        public void ShareFile(string path)
+        {
+            if (!System.IO.File.Exists(System.IO.Path.Combine(Android.OS.Environment.DeviceRoot, path)))
+            {
+                throw new ArgumentException("The device holds no file " + path);
+            }
+            var type = Android.Webkit.MimeTypeMap.Singleton.GetMimeTypeFromExtension(System.IO.Path.GetExtension(path).TrimStart('.').ToLowerInvariant()) ?? "application/octet-stream";
+            Send(new Android.Content.Intent(Android.Content.Intent.ActionSend).SetType(type)
+                .PutExtra(Android.Content.Intent.ExtraStream, Android.Content.ContentResolver.SharedFileUri(path)));
+        }
+
+        private static void Send(Android.Content.Intent intent)
+        {
+            bool Takes(string filter) => filter == intent.Type || filter.EndsWith("/*") && intent.Type.StartsWith(filter.TrimEnd('*'));
+            intent.ComponentType = ActivityTaking(f => f.Actions.Contains(intent.Action) && (f.DataMimeTypes ?? new[] { f.DataMimeType }).Any(m => m != null && Takes(m)))
+                ?? throw new ArgumentException("No activity of the app takes " + intent.Type);
+            Android.App.Application.Context.StartActivity(intent);
+        }
+
+        private static Type ActivityTaking(Func<IntentFilterAttribute, bool> filter) =>
+            typeof(MainApplication).Assembly.GetTypes().FirstOrDefault(t => typeof(Android.App.Activity).IsAssignableFrom(t) &&
+                t.GetCustomAttributes(typeof(IntentFilterAttribute), false).Cast<IntentFilterAttribute>().Any(filter));
+
+        /// <summary>
+        /// A push from Firebase: its data ("KEY=VALUE …", a value running to the next " KEY=") handed to the push plugin
+        /// on a thread of its own, as Firebase's messaging service does.
+        /// </summary>
+        public void Push(string data)
+        {
+            var values = Regex.Matches(data, @"(?:^|\s)([^\s=]+)=(.*?)(?=\s+[^\s=]+=|\s*$)")
+                .ToDictionary(m => m.Groups[1].Value, m => (object)m.Groups[2].Value);
+            if (values.Count == 0)
+            {
+                throw new ArgumentException("A push carries KEY=VALUE data");
+            }
+            Task.Run(() => FirebasePushNotificationManager.RegisterData(values)).Wait();
         }
 
         /// <summary>A long press on row <paramref name="position"/> of the list with this id name: the first of its views that takes it.</summary>
@@ -177,7 +231,7 @@ namespace Start
 
         /// <summary>
         /// The screen: a line a shown view (its id name, type, text, hint and checked state; containers without an id give
-        /// none) indented by depth, then the top activity's menu and the toasts shown since the last print.
+        /// none) indented by depth, then the top activity's menu and the toasts and notifications shown since the last print.
         /// </summary>
         public string Print()
         {
@@ -198,6 +252,12 @@ namespace Start
                 text.AppendLine($"toast \"{toast}\"");
             }
             _toastsShown = ActivityThread.Toasts.Count;
+            var notifications = ActivityThread.Notifications;
+            foreach (var notification in notifications.Skip(_notificationsShown))
+            {
+                text.AppendLine($"notification \"{notification.Extras.GetString(Notification.ExtraTitle)}\" \"{notification.Extras.GetString(Notification.ExtraText)}\"");
+            }
+            _notificationsShown = notifications.Count;
             return text.ToString();
         }
 

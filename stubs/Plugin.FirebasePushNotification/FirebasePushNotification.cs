@@ -1,9 +1,11 @@
 // Stand-in of Plugin.FirebasePushNotification, written for this project: there is no Firebase messaging here, so the
 // plugin issues a token of its own (a random one) when it is initialised, and keeps the handler and the event
-// handlers the app registers. No push arrives and no notification is shown unless the host hands one over.
+// handlers the app registers. No push arrives unless the host hands one over (RegisterData, as Firebase does); the
+// default handler then builds its notification and shows it through the device's notification manager.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using Android.App;
 using Android.Content;
 using AndroidX.Core.App;
@@ -90,9 +92,11 @@ namespace Plugin.FirebasePushNotification
         void OnReceived(IDictionary<string, object> parameters);
     }
 
-    /// <summary>Builds a notification for each push; there is no notification manager here, so it is not shown.</summary>
+    /// <summary>Builds a notification for each push (its title and body) and shows it on the device.</summary>
     public class DefaultPushNotificationHandler : IPushNotificationHandler
     {
+        private static int _lastNotificationId;
+
         public const string ActionNotificationIdKey = "action_notification_id";
         public const string TitleKey = "title";
         public const string BodyKey = "body";
@@ -107,6 +111,8 @@ namespace Plugin.FirebasePushNotification
                 .SetContentTitle(parameters.TryGetValue(TitleKey, out var title) ? title?.ToString() : null)
                 .SetContentText(parameters.TryGetValue(BodyKey, out var body) ? body?.ToString() : null);
             OnBuildNotification(builder, parameters);
+            var manager = (NotificationManager)Application.Context.GetSystemService(Context.NotificationService);
+            manager.Notify(Interlocked.Increment(ref _lastNotificationId), builder.Build());
         }
 
         public virtual void OnBuildNotification(NotificationCompat.Builder notificationBuilder, IDictionary<string, object> parameters)

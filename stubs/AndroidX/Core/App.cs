@@ -1,5 +1,6 @@
 // Stand-in of the AndroidX libraries (core), written for this project: a notification's builder, which keeps what
-// the notification would show; there are no real notifications here.
+// the notification shows and builds it with its title and text.
+using Android.App;
 using Android.Content;
 using Android.Graphics;
 
@@ -38,6 +39,14 @@ namespace AndroidX.Core.App
             {
                 Style = style;
                 return this;
+            }
+
+            public Notification Build()
+            {
+                var notification = new Notification();
+                notification.Extras.PutString(Notification.ExtraTitle, ContentTitle);
+                notification.Extras.PutString(Notification.ExtraText, ContentText);
+                return notification;
             }
         }
 

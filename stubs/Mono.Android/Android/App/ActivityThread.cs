@@ -4,8 +4,8 @@
 // takes the back key. Starts and finishes are posted to the main looper, as on Android, so they happen after
 // the code that asked for them returns. An intent for another app (share, view, dial) is kept in SentIntents.
 // A runtime permission that the manifest declares is asked for in the system's dialog (button1 Allow, button2
-// Deny); the device remembers the ones allowed while the process lives. The device has no notifications, so it
-// denies POST_NOTIFICATIONS without asking.
+// Deny); the device remembers the ones allowed while the process lives. It denies POST_NOTIFICATIONS without asking,
+// and shows the notifications posted to its notification manager (Notifications), which a host prints.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -23,6 +23,7 @@ namespace Android.App
         private static readonly List<Dialog> Dialogs = new List<Dialog>();
         private static readonly List<Intent> Sent = new List<Intent>();
         private static readonly List<string> ShownToasts = new List<string>();
+        private static readonly List<Notification> ShownNotifications = new List<Notification>();
         private static readonly HashSet<string> Granted = new HashSet<string>();
 
         /// <summary>The back stack, bottom first.</summary>
@@ -40,6 +41,20 @@ namespace Android.App
         public static IReadOnlyList<string> Toasts => ShownToasts.ToArray();
 
         internal static void ShowToast(string text) => ShownToasts.Add(text);
+
+        /// <summary>The notifications shown, the latest last.</summary>
+        public static IReadOnlyList<Notification> Notifications
+        {
+            get
+            {
+                lock (ShownNotifications) return ShownNotifications.ToArray();
+            }
+        }
+
+        internal static void Notify(Notification notification)
+        {
+            lock (ShownNotifications) ShownNotifications.Add(notification);
+        }
 
         /// <summary>What the screen shows: the topmost dialog's window, else the top activity's.</summary>
         public static View Screen => Dialogs.Count > 0 ? Dialogs[^1].Window.DecorView : TopActivity?.Window.DecorView;
@@ -223,6 +238,7 @@ namespace Android.App
             Stack.Clear();
             Sent.Clear();
             ShownToasts.Clear();
+            lock (ShownNotifications) ShownNotifications.Clear();
             Granted.Clear();
             Looper.Reset();
         }
@@ -270,6 +286,7 @@ namespace Android.App
             Context.WindowService => new WindowManager(),
             Context.LayoutInflaterService => LayoutInflater.From(context),
             Context.ClipboardService => ClipboardManager.Instance,
+            Context.NotificationService => new NotificationManager(),
             _ => null
         };
 

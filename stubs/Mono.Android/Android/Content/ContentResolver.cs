@@ -1,9 +1,11 @@
 // Stand-in of Mono.Android (the Android host), written for this project: the device's content providers. The
-// stand-in device has no other app, so the only content it serves is the app's own files: "file" uris and the
-// "content" uris of the app's file provider (see AndroidX.Core.Content.FileProvider). A uri of any other provider
-// answers as an absent provider does: no type, no cursor, and a FileNotFoundException when it is opened.
+// content it serves is the app's own files ("file" uris and the "content" uris of the app's file provider, see
+// AndroidX.Core.Content.FileProvider) and the files of the device folder that its files app shares with other apps
+// (SharedFileUri). A uri of any other provider answers as an absent provider does: no type, no cursor, and a
+// FileNotFoundException when it is opened.
 using System;
 using System.IO;
+using System.Linq;
 using Android.Database;
 
 namespace Android.Content
@@ -26,8 +28,18 @@ namespace Android.Content
             {
                 return uri.Path.Substring("/root".Length);
             }
+            if (uri.Scheme == "content" && uri.Authority == FilesAppAuthority)
+            {
+                return Path.Combine(Android.OS.Environment.DeviceRoot, uri.Path.TrimStart('/'));
+            }
             return null;
         }
+
+        private const string FilesAppAuthority = "com.android.files.provider";
+
+        /// <summary>The uri under which the device's files app shares a file of the device folder (a path relative to it).</summary>
+        public static Android.Net.Uri SharedFileUri(string path) =>
+            Android.Net.Uri.Parse("content://" + FilesAppAuthority + "/" + string.Join("/", path.Split('/', '\\').Select(System.Uri.EscapeDataString)));
 
         /// <summary>The authority of the app's file provider, once it handed out a uri.</summary>
         internal static string FileProviderAuthority { get; set; }
