@@ -118,6 +118,31 @@ namespace VALBETRA.Droid.Tests.Jobs
             Assert.All(kept, x => Assert.Equal(NotificationStatus.READ, x.Status));
         }
 
+        [Fact]
+        public void A_text_shared_from_another_app_is_sent_to_the_chat_picked_and_shows_there()
+        {
+            using var host = JobHost.SignedIn();
+            var screen = host.Screen;
+            screen.Touch("share Is the lift working again?");
+            Assert.IsType<ShareMessageViewModel>(JobHost.Shown);
+            screen.Touch($"item rvConversations {Row(host, "rvConversations", "Petro Shevchenko")}");
+            screen.Touch($"item conversations {Row(host, "conversations", "Petro Shevchenko")}");
+            Assert.Contains("Is the lift working again?", Texts(screen.Find("messages")));
+        }
+
+        [Fact]
+        public void A_push_for_the_open_chat_shows_nothing_and_one_for_another_chat_shows_its_title_and_text()
+        {
+            using var host = JobHost.SignedIn();
+            var screen = host.Screen;
+            screen.Touch($"item conversations {Row(host, "conversations", "Petro Shevchenko")}");
+            var chat = ((ChatViewModel)JobHost.Shown).ConversationId;
+            screen.Touch($"push type=MESSAGE id={chat} title=Petro body=Lift repaired at noon");
+            Assert.DoesNotContain("\nnotification ", screen.Print());
+            screen.Touch("push type=MESSAGE id=another-chat title=Petro body=Lift repaired at noon");
+            Assert.Contains("\nnotification \"Petro\" \"Lift repaired at noon\"", screen.Print());
+        }
+
         /// <summary>What the backend keeps, read with the app's own client of its API.</summary>
         private static T Server<TApi, T>(System.Func<TApi, Task<TryApiResult<T>>> read) where TApi : class =>
             Task.Run(() => read(Mvx.IoCProvider.Resolve<TApi>())).Result.Result;
