@@ -681,12 +681,17 @@ namespace Backend
                 return World.Page(debtors, call.Int(3, 0), call.Int(4, 20));
             });
             server.Map("GET", ApiType.Accounting, FinancesApiCommand.GetTransactionDetails, call =>
-                call.World.ApprovedApartments(call.User).Select(x => x.Association).Distinct().SelectMany(x => x.Transactions)
-                   .FirstOrDefault(x => x.Item.Id == call.Arg(0) && x.FlowItemId == call.Arg(1))?.Details ?? throw new ApiError(404, "finances_empty"));
+                Transaction(call)?.Details ?? throw new ApiError(404, "finances_empty"));
             server.Map("GET", ApiType.Accounting, FinancesApiCommand.GetTransactionDetailsByTaxSalary, call =>
-                call.World.ApprovedApartments(call.User).Select(x => x.Association).Distinct().SelectMany(x => x.Transactions)
-                   .FirstOrDefault(x => x.Item.Id == call.Arg(0))?.DetailsByTaxSalary ?? throw new ApiError(404, "finances_empty"));
+                Transaction(call)?.DetailsByTaxSalary ?? throw new ApiError(404, "finances_empty"));
         }
+
+        /// <summary>
+        /// The transaction of the user's associations that the call names (its id, and its flow item when given).
+        /// </summary>
+        private static SeedTransaction Transaction(Call call) =>
+            call.World.ApprovedApartments(call.User).Select(x => x.Association).Distinct().SelectMany(x => x.Transactions)
+                .FirstOrDefault(x => x.Item.Id == call.Arg(0) && (call.Arg(1) == null || x.FlowItemId == call.Arg(1)));
 
         private static SeedAssociation Finances(Call call)
         {

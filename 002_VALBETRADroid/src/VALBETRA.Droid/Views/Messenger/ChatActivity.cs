@@ -34,8 +34,8 @@ namespace VALBETRA.Droid.Views.Messenger
 
             var messages = FindViewById<MvxRecyclerView>(Resource.Id.messages);
             ((LinearLayoutManager)messages.GetLayoutManager()).ReverseLayout = true;
-            messages.ItemTemplateSelector = new ChatTemplateSelector();
             messages.Adapter = new ChatRecyclerAdapter((IMvxAndroidBindingContext)BindingContext);
+            messages.ItemTemplateSelector = new ChatTemplateSelector();
 
             _editReply = FindViewById(Resource.Id.edit_reply);
             var set = this.CreateBindingSet<ChatActivity, ChatViewModel>();
