@@ -25,7 +25,6 @@ namespace Start
             string line;
             while ((line = Console.ReadLine()) != null)
             {
-                if (string.IsNullOrWhiteSpace(line)) continue;
                 try
                 {
                     screen.Touch(line);

@@ -65,13 +65,28 @@ namespace Start
 
         /// <summary>
         /// One touch line: "tap ID", "type ID TEXT", "item ID N", "hold ID N", "open URL", "share TEXT", "share file PATH",
-        /// "push KEY=VALUE …" or "back"; the main looper runs until the app is idle.
+        /// "push KEY=VALUE …" or "back"; the main looper runs until the app is idle, also after a line that fails, and an
+        /// empty line does only that.
         /// </summary>
         public void Touch(string line)
         {
             var words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
-            switch (words[0])
+            try
             {
+                Run(line, words);
+            }
+            finally
+            {
+                Pump();
+            }
+        }
+
+        private void Run(string line, string[] words)
+        {
+            switch (words.FirstOrDefault())
+            {
+                case null:
+                    break;
                 case "tap" when words.Length == 2:
                     Tap(words[1]);
                     break;
@@ -102,7 +117,6 @@ namespace Start
                 default:
                     throw new ArgumentException("Touch lines: tap ID, type ID TEXT, item ID N, hold ID N, open URL, share TEXT, share file PATH, push KEY=VALUE …, back");
             }
-            Pump();
         }
 
         /// <summary>A tap on the view with this id name, else on the top activity's menu item of that name or its up button (home).</summary>

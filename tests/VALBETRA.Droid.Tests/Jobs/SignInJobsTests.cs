@@ -77,8 +77,11 @@ namespace VALBETRA.Droid.Tests.Jobs
             Assert.IsType<InputPasswordViewModel>(JobHost.Shown);
 
             host.Screen.Touch("tap forgot_password_button");
-            // the backend's call is answered a moment later, and its status comes over the sign-in socket
-            host.Until(() => JobHost.Shown is MainViewModel);
+            // the backend's call is answered a moment later, and its status comes over the sign-in socket while the
+            // screen waits for a line: the app signs in with it, and a line meant for the main screen that fails
+            // still lets the main screen show
+            Assert.True(SpinWait.SpinUntil(() => { lock (host.Backend.World) return !host.Backend.World.Calls.ContainsKey("+380" + JobHost.NeighbourPhone); }, 10000));
+            Assert.Throws<System.ArgumentException>(() => host.Screen.Touch("item bottomBar 4"));
             Assert.IsType<MainViewModel>(JobHost.Shown);
 
             host.Restart();
