@@ -40,7 +40,17 @@ namespace VALBETRA.Droid.Views.Messenger
             _editReply = FindViewById(Resource.Id.edit_reply);
             var set = this.CreateBindingSet<ChatActivity, ChatViewModel>();
             set.Bind(this).For(v => v.EditReplyState).To(vm => vm.EditReplyState);
+            set.Bind(this).For(v => v.ToolbarTitle).To(vm => vm.Title);
             set.Apply();
+        }
+
+        /// <summary>
+        /// The other member's name in a personal chat, known once the chat's members are loaded.
+        /// </summary>
+        public string ToolbarTitle
+        {
+            get => Toolbar.Title;
+            set => SetToolbarTitle(value);
         }
 
         /// <summary>
