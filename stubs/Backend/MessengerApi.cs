@@ -383,7 +383,7 @@ namespace Backend
                 call.World.Push(id, "GroupAdded", View(call, conversation, call.World.UserById(id)));
             }
 
-            Tell(call, conversation, "NewMessage", message);
+            Tell(call, conversation, "NewMessage", message, toSender: true);
             return new SendMessageResponse { Id = message.Id, Index = message.Index, ServerReceiveTime = now };
         }
 

@@ -32,6 +32,7 @@ namespace VALBETRA.Droid.Tests.Jobs
             var screen = host.Screen;
             Assert.True(Row(host, "conversations", "Petro Shevchenko") == Row(host, "conversations", "Good evening! Is the water back on?"));
             screen.Touch($"item conversations {Row(host, "conversations", "Petro Shevchenko")}");
+            Assert.Equal("Petro Shevchenko", ((AndroidX.AppCompat.Widget.Toolbar)screen.Find("toolbar")).Title);
             Assert.Contains("Good evening! Is the water back on?", Texts(screen.Find("messages")));
 
             screen.Touch("type message_text Yes, since noon");
@@ -136,6 +137,8 @@ namespace VALBETRA.Droid.Tests.Jobs
             screen.Touch("share Is the lift working again?");
             Assert.IsType<ShareMessageViewModel>(JobHost.Shown);
             screen.Touch($"item rvConversations {Row(host, "rvConversations", "Petro Shevchenko")}");
+            var listed = ((RecyclerView)screen.Find("conversations")).FindViewHolderForAdapterPosition(Row(host, "conversations", "Petro Shevchenko")).ItemView;
+            Assert.Contains("Is the lift working again?", Texts(listed));
             screen.Touch($"item conversations {Row(host, "conversations", "Petro Shevchenko")}");
             Assert.Contains("Is the lift working again?", Texts(screen.Find("messages")));
         }
