@@ -1,6 +1,6 @@
 // Stand-in for the Xamarin.Essentials package, written for this project: the stand-in device has no location sensor,
-// so its last known location is what a host sets (LastKnownLocation), else the device's setting VALBETRA_LOCATION
-// ("lat,lng"); with neither it is unknown (null), as on a device whose location is off.
+// so its last known location is the device's setting VALBETRA_LOCATION ("lat,lng"); unset, it is unknown (null), as
+// on a device whose location is off.
 using System;
 using System.Globalization;
 using System.Threading.Tasks;
@@ -9,10 +9,7 @@ namespace Xamarin.Essentials
 {
     public static class Geolocation
     {
-        /// <summary>The location a host gives the device; null leaves it to VALBETRA_LOCATION.</summary>
-        public static Location LastKnownLocation { get; set; }
-
-        public static Task<Location> GetLastKnownLocationAsync() => Task.FromResult(LastKnownLocation ?? FromSetting());
+        public static Task<Location> GetLastKnownLocationAsync() => Task.FromResult(FromSetting());
 
         private static Location FromSetting()
         {

@@ -1,12 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
-using System.Threading;
 using Android.App;
 using Android.Content;
 using Android.Views;
 using Android.Widget;
-using VALBETRA.Core.Settings;
 using Xunit;
 
 namespace VALBETRA.Droid.Tests.Jobs
@@ -133,8 +131,8 @@ namespace VALBETRA.Droid.Tests.Jobs
         public void The_neighbours_of_the_association_are_listed_searched_by_name_and_one_opened()
         {
             using var host = JobHost.SignedIn();
-            JoinsFlat(host, "user-petro", "apt-2");
-            JoinsFlat(host, "user-iryna", "apt-5");
+            host.AsUser("user-petro", HttpMethod.Get, "Users/AddToApartment/apt-2/OWNER"); // each owns a flat of the house
+            host.AsUser("user-iryna", HttpMethod.Get, "Users/AddToApartment/apt-5/OWNER");
             var screen = host.Screen;
             screen.Touch("tap refresh");
             screen.Touch("item association_menu 2");
@@ -148,16 +146,6 @@ namespace VALBETRA.Droid.Tests.Jobs
             screen.Touch("item rvNeighbours 0");
             Assert.Equal(new[] { "Petro Shevchenko" }, Texts("name"));
             Assert.Equal(new[] { "+380502223344" }, Texts("contact_value"));
-        }
-
-        /// <summary>A seeded neighbour, on a device of their own, becomes the owner of a flat through the backend's route.</summary>
-        private static void JoinsFlat(JobHost host, string userId, string apartmentId)
-        {
-            var world = host.Backend.World;
-            using var client = new HttpClient();
-            var request = new HttpRequestMessage(HttpMethod.Get, $"{host.Backend.BaseUri}/Users/AddToApartment/{apartmentId}/OWNER");
-            request.Headers.Add(SettingUriService.SecureHeader, SettingUriService.Bearer + " " + world.IssueTokens(world.UserById(userId)).Access);
-            client.Send(request).EnsureSuccessStatusCode();
         }
 
         /// <summary>The shown views with this id name, in the screen's order.</summary>

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Net.Http;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Android.App;
@@ -11,6 +13,7 @@ using MvvmCross.Platforms.Android.Core;
 using MvvmCross.ViewModels;
 using MvvmCross.Views;
 using Start;
+using VALBETRA.Core.Settings;
 using VALBETRA.Core.Units.Network.Interfaces;
 
 namespace VALBETRA.Droid.Tests.Jobs
@@ -66,11 +69,30 @@ namespace VALBETRA.Droid.Tests.Jobs
         {
             var host = FirstStart();
             host.Screen.Touch("tap open_authorization");
-            host.Screen.Touch("type phone_number " + phone);
-            host.Screen.Touch("tap login_button");
-            host.Screen.Touch("type password " + password);
-            host.Screen.Touch("tap login_button");
+            host.SignIn(phone, password);
             return host;
+        }
+
+        /// <summary>Signs in by password from the sign-in screen.</summary>
+        public void SignIn(string phone = NeighbourPhone, string password = NeighbourPassword)
+        {
+            Screen.Touch("type phone_number " + phone);
+            Screen.Touch("tap login_button");
+            Screen.Touch("type password " + password);
+            Screen.Touch("tap login_button");
+        }
+
+        /// <summary>What another seeded user does on a device of their own: a call of the backend's route with their token.</summary>
+        public void AsUser(string userId, HttpMethod method, string route, object body = null)
+        {
+            var world = Backend.World;
+            using var client = new HttpClient();
+            var request = new HttpRequestMessage(method, Backend.BaseUri + "/" + route)
+            {
+                Content = body == null ? null : new StringContent(Json.Write(body), Encoding.UTF8, "application/json"),
+            };
+            request.Headers.Add(SettingUriService.SecureHeader, SettingUriService.Bearer + " " + world.IssueTokens(world.UserById(userId)).Access);
+            client.Send(request).EnsureSuccessStatusCode();
         }
 
         /// <summary>Ends the app's process and starts it again on the same device.</summary>
@@ -98,7 +120,7 @@ namespace VALBETRA.Droid.Tests.Jobs
             Stop();
             Backend.Dispose();
             Android.OS.Environment.DeviceRoot = null;
-            Xamarin.Essentials.Geolocation.LastKnownLocation = null;
+            System.Environment.SetEnvironmentVariable("VALBETRA_LOCATION", null);
             SynchronizationContext.SetSynchronizationContext(_context);
             if (Directory.Exists(_device)) Directory.Delete(_device, true);
         }

@@ -19,7 +19,6 @@ namespace VALBETRA.Droid.Tests.Jobs
     /// </summary>
     public class MoneyJobsTests
     {
-
         private static string[] Texts(JobHost host, string id) =>
             Regex.Matches(host.Screen.Print(), id + " TextView \"([^\"]*)\"").Select(x => x.Groups[1].Value).ToArray();
 

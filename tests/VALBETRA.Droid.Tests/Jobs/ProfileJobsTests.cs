@@ -10,7 +10,6 @@ namespace VALBETRA.Droid.Tests.Jobs
     /// </summary>
     public class ProfileJobsTests
     {
-
         private static bool Checked(JobHost host, string id) => ((Android.Widget.CompoundButton)host.Screen.Find(id)).Checked;
 
         /// <summary>The main screen's last tab (the bottom bar's fifth icon).</summary>
@@ -158,7 +157,7 @@ namespace VALBETRA.Droid.Tests.Jobs
         {
             using var host = JobHost.SignedIn();
             host.Screen.Touch("tap add_apartment");
-            Xamarin.Essentials.Geolocation.LastKnownLocation = new Xamarin.Essentials.Location(50.4502, 30.5236); // by the seeded house
+            System.Environment.SetEnvironmentVariable("VALBETRA_LOCATION", "50.4502,30.5236"); // by the seeded house
             host.Screen.Touch("tap btnSearchByGeolocation");
             host.Screen.Touch("tap Button1"); // the location allowed
             Assert.Equal("Sadova street 12, Kyiv", host.Text("tvAddress"));

@@ -1,12 +1,9 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
-using System.Text;
 using Android.Views;
 using Android.Widget;
 using Backend;
-using VALBETRA.Core.Settings;
 using VALBETRA.Core.Units.Associations.Enums;
 using VALBETRA.Core.Units.Files.Enums;
 using VALBETRA.Core.Units.Publications.DTO;
@@ -117,27 +114,14 @@ namespace VALBETRA.Droid.Tests.Jobs
             using var host = JobHost.SignedIn();
             // Petro owns flat 2 of the house, which makes him a member of the association's group.
             host.Backend.World.UserById("user-petro").Memberships.Add(new Membership { Id = "ua-petro", ApartmentId = "apt-2", Role = RoleInApartment.OWNER, Status = ApartmentStatus.APPROVED });
-            AsNeighbour(host, "Publications/AddPublication", new AddPublicationData
+            host.AsUser("user-petro", HttpMethod.Post, "Publications/AddPublication", new AddPublicationData
             {
                 Type = PublicationsType.DISCUSSION, Status = PublicationStatus.PUBLISHED, GroupId = "group-assoc-1", Title = "Whose keys?",
             });
             Assert.True(host.Until(() => Texts(host, "publications", "tv_publication_title").FirstOrDefault() == "Whose keys?"));
 
-            AsNeighbour(host, "Publications/Add", new AddCommentData("pub-seed-1", "Thanks for the warning", ContentType.TEXT));
+            host.AsUser("user-petro", HttpMethod.Post, "Publications/Add", new AddCommentData("pub-seed-1", "Thanks for the warning", ContentType.TEXT));
             Assert.True(host.Until(() => Texts(host, "publications", "tv_comments_count").LastOrDefault() == "Comments count 2"));
-        }
-
-        /// <summary>What the neighbour from flat 2, Petro, does on a device of his own: a call of the backend's route.</summary>
-        private static void AsNeighbour(JobHost host, string route, object body)
-        {
-            var world = host.Backend.World;
-            using var client = new HttpClient();
-            var request = new HttpRequestMessage(HttpMethod.Post, host.Backend.BaseUri + "/" + route)
-            {
-                Content = new StringContent(Json.Write(body), Encoding.UTF8, "application/json"),
-            };
-            request.Headers.Add(SettingUriService.SecureHeader, SettingUriService.Bearer + " " + world.IssueTokens(world.UserById("user-petro")).Access);
-            client.Send(request).EnsureSuccessStatusCode();
         }
 
         /// <summary>The non-empty texts of the views named <paramref name="id"/> inside the shown view <paramref name="within"/>.</summary>

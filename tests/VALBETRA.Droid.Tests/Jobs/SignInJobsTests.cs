@@ -22,7 +22,6 @@ namespace VALBETRA.Droid.Tests.Jobs
     {
         private const string NewPhone = "+380507654321";
 
-
         /// <summary>From the start to the sign-in screen, the phone number given (after picking the country from the backend's list, if asked).</summary>
         private static JobHost AtPhone(string phone, bool pickCountry = false)
         {
@@ -207,10 +206,7 @@ namespace VALBETRA.Droid.Tests.Jobs
             Assert.Throws<ChangeServerEnvironmentException>(() => host.Screen.Touch("tap Button1"));
             host.Restart();
             Assert.IsType<AuthorizationViewModel>(JobHost.Shown);
-            host.Screen.Touch("type phone_number " + JobHost.NeighbourPhone);
-            host.Screen.Touch("tap login_button");
-            host.Screen.Touch("type password " + JobHost.NeighbourPassword);
-            host.Screen.Touch("tap login_button");
+            host.SignIn();
             OpenSecretSettings(host);
             Assert.Equal("Development", host.Text("current_environment"));
         }

@@ -20,10 +20,7 @@ namespace VALBETRA.Droid.Tests.Jobs
 
             host.Restart();
             Assert.IsType<AuthorizationViewModel>(JobHost.Shown);
-            host.Screen.Touch("type phone_number " + JobHost.NeighbourPhone);
-            host.Screen.Touch("tap login_button");
-            host.Screen.Touch("type password " + JobHost.NeighbourPassword);
-            host.Screen.Touch("tap login_button");
+            host.SignIn();
 
             host.Restart();
             Assert.IsType<MainViewModel>(JobHost.Shown);
