@@ -267,6 +267,19 @@ namespace VALBETRA.Core.ViewModels.Abstract
                 return;
             }
 
+            if (AllowMultipleSelection)
+            {
+                var urls = chooseMediaResult.Urls.ToList();
+                if (urls.Count == 0)
+                {
+                    return;
+                }
+
+                PhotosTaken(urls);
+                await PhotosTakenAsync(urls);
+                return;
+            }
+
             var firstUrl = chooseMediaResult.Urls.FirstOrDefault();
             if (firstUrl is null)
             {
