@@ -22,7 +22,7 @@ namespace VALBETRA.Core.Units.Users.Comparers
             //Если текущий профиль, то помещаем наверх
             if (x.OwnProfile)
             {
-                return -1;
+                return y.OwnProfile ? 0 : -1;
             }
             if (y.OwnProfile)
             {
