@@ -48,7 +48,7 @@ namespace VALBETRA.Core.Units.Users.Services.Implementations
                     return new System.Collections.Generic.List<Entities.UserEntity>();
                 }
                 using Database.Context.DatabaseContext? context = _context.CreateContext();
-                var ids = userEntities.Select(x => x.Id);
+                var ids = userEntities.Select(x => x.Id).ToList();
                 IQueryable<Entities.UserEntity> entities = context.Users.Where(x => ids.Contains(x.Id));
                 if (entities.Any())
                 {
