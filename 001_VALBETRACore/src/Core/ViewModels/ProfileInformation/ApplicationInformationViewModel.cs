@@ -101,7 +101,7 @@ namespace VALBETRA.Core.ViewModels.ProfileInformation.ApplicationInformation
         public override Task Initialize()
         {
             Version = _platformService.VersionApp;
-            NewVersionAvailable = _versionsService.IsCurrentVersionLatest;
+            NewVersionAvailable = !_versionsService.IsCurrentVersionLatest;
             CompanyInfo = string.Format(Translator.GetText("ApplicationInformation.CompanyInfoString"), DateTime.Now.Year);
 
             SupportContacts = new List<UserContactPOCO>()
