@@ -19,7 +19,7 @@ namespace VALBETRA.Core.Units.ProfileInformation.Services
             _lastSkippedVersion = _settingsBaseService.Get<string>(null, nameof(LastSkippedVersion));
         }
         
-        public bool IsCurrentVersionLatest => _platformService.IsNewVersion(_profileService.Profile?.CurrentVersion);
+        public bool IsCurrentVersionLatest => !_platformService.IsNewVersion(_profileService.Profile?.CurrentVersion);
         
         public bool HasNewVersion => _platformService.IsNewVersion(_profileService.Profile?.CurrentVersion)
                                   && LastSkippedVersion != _profileService.Profile?.CurrentVersion;
