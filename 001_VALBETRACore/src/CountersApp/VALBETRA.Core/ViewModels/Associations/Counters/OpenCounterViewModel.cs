@@ -595,10 +595,11 @@ namespace VALBETRA.Core.ViewModels.Associations.Counters
 
         async void CounterUpdated(object sender, Counter counter)
         {
-            if (counter.Id != _counter.Id)
+            if (counter.Id != _counter?.Id)
                 return;
 
             InitCounter(counter);
+            await LoadIndicationPeriodData();
             await LoadConsumptionPeriodData();
         }
 
@@ -623,6 +624,7 @@ namespace VALBETRA.Core.ViewModels.Associations.Counters
             }
 
             InitCounter(operationResult.Result);
+            await LoadIndicationPeriodData();
             await LoadConsumptionPeriodData();
 
             _counterAdminRequestService.RemoveCounterAdminRequestCollapsed(_counter.Id);
