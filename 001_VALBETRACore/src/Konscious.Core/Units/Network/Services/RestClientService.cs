@@ -240,7 +240,7 @@ namespace VALBETRA.Core.Units.Network.Services
 
                 MultipartFormDataContent content = new(string.Format("----------{0:N}", Guid.NewGuid()));
 
-                FileStream filestream = new(fileData.FilePath, FileMode.Open);
+                FileStream filestream = new(fileData.FilePath, FileMode.Open, FileAccess.Read);
                 await using FileStream fileStream = filestream;
 
                 using StreamContent streamContent = new(fileStream);
