@@ -43,7 +43,14 @@ namespace VALBETRA.Core.Units.Network.Services
                 NullValueHandling = NullValueHandling.Ignore
             });
 
-            _socketAdapterService.SendMessageAsync(jsonContent);
+            try
+            {
+                await _socketAdapterService.SendMessageAsync(jsonContent);
+            }
+            catch (Exception)
+            {
+                RemoveMessgeOrderByTimeoutAsync(serverRequest.Uuid);
+            }
 
             return await tcs.Task;
         }
