@@ -20,7 +20,7 @@ namespace VALBETRA.Core.ViewModels.Associations.Meeting.Progress
         private bool _offline;
         private MeetingType _type;
 
-        private List<AgendaPOCO> _agendas;
+        private List<AgendaPOCO> _agendas = new List<AgendaPOCO>();
 
         public MeetingProgressAnswersViewModel()
         {
