@@ -51,6 +51,7 @@ namespace VALBETRA.Core.Units.Messenger.Collections
 			{
 				_comparare = comparable;
 				items.Sort(comparable);
+				_collection = new BaseObservableCollection<MessagePOCO>(items);
 			}
 		}
 
@@ -65,11 +66,11 @@ namespace VALBETRA.Core.Units.Messenger.Collections
 			{
 				if (Mvx.IoCProvider.Resolve<PlatformAbstractions.IPlatformService>().Platform == Common.Enums.DevicePlatform.Ios)
 				{
-					await InvokeOnMainThreadAsync(() => ProcessMessages(list));
+					await InvokeOnMainThreadAsync(() => { lock (_lockObj) ProcessMessages(list); });
 				}
 				else
 				{
-					ProcessMessages(list);
+					lock (_lockObj) ProcessMessages(list);
 				}
 			}
 			finally
