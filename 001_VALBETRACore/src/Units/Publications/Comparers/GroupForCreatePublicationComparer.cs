@@ -21,12 +21,12 @@ namespace VALBETRA.Core.Units.Publications.Comparers
                 return 1;
             }
 
-            if (x.IsSelected)
+            if (x.IsSelected && !y.IsSelected)
             {
                 return -1;
             }
 
-            if (y.IsSelected)
+            if (y.IsSelected && !x.IsSelected)
             {
                 return 1;
             }
