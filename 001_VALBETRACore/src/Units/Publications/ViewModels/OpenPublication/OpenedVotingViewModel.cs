@@ -81,7 +81,7 @@ namespace VALBETRA.Core.ViewModels.Publications.OpenPublication
         private void UpdateVotingAnswers(object sender, UpdatePublicationAnswers updateVotingVariantsCount
         )
         {
-            if (Publication.Id != updateVotingVariantsCount.PublicationId) return;
+            if (Publication == null || VotingVariants == null || Publication.Id != updateVotingVariantsCount.PublicationId) return;
 
             VotingVariants.UpdateVotingAnswers(updateVotingVariantsCount);
 
