@@ -83,7 +83,7 @@ namespace VALBETRA.Core.Units.Messenger.Services.Implementations
 
                 using var context = _context.CreateContext();
 
-                var itemsIds = newItems.Select(x => x.Id);
+                var itemsIds = newItems.Select(x => x.Id).ToList();
 
                 var messageEntities = context.Messages.Where(x => itemsIds.Contains(x.Id));
 
@@ -102,7 +102,9 @@ namespace VALBETRA.Core.Units.Messenger.Services.Implementations
                 {
                     foreach (var item in formedToUpdate)
                     {
-                        Update(item, newItems.FirstOrDefault(x => x.CreateTime == item.CreateTime && x.ConversationId == item.ConversationId));
+                        var match = newItems.FirstOrDefault(x => x.CreateTime == item.CreateTime && x.ConversationId == item.ConversationId);
+                        Update(item, match);
+                        newItems.Remove(match);
                     }
 
                     newItems.RemoveAll(x => formedToUpdate.Any(y => y.Id == x.Id));
