@@ -43,6 +43,11 @@ namespace VALBETRA.Core.Common.Autocomplete.Models.AutocompleteData
                 return Task.FromResult(TryResult.Create(true, _privateSectorStreets));
             }
 
+            if (_privateSectorStreets is null)
+            {
+                return Task.FromResult(TryResult.Create(false, _privateSectorStreets));
+            }
+
             var result = _privateSectorStreets.Where(x => x.Title.ToLower().Contains(query.ToLower())).ToList();
             return Task.FromResult(TryResult.Create(true, result));
         }
