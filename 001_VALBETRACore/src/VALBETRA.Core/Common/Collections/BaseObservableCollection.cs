@@ -44,7 +44,7 @@ namespace VALBETRA.Core.Common.Collections
                 return;
             }
 
-            InvokeCollectionChange(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, item, item, index));
+            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, item, item, index));
         }
 
         public void InvokeCollectionChange(NotifyCollectionChangedEventArgs args)
