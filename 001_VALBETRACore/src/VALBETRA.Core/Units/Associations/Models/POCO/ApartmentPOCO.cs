@@ -68,13 +68,13 @@ namespace VALBETRA.Core.Units.Associations.Models.POCO
 
         public override bool NeedUpdate(UserApartment other)
         {
-            return RoleInApartment == other.RoleInApartment
+            return !(RoleInApartment == other.RoleInApartment
                    && string.Equals(ApartmentId, other.ApartmentId)
                    && string.Equals(ApartmentNumber, other.ApartmentNumber)
                    && Status == other.Status
                    && AssociationType == other.AssociationType
                    && string.Equals(AssociationName, other.AssociationName)
-                   && string.Equals(AssociationLogoLink, other.AssociationLogoLink);
+                   && string.Equals(AssociationLogoLink, other.AssociationLogoLink));
         }
 
         public override bool Equals(UserApartment other)
