@@ -446,6 +446,11 @@ namespace VALBETRA.Core.ViewModels.Associations.CustomerService
 
         private void TaskEdited(object sender, FullTask fullTask)
         {
+            if (_taskId != fullTask?.Id)
+            {
+                return;
+            }
+
             InitFullTask(fullTask);
         }
 
@@ -601,7 +606,7 @@ namespace VALBETRA.Core.ViewModels.Associations.CustomerService
         private async Task OpenResponsibleUser()
         {
             // Navigate to responsible user view
-            await NavigationService.Navigate<UserViewModel, ViewModelParameter>(new ViewModelParameter(_fullTask.ResponsibleUser?.ToUserProfileViewModelParameter()));
+            await NavigationService.Navigate<UserViewModel, ViewModelParameter>(new ViewModelParameter(_fullTask?.ResponsibleUser?.ToUserProfileViewModelParameter()));
         }
 
         #endregion
