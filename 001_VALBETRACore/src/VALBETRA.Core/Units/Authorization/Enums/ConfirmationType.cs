@@ -1,4 +1,4 @@
-using System.Text.Json.Serialization;
+using Newtonsoft.Json;
 using VALBETRA.Core.Units.Network.JsonConverters;
 
 namespace VALBETRA.Core.Units.Authorization.Enums
