@@ -7,6 +7,7 @@ using VALBETRA.Core.Units.Network.Models;
 using Microsoft.Extensions.Logging;
 using MvvmCross;
 using System.Collections.Concurrent;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace VALBETRA.Core.Units.Network.Services
@@ -16,6 +17,8 @@ namespace VALBETRA.Core.Units.Network.Services
         private readonly IHandlerLocatorService _handlerLocatorService;
 
         private readonly BlockingCollection<SocketResponseData> _messageQueue = new BlockingCollection<SocketResponseData>();
+
+        private CancellationTokenSource _cancellationTokenSource = new CancellationTokenSource();
 
         public bool IsProcessing { get; private set; } = true;
 
@@ -30,6 +33,7 @@ namespace VALBETRA.Core.Units.Network.Services
             if (IsProcessing)
             {
                 IsProcessing = !IsProcessing;
+                _cancellationTokenSource.Cancel();
             }
         }
 
@@ -38,6 +42,7 @@ namespace VALBETRA.Core.Units.Network.Services
             if (!IsProcessing)
             {
                 IsProcessing = !IsProcessing;
+                _cancellationTokenSource = new CancellationTokenSource();
                 Run();
             }
         }
@@ -57,15 +62,24 @@ namespace VALBETRA.Core.Units.Network.Services
 
         public Task Run()
         {
+            CancellationToken token = _cancellationTokenSource.Token;
             return Task.Run(() =>
             {
-                while (_messageQueue.IsCompleted == false)
+                while (!token.IsCancellationRequested && _messageQueue.IsCompleted == false)
                 {
-                    SocketResponseData responseData = _messageQueue.Take();
+                    SocketResponseData responseData;
+                    try
+                    {
+                        responseData = _messageQueue.Take(token);
+                    }
+                    catch (OperationCanceledException)
+                    {
+                        break;
+                    }
 
                     try
                     {
-                        HandleMessageResponse(responseData);
+                        HandleMessageResponse(responseData).GetAwaiter().GetResult();
                     }
                     catch (Exception e)
                     {
