@@ -117,10 +117,9 @@ namespace VALBETRA.Core.Units.Network.Services
                 }
                 catch (Exception exception)
                 {
-                    _isReconnectScheduled = false;
-
                     if (cancellationToken.IsCancellationRequested)
                     {
+                        _isReconnectScheduled = false;
                         break;
                     }
 
@@ -166,7 +165,17 @@ namespace VALBETRA.Core.Units.Network.Services
             var stompMessage = _serializer.Deserialize(e.Data);
             if (stompMessage.Command == "CONNECTED")
             {
-                await SubscribeStomp();
+                try
+                {
+                    await SubscribeStomp();
+                }
+                catch (Exception exception)
+                {
+                    Mvx.IoCProvider.Resolve<Microsoft.Extensions.Logging.ILogger<SessionService>>()
+                       .LogError(
+                            exception,
+                            nameof(SubscribeStomp));
+                }
             }
             else if (stompMessage.Command == "MESSAGE")
             {
