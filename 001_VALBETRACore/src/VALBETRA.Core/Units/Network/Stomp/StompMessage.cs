@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Text;
 
 namespace VALBETRA.Core.Units.Network.Stomp
 {
@@ -22,7 +23,7 @@ namespace VALBETRA.Core.Units.Network.Stomp
             Body = body;
             _headers = headers;
 
-            this["content-length"] = body.Length.ToString();
+            this["content-length"] = Encoding.UTF8.GetByteCount(body).ToString();
         }
 
         public Dictionary<string, string> Headers => _headers;
