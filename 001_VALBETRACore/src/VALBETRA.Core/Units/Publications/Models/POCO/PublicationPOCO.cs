@@ -308,7 +308,8 @@ namespace VALBETRA.Core.Units.Publications.Models.POCO
                 return;
 
             LikeValue = publicationRate.Value.Value;
-            Publication.AnswersData.LikeValue = publicationRate.Value.Value;
+            if (Publication.AnswersData != null)
+                Publication.AnswersData.LikeValue = publicationRate.Value.Value;
         }
 
         public void UpdatePollAnswer(PublicationAnswersData answerData)
@@ -351,6 +352,9 @@ namespace VALBETRA.Core.Units.Publications.Models.POCO
         }
         public void AddPublicationVariant(Variant variant)
         {
+            if (Publication.Variants == null)
+                Publication.Variants = new List<Variant>();
+
             Publication.Variants.Add(variant);
             VariantsItemsSource?.Add(new VariantPOCO(variant));
         }
