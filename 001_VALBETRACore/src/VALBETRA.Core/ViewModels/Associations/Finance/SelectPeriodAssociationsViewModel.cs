@@ -133,6 +133,11 @@ namespace VALBETRA.Core.ViewModels.Associations.Finance
                 PeriodFrom = _date1;
                 PeriodTo = null;
             }
+            else if (!_date1.HasValue)
+            {
+                PeriodFrom = _date2;
+                PeriodTo = null;
+            }
             else
             {
                 if (_date2.Value > _date1.Value)
