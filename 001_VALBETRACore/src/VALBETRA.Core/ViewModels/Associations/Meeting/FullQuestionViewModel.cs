@@ -13,17 +13,25 @@ namespace VALBETRA.Core.ViewModels.Associations.Meeting
         }
 
         public AgendaPOCO Agenda { get; set; }
+
+        private bool _closed;
         
         protected override async Task Close()
         {
+            _closed = true;
             await NavigationService.Close(this,
                     new ViewModelResult(Agenda.Answer));
         }
 
         public override async void ViewDestroy(bool viewFinishing = true)
         {
-            await NavigationService.Close(this,
-                    new ViewModelResult(Agenda.Answer));
+            if (viewFinishing && !_closed)
+            {
+                _closed = true;
+                await NavigationService.Close(this,
+                        new ViewModelResult(Agenda.Answer));
+            }
+            base.ViewDestroy(viewFinishing);
         }
     }
 }
