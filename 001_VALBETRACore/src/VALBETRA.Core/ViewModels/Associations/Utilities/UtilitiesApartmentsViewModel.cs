@@ -61,7 +61,7 @@ namespace VALBETRA.Core.ViewModels.Associations.Utilities
         private void ApartmentPrintReceiptChanged(object sender,
             ApartmentPrintPaperReceipt apartmentPrintPaperReceipt)
         {
-            var apartment = _bill?.Apartments.FirstOrDefault(x => x.Id == apartmentPrintPaperReceipt.ApartmentId);
+            var apartment = _bill?.Apartments?.FirstOrDefault(x => x.Id == apartmentPrintPaperReceipt.ApartmentId);
 
             if (apartment == null) return;
 
