@@ -208,6 +208,7 @@ namespace VALBETRA.Core.ViewModels.Authorization
             base.OnDestroy();
                             
             NotificationHubService.OnCallStatusChanged -= CallStatusChanged;
+            StopTimer();
         }
 
         private async Task RetryIvr()
