@@ -88,7 +88,7 @@ namespace VALBETRA.Core.ViewModels.Media
 			{
 				ImagePath = x.GetImagesUri(PhotoSize.Original),
 				LoadingImagePath = x.GetImagesUri(PhotoSize.Middle)
-			}).ToList();
+			}).ToList() ?? new List<ImageData>();
 
 			CurrentPage = galleryParam.SelectedPage;
 		}
