@@ -72,7 +72,7 @@ namespace VALBETRA.Core.ViewModels.Notifications
 
         public override async Task Initialize()
         {
-            if ((Notification != null) || NotificationId.IsNullOrEmpty())
+            if (NotificationId.IsNullOrEmpty())
             {
                 return;
             }
