@@ -138,7 +138,7 @@ namespace VALBETRA.Core.ViewModels.ProfileInformation.PrivacySettings
 
         private async Task Save()
         {
-            var ids = ManagedItemsSource?.Where(y => y.IsSelected).Select(x => x.Id);
+            var ids = _groups?.Where(y => y.IsSelected).Select(x => x.Id);
             if (ids == null || !ids.Any())
             {
                 await AsyncAlertFromResources("PrivacyPolicy.SelectGroupsALert");
