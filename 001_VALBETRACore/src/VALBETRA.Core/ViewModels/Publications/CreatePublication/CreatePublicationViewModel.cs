@@ -283,7 +283,7 @@ namespace VALBETRA.Core.ViewModels.Publications.CreatePublication
                 return;
 
             VotingTypes = _publicationAllowedVotingTypeService.GetAllowedVotingTypes(groupId);
-            if (VotingTypes == null || !VotingTypes.Contains(SelectedVotingType.GetValueOrDefault()))
+            if (VotingTypes == null || !SelectedVotingType.HasValue || !VotingTypes.Contains(SelectedVotingType.Value))
                 SelectedVotingType = VotingTypes?.FirstOrDefault();
         }
 
@@ -455,7 +455,7 @@ namespace VALBETRA.Core.ViewModels.Publications.CreatePublication
             var error = Validate();
             if (error != null)
             {
-                await AsyncAlertFromResources(GetText(error));
+                await AsyncAlertFromResources(error);
                 return;
             }
 
