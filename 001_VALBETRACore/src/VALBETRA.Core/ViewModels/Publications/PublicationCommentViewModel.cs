@@ -283,7 +283,15 @@ namespace VALBETRA.Core.ViewModels.Publications
                             return;
                         }
 
-                        NewComments.AddRange(comments.Result.Content);
+                        var freshComments = comments.Result.Content
+                            .Where(c => ItemsSource.All(x => x.Id != c.Id) && NewComments.All(x => x.Id != c.Id))
+                            .ToList();
+                        if (freshComments.Count == 0)
+                        {
+                            return;
+                        }
+
+                        NewComments.AddRange(freshComments);
                         await RaisePropertyChanged(nameof(NewComments));
                     }
                 });
