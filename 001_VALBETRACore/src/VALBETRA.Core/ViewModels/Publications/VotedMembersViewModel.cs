@@ -65,9 +65,7 @@ namespace VALBETRA.Core.ViewModels.Publications
             IsLoading = true;
             await ServerCommandWrapperService.ServerCommandWrapperParallel(async () =>
             {
-                CurrentPage = 0;
-
-                var result = await _publicationsApiService.GetPublicationReactions(_publicationId, _variantId, CurrentPage, CurrentLimit);
+                var result = await _publicationsApiService.GetPublicationReactions(_publicationId, _variantId, 0, CurrentLimit);
 
                 if (!result.OperationSucceeded)
                 {
@@ -87,6 +85,8 @@ namespace VALBETRA.Core.ViewModels.Publications
                 }
                 
                 
+                CurrentPage = 0;
+
                 if (result.Result == null || result.Result.Content.Count == 0)
                 {
                     ItemsSource?.Clear();
