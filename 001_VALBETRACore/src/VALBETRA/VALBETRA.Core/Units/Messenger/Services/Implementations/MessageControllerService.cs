@@ -47,6 +47,7 @@ namespace VALBETRA.Core.Units.Messenger.Services.Implementations
 
         private readonly Dictionary<long, CancellationTokenSource> ActiveSendingMessages = new Dictionary<long, CancellationTokenSource>();
         private readonly Dictionary<string, MessageEntity> ProgressSendingMessages = new Dictionary<string, MessageEntity>();
+        private readonly object _sendingLock = new object();
 
         public MessageControllerService(IPayloadUploadService fileMessageService,
                                         IInternalNotificationHubService internalNotificationHub,
@@ -69,8 +70,10 @@ namespace VALBETRA.Core.Units.Messenger.Services.Implementations
 
         public async Task CancelSendMessage(MessageEntity message)
         {
-            if (ActiveSendingMessages.TryGetValue(message.CreateTime, out var cancellationTokenSource))
-                cancellationTokenSource?.Cancel();
+            CancellationTokenSource cancellationTokenSource;
+            lock (_sendingLock)
+                ActiveSendingMessages.TryGetValue(message.CreateTime, out cancellationTokenSource);
+            cancellationTokenSource?.Cancel();
             await FailedMessageAsync(message);
         }
 
@@ -88,10 +91,14 @@ namespace VALBETRA.Core.Units.Messenger.Services.Implementations
 
         private async Task<TryDetailResult<IMessage>> SendMessage(MessageEntity message)
         {
-            if (!ActiveSendingMessages.TryGetValue(message.CreateTime, out var cancellationTokenSource))
+            CancellationTokenSource cancellationTokenSource;
+            lock (_sendingLock)
             {
-                cancellationTokenSource = new CancellationTokenSource();
-                ActiveSendingMessages.TryAdd(message.CreateTime, cancellationTokenSource);
+                if (!ActiveSendingMessages.TryGetValue(message.CreateTime, out cancellationTokenSource))
+                {
+                    cancellationTokenSource = new CancellationTokenSource();
+                    ActiveSendingMessages.TryAdd(message.CreateTime, cancellationTokenSource);
+                }
             }
 
             switch (message.MessageType)
@@ -129,7 +136,8 @@ namespace VALBETRA.Core.Units.Messenger.Services.Implementations
                 await _syncDataContextService.MessageEntitySyncService.InsertOrUpdate(messageObject).ConfigureAwait(false);
 
                 var cancellationTokenSource = new CancellationTokenSource();
-                ActiveSendingMessages.TryAdd(messageObject.CreateTime, cancellationTokenSource);
+                lock (_sendingLock)
+                    ActiveSendingMessages.TryAdd(messageObject.CreateTime, cancellationTokenSource);
 
                 _internalNotificationHub.MessagesReceived(new[] { messageObject });
                 await SendMessageInternalAsync(messageObject, cancellationTokenSource.Token).ConfigureAwait(false);
@@ -222,13 +230,14 @@ namespace VALBETRA.Core.Units.Messenger.Services.Implementations
                 await _syncDataContextService.MessageEntitySyncService.InsertOrUpdate(messageObject).ConfigureAwait(false);
 
                 var cancellationTokenSource = new CancellationTokenSource();
-                ActiveSendingMessages.TryAdd(messageObject.CreateTime, cancellationTokenSource);
+                lock (_sendingLock)
+                    ActiveSendingMessages.TryAdd(messageObject.CreateTime, cancellationTokenSource);
 
                 _internalNotificationHub.MessagesReceived(new[] { messageObject });
                 messages.Add(messageObject);
             }
 
-            await Task.WhenAll(messages.Select(x => SendPhotoInternalAsync(x, ActiveSendingMessages[x.CreateTime].Token)));
+            await Task.WhenAll(messages.Select(x => SendPhotoInternalAsync(x, GetSendingToken(x.CreateTime))));
         }
 
         public async Task SendPhotoAsync(PhotoPayloadDTO payload, 
@@ -253,7 +262,8 @@ namespace VALBETRA.Core.Units.Messenger.Services.Implementations
                 await _syncDataContextService.MessageEntitySyncService.InsertOrUpdate(messageObject).ConfigureAwait(false);
 
                 var cancellationTokenSource = new CancellationTokenSource();
-                ActiveSendingMessages.TryAdd(messageObject.CreateTime, cancellationTokenSource);
+                lock (_sendingLock)
+                    ActiveSendingMessages.TryAdd(messageObject.CreateTime, cancellationTokenSource);
 
                 _internalNotificationHub.MessagesReceived(new[] { messageObject });
                 await SendPhotoInternalAsync(messageObject, cancellationTokenSource.Token, payload).ConfigureAwait(false);
@@ -285,7 +295,8 @@ namespace VALBETRA.Core.Units.Messenger.Services.Implementations
                 await _syncDataContextService.MessageEntitySyncService.InsertOrUpdate(messageObject).ConfigureAwait(false);
 
                 var cancellationTokenSource = new CancellationTokenSource();
-                ActiveSendingMessages.TryAdd(messageObject.CreateTime, cancellationTokenSource);
+                lock (_sendingLock)
+                    ActiveSendingMessages.TryAdd(messageObject.CreateTime, cancellationTokenSource);
 
                 _internalNotificationHub.MessagesReceived(new[] { messageObject });
                 await SendFileInternalAsync(messageObject, cancellationTokenSource.Token, payload).ConfigureAwait(false);
@@ -318,8 +329,9 @@ namespace VALBETRA.Core.Units.Messenger.Services.Implementations
 
                 if (!code.StartsWith("http"))
                 {//it is path
-                    if (!ProgressSendingMessages.TryGetValue(code, out _))
-                        ProgressSendingMessages.TryAdd(code, message);
+                    lock (_sendingLock)
+                        if (!ProgressSendingMessages.TryGetValue(code, out _))
+                            ProgressSendingMessages.TryAdd(code, message);
 
                     var uploadPhotoResult = await _fileMessageService.TryUploadPhotoAsync(payload ?? dto,
                                                                                           cancellationToken, 
@@ -333,7 +345,12 @@ namespace VALBETRA.Core.Units.Messenger.Services.Implementations
                         return;
                     }
 
-                    message.Payload = JsonConvert.SerializeObject(uploadPhotoResult.Result);
+                    lock (_sendingLock)
+                    {
+                        if (ProgressSendingMessages.TryGetValue(code, out var progressEntry) && progressEntry == message)
+                            ProgressSendingMessages.Remove(code);
+                        message.Payload = JsonConvert.SerializeObject(uploadPhotoResult.Result);
+                    }
 
                     IoCProvider.Resolve<IPreloadImageService>().PreloadImage(uploadPhotoResult.Result.Code.GetImagesUri(PhotoSize.Middle));
                 }
@@ -375,8 +392,9 @@ namespace VALBETRA.Core.Units.Messenger.Services.Implementations
                 if (!filePath.StartsWith("http"))
                 {//it is path
                     
-                    if (!ProgressSendingMessages.TryGetValue(filePath, out _))
-                        ProgressSendingMessages.TryAdd(filePath, message);
+                    lock (_sendingLock)
+                        if (!ProgressSendingMessages.TryGetValue(filePath, out _))
+                            ProgressSendingMessages.TryAdd(filePath, message);
                     var uploadFileResult = await _fileMessageService.TryUploadFileAsync(payload ?? dto,
                                                                                         cancellationToken, 
                                                                                         ProgressChanged).ConfigureAwait(false);
@@ -398,7 +416,12 @@ namespace VALBETRA.Core.Units.Messenger.Services.Implementations
 
                     IoCProvider.Resolve<IFileStoreService>().TryCopy(filePath, destinationPath, true);
 
-                    message.Payload = JsonConvert.SerializeObject(uploadFileResult.Result);
+                    lock (_sendingLock)
+                    {
+                        if (ProgressSendingMessages.TryGetValue(filePath, out var progressEntry) && progressEntry == message)
+                            ProgressSendingMessages.Remove(filePath);
+                        message.Payload = JsonConvert.SerializeObject(uploadFileResult.Result);
+                    }
                 }
 
                 await _syncDataContextService.MessageEntitySyncService.InsertOrUpdate(message).ConfigureAwait(false);
@@ -437,11 +460,14 @@ namespace VALBETRA.Core.Units.Messenger.Services.Implementations
                 return;
             }
 
-            ActiveSendingMessages.Remove(message.CreateTime);
+            lock (_sendingLock)
+            {
+                ActiveSendingMessages.Remove(message.CreateTime);
 
-            var progressMessage = ProgressSendingMessages.FirstOrDefault(x => x.Value == message);
-            if (progressMessage.Key != null)
-                ProgressSendingMessages.Remove(progressMessage.Key);
+                var progressMessage = ProgressSendingMessages.FirstOrDefault(x => x.Value == message);
+                if (progressMessage.Key != null)
+                    ProgressSendingMessages.Remove(progressMessage.Key);
+            }
 
             var data = sendMessageResult.Result;
 
@@ -476,11 +502,14 @@ namespace VALBETRA.Core.Units.Messenger.Services.Implementations
         {
             ConditionService.CheckIfNotNull(message);
             
-            ActiveSendingMessages.Remove(message.CreateTime);
+            lock (_sendingLock)
+            {
+                ActiveSendingMessages.Remove(message.CreateTime);
 
-            var progressMessage = ProgressSendingMessages.FirstOrDefault(x => x.Value == message);
-            if (progressMessage.Key != null)
-                ProgressSendingMessages.Remove(progressMessage.Key);
+                var progressMessage = ProgressSendingMessages.FirstOrDefault(x => x.Value == message);
+                if (progressMessage.Key != null)
+                    ProgressSendingMessages.Remove(progressMessage.Key);
+            }
 
             message.Status = MessageStatus.FAILED;
             message.MessageIndex = -1;
@@ -519,6 +548,16 @@ namespace VALBETRA.Core.Units.Messenger.Services.Implementations
 
             return TryResult.Create(true, result.Result);
         }
+        private CancellationToken GetSendingToken(long createTime)
+        {
+            lock (_sendingLock)
+                return ActiveSendingMessages[createTime].Token;
+        }
+        private bool TryGetProgressMessage(string tag, out MessageEntity message)
+        {
+            lock (_sendingLock)
+                return ProgressSendingMessages.TryGetValue(tag, out message);
+        }
         private void ProgressChanged(FileUploadProgress progress)
         {
             Task.Run(async () =>
@@ -526,20 +565,26 @@ namespace VALBETRA.Core.Units.Messenger.Services.Implementations
                 try
                 {
                     var tag = progress.Tag;
-                    if (ProgressSendingMessages.TryGetValue(tag, out var message))
+                    if (TryGetProgressMessage(tag, out var message))
                     {
-                        switch (message.MessageType)
+                        lock (_sendingLock)
                         {
-                            case ContentType.PHOTO:
-                                var photoMessageDTO = JsonConvert.DeserializeObject<PhotoPayloadDTO>(message.Payload);
-                                photoMessageDTO.UpdateProgress(progress);
-                                message.Payload = JsonConvert.SerializeObject(photoMessageDTO);
-                                break;
-                            case ContentType.FILE:
-                                var fileMessageDTO = JsonConvert.DeserializeObject<FilePayloadDTO>(message.Payload);
-                                fileMessageDTO.UpdateProgress(progress);
-                                message.Payload = JsonConvert.SerializeObject(fileMessageDTO);
-                                break;
+                            if (!TryGetProgressMessage(tag, out var current) || current != message)
+                                return;
+
+                            switch (message.MessageType)
+                            {
+                                case ContentType.PHOTO:
+                                    var photoMessageDTO = JsonConvert.DeserializeObject<PhotoPayloadDTO>(message.Payload);
+                                    photoMessageDTO.UpdateProgress(progress);
+                                    message.Payload = JsonConvert.SerializeObject(photoMessageDTO);
+                                    break;
+                                case ContentType.FILE:
+                                    var fileMessageDTO = JsonConvert.DeserializeObject<FilePayloadDTO>(message.Payload);
+                                    fileMessageDTO.UpdateProgress(progress);
+                                    message.Payload = JsonConvert.SerializeObject(fileMessageDTO);
+                                    break;
+                            }
                         }
 
                         await _syncDataContextService.MessageEntitySyncService.InsertOrUpdate(message).ConfigureAwait(false);
