@@ -64,6 +64,7 @@ namespace VALBETRA.Core.Units.Messenger.Services.Implementations
             {
                 messageStatus.MessageIndex = messageIndex;
                 messageStatus.MessageId = messageId;
+                messageStatus.Status = status;
 
                 OfflineMessageStatuses = OfflineMessageStatuses;
             }
