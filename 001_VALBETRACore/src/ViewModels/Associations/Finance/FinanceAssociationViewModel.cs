@@ -324,7 +324,7 @@ namespace VALBETRA.Core.ViewModels.Associations.Finance
         private async Task OpenFinancesCashFlowEmptyDetails()
         {
             var info = _associationEmptyInfoService
-                .GetEmptyInfoByAssociation(_association.Id, AssociationInfoType.FinancesCashFlowReport);
+                .GetEmptyInfoByAssociation(_association?.Id, AssociationInfoType.FinancesCashFlowReport);
 
             await NavigationService.Navigate<EmptyViewDetailsViewModel, ViewModelParameter>(
                 new ViewModelParameter(new Common.Models.ViewModelParameters.EmptyViewDetailsViewModelParameter
@@ -337,7 +337,7 @@ namespace VALBETRA.Core.ViewModels.Associations.Finance
         private async Task OpenFinancesDebtorsEmptyDetails()
         {
             var info = _associationEmptyInfoService
-                .GetEmptyInfoByAssociation(_association.Id, AssociationInfoType.FinancesDebtorsReport);
+                .GetEmptyInfoByAssociation(_association?.Id, AssociationInfoType.FinancesDebtorsReport);
 
             await NavigationService.Navigate<EmptyViewDetailsViewModel, ViewModelParameter>(
                 new ViewModelParameter(new Common.Models.ViewModelParameters.EmptyViewDetailsViewModelParameter
