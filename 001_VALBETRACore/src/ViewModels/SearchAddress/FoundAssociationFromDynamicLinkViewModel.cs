@@ -102,6 +102,11 @@ namespace VALBETRA.Core.ViewModels.SearchAddress
 
         private async Task AgreeAssociation()
         {
+            if (AssociationInfo == null)
+            {
+                return;
+            }
+
             await NavigationService.Navigate<SelectApartmentViewModel, ViewModelParameter>(
                 new ViewModelParameter(new SelectApartmentViewModelParameter
                 {
