@@ -185,6 +185,7 @@ namespace VALBETRA.Core.ViewModels.Associations.CustomerService.AddEditTask
 
             if (SelectedCategory.Accessibility == null || SelectedCategory.Accessibility.Count == 0)
             {
+                PlacesItemsSource = null;
                 CanSelectPlace = false;
                 return;
             }
