@@ -48,7 +48,8 @@ public static class UriExtensions {
         try {
             if (IsDownloadsDocument(mediaUri)) {
                 var id = DocumentsContract.GetDocumentId(mediaUri);
-                var contentUri = ContentUris.WithAppendedId(Uri.Parse("content://downloads/public_downloads"), Convert.ToInt64(id));
+                if (!long.TryParse(id, out var numericId)) return PathToFile(mediaUri);
+                var contentUri = ContentUris.WithAppendedId(Uri.Parse("content://downloads/public_downloads"), numericId);
                 return GetDataColumn(Android.App.Application.Context, contentUri, null, null);
             } else if (IsExternalStorageMedia(mediaUri) || IsImageFromGallery(mediaUri)) {
                 if(Android.App.Application.Context.ContentResolver == null) return string.Empty;
@@ -56,12 +57,16 @@ public static class UriExtensions {
                 cursor.MoveToFirst();
 
                 var document_id = cursor.GetString(0);
+                Uri mediaTable = MediaStore.Images.Media.ExternalContentUri;
                 if (document_id.Contains(":")) {
+                    var mediaType = document_id.Split(':')[0];
+                    if ("video".Equals(mediaType)) mediaTable = MediaStore.Video.Media.ExternalContentUri;
+                    else if ("audio".Equals(mediaType)) mediaTable = MediaStore.Audio.Media.ExternalContentUri;
                     document_id = document_id.Split(':')[1];
                 }
                 cursor.Close();
 
-                cursor = Android.App.Application.Context.ContentResolver.Query(MediaStore.Images.Media.ExternalContentUri,
+                cursor = Android.App.Application.Context.ContentResolver.Query(mediaTable,
                     null, "_id = ? ", new string[] { document_id }, null);
                 cursor.MoveToFirst();
                 string path = cursor.GetString(cursor.GetColumnIndex(MediaStore.Images.Media.InterfaceConsts.Data));
@@ -109,9 +114,8 @@ public static class UriExtensions {
                 };
 
                 foreach (var contentUriPrefix in contentUriPrefixesToTry) {
-                    var contentUri = ContentUris.WithAppendedId(Uri.Parse(contentUriPrefix), long.Parse(id ?? string.Empty));
-
                     try {
+                        var contentUri = ContentUris.WithAppendedId(Uri.Parse(contentUriPrefix), long.Parse(id ?? string.Empty));
                         var path = GetDataColumn(Android.App.Application.Context, contentUri, null, null);
                         if (!string.IsNullOrEmpty(path)) {
                             return path;
