@@ -69,12 +69,18 @@ namespace VALBETRA.Droid.Services
 
         public void SystemFileShare(string fullPath)
         {
-            var fileUri = Uri.Parse("file://" + fullPath);
+            var sharedFile = new File(fullPath);
+            var fileUri = (int) Build.VERSION.SdkInt >= 24
+                ? FileProvider.GetUriForFile(Android.App.Application.Context, "hk.belvono.ch.fileprovider", sharedFile)
+                : Uri.FromFile(sharedFile);
+            var extension = System.IO.Path.GetExtension(fullPath).TrimStart('.').ToLowerInvariant();
+            var mimeType = Android.Webkit.MimeTypeMap.Singleton.GetMimeTypeFromExtension(extension) ?? "*/*";
             var intent = new Intent(Intent.ActionSend);
 
             intent.SetFlags(ActivityFlags.ClearTop);
             intent.SetFlags(ActivityFlags.NewTask);
             intent.PutExtra(Intent.ExtraStream, fileUri);
+            intent.SetType(mimeType);
             intent.AddFlags(ActivityFlags.GrantReadUriPermission);
 
             Debug.WriteLine("share: path: " + fullPath);
