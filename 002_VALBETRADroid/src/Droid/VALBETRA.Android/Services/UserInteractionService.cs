@@ -87,6 +87,7 @@ namespace VALBETRA.Droid.Services
                 .SetNegativeButton(negative, (c, e) => { answer?.Invoke(ConfirmThreeButtonsResponse.Negative); })
                 .SetNeutralButton(neutral, (c, e) => { answer?.Invoke(ConfirmThreeButtonsResponse.Neutral); })
                 .Create();
+                dialog.CancelEvent += (c, e) => { answer?.Invoke(ConfirmThreeButtonsResponse.Negative); };
                 dialog.SetOnShowListener(new ShowListener(dialog));
                 dialog.Show();
             }, null);
@@ -147,6 +148,7 @@ namespace VALBETRA.Droid.Services
                 .SetNegativeButton(cancelButton, (c, e) => { answer?.Invoke(false, input.Text); })
                 .Create();
                 dialog?.SetCanceledOnTouchOutside(false);
+                if (dialog != null) dialog.CancelEvent += (c, e) => { answer?.Invoke(false, input.Text); };
                 dialog?.SetOnShowListener(new ShowListener(dialog));
                 dialog?.Show();
             }, null);
