@@ -47,6 +47,18 @@ namespace VALBETRA.Droid.Widgets
                 SmoothScrollToPosition(0);
         }
 
+        protected override void OnAttachedToWindow()
+        {
+            base.OnAttachedToWindow();
+            if (_listener == null)
+            {
+                _listener = new DetectChatTopScrollListener();
+                AddOnScrollListener(_listener);
+                if (Adapter is BaseMvxRecyclerAdapter adapter)
+                    adapter.ScrollToTop += ScrollToTop;
+            }
+        }
+
         protected override void OnDetachedFromWindow()
         {
             if (Adapter is BaseMvxRecyclerAdapter adapter)
