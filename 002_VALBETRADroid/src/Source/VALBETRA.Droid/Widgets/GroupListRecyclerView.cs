@@ -28,6 +28,15 @@ namespace VALBETRA.Droid.Widgets
             SetItemAnimator(null);
         }
 
+        protected override void OnAttachedToWindow()
+        {
+            base.OnAttachedToWindow();
+            if (groupListRecyclerViewScrollListener == null)
+            {
+                AddOnScrollListener(groupListRecyclerViewScrollListener = new GroupListRecyclerViewScrollListener());
+            }
+        }
+
         protected override void OnDetachedFromWindow()
         {
             RemoveOnScrollListener(groupListRecyclerViewScrollListener);
