@@ -28,6 +28,16 @@ namespace VALBETRA.Droid.Widgets
             SetItemAnimator(new DefaultItemAnimator());
         }
 
+        protected override void OnAttachedToWindow()
+        {
+            base.OnAttachedToWindow();
+            if (_publicationsRecyclerViewScrollListener == null)
+            {
+                AddOnScrollListener(
+                    _publicationsRecyclerViewScrollListener = new PublicationsRecyclerViewScrollListener());
+            }
+        }
+
         protected override void OnDetachedFromWindow()
         {
             RemoveOnScrollListener(_publicationsRecyclerViewScrollListener);
