@@ -9,7 +9,7 @@ namespace VALBETRA.Droid.Converters.Meetings
     {
         protected override ViewStates Convert(string value, Type targetType, object parameter, CultureInfo culture)
         {
-            if (!value.Equals(parameter))
+            if (!object.Equals(value, parameter))
                 return ViewStates.Visible;
 
             return ViewStates.Gone;
