@@ -46,7 +46,10 @@ namespace VALBETRA.Droid.ViewHolders.Meetings
                 _percentage = value;
 
                 if (value == null)
+                {
+                    _plotView.Model = null;
                     return;
+                }
 
                 var model = new PlotModel
                 {
