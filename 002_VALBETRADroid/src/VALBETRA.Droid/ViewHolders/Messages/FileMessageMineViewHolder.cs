@@ -186,7 +186,7 @@ namespace VALBETRA.Droid.ViewHolders.Messages
             _avUploading.Visibility = ViewStates.Gone;
             _avUploading.CancelAnimation();
             FileLoadingStatus = _fileLoadingStatus;
-            ClStatusTime.Visibility = ViewStates.Gone;
+            ClStatusTime.Visibility = WithDescription ? ViewStates.Gone : ViewStates.Visible;
             _ivMessageStatusText.Visibility = ViewStates.Visible;
             _clStatusTimeText.Visibility = ViewStates.Visible;
         }
