@@ -74,9 +74,9 @@ namespace VALBETRA.Droid.Views.Associations.Counters
                         _consumptionContainer.Visibility = Android.Views.ViewStates.Gone;
                         _indicatorButton.SetBackgroundResource(Resource.Drawable.smart_filter_item_selected_bg);
                         _consumptionButton.SetBackgroundResource(Resource.Drawable.smart_filter_item_bg);
-                        _ivIndicator.SetColorFilter(Resource.Color.white);
+                        _ivIndicator.SetColorFilter(ColorExtensions.GetColorFromResources(Resource.Color.white));
                         _tvIndicator.SetTextColor(ColorExtensions.GetColorFromResources(Resource.Color.white));
-                        _ivConsumption.SetColorFilter(Resource.Color.dahgray);
+                        _ivConsumption.SetColorFilter(ColorExtensions.GetColorFromResources(Resource.Color.dahgray));
                         _tvConsumption.SetTextColor(ColorExtensions.GetColorFromResources(Resource.Color.dahgray));
                         break;
                     default:
@@ -84,9 +84,9 @@ namespace VALBETRA.Droid.Views.Associations.Counters
                         _consumptionContainer.Visibility = Android.Views.ViewStates.Visible;
                         _indicatorButton.SetBackgroundResource(Resource.Drawable.smart_filter_item_bg);
                         _consumptionButton.SetBackgroundResource(Resource.Drawable.smart_filter_item_selected_bg);
-                        _ivIndicator.SetColorFilter(Resource.Color.dahgray);
+                        _ivIndicator.SetColorFilter(ColorExtensions.GetColorFromResources(Resource.Color.dahgray));
                         _tvIndicator.SetTextColor(ColorExtensions.GetColorFromResources(Resource.Color.dahgray));
-                        _ivConsumption.SetColorFilter(Resource.Color.white);
+                        _ivConsumption.SetColorFilter(ColorExtensions.GetColorFromResources(Resource.Color.white));
                         _tvConsumption.SetTextColor(ColorExtensions.GetColorFromResources(Resource.Color.white));
                         break;
                 }
