@@ -57,6 +57,13 @@ namespace VALBETRA.Droid.Widgets
             set => _canEdit = value;
         }
         
+        protected override void OnAttachedToWindow()
+        {
+            base.OnAttachedToWindow();
+            ClearTextView.Click -= ClearEditText;
+            ClearTextView.Click += ClearEditText;
+        }
+
         protected override void OnDetachedFromWindow()
         {
             base.OnDetachedFromWindow();
