@@ -33,7 +33,7 @@ namespace VALBETRA.Droid.Helpers.ImageLoading
             }
 
             var isRefreshingSuccessful = await RefreshTokenForGlideHeader();
-            if (!isRefreshingSuccessful)
+            if (!isRefreshingSuccessful || (imageView.Context.GetActivity()?.IsDestroyed ?? true))
             {
                 return;
             }
