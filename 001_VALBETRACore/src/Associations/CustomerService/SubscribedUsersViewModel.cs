@@ -56,8 +56,7 @@ namespace VALBETRA.Core.ViewModels.Associations.CustomerService
 
             await ServerCommandWrapperService.ServerCommandWrapperParallel(async () =>
             {
-                CurrentPage = 0;
-                var result = await _customerServiceApiService.GetSubscribedUsers(_taskId, CurrentPage, CurrentLimit);
+                var result = await _customerServiceApiService.GetSubscribedUsers(_taskId, 0, CurrentLimit);
 
                 if (!result.OperationSucceeded)
                 {
@@ -67,6 +66,8 @@ namespace VALBETRA.Core.ViewModels.Associations.CustomerService
                     }
                     return;
                 }
+
+                CurrentPage = 0;
 
                 if (result.Result == null || result.Result.Content.Count == 0)
                 {

@@ -57,9 +57,7 @@ namespace VALBETRA.Core.ViewModels.Publications
 			IsLoading = true;
 			await ServerCommandWrapperService.ServerCommandWrapperParallel(async () =>
 			{
-				CurrentPage = 0;
-
-				var usersResponse = await _commentsApiService.GetCommentedUsers(_commentId, CurrentPage, CurrentLimit);
+				var usersResponse = await _commentsApiService.GetCommentedUsers(_commentId, 0, CurrentLimit);
 				if (!usersResponse.OperationSucceeded)
 				{
 					if (ItemsSource is null || ItemsSource.Count == 0)
@@ -69,6 +67,8 @@ namespace VALBETRA.Core.ViewModels.Publications
 
 					return;
 				}
+
+				CurrentPage = 0;
 
 				if (usersResponse.Result is null || usersResponse.Result.Content.Count == 0)
 				{

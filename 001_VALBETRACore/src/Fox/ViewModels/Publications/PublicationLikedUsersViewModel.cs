@@ -78,9 +78,7 @@ namespace VALBETRA.Core.ViewModels.Publications
 
             await ServerCommandWrapperService.ServerCommandWrapperParallel(async () =>
             {
-                CurrentPage = 0;
-
-                var apiResult = await _publicationsApiService.GetPublicationLikedUsers(_publicationId, CurrentPage, CurrentLimit);
+                var apiResult = await _publicationsApiService.GetPublicationLikedUsers(_publicationId, 0, CurrentLimit);
 
                 if (!apiResult.OperationSucceeded)
                 {
@@ -98,6 +96,8 @@ namespace VALBETRA.Core.ViewModels.Publications
                     }
                     return;
                 }
+
+                CurrentPage = 0;
 
                 if (apiResult.Result is null || apiResult.Result.Content.Count == 0)
                 {

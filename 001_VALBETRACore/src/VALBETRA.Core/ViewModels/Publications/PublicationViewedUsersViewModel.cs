@@ -60,10 +60,8 @@ namespace VALBETRA.Core.ViewModels.Publications
             IsLoading = true;
             await ServerCommandWrapperService.ServerCommandWrapperParallel(async () =>
             {
-                CurrentPage = 0;
-
                 var result =
-                    await _publicationsApiService.GetPublicationViewedUsers(_publicationId, CurrentPage, CurrentLimit);
+                    await _publicationsApiService.GetPublicationViewedUsers(_publicationId, 0, CurrentLimit);
 
                 if (!result.OperationSucceeded)
                 {
@@ -83,6 +81,8 @@ namespace VALBETRA.Core.ViewModels.Publications
                 }
                 
                 
+                CurrentPage = 0;
+
                 if (result.Result == null || result.Result.Content.Count == 0)
                 {
                     ItemsSource?.Clear();

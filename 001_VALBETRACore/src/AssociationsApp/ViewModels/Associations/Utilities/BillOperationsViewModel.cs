@@ -230,8 +230,7 @@ namespace VALBETRA.Core.ViewModels.Associations.Utilities
 
             await ServerCommandWrapperService.ServerCommandWrapperParallel(async () =>
             {
-                CurrentPage = 0;
-                var billOperationResult = await _paymentApiService.GetBillOperations(_associationId, _apartmentId, UtilityType, null, CurrentPage, CurrentLimit);
+                var billOperationResult = await _paymentApiService.GetBillOperations(_associationId, _apartmentId, UtilityType, null, 0, CurrentLimit);
             
                 if (!billOperationResult.OperationSucceeded)
                 {
@@ -244,6 +243,8 @@ namespace VALBETRA.Core.ViewModels.Associations.Utilities
                     return;
                 }
             
+                CurrentPage = 0;
+
                 ManagedItemsSource?.Clear();
 
                 EmptyData.State = billOperationResult.Result.Content.Count == 0

@@ -136,11 +136,11 @@ namespace VALBETRA.Core.ViewModels.Publications.OpenPublication
 
             await ServerCommandWrapperService.ServerCommandWrapperParallel(async () =>
             {
-                CurrentPage = 0;
-            
-                var result = await _publicationsApiService.GetPublicationReactions(PublicationId, _variant.Id, CurrentPage, CurrentLimit);
+                var result = await _publicationsApiService.GetPublicationReactions(PublicationId, _variant.Id, 0, CurrentLimit);
 
                 if (!result.OperationSucceeded) return;
+
+                CurrentPage = 0;
 
                 if (result.Result == null || result.Result.Content.Count == 0)
                 {
