@@ -95,6 +95,15 @@ namespace VALBETRA.Droid.Widgets
             return count < fixedCount;
         }
 
+        protected override void OnAttachedToWindow()
+        {
+            base.OnAttachedToWindow();
+            if (_chatScrollListener == null)
+            {
+                AddOnScrollListener(_chatScrollListener = new CommentsScrollListener());
+            }
+        }
+
         protected override void OnDetachedFromWindow()
         {
             RemoveOnScrollListener(_chatScrollListener);
