@@ -52,6 +52,7 @@ namespace VALBETRA.Droid.Tests.Jobs
 
             var kept = host.Backend.World.Publications.Last();
             Assert.Equal(("Paint the entrance?", PublicationsType.VOTING, "group-assoc-1"), (kept.Title, kept.Type, kept.GroupId));
+            Assert.Equal(VotingType.BY_COUNT, kept.VotingType); // the association's only type, chosen for the voting
             Assert.Equal(new[] { "Yes", "No" }, kept.Variants.Select(x => x.Title));
             host.Screen.Touch("item publications 1"); // the voting (the meeting comes first)
             Assert.IsType<OpenedVotingViewModel>(JobHost.Shown);
