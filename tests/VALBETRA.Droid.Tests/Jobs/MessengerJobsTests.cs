@@ -64,6 +64,8 @@ namespace VALBETRA.Droid.Tests.Jobs
             screen.Touch("tap attach_file");
             screen.Touch("item List 0");
             Assert.Contains("minutes.txt", Texts(screen.Find("messages")));
+            var fileRow = ((RecyclerView)screen.Find("messages")).FindViewHolderForAdapterPosition(Row(host, "messages", "minutes.txt")).ItemView;
+            Assert.Equal(ViewStates.Visible, fileRow.FindViewById(Resource.Id.clStatusTime).Visibility); // its time and status, once sent
             Assert.Equal(ContentType.FILE, Server<IMessagingApiService, List<MessageDTO>>(x => x.GetMessages(chat, long.MaxValue, 100)).Last().MessageType);
         }
 
