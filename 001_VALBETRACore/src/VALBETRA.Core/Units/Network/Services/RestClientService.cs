@@ -240,8 +240,7 @@ namespace VALBETRA.Core.Units.Network.Services
 
                 MultipartFormDataContent content = new(string.Format("----------{0:N}", Guid.NewGuid()));
 
-                FileStream filestream = new(fileData.FilePath, FileMode.Open, FileAccess.Read);
-                await using FileStream fileStream = filestream;
+                await using FileStream fileStream = new(fileData.FilePath, FileMode.Open, FileAccess.Read);
 
                 using StreamContent streamContent = new(fileStream);
                 streamContent.Headers.TryAddWithoutValidation("Content-Type", fileData.FileType);
