@@ -59,7 +59,7 @@ namespace VALBETRA.Droid.Views.Associations.Utilities
             {
                 var pm = global::Android.App.Application.Context.PackageManager;
                 global::Android.Content.PM.ApplicationInfo ai;
-                if ((int)Build.VERSION.SdkInt >= 33)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.Tiramisu)
                 {
                     ai = pm.GetApplicationInfo(ChromePackageName, PackageManager.ApplicationInfoFlags.Of(0));
                 }
