@@ -553,11 +553,6 @@ namespace VALBETRA.Core.Units.Messenger.Services.Implementations
             lock (_sendingLock)
                 return ActiveSendingMessages[createTime].Token;
         }
-        private bool TryGetProgressMessage(string tag, out MessageEntity message)
-        {
-            lock (_sendingLock)
-                return ProgressSendingMessages.TryGetValue(tag, out message);
-        }
         private void ProgressChanged(FileUploadProgress progress)
         {
             Task.Run(async () =>
@@ -565,35 +560,33 @@ namespace VALBETRA.Core.Units.Messenger.Services.Implementations
                 try
                 {
                     var tag = progress.Tag;
-                    if (TryGetProgressMessage(tag, out var message))
+                    MessageEntity message;
+                    lock (_sendingLock)
                     {
-                        lock (_sendingLock)
-                        {
-                            if (!TryGetProgressMessage(tag, out var current) || current != message)
-                                return;
+                        if (!ProgressSendingMessages.TryGetValue(tag, out message))
+                            return;
 
-                            switch (message.MessageType)
-                            {
-                                case ContentType.PHOTO:
-                                    var photoMessageDTO = JsonConvert.DeserializeObject<PhotoPayloadDTO>(message.Payload);
-                                    photoMessageDTO.UpdateProgress(progress);
-                                    message.Payload = JsonConvert.SerializeObject(photoMessageDTO);
-                                    break;
-                                case ContentType.FILE:
-                                    var fileMessageDTO = JsonConvert.DeserializeObject<FilePayloadDTO>(message.Payload);
-                                    fileMessageDTO.UpdateProgress(progress);
-                                    message.Payload = JsonConvert.SerializeObject(fileMessageDTO);
-                                    break;
-                            }
+                        switch (message.MessageType)
+                        {
+                            case ContentType.PHOTO:
+                                var photoMessageDTO = JsonConvert.DeserializeObject<PhotoPayloadDTO>(message.Payload);
+                                photoMessageDTO.UpdateProgress(progress);
+                                message.Payload = JsonConvert.SerializeObject(photoMessageDTO);
+                                break;
+                            case ContentType.FILE:
+                                var fileMessageDTO = JsonConvert.DeserializeObject<FilePayloadDTO>(message.Payload);
+                                fileMessageDTO.UpdateProgress(progress);
+                                message.Payload = JsonConvert.SerializeObject(fileMessageDTO);
+                                break;
                         }
-
-                        await _syncDataContextService.MessageEntitySyncService.InsertOrUpdate(message).ConfigureAwait(false);
-                        _internalNotificationHub.MessageFileUploadProgressChanged(new MessageUploadingProgress
-                        {
-                            CreateTime = message.CreateTime,
-                            Progress = progress,
-                        });
                     }
+
+                    await _syncDataContextService.MessageEntitySyncService.InsertOrUpdate(message).ConfigureAwait(false);
+                    _internalNotificationHub.MessageFileUploadProgressChanged(new MessageUploadingProgress
+                    {
+                        CreateTime = message.CreateTime,
+                        Progress = progress,
+                    });
                 }
                 catch (Exception ex)
                 {
