@@ -169,9 +169,14 @@ namespace VALBETRA.Droid.Tests.Jobs
         {
             using var host = JobHost.SignedIn();
             var pages = new[] { "Association", "Messenger", "Events", "Notifications list screen" };
+            var icons = new[] { Resource.Drawable.ic_tab_bar_associations_selected, Resource.Drawable.ic_tab_bar_messages_selected,
+                Resource.Drawable.ic_tab_bar_news_selected, Resource.Drawable.ic_tab_bar_notifications_selected, Resource.Drawable.ic_tab_bar_profile_selected };
             foreach (var tab in new[] { 1, 2, 3, 4, 0 })
             {
                 host.Screen.Touch("item bottomBar " + tab);
+                // the tab tapped shows the icon of its page
+                var tabView = (FrameLayout)((LinearLayout)host.Screen.Find("bottomBar")).GetChildAt(tab);
+                Assert.Equal(icons[tab], ((ImageView)tabView.GetChildAt(0)).Drawable.ResourceId);
                 var pager = (ViewPager)host.Screen.Find("viewPager");
                 if (tab == MainViewModel.ProfileFragment)
                 {

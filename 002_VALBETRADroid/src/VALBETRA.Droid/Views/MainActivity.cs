@@ -193,17 +193,17 @@ public class MainActivity : BaseActivity<MainViewModel>, IOnMenuTabClickListener
     private void InitBottomBarTabs()
     {
         _bottomBar.SetItems(
-            new BottomBarTab(Resource.Drawable.ic_tab_bar_news, string.Empty),
-            new BottomBarTab(Resource.Drawable.ic_tab_bar_messages, string.Empty),
             new BottomBarTab(Resource.Drawable.ic_tab_bar_associations, string.Empty),
+            new BottomBarTab(Resource.Drawable.ic_tab_bar_messages, string.Empty),
+            new BottomBarTab(Resource.Drawable.ic_tab_bar_news, string.Empty),
             new BottomBarTab(Resource.Drawable.ic_tab_bar_notifications, string.Empty),
             new BottomBarTab(Resource.Drawable.ic_tab_bar_profile, string.Empty)
         );
 
         _bottomBar.SetSelectedIconsIds(
-            Resource.Drawable.ic_tab_bar_news_selected,
-            Resource.Drawable.ic_tab_bar_messages_selected,
             Resource.Drawable.ic_tab_bar_associations_selected,
+            Resource.Drawable.ic_tab_bar_messages_selected,
+            Resource.Drawable.ic_tab_bar_news_selected,
             Resource.Drawable.ic_tab_bar_notifications_selected,
             Resource.Drawable.ic_tab_bar_profile_selected);
     }
