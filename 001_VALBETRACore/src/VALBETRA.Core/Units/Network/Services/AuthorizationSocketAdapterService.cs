@@ -96,9 +96,9 @@ namespace VALBETRA.Core.Units.Network.Services
                 }
                 catch (Exception e)
                 {
-                    _isReconnectScheduled = false;
                     if (cancellationToken.IsCancellationRequested)
                     {
+                        _isReconnectScheduled = false;
                         break;
                     }
 
@@ -149,7 +149,15 @@ namespace VALBETRA.Core.Units.Network.Services
             var stompMessage = _serializer.Deserialize(e.Data);
             if (stompMessage.Command == "CONNECTED")
             {
-                await SubscribeStomp();
+                try
+                {
+                    await SubscribeStomp();
+                }
+                catch (Exception exception)
+                {
+                    var logger = Mvx.IoCProvider.Resolve<ILogger<AuthorizationSocketAdapterService>>();
+                    logger.LogWarning(exception, nameof(SubscribeStomp));
+                }
             }
             else if (stompMessage.Command == "MESSAGE")
             {
